@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using PELRIMEX.Common.Interface.Data;
+using PELRIMEX.Common.Interface.MetroContentService;
+using PELRIMEX.Common.Interface.Models.Metro;
+using PELRIMEX.Common.Interface.Services;
+using PELRIMEX.Core.Entities.Search;
+
+namespace PELRIMEX.Common.Interface.DataSources.Online
+{
+    public class OnlineTopForYouDataLoader : AListDataLoader
+    {
+        public OnlineTopForYouDataLoader(SearchGraphicFilter objGraphicType)
+            : base(objGraphicType)
+        {
+        }
+
+        protected override void LoadItems(ICollection<IMetroItem> lstItems, int iPageSize)
+        {
+            using (ContentServiceClient objClient = OnlineDataServices.GetServiceInstance())
+            {
+                string sServiceKey = ServiceMain.WebServiceKey, sSessionKey = ServiceMain.SessionKey;
+                MainResult objResult = objClient.ListTopForYou(sServiceKey, sSessionKey, iPageSize, (int)_objGraphicType);
+                foreach (IMetroItem item in OnlineDataServices.CreateItems(sServiceKey, sSessionKey, objResult.Items).ToList())
+                {
+                    lstItems.Add(item);
+                }
+            }
+        }
+
+        protected override void LoadNextItems(ICollection<IMetroItem> lstItems, int iPage, int iPageSize)
+        {
+            using (ContentServiceClient objClient = OnlineDataServices.GetServiceInstance())
+            {
+                string sServiceKey = ServiceMain.WebServiceKey, sSessionKey = ServiceMain.SessionKey;
+                MainResult objResult = objClient.ListNextTopForYou(sServiceKey, sSessionKey, iPage, iPageSize, (int)_objGraphicType);
+                foreach (IMetroItem item in OnlineDataServices.CreateItems(sServiceKey, sSessionKey, objResult.Items).ToList())
+                {
+                    lstItems.Add(item);
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace PELRIMEX.Core.Entities
+{
+    /// <summary>
+    /// A SketchUp graphic of a product; Is3D tells the 2D and 3D variants apart.
+    /// </summary>
+    public interface IPRODUCT_SKP : IPRODUCT_GRAPHIC, IGRAPHIC_ANCESTOR, IIDSEntity
+    {
+        String Layer { get; }
+
+        Boolean Is3D { get; }
+
+        Boolean IsMirrored { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using PELRIMEX.Core.Requirements;
+
+namespace PELRIMEX.Core.Errors
+{
+    /// <summary>
+    /// Carries no message or inner exception. The type alone names the error.
+    /// </summary>
+    public class FolderNotEmptyException : Exception, R_RALMETEC2013_0035
+    {
+        public FolderNotEmptyException()
+        {
+        }
+    }
+}

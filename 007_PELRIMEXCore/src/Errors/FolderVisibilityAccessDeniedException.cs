@@ -1,0 +1,15 @@
+using System;
+using PELRIMEX.Core.Requirements;
+
+namespace PELRIMEX.Core.Errors
+{
+    /// <summary>
+    /// Internal, so code outside this assembly can catch it only as Exception.
+    /// </summary>
+    class FolderVisibilityAccessDeniedException : Exception, R_RALMETEC2013_0034
+    {
+        public FolderVisibilityAccessDeniedException()
+        {
+        }
+    }
+}

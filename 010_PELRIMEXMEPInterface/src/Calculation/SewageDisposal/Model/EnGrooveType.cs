@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
+{
+    /// <summary>
+    /// Labels come from the Description attributes, not from member names.
+    /// </summary>
+    public enum EnGrooveType
+    {
+        [Description("Sem vertedor")]
+        WITH_SPILLWAY,
+        [Description("Com vertedor")]
+        WITHOUT_SPILLWAY
+    }
+}

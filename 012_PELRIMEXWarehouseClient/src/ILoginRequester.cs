@@ -1,0 +1,7 @@
+namespace PELRIMEX.Warehouse.Client
+{
+    public interface ILoginRequester
+    {
+        LoginSession RequestLogin();
+    }
+}

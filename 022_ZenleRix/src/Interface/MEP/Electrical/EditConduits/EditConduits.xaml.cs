@@ -1,0 +1,279 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using Autodesk.AutoCAD.DatabaseServices;
+using PELRIMEX.Common.Interface;
+using ZenleRix.Interface.MEP.Electrical.EditConduits.ViewModel;
+using ZenleRix.Interface.Visib;
+using ZenleRix.MEP.Electrical;
+using ZenleRix.MEP.Electrical.Model;
+using System.Collections.Generic;
+
+namespace ZenleRix.Interface.MEP.Electrical.EditConduits
+{
+    public partial class EditConduits : Window
+    {
+        #region Fields
+
+        /// <summary>
+        /// These collections are the dialog's results. They are filled only when OK is clicked and
+        /// read by the caller after ShowDialog returns.
+        /// </summary>
+        private readonly EditConduitsVM _objEditConduitsViewModel;
+
+        ObjectIdCollection _colPelriMexConduitsForChangeDiameter = null;
+        ObjectIdCollection _colPelriMexConduitsDiameterNotModified = null;
+        ObjectIdCollection _colPelriMexInvalidConduitsForChangeDiameter = null;
+        ObjectIdCollection _colPelriMexConduitsForChangeVisibility = null;
+        ObjectIdCollection _colPelriMexConduitsForChange = null;
+        #endregion
+
+        #region Construtors
+
+        /// <summary>
+        /// Groups are keyed by nominal diameter text. Minimum diameters are keyed by the conduit's
+        /// OldIdPtr as a string, and the same key form is used in ProcessesDiameter.
+        /// </summary>
+        public EditConduits(IDictionary<String, ObjectIdCollection> dicConduitsByDiameter, IDictionary<String, double> dicMinDiameterConduit)
+        {
+            _objEditConduitsViewModel = new EditConduitsVM(dicConduitsByDiameter, dicMinDiameterConduit);
+            this.DataContext = _objEditConduitsViewModel;
+
+            this.Language = System.Windows.Markup.XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag);
+            DialogAutoPositioner.AttachPositionerToWindow(this);
+
+
+            _colPelriMexConduitsForChangeDiameter = new ObjectIdCollection();
+            _colPelriMexInvalidConduitsForChangeDiameter = new ObjectIdCollection();
+            _colPelriMexConduitsDiameterNotModified = new ObjectIdCollection();
+            _colPelriMexConduitsForChangeVisibility = new ObjectIdCollection();
+
+            _colPelriMexConduitsForChange = new ObjectIdCollection();
+
+            this.InitializeComponent();
+        }
+                 
+        #endregion
+
+        #region Methods
+
+        public ObjectIdCollection GetPelriMexConduitsForChangeVisibility()
+        {
+            return _colPelriMexConduitsForChangeVisibility;
+        }
+
+        public ObjectId GetNewIDVisibility()
+        {
+            return _objEditConduitsViewModel.EditConduits.SelectedVisib.NODObjId;
+        }
+
+        public ObjectIdCollection GetPelriMexConduitsForChangeDiameter()
+        {
+            return _colPelriMexConduitsForChangeDiameter;
+        }
+
+        public ObjectIdCollection GetPelriMexInvalidConduitsForChangeDiameter()
+        {
+            return _colPelriMexInvalidConduitsForChangeDiameter;
+        }
+
+        public ObjectIdCollection GetPelriMexConduitsDiameterNotModified()
+        {
+            return _colPelriMexConduitsDiameterNotModified;
+        }
+
+        public ObjectIdCollection GetPelriMexConduitsForChange()
+        {
+            return _colPelriMexConduitsForChange;
+        }
+
+        public Boolean ClearWire()
+        {
+            return _objEditConduitsViewModel.EditConduits.ClearWire;
+        }
+
+        public double GetNewDiameter()
+        {
+            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
+            return Convert.ToDouble(strConvert);
+        }
+
+        public string GetNewNominalDiameter()
+        {
+            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
+            double diameterValue = Convert.ToDouble(strConvert);
+            string nominalDiameter = OFCElectricalService.GetNominalValueDiameterOfConduit(diameterValue);
+            return nominalDiameter;
+        }
+
+        public bool ApplyNewSymbology()
+        {
+            return _objEditConduitsViewModel.EditConduits.ApplyNewSymbology;
+        }
+
+        public String GetNewSymbology()
+        {
+            return _objEditConduitsViewModel.EditConduits.SelectedNewSymbology;
+        }
+
+        #endregion
+
+        #region Private Methods
+
+
+        /// <summary>
+        /// Sorts each conduit of the checked groups into changed, invalid or not modified. The
+        /// lists are cleared first, so a repeat OK does not add duplicates. Example: a minimum of
+        /// 32 and a new diameter of 25 makes the conduit invalid. A conduit with no minimum entry
+        /// lands in no list.
+        /// </summary>
+        private void ProcessesDiameter()
+        {
+            _colPelriMexConduitsForChangeDiameter.Clear();
+            _colPelriMexInvalidConduitsForChangeDiameter.Clear();
+            _colPelriMexConduitsDiameterNotModified.Clear();
+
+            if (_objEditConduitsViewModel.EditConduits.ApplyNewDiameter)
+            {
+                String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
+                double dNewDiameter = Convert.ToDouble(strConvert);
+
+                foreach (OFCElectricalEditConduitsSelectItem objCurSelect in lstConduitsView.Items)
+                {
+                    if (objCurSelect.IsSelect)
+                    {
+                        // Check if the selected diameter is in list of conduit diameters
+                        // It might be that some diameters have conduits with split colors
+                        if (_objEditConduitsViewModel.EditConduits.ConduitDiameters.ContainsKey(_objEditConduitsViewModel.EditConduits.SelectedNewDiameter))
+                        {
+                            String strCurDiameter = _objEditConduitsViewModel.EditConduits.ConduitDiameters[_objEditConduitsViewModel.EditConduits.SelectedNewDiameter];
+                            ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+
+                            foreach (ObjectId objCurrentID in colCurPelriMex)
+                            {
+                                //make sure the diameter to change is diferent of the selected
+                                if (objCurSelect.NominalDiameter.CompareTo(strCurDiameter) != 0)
+                                {
+                                    if (_objEditConduitsViewModel.EditConduits.MinDiameterConduit.ContainsKey(objCurrentID.OldIdPtr.ToString()))
+                                    {
+                                        double dCurrentMinDiameter = _objEditConduitsViewModel.EditConduits.MinDiameterConduit[objCurrentID.OldIdPtr.ToString()];
+
+                                        if (dNewDiameter < dCurrentMinDiameter)
+                                        {
+                                            _colPelriMexInvalidConduitsForChangeDiameter.Add(objCurrentID);
+                                        }
+                                        else
+                                        {
+                                            _colPelriMexConduitsForChangeDiameter.Add(objCurrentID);
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    _colPelriMexConduitsDiameterNotModified.Add(objCurrentID);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every conduit of the checked groups is collected, but only when the visibility box is
+        /// ticked; otherwise the result is empty.
+        /// </summary>
+        private void ProcessesVisibility()
+        {
+            _colPelriMexConduitsForChangeVisibility.Clear();
+
+            if (_objEditConduitsViewModel.EditConduits.ApplyVisibility)
+            {
+                foreach (OFCElectricalEditConduitsSelectItem objCurSelect in lstConduitsView.Items)
+                {
+                    if (objCurSelect.IsSelect)
+                    {
+                        ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+
+                        foreach (ObjectId objCurrentID in colCurPelriMex)
+                        {
+                            _colPelriMexConduitsForChangeVisibility.Add(objCurrentID);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Unlike the other two, this list ignores the apply boxes and holds every conduit of the
+        /// checked groups.
+        /// </summary>
+        private void ProcessesSelection()
+        {
+            _colPelriMexConduitsForChange.Clear();
+
+            foreach (OFCElectricalEditConduitsSelectItem objCurSelect in lstConduitsView.Items)
+            {
+                if (objCurSelect.IsSelect)
+                {
+                    ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+
+                    foreach (ObjectId objCurrentID in colCurPelriMex)
+                    {
+                        _colPelriMexConduitsForChange.Add(objCurrentID);
+                    }
+                }
+            }
+        }
+
+        #endregion
+         
+        #region Event Handlers
+
+        /// <summary>
+        /// All three lists are built before DialogResult is set, because setting it closes the
+        /// window and the caller reads the lists right after.
+        /// </summary>
+        private void btnOK_Click(object sender, RoutedEventArgs e)
+	    {
+            this.ProcessesDiameter();
+            this.ProcessesVisibility();
+            this.ProcessesSelection();
+
+            this.DialogResult = true;
+	    }
+
+        /// <summary>
+        /// "All" checks every diameter group.
+        /// </summary>
+        private void RadioButton_Checked_All(object sender, RoutedEventArgs e)
+        {
+            _objEditConduitsViewModel.LoadAllConduitsByDiameter();
+        }
+
+        /// <summary>
+        /// "Selection" unchecks every group so the user starts from nothing.
+        /// </summary>
+        private void RadioButton_Checked_Selection(object sender, RoutedEventArgs e)
+        {
+            _objEditConduitsViewModel.CleanConduitsByDiameter();
+        }
+
+        /// <summary>
+        /// The visibility editor is modal and owned by this dialog. The list is refreshed after it
+        /// closes, since the user may have changed the available visibilities.
+        /// </summary>
+        private void btnEditVisility_Click(object sender, RoutedEventArgs e)
+        {
+            VisibMainWindow selNW = new VisibMainWindow(false);
+            selNW.Owner = Window.GetWindow(this);
+            selNW.ShowDialog();
+
+            _objEditConduitsViewModel.loadVisibs();
+        }
+
+        #endregion       
+
+    }//end of class EditConduits
+}//end of namespace ZenleRix.Interface.MEP.Electrical.EditConduits

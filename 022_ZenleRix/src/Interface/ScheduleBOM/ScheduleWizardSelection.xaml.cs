@@ -1,0 +1,36 @@
+using System.Windows;
+using System.Windows.Controls;
+using ZenleRix.ScheduleBOM.Model;
+
+namespace ZenleRix.Interface.ScheduleBOM
+{
+    /// <summary>
+    /// Interaction logic for ScheduleWizardSelection.xaml
+    /// </summary>
+    public partial class ScheduleWizardSelection : UserControl
+    {
+        private BRAVAFENSchedule _objSchedule = null;
+        
+        public ScheduleWizardSelection()
+        {
+            InitializeComponent();
+            // This constructor gives a new empty schedule. The other one stores whatever it is
+            // given, including null.
+            _objSchedule = new BRAVAFENSchedule();
+        }
+        public ScheduleWizardSelection(BRAVAFENSchedule objSchedule)
+        {
+            InitializeComponent();
+            _objSchedule = objSchedule;
+        }
+
+        /// <summary>
+        /// The schedule this page works on.
+        /// </summary>
+        public BRAVAFENSchedule Schedule
+        {
+            get { return _objSchedule; }
+        }
+
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections;
+using System.Xml.Serialization;
+
+using PELRIMEX.Core;
+using PELRIMEX.Common;
+using PELRIMEX.Common.Components;
+using PELRIMEX.Core.PluginAttributes;
+using PELRIMEX.Core.AutoCAD2;
+using PELRIMEX.Core.V2.MCAD;
+using PELRIMEX.Core.V2.MCAD.Components;
+using PELRIMEX.Core.V2.Geometries;
+using PELRIMEX.Controller.Interface;
+
+using PELRIMEX.Interface.Tools;
+using PELRIMEX.Common.Controls;
+
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.BoundaryRepresentation;
+using Autodesk.AutoCAD.Runtime;
+
+using PELRIMEX.Controller.Interface.MEP;
+using PELRIMEX.Controller.Interface.MEP.DuctFitting;
+using PELRIMEX.Controller.Interface.MEP.DuctFitting.StandardImplement;
+
+using PELRIMEX.AutoCAD2.InteropProvider;
+using mcadInterOp;
+using PELRIMEX.IO.File.BIM22SW.BIM22I;
+using PELRIMEX.IO.File.BIM22SW.DAO;
+using PELRIMEX.IO.File.BIM22SW.FrameworkModel.DataDeliveryV3;
+using PELRIMEX.Interface.Database;
+using PELRIMEX.Interface.Desktop;
+
+using PELRIMEX.Platform.Schema.Database;
+
+using Autodesk.AutoCAD.Brep;
+using Autodesk.AutoCAD.Internal.DatabaseServices;
+
+using PELRIMEX.Interface.System;
+
+using PELRIMEX.Core.ObjectInspector.interfaces;
+using PELRIMEX.Core.ObjectInspector.winforms.UI;
+
+using ZenleRix.Object_Classes;
+
+using Microsoft.Win32;
+
+using PELRIMEX.MEP.Interface;
+
+namespace ZenleRix.Utils
+{
+    public class OFCCADServices
+    {
+        /// <summary>
+        /// Protected constructor: members are static and used without an instance.
+        /// </summary>
+        protected OFCCADServices()
+        {
+        }
+
+        /// <summary>
+        /// Process-wide licence flags with a default of false until set.
+        /// </summary>
+        private static Boolean _bIsTrial = false;
+        public static Boolean IsFree { get { return _bIsFree; } set { _bIsFree = value; } }
+        public static Boolean IsTrial { get { return _bIsTrial; } set { _bIsTrial = value; } }
+
+        private static Boolean _bIsFree = false;
+
+        private static int _iMainProductSeed;
+
+        public static int MainProductSeed { get { return _iMainProductSeed; } set { _iMainProductSeed = value; } }
+
+        /// <summary>
+        /// Builds a selection filter that accepts entities of any named runtime class or any class
+        /// derived from it.
+        /// </summary>
+        public static SelectionFilter getGenericClassFilter(List<String> lstClassNames)
+        {
+            List<TypedValue> lstTypedValue = new List<TypedValue>();
+            // Opening and closing -4 codes wrap all entity-type tests in one OR group. With an
+            // empty list or no resolvable names the group holds nothing between them.
+            lstTypedValue.Add(new TypedValue(-4, "<or"));
+
+            foreach (String strClassName in lstClassNames)
+            {
+                RXClass psLine = null;
+                //Try to load the RXClass from the ClassDictionary using the class name
+                psLine = Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At(strClassName) as RXClass;
+
+                // A class name not found in the class dictionary is skipped without error, so a
+                // misspelt name simply matches nothing.
+                if (psLine != null)
+                {
+                    TypedValue psLineTypedValue = new TypedValue(0, psLine.DxfName);
+                    if (!lstTypedValue.Contains(psLineTypedValue))
+                    {
+                        lstTypedValue.Add(psLineTypedValue);
+                    }
+
+                    // Scans every registered runtime class so that each subclass of the named
+                    // class is matched by its own DXF name, since a DXF name test in a selection
+                    // filter matches only that exact name.
+                    foreach (System.Collections.DictionaryEntry entry in SystemObjects.ClassDictionary)
+                    {
+                        RXClass rxClass = entry.Value as RXClass;
+                        TypedValue rxClassTypeValue = new TypedValue(0, rxClass.DxfName);
+
+                        // The Contains check keeps a DXF name from entering the filter twice when
+                        // several requested classes share subclasses.
+                        if (!lstTypedValue.Contains(rxClassTypeValue) && rxClass.IsDerivedFrom(psLine))
+                        {
+                            lstTypedValue.Add(rxClassTypeValue);
+                        }
+                    }
+                }
+            }
+
+
+            lstTypedValue.Add(new TypedValue(-4, "or>"));
+
+            return new SelectionFilter(lstTypedValue.ToArray());
+        }
+    }
+}

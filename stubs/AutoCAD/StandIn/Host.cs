@@ -1,0 +1,154 @@
+// Stand-in only (no such type in the CAD program): what the CAD program does with a managed add-in.
+// It loads the add-in's assemblies, registers their [CommandMethod]s, calls each start class's
+// Initialize, runs the commands typed on the command line and calls Terminate at the end.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.AutoCAD.Runtime;
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    public class Host
+    {
+        private readonly Dictionary<string, MethodInfo> _dicCommands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<Type, object> _dicCommandObjects = new Dictionary<Type, object>();
+        private readonly List<IExtensionApplication> _lstApplications = new List<IExtensionApplication>();
+        private readonly List<string> _lstFolders = new List<string>();
+
+        public Host()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
+        }
+
+        public IList<IExtensionApplication> Applications
+        {
+            get { return _lstApplications; }
+        }
+
+        public ICollection<string> Commands
+        {
+            get { return _dicCommands.Keys; }
+        }
+
+        private Assembly OnAssemblyResolve(object sender, ResolveEventArgs args)
+        {
+            string sFileName = new AssemblyName(args.Name).Name + ".dll";
+            foreach (string sFolder in _lstFolders)
+            {
+                string sPath = Path.Combine(sFolder, sFileName);
+                if (File.Exists(sPath))
+                {
+                    return Assembly.LoadFrom(sPath);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Loads an add-in assembly from its file: registers its commands, then initializes it.
+        /// </summary>
+        public void Load(string sPath)
+        {
+            string sFullPath = Path.GetFullPath(sPath);
+            _lstFolders.Add(Path.GetDirectoryName(sFullPath));
+            Load(Assembly.LoadFrom(sFullPath));
+        }
+
+        public void Load(Assembly objAssembly)
+        {
+            Type[] arrCommandClasses = objAssembly.GetCustomAttributes<CommandClassAttribute>().Select(objAttribute => objAttribute.Type).ToArray();
+            // Without [CommandClass] the CAD program looks for commands in every type of the assembly.
+            foreach (Type objType in arrCommandClasses.Length > 0 ? arrCommandClasses : objAssembly.GetTypes())
+            {
+                foreach (MethodInfo objMethod in objType.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
+                {
+                    foreach (CommandMethodAttribute objCommand in objMethod.GetCustomAttributes<CommandMethodAttribute>())
+                    {
+                        _dicCommands[objCommand.GlobalName] = objMethod;
+                    }
+                }
+            }
+
+            ExtensionApplicationAttribute objStart = objAssembly.GetCustomAttribute<ExtensionApplicationAttribute>();
+            Type objStartType = objStart != null ? objStart.Type
+                : objAssembly.GetTypes().FirstOrDefault(objType => typeof(IExtensionApplication).IsAssignableFrom(objType) && !objType.IsAbstract);
+            if (objStartType != null)
+            {
+                IExtensionApplication objApplication = (IExtensionApplication)Activator.CreateInstance(objStartType);
+                _lstApplications.Add(objApplication);
+                objApplication.Initialize();
+            }
+        }
+
+        /// <summary>
+        /// Runs one command by its name, as typed on the command line.
+        /// </summary>
+        public void Execute(string sCommand)
+        {
+            // "_" asks for the command's global name and "." for the built-in one: both name it here.
+            string sName = sCommand.TrimStart('_', '.', '-');
+            MethodInfo objMethod;
+            if (!_dicCommands.TryGetValue(sName, out objMethod))
+            {
+                Console.Out.WriteLine("Unknown command \"{0}\".  Press F1 for help.", sName.ToUpperInvariant());
+                return;
+            }
+            object objTarget = null;
+            if (!objMethod.IsStatic && !_dicCommandObjects.TryGetValue(objMethod.DeclaringType, out objTarget))
+            {
+                objTarget = Activator.CreateInstance(objMethod.DeclaringType, true);
+                _dicCommandObjects[objMethod.DeclaringType] = objTarget;
+            }
+            try
+            {
+                objMethod.Invoke(objTarget, null);
+            }
+            catch (TargetInvocationException objException)
+            {
+                // The CAD program reports an exception that leaves a command and goes on.
+                Console.Out.WriteLine("Unhandled exception in {0}: {1}", sName.ToUpperInvariant(), objException.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// Reads commands from the input until it ends; each prompt of a command reads the lines after it.
+        /// </summary>
+        public void Run(TextReader objInput)
+        {
+            CommandLine.Input = objInput;
+            string sLine;
+            while (Prompt(out sLine))
+            {
+                if (sLine.Length > 0)
+                {
+                    Execute(sLine);
+                }
+            }
+        }
+
+        private static bool Prompt(out string sLine)
+        {
+            Console.Out.Write("Command: ");
+            sLine = CommandLine.ReadLine();
+            if (CommandLine.Echo || sLine == null)
+            {
+                Console.Out.WriteLine(sLine ?? "");
+            }
+            return sLine != null;
+        }
+
+        /// <summary>
+        /// Ends the session: each start class's Terminate, the last loaded first.
+        /// </summary>
+        public void Terminate()
+        {
+            for (int i = _lstApplications.Count - 1; i >= 0; i--)
+            {
+                _lstApplications[i].Terminate();
+            }
+            _lstApplications.Clear();
+        }
+    }
+}

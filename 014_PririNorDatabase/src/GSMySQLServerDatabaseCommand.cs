@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using MySql.Data.MySqlClient;
-using PririNor.Common.Enumerators;
 
 namespace PririNor.Database
 {
@@ -71,6 +70,8 @@ namespace PririNor.Database
 		private bool _bDataReaded;
 
 		private bool _bInserting;
+
+		private bool _bDeleting;
 
 		private object _objNewID;
 
@@ -569,6 +570,7 @@ namespace PririNor.Database
 
 			_drSPDataRow = _dsSPDataSet.Tables[0].NewRow();
 			_bInserting = true;
+			_bDeleting = false;
 
 			return true;
 		}
@@ -596,6 +598,35 @@ namespace PririNor.Database
 
 			_drSPDataRow = _dsSPDataSet.Tables[0].Rows[0];
 			_bInserting = false;
+			_bDeleting = false;
+
+			return true;
+		}
+
+		public bool Delete()
+		{
+			_scUpdateStored.Connection = _gscUpdateConnection.Connection;
+			_scUpdateStored.CommandType = CommandType.StoredProcedure;
+			_scUpdateStored.CommandText = _sProcedureName;
+
+			_scUpdateStored.Parameters.Clear();
+
+			for (int i=0; i<_alParameters.Count; i++)
+			{
+				MySqlParameter spParameter = new MySqlParameter(_alParameters[i].ToString(), _alParameterValues[i]);
+				spParameter.Direction = (ParameterDirection)_alParameterDirections[i];
+
+				_scUpdateStored.Parameters.Add(spParameter);
+			}
+
+			_scUpdateStored.Connection.Open();
+			_scUpdateStored.ExecuteReader(CommandBehavior.CloseConnection);
+
+			PrepareStructs();
+
+			_drSPDataRow = _dsSPDataSet.Tables[0].Rows[0];
+			_bInserting = false;
+			_bDeleting = true;
 
 			return true;
 		}
@@ -620,6 +651,10 @@ namespace PririNor.Database
 				if (_bInserting)
 				{
 					_dsSPDataSet.Tables[0].Rows.Add(_drSPDataRow);
+				}
+				else if (_bDeleting)
+				{
+					_dsSPDataSet.Tables[0].Rows[0].Delete();
 				}
 				_daSPDataAdapter.Update(_dsSPDataSet);
 			}

@@ -266,10 +266,15 @@ namespace PririNor.Database
 
 		public bool Post()
 		{
+			// The fields travel as name/value pairs, like the parameters: the field class itself
+			// cannot be serialized.
+			ArrayList objFieldValues = new ArrayList();
+			foreach(GSADatabaseField objField in _objFields)
+				objFieldValues.Add(new object[2] {objField.Name, objField.Value});
 			if(_bInsert)
-				_sCurrentID = _objDataSource.Save(_objFields, null, _sEncryptedKey);
+				_sCurrentID = _objDataSource.Save(objFieldValues, null, _sEncryptedKey);
 			else
-				_sCurrentID = _objDataSource.Save(_objFields, _sCurrentID, _sEncryptedKey);
+				_sCurrentID = _objDataSource.Save(objFieldValues, _sCurrentID, _sEncryptedKey);
 			if(_sCurrentID != null)
 				return true;
 			return false;

@@ -51,7 +51,7 @@ namespace PelreNor.Entities.Mail
         {
             if (!PelreNor.Utilities.Text.BRAVAFENText.IsValidEmail(sEmail))
             {
-                throw new PelreNor.Exception.BRAVAFENInvalidEmailException();
+                throw new PelreNor.Exception.OFCInvalidEmailException();
             }
         }
 

@@ -133,9 +133,18 @@ namespace PelreNor.Entities.Mail
         /// </summary>
         public void SendTemplateEmail()
         {
-            // Body building through the base class's message creation and sending are both
-            // inherited.
-            SendEmailMessage(CreateEmailMessage());
+            // The body is sent as the message of the template's page; message creation and
+            // sending are inherited.
+            string sMessage = _sBody;
+            _sBody = CreateEmailBody(sMessage);
+            try
+            {
+                SendEmailMessage(CreateEmailMessage());
+            }
+            finally
+            {
+                _sBody = sMessage;
+            }
         }
 
 

@@ -40,7 +40,7 @@ namespace PririNor.Utilities
 			objList.Clear();
 
 			//Monta a lista de nodos do XML uma única vez e guarda até o Garbage Collector symania seja necessário coletar
-			OFCEntityXMLItem[] oEntityXMLItemList = OFCEntityXMLItem.GetEntitieXMLItemList(oElementType, objDocument);
+			BRAVAFENEntityXMLItem[] oEntityXMLItemList = BRAVAFENEntityXMLItem.GetEntitieXMLItemList(oElementType, objDocument);
 
 			try
 			{
@@ -124,14 +124,14 @@ namespace PririNor.Utilities
 		}
 
 		/// <summary>
-		/// Maps only the first row; no row throws OFCEntityNotFoundInDatabaseException, which
+		/// Maps only the first row; no row throws BRAVAFENEntityNotFoundInDatabaseException, which
 		/// GSEntityFactory.Load catches.
 		/// </summary>
 		public static void Load(GSAItem objItem, GSIDatabaseCommand objCommand, XmlDocument objXml)
 		{
 
 			Type oItemType = objItem.GetType();
-			OFCEntityXMLItem[] cEntityXMLItems = OFCEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
+			BRAVAFENEntityXMLItem[] cEntityXMLItems = BRAVAFENEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
 
 			try
 			{
@@ -141,7 +141,7 @@ namespace PririNor.Utilities
 				if(objCommand.Read())
 					LoadFromReadCommand(objItem, objCommand, cEntityXMLItems);
 				else
-					throw new OFCEntityNotFoundInDatabaseException();
+					throw new BRAVAFENEntityNotFoundInDatabaseException();
 			}
 			finally
 			{
@@ -152,7 +152,7 @@ namespace PririNor.Utilities
 
 
 		//Load Helper Methods
-		private static void LoadFromReadCommand(GSAItem objItem, GSIDatabaseCommand objReadCommand, OFCEntityXMLItem[] arrXMLItems)
+		private static void LoadFromReadCommand(GSAItem objItem, GSIDatabaseCommand objReadCommand, BRAVAFENEntityXMLItem[] arrXMLItems)
 		{
 			try
 			{
@@ -163,7 +163,7 @@ namespace PririNor.Utilities
 			{ //Record doesn`t have a ID Field in Database 
 			}
 
-			foreach(OFCEntityXMLItem objXMLItem in arrXMLItems)
+			foreach(BRAVAFENEntityXMLItem objXMLItem in arrXMLItems)
 				objXMLItem.LoadDataToItem(objItem, objReadCommand);
 
 		}
@@ -227,7 +227,7 @@ namespace PririNor.Utilities
 		{
 
 			Type oItemType = objItem.GetType();
-			OFCEntityXMLItem[] cEntityXMLItems =  OFCEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
+			BRAVAFENEntityXMLItem[] cEntityXMLItems =  BRAVAFENEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
 
 			bool bReturn = false;
 
@@ -242,7 +242,7 @@ namespace PririNor.Utilities
 				else
 					objOpenCommand.Insert();
 
-				foreach(OFCEntityXMLItem objXMLItem in cEntityXMLItems)
+				foreach(BRAVAFENEntityXMLItem objXMLItem in cEntityXMLItems)
 					SaveItem(objItem, objXMLItem, objOpenCommand);
 
 				bReturn = objOpenCommand.Post();
@@ -274,7 +274,7 @@ namespace PririNor.Utilities
 		}
 
 		//Save Helper Methods
-		private static void SaveItem(GSAItem objItem, OFCEntityXMLItem objXMLItem, GSIDatabaseCommand dbcCommand)
+		private static void SaveItem(GSAItem objItem, BRAVAFENEntityXMLItem objXMLItem, GSIDatabaseCommand dbcCommand)
 		{
 			objXMLItem.LoadDataToCommand(objItem, dbcCommand);
 		}
@@ -334,7 +334,7 @@ namespace PririNor.Utilities
 		{
 
 			Type oItemType = objItem.GetType();
-			OFCEntityXMLItem[] cEntityXMLItems =  OFCEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
+			BRAVAFENEntityXMLItem[] cEntityXMLItems =  BRAVAFENEntityXMLItem.GetEntitieXMLItemList(oItemType, objXml);
 
 			bool bReturn = false;
 
@@ -349,7 +349,7 @@ namespace PririNor.Utilities
 				// Field values are still written to the command after Delete and before Post.
 				objOpenCommand.Delete();
 
-				foreach(OFCEntityXMLItem objXMLItem in cEntityXMLItems)
+				foreach(BRAVAFENEntityXMLItem objXMLItem in cEntityXMLItems)
 					SaveItem(objItem, objXMLItem, objOpenCommand);
 
 				bReturn = objOpenCommand.Post();

@@ -47,7 +47,7 @@ namespace PririNor.Utilities
 				{
 					GSDatabaseManager.Load(objEntity, objDatabase, objXMLDoc);
 				}
-				catch(OFCEntityNotFoundInDatabaseException)
+				catch(BRAVAFENEntityNotFoundInDatabaseException)
 				{
 					//Ignora entidade não encontrada
 				}

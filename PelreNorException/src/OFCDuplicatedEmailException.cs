@@ -1,0 +1,12 @@
+namespace PelreNor.Exception
+{
+    /// <summary>
+    /// Another user has this e-mail address.
+    /// </summary>
+    public class OFCDuplicatedEmailException : OFCBasicException
+    {
+        public OFCDuplicatedEmailException()
+        {
+        }
+    }
+}

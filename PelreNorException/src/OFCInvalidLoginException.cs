@@ -1,0 +1,12 @@
+namespace PelreNor.Exception
+{
+    /// <summary>
+    /// No user has this login.
+    /// </summary>
+    public class OFCInvalidLoginException : OFCBasicException
+    {
+        public OFCInvalidLoginException()
+        {
+        }
+    }
+}

@@ -1,17 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PELRIMEX.Core.ApplicationLog;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Entities.Localization;
-using PELRIMEX.Core.GraphicFiles;
-using PELRIMEX.Core.PELRIMEX_Can;
-using PELRIMEX.Core.Logging;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Utils;
-using PELRIMEX.Core.ERP.Builders;
-using PELRIMEX.Core.PropertyChangedUtilities;
-using PELRIMEX.Core.Plugins;
 
 namespace PELRIMEX.Core.DAO
 {
@@ -20,7 +12,7 @@ namespace PELRIMEX.Core.DAO
 	/// list the caller passes in rather than returning a new one, so the caller owns the collection
 	/// and decides whether to clear it first.
 	/// </summary>
-	public interface ILibraryDAO : PELRIMEX.Core.PELRIMEX_Can.IIDSLocationAwareDAO, PELRIMEX.Core.Requirements.R_RALMETEC2013_0010, PELRIMEX.Core.Requirements.R_RALMETEC2013_0011,
+	public interface ILibraryDAO : PELRIMEX.Core.DAO.IIDSLocationAwareDAO, PELRIMEX.Core.Requirements.R_RALMETEC2013_0010, PELRIMEX.Core.Requirements.R_RALMETEC2013_0011,
 		PELRIMEX.Core.Requirements.R_RALMETEC2013_0035, PELRIMEX.Core.Requirements.R_RALMETEC2013_0038
 	{
 		/// <summary>

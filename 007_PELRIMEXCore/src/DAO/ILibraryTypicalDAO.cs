@@ -4,7 +4,6 @@ using System.Linq;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.PELRIMEX_Can;
 
 namespace PELRIMEX.Core.DAO
 {

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Logging;
 using PELRIMEX.Core.Utils;
-using PELRIMEX.Core.Preferences;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.Plugins;
-using PELRIMEX.Core.ErrorAgent;
 
 namespace PELRIMEX.Core.DAO
 {

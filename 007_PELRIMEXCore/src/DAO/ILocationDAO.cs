@@ -1,7 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.PELRIMEX_Can;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Utils;
 

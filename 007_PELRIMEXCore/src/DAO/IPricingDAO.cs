@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.PELRIMEX_Can;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Utils;
 namespace PELRIMEX.Core.DAO

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.Logging;
 using PELRIMEX.Core.Utils;
-using PELRIMEX.Core.PELRIMEX_Can;
 
 namespace PELRIMEX.Core.DAO
 {

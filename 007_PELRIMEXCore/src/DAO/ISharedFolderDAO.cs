@@ -1,9 +1,7 @@
 using System;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.PELRIMEX_Can;
 using System.Collections.Generic;
-using PELRIMEX.Core.Entities.Localization;
 
 namespace PELRIMEX.Core.DAO
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.PELRIMEX_Can;
 
 namespace PELRIMEX.Core.DAO
 {

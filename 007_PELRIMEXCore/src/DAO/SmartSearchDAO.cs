@@ -3,7 +3,6 @@ using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Utils;
-using PELRIMEX.Core.PELRIMEX_Can;
 
 namespace PELRIMEX.Core.DAO
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.PELRIMEX_Can;
 
 namespace PELRIMEX.Core.DAO
 {

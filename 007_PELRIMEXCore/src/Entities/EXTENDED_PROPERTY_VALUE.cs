@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace PELRIMEX.Core.Entities
 {
@@ -94,6 +97,83 @@ namespace PELRIMEX.Core.Entities
             {
                 return _oExtendedProperty;
             }
+        }
+
+        public String AsString()
+        {
+            if (_oValue != null)
+            {
+                return _oValue.ToString();
+            }
+            return String.Empty;
+        }
+
+        /// <summary>
+        /// Numbers with a '.' decimal point; dates in UTC as yyyyMMddHHmmss.
+        /// </summary>
+        public String AsInvariantString()
+        {
+            if (_oValue is DateTime)
+            {
+                return AsDateTime().ToUniversalTime().ToString("yyyyMMddHHmmss");
+            }
+            if (_oValue is IConvertible)
+            {
+                return Convert.ToString(_oValue, CultureInfo.InvariantCulture);
+            }
+            return AsString();
+        }
+
+        public Int32 AsInteger()
+        {
+            if (_oValue is Int32)
+            {
+                return (Int32)_oValue;
+            }
+            return 0;
+        }
+
+        public Double AsDouble()
+        {
+            if (_oValue is Double)
+            {
+                return (Double)_oValue;
+            }
+            return 0.0;
+        }
+
+        /// <summary>
+        /// The items of a list value (a layer list, the coordinates of a point) as strings; any other
+        /// value gives an empty list.
+        /// </summary>
+        public List<String> AsList()
+        {
+            if (_oValue is IEnumerable && !(_oValue is String))
+            {
+                return ((IEnumerable)_oValue).Cast<Object>().Select(objItem => Convert.ToString(objItem, CultureInfo.InvariantCulture)).ToList();
+            }
+            return new List<String>();
+        }
+
+        /// <summary>
+        /// A value that is no date gives today's date.
+        /// </summary>
+        public DateTime AsDateTime()
+        {
+            if (_oValue is DateTime)
+            {
+                return (DateTime)_oValue;
+            }
+            return DateTime.Today;
+        }
+
+        public Boolean AsBoolean()
+        {
+            if (_oValue is Boolean)
+            {
+                return (Boolean)_oValue;
+            }
+            return false;
         }
     }
 }

@@ -23,6 +23,38 @@ namespace PELRIMEX.Core.Entities
             return _mapExtendedPropertyValues;
         }
 
+        /// <summary>
+        /// Gets null for an unknown identifier or a value that is not editable; sets add or overwrite.
+        /// </summary>
+        public IEDITABLE_EXTENDED_PROPERTY_VALUE this[String sExtendedPropertyIdentifier]
+        {
+            get
+            {
+                IEXTENDED_PROPERTY_VALUE objValue;
+                _mapExtendedPropertyValues.TryGetValue(sExtendedPropertyIdentifier, out objValue);
+                return objValue as IEDITABLE_EXTENDED_PROPERTY_VALUE;
+            }
+            set
+            {
+                _mapExtendedPropertyValues[sExtendedPropertyIdentifier] = value;
+            }
+        }
+
+        /// <summary>
+        /// The property's identifier is the key.
+        /// </summary>
+        public IEDITABLE_EXTENDED_PROPERTY_VALUE this[IEXTENDED_PROPERTY objExtendedProperty]
+        {
+            get
+            {
+                return this[objExtendedProperty.Identifier];
+            }
+            set
+            {
+                this[objExtendedProperty.Identifier] = value;
+            }
+        }
+
         public void Clear()
         {
             _mapExtendedPropertyValues.Clear();

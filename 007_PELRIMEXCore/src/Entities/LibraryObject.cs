@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PELRIMEX.Core.XML;
 using PELRIMEX.Core.Utils;
-using PELRIMEX.Core.Preferences;
 
 namespace PELRIMEX.Core.Entities
 {
@@ -12,7 +10,8 @@ namespace PELRIMEX.Core.Entities
     public enum AngleUnitType
     {
         Degrees = 0,
-        Radians = 1
+        Radians = 1,
+        DegreeMinuteSecond = 2
     };
 
 	/// <summary>
@@ -29,6 +28,8 @@ namespace PELRIMEX.Core.Entities
 		Boolean = 5,
 		GenericProperty = 6,
 		Point3D = 7,
-		LayerList = 8
+		LayerList = 8,
+		FilenameOnly = 9,
+		Unknown = 10
 	}
 }

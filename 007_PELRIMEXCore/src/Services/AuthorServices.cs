@@ -118,7 +118,7 @@ namespace PELRIMEX.Core.Services
         {
             // Downloads write into the location, so read-only locations are refused before any
             // path is built.
-            if (_objLocation.Access == LOCATION_ACCESS.READ)
+            if (_objLocation.Access == LocationAccess.Read)
             {
                 throw new UnauthorizedAccessException("Can't download to a read only Location");
             }

@@ -151,7 +151,7 @@ namespace PELRIMEX.Core.Services
 		public bool DownloadLibrary(string sAuthorNumber, string sLibraryNumber, ILibraryDownloader objLibraryDownloader)
 		{
 			//Check possibility to download without authentication
-			if (this._objLocation.Access == LocationAccess.ReadOnly)
+			if (this._objLocation.Access == LocationAccess.Read)
 			{
 				throw new UnauthorizedAccessException("Can't download to a read only Location");
 			}

@@ -14,7 +14,7 @@ namespace PELRIMEX.Core.Services
     public class LocationManager
     {
         // For compatibility with the BSR product, we are not changing this config filename for now
-        private const string CONS_S_LOCATION_APP_SETTING_FILENAME = "Config\\global.config.xml";
+        private static readonly string CONS_S_LOCATION_APP_SETTING_FILENAME = Path.Combine("Config", "global.config.xml");
 
         private PELRIMEX.Core.Entities.ILOCATION _objLocation;
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.DAO;
-using PELRIMEX.Core.ErrorHandling;
 using PELRIMEX.Core.Utils;
 
 namespace PELRIMEX.Core.Services

@@ -32,7 +32,7 @@ namespace PELRIMEX.Core.Services
         {
             // Listing updates is refused on a read-only location, since the result is meant for
             // downloading.
-            if (_objLocation.Access == AccessLevel.READ_ONLY)
+            if (_objLocation.Access == LocationAccess.Read)
             {
                 throw new UnauthorizedAccessException("Can't download to a read only Location");
             }
@@ -188,7 +188,7 @@ namespace PELRIMEX.Core.Services
         public bool DownloadPricingMetadata(string sAuthorNumber, string sLibraryNumber, ILibraryPriceMetadataDownloader objDownloader)
         {
 
-            if (_objLocation.Access == AccessLevel.READ_ONLY)
+            if (_objLocation.Access == LocationAccess.Read)
             {
                 throw new UnauthorizedAccessException("Can't download to a read only Location");
             }

@@ -24,8 +24,8 @@ namespace PELRIMEX.Core.Services
         /// <summary>
         /// Thumbs and renders are shared by all users under CommonApplicationData.
         /// </summary>
-        private static string CONST_S_THUMB_FILE_LOCAL_ROOT_PATH = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"PelreNor\Common\Thumbs");
-        private static string CONST_S_RENDER_FILE_LOCAL_ROOT_PATH = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"PelreNor\Common\Renders");
+        private static string CONST_S_THUMB_FILE_LOCAL_ROOT_PATH = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor", "Common", "Thumbs");
+        private static string CONST_S_RENDER_FILE_LOCAL_ROOT_PATH = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor", "Common", "Renders");
 
         private const string CONST_S_THUMB_FILE_KEY_FORMAT = "{0}_{1}_{2}";
         private const string CONST_S_THUMB_FILE_EXTENSION = "bmp";

@@ -22,9 +22,9 @@ namespace PELRIMEX.Core.Services
         /// </summary>
         public const string G_S_AUTHOR_XML_FILENAME = "author.xml";
         public const string G_S_AUTHOR_EXTENDED_SUBFOLDER = "Extended";
-        public const string G_S_AUTHOR_TEXTURES_SUBFOLDER = "Extended\\Textures";
-        public const string G_S_AUTHOR_TEXTURES_GRAPHICS_SUBFOLDER = "Extended\\TexturesGraphics";
-        public const string G_S_AUTHOR_MODULES_SUBFOLDER = "Extended\\Modules";
+        public static readonly string G_S_AUTHOR_TEXTURES_SUBFOLDER = System.IO.Path.Combine("Extended", "Textures");
+        public static readonly string G_S_AUTHOR_TEXTURES_GRAPHICS_SUBFOLDER = System.IO.Path.Combine("Extended", "TexturesGraphics");
+        public static readonly string G_S_AUTHOR_MODULES_SUBFOLDER = System.IO.Path.Combine("Extended", "Modules");
         public const string G_S_AUTHOR_IMAGE_FILENAME = "logo_thumb.gif";
 
         public const string G_S_LIBRARY_AEC_SUBFOLDER = "AEC";
@@ -41,11 +41,10 @@ namespace PELRIMEX.Core.Services
         public const string G_S_LIBRARY_IMAGE_FORMAT = "jpg";
 
         /// <summary>
-        /// These start and end with a backslash and are combined directly with a location path
-        /// rather than with an author root.
+        /// These are combined directly with a location path rather than with an author root.
         /// </summary>
-        public const string G_S_LOCATION_INBOX_TYPICALS_FOLDER = "\\Inbox\\Typicals\\";
-        public const string G_S_LOCATION_STATISTICS_FOLDER = "\\Statistics\\";
+        public static readonly string G_S_LOCATION_INBOX_TYPICALS_FOLDER = System.IO.Path.Combine("Inbox", "Typicals");
+        public const string G_S_LOCATION_STATISTICS_FOLDER = "Statistics";
 
         private static ServiceManager _objCurrent;
 

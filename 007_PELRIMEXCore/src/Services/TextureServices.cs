@@ -46,7 +46,7 @@ namespace PELRIMEX.Core.Services
 		public ICollection<IAUTHOR> GetAvailableTexturesMetadaUpdates()
 		{
 			//Check possibility to download without authentication
-			if (this._objLocation.Access == LocationAccess.ReadOnly)
+			if (this._objLocation.Access == LocationAccess.Read)
 			{
 				// Raised before any DAO call, so a read-only location never loads or compares
 				// authors.
@@ -221,7 +221,7 @@ namespace PELRIMEX.Core.Services
 		public bool DownloadTexturesMetadata(string sAuthorNumber, IAuthorTexturesDownloader objDownloader)
 		{
 			//Check possibility to download without authentication
-			if (this._objLocation.Access == LocationAccess.ReadOnly)
+			if (this._objLocation.Access == LocationAccess.Read)
 			{
 				throw new UnauthorizedAccessException("Can't download to a read only Location");
 			}

@@ -369,6 +369,13 @@ namespace PELRIMEX.Core.Utils {
         }
 
         /// <summary>
+        /// Loads the given document into the given empty item, whose properties are all of concrete types.
+        /// </summary>
+        public static void LoadFromDocument(XmlDocument objDocument, object objEmptyItem) {
+            LoadFromDocument(objDocument, objEmptyItem, null);
+        }
+
+        /// <summary>
         /// Loads the given document into the given empty item.
         /// Missing types will be created as empty item.
         /// </summary>

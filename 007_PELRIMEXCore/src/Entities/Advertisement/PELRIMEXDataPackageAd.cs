@@ -18,7 +18,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
         /// This is the per-user roaming application data folder combined with the relative ads
         /// directory.
         /// </summary>
-        public static readonly string CONST_S_DEFAULT_ADS_DIR = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "pelrenor\\Ads");
+        public static readonly string CONST_S_DEFAULT_ADS_DIR = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "pelrenor", "Ads");
         private const string CONST_S_DIRECTORY_ADS = "pelrenor\\Ads";
         public const string CONST_S_ADS_CURRENT_VERSION = "2.0";
         public const string CONST_S_ADS_1_1_VERSION = "1.1";

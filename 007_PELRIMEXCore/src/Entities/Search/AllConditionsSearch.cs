@@ -7,7 +7,6 @@ using PELRIMEX.Core.Entities.Search.Fields;
 using PELRIMEX.Core.Entities.Search.Helpers;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Services;
-using PELRIMEX.Core.Services.SearchServices;
 
 namespace PELRIMEX.Core.Entities.Search
 {
@@ -47,12 +46,12 @@ namespace PELRIMEX.Core.Entities.Search
 
         private IList<SearchCondition> GetAuthorConditions(IList<SearchCondition> lstConditions)
         {
-            return GetFilteredConditions(lstConditions, AuthorField.CriteriaType);
+            return GetFilteredConditions(lstConditions, SearchServices.AuthorField.CriteriaType);
  
         }
         private IList<SearchCondition> GetLibraryConditions(IList<SearchCondition> lstConditions)
         {
-            return GetFilteredConditions(lstConditions, LibraryField.CriteriaType);
+            return GetFilteredConditions(lstConditions, SearchServices.LibraryField.CriteriaType);
 
         }
         private IList<SearchCondition> GetFilteredConditions(IList<SearchCondition> lstConditions, ISearchCriteriaType objCriteriaType)

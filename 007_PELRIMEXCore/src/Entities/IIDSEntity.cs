@@ -1,0 +1,9 @@
+namespace PELRIMEX.Core.Entities
+{
+    /// <summary>
+    /// Marks a catalogue entity; it has no members.
+    /// </summary>
+    public interface IIDSEntity
+    {
+    }
+}

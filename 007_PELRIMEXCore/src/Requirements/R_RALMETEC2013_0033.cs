@@ -1,0 +1,9 @@
+namespace PELRIMEX.Core.Requirements
+{
+    /// <summary>
+    /// Traceability marker of requirement RALMETEC2013-0033: the types that fulfil it list it; it has no members.
+    /// </summary>
+    public interface R_RALMETEC2013_0033
+    {
+    }
+}

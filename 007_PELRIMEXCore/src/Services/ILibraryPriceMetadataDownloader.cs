@@ -1,0 +1,9 @@
+namespace PELRIMEX.Core.Services
+{
+    /// <summary>
+    /// Fetches a library's price package for PricingServices.DownloadPricingMetadata.
+    /// </summary>
+    public interface ILibraryPriceMetadataDownloader : ILibraryExtendedMetadataDownloader
+    {
+    }
+}

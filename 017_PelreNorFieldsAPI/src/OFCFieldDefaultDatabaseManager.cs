@@ -9,7 +9,7 @@ namespace PelreNor.Fields.API
         /// </summary>
         public static void InitializeDatabase(string sConnectionString, OFCIFieldConfig objDBConfig)
         {
-            InitializeDatabase(sConnectionString, GSDatabaseType.SQLSERVER, objDBConfig);
+            InitializeDatabase(sConnectionString, GSDatabaseType.SQLServer, objDBConfig);
         }
         public static void InitializeDatabase(string sConnectionString, GSDatabaseType enumDatabaseType, OFCIFieldConfig objDBConfig)
         {

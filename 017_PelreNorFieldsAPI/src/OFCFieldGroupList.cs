@@ -1,7 +1,6 @@
 using System;
 
 using PelreNor.Fields.API;
-using PelreNor.Collections;
 using PelreNor.Basics.Entities;
 using PelreNor.Exception;
 

@@ -1,5 +1,4 @@
 using PelreNor.Fields.API;
-using PelreNor.Collections;
 using PelreNor.Exception;
 using PelreNor.Basics.Entities;
 

@@ -1,7 +1,6 @@
 using System.Reflection;
 
 using PelreNor.Fields.API;
-using PelreNor.Collections;
 using PelreNor.Exception;
 using PelreNor.Basics.Entities;
 

@@ -364,7 +364,7 @@ namespace PelreNor.Basics.Entities
 					objItem.StartLoading();
 					objItem.DoLoad(objKey);
 				}
-				catch(OFCEntityNotFoundInDatabaseException)
+				catch(BRAVAFENEntityNotFoundInDatabaseException)
 				{
 					// Converts the database "not found" error into the item-level exception. The
 					// finally block still restores the comparer.
@@ -693,6 +693,14 @@ namespace PelreNor.Basics.Entities
 				}
 				throw nullRefException;
 			}
+		}
+
+		/// <summary>
+		/// The typed form the setters call: the value comes back as the property's own type.
+		/// </summary>
+		protected T ChangedProperty<T>(T objOldValue, T objNewValue)
+		{
+			return (T) this.ChangedProperty((object) objOldValue, (object) objNewValue);
 		}
 
 		protected void InitializeComparer()

@@ -1,6 +1,5 @@
 using System;
 using PelreNor.Exception;
-using PelreNor.Collections;
 using MelnoNia.Core.DAO;
 using PririNor.Database;
 

@@ -1,6 +1,5 @@
 using System;
 using PelreNor.Exception;
-using PelreNor.Collections;
 
 using PelreNor.Entities.Mail;
 using MelnoNia.Core.DAO;
@@ -210,16 +209,16 @@ namespace MelnoNia.Core.Entities {
             //.- Before send the email we force the correct load of the Country
             Country.Load();
 
-            OFC_MAIL objMail = new OFC_MAIL( NETResourceManager.GetWelcomeEmailFile(this) );
+            BRAVAFEN_MAIL objMail = new BRAVAFEN_MAIL( NETResourceManager.GetWelcomeEmailFile(this) );
             string sSubject = NETResourceManager.GetWelcomeEmailSubject( this );
 
             objMail.Subject = string.Format( sSubject , _sName );
             objMail.NameFrom = NETResourceManager.GetWelcomeEmailFromName( this );
             objMail.EmailFrom = NETResourceManager.GetWelcomeEmailFromEmail( this );
 
-            objMail.Parameters.Add( new OFC_MAIL_PARAMETER( "toName" , _sName ) );
-            objMail.Parameters.Add( new OFC_MAIL_PARAMETER( "toEmail" , _sEmail ) );
-            objMail.Parameters.Add( new OFC_MAIL_PARAMETER( "toPassword" , _sPassword ) );
+            objMail.Parameters.Add( new BRAVAFEN_MAIL_PARAMETER( "toName" , _sName ) );
+            objMail.Parameters.Add( new BRAVAFEN_MAIL_PARAMETER( "toEmail" , _sEmail ) );
+            objMail.Parameters.Add( new BRAVAFEN_MAIL_PARAMETER( "toPassword" , _sPassword ) );
 
             objMail.IsHtmlEmail = true;
             objMail.AttachImages = true;

@@ -198,7 +198,7 @@ namespace MelnoNia.Core.Entities {
             return MelnoNia.Core.DAO.DAOController.DefaultManager.Database;
         }
 
-        protected override Basics.Entities.OFCXMLManager GetXMLManager() {
+        protected override PelreNor.Basics.Entities.OFCXMLManager GetXMLManager() {
             return MelnoNia.Core.XmlEntities.XmlManager.Current;
         }
 

@@ -20,12 +20,13 @@ namespace PririNor.Collections
 		}
 
 		/// <summary>
-		/// A copy of the runtime type with the same field values; the optional properties are
-		/// copied too, so the copy does not share them with this item.
+		/// A new item of the runtime type, made by its parameterless constructor, with this item's ID
+		/// and a copy of its optional properties; each subclass copies its own fields on top.
 		/// </summary>
 		public virtual GSAItem Copy()
 		{
-			GSAItem objCopy = (GSAItem) this.MemberwiseClone();
+			GSAItem objCopy = (GSAItem) Activator.CreateInstance(GetType(), true);
+			objCopy._iID = _iID;
 			if (_htOptionalProperties != null)
 				objCopy._htOptionalProperties = (Hashtable) _htOptionalProperties.Clone();
 			return objCopy;

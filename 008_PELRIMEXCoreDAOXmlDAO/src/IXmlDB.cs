@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System;
 using System.Xml;
-using PELRIMEX.Core.Types;
 
 namespace PELRIMEX.Core.DAO.XmlDAO
 {

@@ -21,7 +21,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// </summary>
         private const string CONST_S_ROOT_ITEM_PARENT_IDENTIFIER = "*_*PARENT*_*";
 
-        public SingleMultiLevelXmlDB(string sXmlPath, string sRootTag, XmlTagType[] arrItemTag)
+        public SingleMultiLevelXmlDB(string sXmlPath, string sRootTag, params XmlTagType[] arrItemTag)
         {
             _mapItemTagByName = new Dictionary<string, XmlTagType>(StringComparer.InvariantCultureIgnoreCase);
             _sXmlPath = sXmlPath;
@@ -76,6 +76,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 objWriter.Formatting = Formatting.Indented;
                 objWriter.WriteStartDocument();
+                // The root element is opened here and closed by the WriteEndElement after the
+                // if/else, around both the merged and the new items.
+                objWriter.WriteStartElement(_sRootTag);
                 // When the file already exists, its contents are streamed and merged with the
                 // pending changes. Otherwise only the new items are written, starting from the
                 // root's pending children.
@@ -90,10 +93,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 else
                 {
                     int iCount = 0;
-                    // No root start element is written on this path, so the top-level items become
-                    // the document element. The WriteEndElement after this if/else then closes the
-                    // last open element. Writing more than one top-level item here produces more
-                    // than one root element.
                     WriteNewChildren(null, GetRootChangedChildrenNodes(), objWriter, ref iCount);
                 }
                 objWriter.WriteEndElement();

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Rule;
 using PELRIMEX.Requirements;
 
 #endregion

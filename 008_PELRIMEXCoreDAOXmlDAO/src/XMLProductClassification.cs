@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Rule;
 using PELRIMEX.Requirements;
 
 #endregion

@@ -14,8 +14,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
     {
         #region constants
 
-        private const string CONST_S_XML_FAVORITES_ROOTPATH = @"PelreNor\PELRIMEX\Favorites";
-        private const string CONST_S_XML_TYPICALS_ROOTPATH = @"PelreNor\PELRIMEX\Typicals";
+        private static readonly string CONST_S_XML_FAVORITES_ROOTPATH = Path.Combine("PelreNor", "PELRIMEX", "Favorites");
+        private static readonly string CONST_S_XML_TYPICALS_ROOTPATH = Path.Combine("PelreNor", "PELRIMEX", "Typicals");
         /// <summary>
         /// Passed to the favorites reader as its check period; the unit is whatever that reader
         /// expects.

@@ -69,9 +69,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         string sValue = objExtendedPropNode.Attributes["value"] != null ? objExtendedPropNode.Attributes["value"].Value : string.Empty;
 
                         // Type names are compared case-insensitively with the enum member names,
-                        // so "int", "Int" and "INT" all match. Each branch ends with continue, so
-                        // only the first match is used.
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Int.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        // so "integer", "Integer" and "INTEGER" all match. Each branch ends with
+                        // continue, so only the first match is used.
+                        if (sPropTypeName.Equals(ExtendedPropertyType.Integer.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             int iVal = 0;
                             // TryParse uses the current culture and leaves 0 on failure, so "abc"
@@ -80,7 +80,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                             objLibrary.GenericExtendedProperties.CreateExtendedProperty(sPropID, iVal);
                             continue;
                         }
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Bool.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (sPropTypeName.Equals(ExtendedPropertyType.Boolean.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             bool bVal = false;
                             // bool.TryParse accepts only "True" or "False" in any case; "1" or
@@ -89,12 +89,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                             objLibrary.GenericExtendedProperties.CreateExtendedProperty(sPropID, bVal);
                             continue;
                         }
-                        if (sPropTypeName.Equals(ExtendedPropertyType.String.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (sPropTypeName.Equals(ExtendedPropertyType.Text.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             objLibrary.GenericExtendedProperties.CreateExtendedProperty(sPropID, sValue);
                             continue;
                         }
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Double.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (sPropTypeName.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             double dblVal = 0.0;
                             // The current culture decides the decimal separator, so "1.5" may not
@@ -151,7 +151,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
                         // Decimal values are stored as double, parsed the same way as the Double
                         // branch.
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Decimal.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (sPropTypeName.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             double dVal = 0.0;
                             double.TryParse(sValue, out dVal);
@@ -161,7 +161,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
                         // A layer property with no child node matches no branch and creates no
                         // property at all, and neither does an unknown type name.
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Layer.ToString(), StringComparison.InvariantCultureIgnoreCase) && objExtendedPropNode.FirstChild != null)
+                        if (sPropTypeName.Equals(ExtendedPropertyType.LayerList.ToString(), StringComparison.InvariantCultureIgnoreCase) && objExtendedPropNode.FirstChild != null)
                         {
                             XmlNode objLayers = objExtendedPropNode.FirstChild;
 

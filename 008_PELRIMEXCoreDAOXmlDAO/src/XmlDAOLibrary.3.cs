@@ -4,21 +4,12 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.IO;
-using PELRIMEX.Core.Extensions;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.Transversal;
-using PELRIMEX.Core.Localized;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Requirements;
-using PELRIMEX.Core.Enumerations;
-using PELRIMEX.Core.Utilities;
-using PELRIMEX.Core.Utils.IOHelper;
 using PELRIMEX.Core.Utils.IOLongPaths;
-using PELRIMEX.Core.XML;
 using PELRIMEX.Core.DAO;
-using PELRIMEX.Core.DAO.CSVDAO;
-using PELRIMEX.Core.Exceptions;
 
 namespace PELRIMEX.Core.DAO.XmlDAO
 {
@@ -253,7 +244,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             // The library path ends in "Extended\Properties" under the library common folder. The
             // author path is instead built by the service manager with the "Extended" name.
-            string sComputedFolderPath = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objLibrary), string.Format(@"{0}\Properties", "Extended"));
+            string sComputedFolderPath = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objLibrary), Path.Combine("Extended", "Properties"));
             string sFilename = Sanitize(String.Format("{0}.xml", objCategory.Identifier));
             string sExtendedPropertyFilename = ZlpPathHelper.Combine(sComputedFolderPath, sFilename);
             return sExtendedPropertyFilename;
@@ -331,7 +322,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         private void DoReadExtendedPropertiesManager(IEDITABLE_PRODUCT objProduct)
         {
-            string sComputedFolderPath = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), string.Format(@"{0}\Properties", "Extended"));
+            string sComputedFolderPath = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), Path.Combine("Extended", "Properties"));
             // Product values are kept in a database split into several files keyed by the "pn"
             // attribute. The part number selects the node.
             SplittedSingleDepthXmlDB objSplitDB = new SplittedSingleDepthXmlDB(sComputedFolderPath, CONST_S_PRODUCTS_EP_FILENAME_FORMAT, 2, CONST_S_ROOT_TAG_PRODUCT_EP, CONST_S_TAG_PRODUCT_EP, "pn");
@@ -387,7 +378,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     object objValue = objEP.DefaultValue;
                     switch (objEP.Type)
                     {
-                        case ExtendedPropertyType.String:
+                        case ExtendedPropertyType.Text:
                             objValue = AXmlDB.GetStringAttribute(objChildNode, "Value");
                             break;
                         case ExtendedPropertyType.Integer:
@@ -396,10 +387,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         case ExtendedPropertyType.List:
                             objValue = AXmlDB.GetStringAttribute(objChildNode, "Value");
                             break;
-                        case ExtendedPropertyType.Double:
+                        case ExtendedPropertyType.Float:
                             objValue = AXmlDB.GetDoubleAttribute(objChildNode, "Value");
                             break;
-                        case ExtendedPropertyType.Datetime:
+                        case ExtendedPropertyType.Date:
                             objValue = AXmlDB.GetDatetimeAttribute(objChildNode, "Value");
                             break;
                         case ExtendedPropertyType.Boolean:
@@ -485,7 +476,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // Every product node in the products database is visited, and the attribute changes
             // are only written to disk by the Commit call after the loop. An exception thrown
             // inside the delegate therefore leaves the files unchanged.
-            objProductDB.ExecuteOnAllNodes(delegate(XmlNode objNode)
+            objProductDB.ExecuteOnAllNodes(delegate(XmlNode objNode, IList<XmlReader> lstParentReaders)
             {
                 // Every product node is expected to have a "pn" attribute. Without it, this line
                 // throws before any graphics element of that product is looked at.

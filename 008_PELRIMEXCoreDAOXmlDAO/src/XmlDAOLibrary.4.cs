@@ -7,16 +7,9 @@ using System.Xml;
 using System.Text.RegularExpressions;
 
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.DTO;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.Reports;
-using PELRIMEX.Core.WEBConfigurationService;
 using PELRIMEX.Core.Utils.IOLongPaths;
-using PELRIMEX.Core.ImportExport;
-using PELRIMEX.Core.ImportExport.Objects;
-using PELRIMEX.Core.ImportExport.ServerObjects;
-using PELRIMEX.Core.Revit2013Configuration;
 
 #endregion using
 

@@ -3,13 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using PELRIMEX.Core.DAO.Exceptions;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Enums;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Core.Utils.IOLongPaths;
-using PELRIMEX.Core.Operations;
 using PELRIMEX.Core.Requirements;
 using System.IO;
 
@@ -353,8 +351,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             public XmlAuthor(ILOCATION objLocation)
             {
                 _objLocation = objLocation;
-                _enAngleUnit = AngleUnitType.Degree;
-                _enScalehUnit =  ScaleUnitType.Milimeter;
+                _enAngleUnit = AngleUnitType.Degrees;
+                _enScalehUnit =  ScaleUnitType.Millimeters;
 
                 // Each author owns its own extended properties manager, which keeps a back
                 // reference to this author.

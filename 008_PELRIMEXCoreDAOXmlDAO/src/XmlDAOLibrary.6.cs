@@ -1,11 +1,7 @@
 namespace PELRIMEX.Core.DAO.XmlDAO
 {
     using PELRIMEX.Core.Entities;
-    using PELRIMEX.Core.Persistence;
     using PELRIMEX.Core.Requirements;
-    using PELRIMEX.Core.Utilities;
-    using PELRIMEX.Core.XML;
-    using PELRIMEX.Core.XML.LibraryFormat;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -475,8 +471,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 // Location is taken from the author once; later changes to the author's location
                 // are not seen here.
                 _objLocation = objAuthor.Location;
-                _enAngleUnit = AngleUnitType.Degree;
-                _enScaleUnit = ScaleUnitType.Inch;
+                _enAngleUnit = AngleUnitType.Degrees;
+                _enScaleUnit = ScaleUnitType.Inches;
 
                 _objExtendedProperties = new XMLExtendedPropertiesManager(this);
                 _objGenericExtendedProperties = new GENERIC_EXTENDED_PROPERTIES_MANAGER();

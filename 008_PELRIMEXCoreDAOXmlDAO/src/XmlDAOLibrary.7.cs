@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELRIMEX.Core.Constants;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Entities.Decorators;
-using PELRIMEX.Core.PELRIMEX;
-using PELRIMEX.Core.PlugIns;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.Utilities;
 using PELRIMEX.Requirements;
 
 namespace PELRIMEX.Core.DAO.XmlDAO

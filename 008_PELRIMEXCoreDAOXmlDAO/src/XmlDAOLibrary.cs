@@ -1,11 +1,6 @@
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Interfaces;
-using PELRIMEX.Core.PropertiesHelpers;
 using PELRIMEX.Core.Requirements;
 using PELRIMEX.Core.Services;
-using PELRIMEX.Core.Utilities;
-using PELRIMEX.Core.Utilities.IntersectionObjects;
-using PELRIMEX.Core.Utilities.Migration;
 using PELRIMEX.Requirements;
 using System;
 using System.Collections.Generic;
@@ -419,7 +414,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                 // Type names are compared to the enum names without regard to
                                 // case, so "integer" and "INTEGER" both match. Types that match no
                                 // branch are ignored.
-                                if (sPropTypeValue.Equals(ExtendedPropertyType.INTEGER.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                if (sPropTypeValue.Equals(ExtendedPropertyType.Integer.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     int iValue = 0;
                                     // TryParse results are not checked, so unparsable text becomes
@@ -427,17 +422,17 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                     int.TryParse(sValue, out iValue);
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, iValue);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.BOOLEAN.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                else if (sPropTypeValue.Equals(ExtendedPropertyType.Boolean.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     bool bValue = false;
                                     bool.TryParse(sValue, out bValue);
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, bValue);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.STRING.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                else if (sPropTypeValue.Equals(ExtendedPropertyType.Text.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, sValue);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.DOUBLE.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                else if (sPropTypeValue.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     double dValue = 0.0;
                                     // double.TryParse uses the current culture here, so "1.5" and
@@ -446,7 +441,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                     double.TryParse(sValue, out dValue);
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, dValue);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.LIST_STRING.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                else if (sPropTypeValue.Equals(ExtendedPropertyType.GenericProperty.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     // List properties need category, defaultValue,
                                     // defaultValueIndex, isOnlySuggested, name and order. If any
@@ -491,7 +486,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                     //Insert the new property into the list.
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, oNewExternalProperty);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.QUANTITY_DOUBLE.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                else if (sPropTypeValue.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     double dValue = 0.0;
                                     // Quantity values are stored as plain doubles, parsed the same

@@ -14,7 +14,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
     {
         private const string CONST_S_TYPICALS_PROJECT_FILENAME_FORMAT = "{0}.typ.pelrimex";
         private const string CONST_S_TYPICALS_PREVIEW_FILENAME_FORMAT = "{0}.typ.img";
-        private const string CONST_S_PATH_LIBRARY_COMMON_TYPICALS = "typicals";
+        private const string CONST_S_PATH_LIBRARY_COMMON_TYPICALS = "Typicals";
 
         protected IProjectManager _objProjectManager;
         private ILibraryTypicalFactory _objLibraryTypicalFactory;

@@ -39,9 +39,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO {
             // Access at the default of a new item.
             string sAccess = AXmlDB.GetStringAttribute (objSourceNode, CONST_S_ATT_LOCATION_ACCESS).ToLower ();
             if (sAccess.Equals (CONST_S_LOCATION_ACCCESS_READ_VALUE))
-                objLocation.Access = LocationAccess.READ;
+                objLocation.Access = LocationAccess.Read;
             else if (sAccess.Equals (CONST_S_LOCATION_ACCCESS_READWRITE_VALUE))
-                objLocation.Access = LocationAccess.READ_WRITE;
+                objLocation.Access = LocationAccess.ReadWrite;
 
             // A location with no active attribute is treated as active.
             objLocation.IsActive = AXmlDB.GetOptionalBooleanAttribute (objSourceNode, CONST_S_ATT_LOCATION_ACTIVE, true);
@@ -70,9 +70,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO {
 
             // An access value other than the two known ones leaves any stored access attribute as
             // it was.
-            if (objAccess == LocationAccess.READ)
+            if (objAccess == LocationAccess.Read)
                 AXmlDB.SetStringAttribute (objTargetNode, CONST_S_ATT_LOCATION_ACCESS, CONST_S_LOCATION_ACCCESS_READ_VALUE);
-            else if (objAccess == LocationAccess.READ_WRITE)
+            else if (objAccess == LocationAccess.ReadWrite)
                 AXmlDB.SetStringAttribute (objTargetNode, CONST_S_ATT_LOCATION_ACCESS, CONST_S_LOCATION_ACCCESS_READWRITE_VALUE);
 
             // bool.ToString writes "True" or "False".
@@ -116,7 +116,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO {
                 // The main location is the first read-write entry in file order. IsActive is not
                 // checked, so an inactive read-write location can still be returned. Returns null
                 // when no entry is read-write.
-                if (objLocation.Access == LocationAccess.READ_WRITE)
+                if (objLocation.Access == LocationAccess.ReadWrite)
                     return objLocation;
             }
 

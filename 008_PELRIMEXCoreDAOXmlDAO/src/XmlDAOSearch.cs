@@ -34,7 +34,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
       private const String CONST_S_INDEX_RFA_INFO   = "RFA";
       private const String CONST_S_INDEX_RVT_INFO   = "RVT";
       private const String CONST_S_TYPICALS_TYPE_IDENTIFIER = "TYPICAL";
-      private const String CONST_S_INDEX_CACHE_FOLDER = @"pelrenor\Common\LibIndexes";
+      private static readonly String CONST_S_INDEX_CACHE_FOLDER = Path.Combine("pelrenor", "Common", "LibIndexes");
 
       public XmlDAOSearch( ILOCATION objLocation, ILibraryDAO objLibraryDAO, ILibraryTypicalDAO objLibraryTypicalDAO ) : base( objLocation )
       {
@@ -155,7 +155,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
          try { sbNewLines.Append( this.FormatString( objTypical.Project ) + " " ); }
          catch { /* No Projects */ }
          sbNewLines.AppendLine();
-         sbNewLines.Append( FormatString( objTypical.Description ) + " " );         
+         sbNewLines.Append( FormatString( ((ITypical)objTypical).Description ) + " " );         
          sbNewLines.AppendLine();
          sbNewLines.AppendLine();
          return sbNewLines.ToString();

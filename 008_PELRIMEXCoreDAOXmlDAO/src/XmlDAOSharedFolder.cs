@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Plugins.Interface;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Core.Entities.Search;
 using System.IO;
@@ -18,17 +17,17 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <summary>
         /// relative path of the file in which the Shared Folder data is going to be stored.
         /// </summary>
-        private const string CONST_S_SHARED_FOLDER_LOCATION_PATH = @"{0}\SharedFolders\folders.xml";
+        private static readonly string CONST_S_SHARED_FOLDER_LOCATION_PATH = Path.Combine("{0}", "SharedFolders", "folders.xml");
 
         /// <summary>
         /// Path to save the user preferences.
         /// </summary>
-        private const string CONST_S_SHARED_FOLDER_USER_PATH = @"{0}\pelrenor\pelrimex\sharedfolders\folders.xml";
+        private static readonly string CONST_S_SHARED_FOLDER_USER_PATH = Path.Combine("{0}", "pelrenor", "pelrimex", "sharedfolders", "folders.xml");
 
         /// <summary>
         /// Path relative to the Locations base folder where the Shared Smart Searches are going to be stored.
         /// </summary>
-        private const string CONST_S_SHARED_SMART_SEARCH_PATH = @"{0}\SharedFolders\SmartSearch\";
+        private static readonly string CONST_S_SHARED_SMART_SEARCH_PATH = Path.Combine("{0}", "SharedFolders", "SmartSearch") + Path.DirectorySeparatorChar;
 
         private const string CONST_S_NUMBER_COLUMN = "number";
 
@@ -562,7 +561,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                             // creates the shared search with a null search.
                             if (sSearchType.Equals("All") || sSearchType.Equals("Any"))
                             {
-                                objTempSearch = objSearchServices.SearchAllConditions(lstTempConditions, SearchGraphicFilter.Instances);
+                                objTempSearch = objSearchServices.SearchAllConditions(lstTempConditions, SearchGraphicFilter.Any);
                             }
                             else
                             {

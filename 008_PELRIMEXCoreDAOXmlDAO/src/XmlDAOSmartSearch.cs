@@ -25,12 +25,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		/// The first placeholder is the user data folder, which already ends in a backslash, and
 		/// the second is the location number, so each location gets its own SmartSearch folder.
 		/// </summary>
-		const string CONST_S_SMART_SEARCH_FOLDER = "{0}{1}\\SmartSearch\\";
+		static readonly string CONST_S_SMART_SEARCH_FOLDER = Path.Combine("{0}{1}", "SmartSearch") + Path.DirectorySeparatorChar;
 		/// <summary>
 		/// The placeholder is the LocalApplicationData path, which has no trailing backslash, so
 		/// this format adds the separator itself.
 		/// </summary>
-		const string CONST_S_USER_DATA_FOLDER = "{0}\\pelrenor\\pelrimex\\userdata\\";
+		static readonly string CONST_S_USER_DATA_FOLDER = Path.Combine("{0}", "pelrenor", "pelrimex", "userdata") + Path.DirectorySeparatorChar;
 
 		const string CONST_S_TYPE_COLUMN = "type";
 		const string CONST_S_NAME_COLUMN = "name";
@@ -321,7 +321,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 					// gives a null search, but the smart search is still added.
 					if (sType.Equals("All") || sType.Equals("Any"))
 					{
-						objSearch = objSearchServices.SearchAllConditions(lstConds, SearchGraphicFilter.ACTIVE);
+						objSearch = objSearchServices.SearchAllConditions(lstConds, SearchGraphicFilter.Any);
 					}
 					else
 					{

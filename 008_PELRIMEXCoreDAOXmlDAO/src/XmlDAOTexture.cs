@@ -130,7 +130,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
 			Dictionary<string, string> mapAttributes = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
 			mapAttributes[CONST_S_ATT_AUTHOR_NUMBER] = objAuthor.Number;
-			mapAttributes[CONST_S_ATT_METADATA_DATE] = ConvertDateToString(objTexturesInfo.MetadataDateUTC);
+			mapAttributes[CONST_S_ATT_METADATA_DATE] = AXmlDB.ConvertDateToString(objTexturesInfo.MetadataDateUTC);
 			mapAttributes[CONST_S_ATT_TEXTURES_COUNT] = objTexturesInfo.TexturesCount.ToString();
 
 			objInfoXmlDb.WriteRootAttributes(mapAttributes);
@@ -284,9 +284,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
 			XmlAuthorTexturesInfo objInfoObject = new XmlAuthorTexturesInfo();
 			objInfoObject.Author = objAuthor;
-			objInfoObject.MetadataDateUTC = GetDatetimeAttribute(objInfoNode, CONST_S_ATT_METADATA_DATE);
+			objInfoObject.MetadataDateUTC = AXmlDB.GetDatetimeAttribute(objInfoNode, CONST_S_ATT_METADATA_DATE);
 			// If the count attribute is missing, the count defaults to 0.
-			objInfoObject.TexturesCount = GetOptionalIntegerAttribute(objInfoNode, CONST_S_ATT_TEXTURES_COUNT, 0);
+			objInfoObject.TexturesCount = AXmlDB.GetOptionalIntegerAttribute(objInfoNode, CONST_S_ATT_TEXTURES_COUNT, 0);
 
 			//Caching performed, if enabled the item will not be overwritten
 			_mapTexturesInfoByKey.Update(objAuthor.Number, objInfoObject);

@@ -26,8 +26,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         , R_RALMETEC2013_0007
     {
 
-        private const string CONST_S_USERTAGS_ITEMS = @"\UserTags\items\";
-        private const string CONST_S_USERTAGS_TAGS = @"\UserTags\tags\";
+        private static readonly string CONST_S_USERTAGS_ITEMS = Path.Combine("UserTags", "items");
+        private static readonly string CONST_S_USERTAGS_TAGS = Path.Combine("UserTags", "tags");
 
         //Names of the files where we store userTagsForLibraryItemDB
         private const string CONST_S_PROD_NAME_FORMAT = "prod_{0}.xml";
@@ -188,7 +188,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         private string GetLibraryItemFolderPath(string sAuthorNumber, string sLibraryNumber)
         {
-            return ZlpPathHelper.Combine(_objLocation.Path, CONST_S_USERTAGS_ITEMS + sAuthorNumber + @"\" + sLibraryNumber);
+            return ZlpPathHelper.Combine(_objLocation.Path, CONST_S_USERTAGS_ITEMS, sAuthorNumber, sLibraryNumber);
         }
 
         /// <summary>

@@ -424,7 +424,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
     public AngleValue( Double dValue )
     {
       // A bare number is taken as radians.
-      _enUnitType = AngleUnitType.Radian;
+      _enUnitType = AngleUnitType.Radians;
       _dValue = dValue;
     }
     public AngleValue( Double dValue, AngleUnitType enUnitType )

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Requirements;
-using PELRIMEX.Core.PluginSystem;
 using PELRIMEX.Core.Services;
-using PELRIMEX.Core.Utilities;
 
-using PELRIMEX.Core.DAO.LocalFiles;
 
 namespace PELRIMEX.Core.DAO.XmlDAO
 {

@@ -177,8 +177,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             switch (_objExtendedProperty.Type)
             {
-                case ExtendedPropertyType.String:
-                case ExtendedPropertyType.Options:
+                case ExtendedPropertyType.Text:
+                case ExtendedPropertyType.List:
                     // String and Options values turn null into an empty string, so AsString never
                     // sees null for these types.
                     if (objValue != null)
@@ -200,14 +200,14 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         _objValue = iValue;
                     }
                     break;
-                case ExtendedPropertyType.Double:
+                case ExtendedPropertyType.Float:
                     double dValue = 0;
                     if (double.TryParse(objValue.ToString(), out dValue))
                     {
                         _objValue = dValue;
                     }
                     break;
-                case ExtendedPropertyType.DateTime:
+                case ExtendedPropertyType.Date:
                     DateTime objDate = DateTime.MinValue;
                     if (DateTime.TryParse(objValue.ToString(), out objDate))
                     {
@@ -303,21 +303,21 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             switch (_objExtendedProperty.Type)
             {
-                case ExtendedPropertyType.String:
+                case ExtendedPropertyType.Text:
                 default:
                     return this.AsString();
                 case ExtendedPropertyType.Boolean:
                     return this.AsBoolean().ToString();
-                case ExtendedPropertyType.DateTime:
+                case ExtendedPropertyType.Date:
                     DateTime objValue = this.AsDateTime();
                     // Dates are written in UTC as yyyyMMddHHmmss, for example 2020-03-05 14:07:09
                     // UTC becomes 20200305140709.
                     return objValue.ToUniversalTime().ToString("yyyyMMddHHmmss");
-                case ExtendedPropertyType.Double:
+                case ExtendedPropertyType.Float:
                     return this.AsDouble().ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 case ExtendedPropertyType.Integer:
                     return this.AsInteger().ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);                    
-                case ExtendedPropertyType.Options:
+                case ExtendedPropertyType.List:
                     // Options values are stored as strings, never as List<string>, so this returns
                     // the string form of an empty list, not the selected option.
                     return this.AsList().ToString();

@@ -1,6 +1,5 @@
 using System;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Utilities;
 
 namespace PELRIMEX.Core.DAO.XmlDAO
 {
@@ -37,7 +36,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             _objAuthor = objAuthor;
             _sNumber = sNumber;
             _objMaterialType = MaterialType.Other;
-            _objMapType = TextureMapType.DIFFUSE_COATING_AND_REFLECTION;
+            _objMapType = TextureMapType.Default;
             // Classes and all the attribute data objects start null. Callers have to check them
             // before use.
             _sClasses = null;

@@ -12,7 +12,7 @@ namespace PELRIMEX.IO.File.Util {
         private int _iPrecision;
 
         //default
-        private static ScaleUnitType _objDefaultType = ScaleUnitType.Meter;
+        private static ScaleUnitType _objDefaultType = ScaleUnitType.Meters;
         private static bool _bDefaultFractional = false;
         private static int _iDefaultPrecision = 2;
 

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
+using PELRIMEX.Core.Entities;
+using PELRIMEX.IO.File.Data;
+using PELRIMEX.IO.File.Data.Drawing.Operation;
+using PELRIMEX.IO.File.Data.Drawing.Shape;
+using PELRIMEX.IO.File.Parser;
+using Xunit;
+
+namespace PELRIMEX.IO.File.Tests
+{
+    public class ProjectFileTests
+    {
+        private static readonly string _sOffice = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Office.pelrimex");
+
+        [Fact]
+        public void ProjectIsParsedChangedWrittenAndReadBackEqual()
+        {
+            PELRIMEXProject objProject = PELRIMEXParser.Read(_sOffice);
+            PELRIMEXProduct objChair = objProject.FindByHandle("1A");
+
+            Assert.Equal("Office set", objProject.Name);
+            Assert.Equal(AngleUnitType.DegreeMinuteSecond, objProject.AngleUnit.Type);
+            Assert.Equal("FURN", objChair.Layer.Name);
+            Assert.Equal(1500, objChair.Transform[12]);
+            Assert.Equal("OPT2", objChair.GetProperty("finish").Value);
+            Assert.Equal(4, ((PELRIMEXPolygon)objChair.Drawing.GetShapes().Single()).PointCount);
+            Assert.Equal(450, ((PELRIMEXExtrusion)objChair.Drawing.GetOperations().Single()).Height);
+
+            objProject.RemoveProduct("2B");
+            PELRIMEXProduct objTable = new PELRIMEXProduct("TB-1", "3C", "L2", "A1");
+            objTable.AddSubProduct(new PELRIMEXProduct("CH-100", "3D", "L1", "A1"));
+            objProject.AddProduct(objTable);
+            objProject.LengthUnit.Type = ScaleUnitType.Millimeters;
+            string sFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pelrimex");
+            PELRIMEXParser.Write(objProject, sFile);
+            PELRIMEXProject objRead = PELRIMEXParser.Read(sFile);
+            System.IO.File.Delete(sFile);
+
+            Assert.Equal(new[] { "1A", "3C" }, objRead.GetProducts().Select(objProduct => objProduct.Handle).OrderBy(s => s));
+            Assert.Equal("3D", objRead.FindByHandle("3C").GetSubProducts().Single().Handle);
+            Assert.Equal(PELRIMEXParser.ToByteArray(objProject), PELRIMEXParser.ToByteArray(objRead));
+        }
+
+        [Fact]
+        public void ProjectManagerCachesProjectsAndNamesTheirLibraries()
+        {
+            Assert.NotNull(Library.Location);
+            IProjectManager objManager = new PELRIMEXParser();
+            IProject objProject = objManager.GetProject(_sOffice);
+            PELRIMEXProduct objChair = ((PELRIMEXProject)objProject).FindByHandle("1A");
+            string sCopy = Path.Combine(Library.Root, "Copy.pelrimex");
+            objManager.SaveProject(objProject, sCopy, "TY2", "Copy", "Saved copy");
+
+            Assert.Equal("Acme", objChair.Author.Name);
+            Assert.Equal("Chairs", objChair.Library.Name);
+            Assert.Same(objProject, objManager.GetProject(_sOffice));
+            Assert.Same(objProject, objManager.GetProject(sCopy));
+            objManager.Refresh();
+            Assert.NotSame(objProject, objManager.GetProject(_sOffice));
+            Assert.Equal("Saved copy", objManager.GetProject(sCopy).Description);
+            Assert.Null(objManager.GetProject(Path.Combine(Library.Root, "missing.pelrimex")));
+        }
+    }
+}

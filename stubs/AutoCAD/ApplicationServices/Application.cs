@@ -3,11 +3,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
 {
     public static class Application
     {
-        private static readonly DocumentCollection _objDocumentManager = new DocumentCollection();
-
         public static DocumentCollection DocumentManager
         {
-            get { return _objDocumentManager; }
+            get { return Core.Application.DocumentManager; }
         }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in only (no such type in the CAD program): what the CAD program does with a managed add-in.
 // It loads the add-in's assemblies, registers their [CommandMethod]s, calls each start class's
-// Initialize, runs the commands typed on the command line and calls Terminate at the end.
+// Initialize, runs the commands typed on the command line and calls Terminate at the end. Two of the
+// CAD program's own commands are built in: NEW (a new, empty drawing) and LIST (prints the selected
+// entities, so a run's result can be read).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -92,7 +94,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
             MethodInfo objMethod;
             if (!_dicCommands.TryGetValue(sName, out objMethod))
             {
-                Console.Out.WriteLine("Unknown command \"{0}\".  Press F1 for help.", sName.ToUpperInvariant());
+                if (!ExecuteBuiltIn(sName))
+                {
+                    Console.Out.WriteLine("Unknown command \"{0}\".  Press F1 for help.", sName.ToUpperInvariant());
+                }
                 return;
             }
             object objTarget = null;
@@ -109,6 +114,29 @@ namespace Autodesk.AutoCAD.ApplicationServices
             {
                 // The CAD program reports an exception that leaves a command and goes on.
                 Console.Out.WriteLine("Unhandled exception in {0}: {1}", sName.ToUpperInvariant(), objException.InnerException);
+            }
+        }
+
+        private static bool ExecuteBuiltIn(string sName)
+        {
+            switch (sName.ToUpperInvariant())
+            {
+                case "NEW":
+                    Application.DocumentManager.NewDrawing();
+                    return true;
+                case "LIST":
+                    Document objDocument = Application.DocumentManager.MdiActiveDocument;
+                    EditorInput.PromptSelectionResult objSelection = objDocument.Editor.GetSelection(new EditorInput.PromptSelectionOptions(), null);
+                    if (objSelection.Status == EditorInput.PromptStatus.OK)
+                    {
+                        foreach (DatabaseServices.ObjectId id in objSelection.Value.GetObjectPelrimex())
+                        {
+                            Console.Out.WriteLine(((DatabaseServices.Entity)id.Target).Describe());
+                        }
+                    }
+                    return true;
+                default:
+                    return false;
             }
         }
 

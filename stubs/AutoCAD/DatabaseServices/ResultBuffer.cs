@@ -1,0 +1,96 @@
+// Stand-in for the CAD program's managed API: typed values (DXF group code and value) and lists of
+// them, as Xrecords, extended data and selection filters hold them.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    /// <summary>
+    /// DXF group codes.
+    /// </summary>
+    public enum DxfCode
+    {
+        Operator = -4,
+        Start = 0,
+        Text = 1,
+        BlockName = 2,
+        LayerName = 8,
+        Int16 = 70,
+        Bool = 290,
+        SoftPointerId = 330,
+        HardPointerId = 340,
+        ExtendedDataRegAppName = 1001,
+        ExtendedDataXCoordinate = 1011
+    }
+
+    public struct TypedValue
+    {
+        private readonly short _iTypeCode;
+        private readonly object _objValue;
+
+        public TypedValue(int typeCode, object value)
+        {
+            _iTypeCode = (short)typeCode;
+            _objValue = value;
+        }
+
+        public short TypeCode
+        {
+            get { return _iTypeCode; }
+        }
+
+        public object Value
+        {
+            get { return _objValue; }
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is TypedValue && ((TypedValue)obj)._iTypeCode == _iTypeCode && Equals(((TypedValue)obj)._objValue, _objValue);
+        }
+
+        public override int GetHashCode()
+        {
+            return _iTypeCode ^ (_objValue == null ? 0 : _objValue.GetHashCode());
+        }
+
+        public override string ToString()
+        {
+            return "(" + _iTypeCode + "," + _objValue + ")";
+        }
+    }
+
+    public class ResultBuffer : Runtime.DisposableWrapper, IEnumerable<TypedValue>
+    {
+        private readonly List<TypedValue> _lstValues = new List<TypedValue>();
+
+        public ResultBuffer()
+        {
+        }
+
+        public ResultBuffer(params TypedValue[] values)
+        {
+            _lstValues.AddRange(values);
+        }
+
+        public void Add(TypedValue value)
+        {
+            _lstValues.Add(value);
+        }
+
+        public TypedValue[] AsArray()
+        {
+            return _lstValues.ToArray();
+        }
+
+        public IEnumerator<TypedValue> GetEnumerator()
+        {
+            return _lstValues.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD program's managed API: what can be drawn (the drawing's objects).
+namespace Autodesk.AutoCAD.GraphicsInterface
+{
+    public abstract class Drawable : Runtime.RXObject
+    {
+    }
+}

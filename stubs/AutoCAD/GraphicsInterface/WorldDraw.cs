@@ -1,0 +1,95 @@
+// Stand-in for the CAD program's managed API: what a jig draws with. The stand-in shows no
+// graphics: the geometry keeps count of what is drawn and of the model transforms pushed.
+using System.Collections.Generic;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.GraphicsInterface
+{
+    public class WorldDraw
+    {
+        private readonly WorldGeometry _objGeometry = new WorldGeometry();
+
+        internal WorldDraw()
+        {
+        }
+
+        public WorldGeometry Geometry
+        {
+            get { return _objGeometry; }
+        }
+
+        public bool RegenAbort
+        {
+            get { return false; }
+        }
+    }
+
+    public abstract class Geometry
+    {
+        private readonly Stack<Matrix3d> _stkTransforms = new Stack<Matrix3d>();
+
+        internal int DrawnCount { get; private set; }
+
+        public bool Draw(Drawable value)
+        {
+            DrawnCount++;
+            return true;
+        }
+
+        public bool PushModelTransform(Matrix3d matrix)
+        {
+            _stkTransforms.Push(matrix);
+            return true;
+        }
+
+        public bool PopModelTransform()
+        {
+            if (_stkTransforms.Count == 0)
+            {
+                return false;
+            }
+            _stkTransforms.Pop();
+            return true;
+        }
+    }
+
+    public class WorldGeometry : Geometry
+    {
+        internal WorldGeometry()
+        {
+        }
+    }
+
+    public struct FontDescriptor
+    {
+        public FontDescriptor(string typeFace, bool bold, bool italic, int characterSet, int pitchAndFamily)
+        {
+            TypeFace = typeFace;
+            Bold = bold;
+            Italic = italic;
+            CharacterSet = characterSet;
+            PitchAndFamily = pitchAndFamily;
+        }
+
+        internal string TypeFace { get; private set; }
+        internal bool Bold { get; private set; }
+        internal bool Italic { get; private set; }
+        public int CharacterSet { get; private set; }
+        public int PitchAndFamily { get; private set; }
+    }
+
+    public enum VisualStyleType
+    {
+        Basic = 7
+    }
+
+    public class VisualStyle
+    {
+        public VisualStyle(VisualStyleType type)
+        {
+            Type = type;
+        }
+
+        internal VisualStyleType Type { get; private set; }
+    }
+}

@@ -1,6 +1,4 @@
 using System;
-using PELRIMEX.Utility;
-using PelreNor.Utilities.Utils;
 
 namespace PELRIMEX.Common.Interface
 {

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using PELRIMEX.Utility;
-using PelreNor.Utilities.Utils;
 
 namespace PELRIMEX.Common.Interface
 {

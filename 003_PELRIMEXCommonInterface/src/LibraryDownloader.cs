@@ -5,7 +5,6 @@ using PELRIMEX.Core.Entities;
 using System.IO;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Common.Interface.Services;
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace PELRIMEX.Common.Interface
 {

@@ -35,18 +35,18 @@ namespace PELRIMEX.Common.Interface {
             LibraryDownloader objDownloader = new LibraryDownloader(objInfo);
             try
             {
-                objDownloader.OnDownloadProgressChanged += new global::PELRIMEX.Core.Entities.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
-                objDownloader.OnDownloadFailed += new global::PELRIMEX.Core.Entities.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
-                objDownloader.OnDownloadFinished += new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFinished);
-                objDownloader.OnDecompressProgressChanged += new global::PELRIMEX.Core.Entities.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
-                objDownloader.OnDecompressFailed += new global::PELRIMEX.Core.Entities.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
-                objDownloader.OnDecompressFinished += new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDecompressFinished);
-                this._objDownloaderExtension.OnDownloadProgressChanged += new global::PELRIMEX.Core.Entities.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
-                this._objDownloaderExtension.OnDownloadFailed += new global::PELRIMEX.Core.Entities.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
-                this._objDownloaderExtension.OnDownloadFinished += new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFinished);
-                this._objDownloaderExtension.OnDecompressProgressChanged += new global::PELRIMEX.Core.Entities.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
-                this._objDownloaderExtension.OnDecompressFailed += new global::PELRIMEX.Core.Entities.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
-                this._objDownloaderExtension.OnDecompressFinished += new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDecompressFinished);
+                objDownloader.OnDownloadProgressChanged += new global::PELRIMEX.Common.Interface.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
+                objDownloader.OnDownloadFailed += new global::PELRIMEX.Common.Interface.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
+                objDownloader.OnDownloadFinished += new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFinished);
+                objDownloader.OnDecompressProgressChanged += new global::PELRIMEX.Common.Interface.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
+                objDownloader.OnDecompressFailed += new global::PELRIMEX.Common.Interface.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
+                objDownloader.OnDecompressFinished += new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDecompressFinished);
+                this._objDownloaderExtension.OnDownloadProgressChanged += new global::PELRIMEX.Common.Interface.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
+                this._objDownloaderExtension.OnDownloadFailed += new global::PELRIMEX.Common.Interface.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
+                this._objDownloaderExtension.OnDownloadFinished += new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFinished);
+                this._objDownloaderExtension.OnDecompressProgressChanged += new global::PELRIMEX.Common.Interface.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
+                this._objDownloaderExtension.OnDecompressFailed += new global::PELRIMEX.Common.Interface.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
+                this._objDownloaderExtension.OnDecompressFinished += new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDecompressFinished);
                 bool bResult = this._objLocationToInstallTo.Manager.LibraryServices.DownloadLibrary(objInfo.AuthorNumber, objInfo.LibraryNumber, objDownloader);
                 if (bResult)
                 {
@@ -56,18 +56,18 @@ namespace PELRIMEX.Common.Interface {
             }
             finally
             {
-                objDownloader.OnDownloadProgressChanged -= new global::PELRIMEX.Core.Entities.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
-                objDownloader.OnDownloadFailed -= new global::PELRIMEX.Core.Entities.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
-                objDownloader.OnDownloadFinished -= new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFinished);
-                objDownloader.OnDecompressProgressChanged -= new global::PELRIMEX.Core.Entities.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
-                objDownloader.OnDecompressFailed -= new global::PELRIMEX.Core.Entities.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
-                objDownloader.OnDecompressFinished -= new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDecompressFinished);
-                this._objDownloaderExtension.OnDownloadProgressChanged -= new global::PELRIMEX.Core.Entities.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
-                this._objDownloaderExtension.OnDownloadFailed -= new global::PELRIMEX.Core.Entities.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
-                this._objDownloaderExtension.OnDownloadFinished -= new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFinished);
-                this._objDownloaderExtension.OnDecompressProgressChanged -= new global::PELRIMEX.Core.Entities.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
-                this._objDownloaderExtension.OnDecompressFailed -= new global::PELRIMEX.Core.Entities.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
-                this._objDownloaderExtension.OnDecompressFinished -= new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDecompressFinished);
+                objDownloader.OnDownloadProgressChanged -= new global::PELRIMEX.Common.Interface.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
+                objDownloader.OnDownloadFailed -= new global::PELRIMEX.Common.Interface.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
+                objDownloader.OnDownloadFinished -= new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFinished);
+                objDownloader.OnDecompressProgressChanged -= new global::PELRIMEX.Common.Interface.ProgressChangedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadProgressChanged);
+                objDownloader.OnDecompressFailed -= new global::PELRIMEX.Common.Interface.ProgressFailedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDownloadFailed);
+                objDownloader.OnDecompressFinished -= new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<LibraryDownloadInfo>(this.objLibraryDownloader_OnDecompressFinished);
+                this._objDownloaderExtension.OnDownloadProgressChanged -= new global::PELRIMEX.Common.Interface.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
+                this._objDownloaderExtension.OnDownloadFailed -= new global::PELRIMEX.Common.Interface.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
+                this._objDownloaderExtension.OnDownloadFinished -= new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFinished);
+                this._objDownloaderExtension.OnDecompressProgressChanged -= new global::PELRIMEX.Common.Interface.ProgressChangedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadProgressChanged);
+                this._objDownloaderExtension.OnDecompressFailed -= new global::PELRIMEX.Common.Interface.ProgressFailedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDownloadFailed);
+                this._objDownloaderExtension.OnDecompressFinished -= new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<ExtendedMetadataDownloadInfo>(this.objExtensionDownloader_OnDecompressFinished);
             }
         }
 
@@ -81,7 +81,7 @@ namespace PELRIMEX.Common.Interface {
             return false;
         }
 
-        public event Core.Entities.ProgressTotalAndPartialChangedHandler<LibraryDownloader.Phase> OnProgressChanged;
+        public event ProgressTotalAndPartialChangedHandler<LibraryDownloader.Phase> OnProgressChanged;
 
         private void ReportProgressChanged(int iPctPartial)
         {
@@ -174,17 +174,17 @@ namespace PELRIMEX.Common.Interface {
 
         private const string CONST_S_LIBRARY_GRAPHIC_COMPRESSED_FILE_EXTENSION = "tar.gz";
 
-        public event global::PELRIMEX.Core.Entities.ProgressFinishedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadFinished;
+        public event global::PELRIMEX.Common.Interface.ProgressFinishedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadFinished;
 
-        public event global::PELRIMEX.Core.Entities.ProgressFailedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadFailed;
+        public event global::PELRIMEX.Common.Interface.ProgressFailedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadFailed;
 
-        public event global::PELRIMEX.Core.Entities.ProgressChangedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadProgressChanged;
+        public event global::PELRIMEX.Common.Interface.ProgressChangedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDownloadProgressChanged;
 
-        public event global::PELRIMEX.Core.Entities.ProgressFinishedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressFinished;
+        public event global::PELRIMEX.Common.Interface.ProgressFinishedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressFinished;
 
-        public event global::PELRIMEX.Core.Entities.ProgressFailedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressFailed;
+        public event global::PELRIMEX.Common.Interface.ProgressFailedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressFailed;
 
-        public event global::PELRIMEX.Core.Entities.ProgressChangedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressProgressChanged;
+        public event global::PELRIMEX.Common.Interface.ProgressChangedHandler<global::PELRIMEX.Core.Entities.IGRAPHIC_ANCESTOR> OnDecompressProgressChanged;
 
         private static FTPClient _objSharedFTPClient = new FTPClient(CONST_S_FTP_SERVER, CONST_S_FTP_USER, CONST_S_FTP_PASS);
 
@@ -288,9 +288,9 @@ namespace PELRIMEX.Common.Interface {
                 this.OnDownloadFinished(objInfo.Tag);
             }
             Compressor objCompressor = new Compressor();
-            objCompressor.ProgressFinished += new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<Compressor>(objCompressor_ProgressFinished);
-            objCompressor.ProgressChanged += new global::PELRIMEX.Core.Entities.ProgressChangedHandler<Compressor>(objCompressor_ProgressChanged);
-            objCompressor.ProgressFailed += new global::PELRIMEX.Core.Entities.ProgressFailedHandler<Compressor>(objCompressor_ProgressFailed);
+            objCompressor.ProgressFinished += new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<Compressor>(objCompressor_ProgressFinished);
+            objCompressor.ProgressChanged += new global::PELRIMEX.Common.Interface.ProgressChangedHandler<Compressor>(objCompressor_ProgressChanged);
+            objCompressor.ProgressFailed += new global::PELRIMEX.Common.Interface.ProgressFailedHandler<Compressor>(objCompressor_ProgressFailed);
             try
             {
                 objCompressor.DecompressFile(objInfo.TempDownloadFullPath, System.IO.Path.GetDirectoryName(this._sDownloadTargetFile));
@@ -301,9 +301,9 @@ namespace PELRIMEX.Common.Interface {
             }
             finally
             {
-                objCompressor.ProgressFinished -= new global::PELRIMEX.Core.Entities.ProgressFinishedHandler<Compressor>(objCompressor_ProgressFinished);
-                objCompressor.ProgressChanged -= new global::PELRIMEX.Core.Entities.ProgressChangedHandler<Compressor>(objCompressor_ProgressChanged);
-                objCompressor.ProgressFailed -= new global::PELRIMEX.Core.Entities.ProgressFailedHandler<Compressor>(objCompressor_ProgressFailed);
+                objCompressor.ProgressFinished -= new global::PELRIMEX.Common.Interface.ProgressFinishedHandler<Compressor>(objCompressor_ProgressFinished);
+                objCompressor.ProgressChanged -= new global::PELRIMEX.Common.Interface.ProgressChangedHandler<Compressor>(objCompressor_ProgressChanged);
+                objCompressor.ProgressFailed -= new global::PELRIMEX.Common.Interface.ProgressFailedHandler<Compressor>(objCompressor_ProgressFailed);
             }
         }
 

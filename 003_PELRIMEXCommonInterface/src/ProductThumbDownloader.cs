@@ -1,8 +1,5 @@
 using PELRIMEX.Common.Interface.Services;
-using PELRIMEX.Core.DbProxy;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Entities.PreORM;
-using PELRIMEX.Core.JRSS.ProxyClient;
 using PELRIMEX.Core.Utils.IOLongPaths;
 using System;
 using System.IO;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using mshtml;
 using System.Windows.Interop;
 using System.Windows.Navigation;
 using System.ComponentModel;
@@ -46,16 +45,16 @@ namespace PELRIMEX.Common.Interface
         //web
         private WebBrowser _webBrowser;
 
-        //observers
-        private mshtml.HTMLInputTextElementEvents_Event _btnTrial;
-        private mshtml.HTMLInputTextElementEvents_Event _btnTrial1;
-        private mshtml.HTMLInputTextElementEvents_Event _btnTrial2;
-        private mshtml.HTMLInputTextElementEvents_Event _btnTrial3;
+        //observers: the page's trial buttons and links, as COM objects of the browser's document
+        private dynamic _btnTrial;
+        private dynamic _btnTrial1;
+        private dynamic _btnTrial2;
+        private dynamic _btnTrial3;
 
-        private mshtml.HTMLAnchorEvents_Event _lnkTrial;
-        private mshtml.HTMLAnchorEvents_Event _lnkTrial1;
-        private mshtml.HTMLAnchorEvents_Event _lnkTrial2;
-        private mshtml.HTMLAnchorEvents_Event _lnkTrial3;
+        private dynamic _lnkTrial;
+        private dynamic _lnkTrial1;
+        private dynamic _lnkTrial2;
+        private dynamic _lnkTrial3;
 
         //window handle
         IntPtr _iHandle;
@@ -177,6 +176,38 @@ namespace PELRIMEX.Common.Interface
             this.RemoveEvents(_lnkTrial1);
             this.RemoveEvents(_lnkTrial2);
             this.RemoveEvents(_lnkTrial3);
+        }
+
+        /// <summary>
+        /// Detaches the click handler from a trial element, if the page had it.
+        /// </summary>
+        private void RemoveEvents(object objElement)
+        {
+            if (objElement == null)
+                return;
+
+            try
+            {
+                ((dynamic)objElement).onclick -= new Func<bool>(btnTrial_onclick);
+            }
+            catch (Exception exc)
+            {
+                ServiceLogger.LogError(exc);
+            }
+        }
+
+        /// <summary>
+        /// Finds an element of the loaded page by id and hooks its click to btnTrial_onclick; null
+        /// when the page has no such element.
+        /// </summary>
+        private dynamic AttachTrialEvent(dynamic objDocument, string sElementID)
+        {
+            dynamic objElement = objDocument.getElementById(sElementID);
+            if (objElement == null)
+                return null;
+
+            objElement.onclick += new Func<bool>(btnTrial_onclick);
+            return objElement;
         }
 
         private void objWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -339,6 +370,36 @@ namespace PELRIMEX.Common.Interface
         private void Window_Unloaded(object sender, RoutedEventArgs e)
         {
             this.ShutdownInterface();
+        }
+
+        /// <summary>
+        /// Once the page is in, its trial buttons (btnTrial, btnTrial1..3) and links (lnkTrial,
+        /// lnkTrial1..3) are hooked to the trial callback.
+        /// </summary>
+        private void webBrowser_LoadCompleted(object sender, NavigationEventArgs e)
+        {
+            this.RemoveTrialEvents();
+
+            dynamic objDocument = this._webBrowser.Document;
+            if (objDocument == null)
+                return;
+
+            try
+            {
+                _btnTrial = AttachTrialEvent(objDocument, "btnTrial");
+                _btnTrial1 = AttachTrialEvent(objDocument, "btnTrial1");
+                _btnTrial2 = AttachTrialEvent(objDocument, "btnTrial2");
+                _btnTrial3 = AttachTrialEvent(objDocument, "btnTrial3");
+                _lnkTrial = AttachTrialEvent(objDocument, "lnkTrial");
+                _lnkTrial1 = AttachTrialEvent(objDocument, "lnkTrial1");
+                _lnkTrial2 = AttachTrialEvent(objDocument, "lnkTrial2");
+                _lnkTrial3 = AttachTrialEvent(objDocument, "lnkTrial3");
+            }
+            catch (Exception exc)
+            {
+                ServiceLogger.LogMessage("*** ERROR: the trial buttons of the upgrade to PRO page could not be hooked. See details below.");
+                ServiceLogger.LogError(exc);
+            }
         }
 
         private void lnkWhySeeingThis_Click(object sender, RoutedEventArgs e)

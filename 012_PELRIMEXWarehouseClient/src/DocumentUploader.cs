@@ -13,7 +13,7 @@ namespace PELRIMEX.Warehouse.Client
     {
         #region UploadWorkers
 
-        private WarehouseClient _objWarehouseWS;
+        private PELRIMEXWarehouseWS.WarehouseClient _objWarehouseWS;
 
         /// <summary>
         /// A FTP client used to upload files.

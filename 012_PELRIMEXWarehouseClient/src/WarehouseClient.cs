@@ -50,6 +50,7 @@ namespace PELRIMEX.Warehouse.Client
         private ICheckNewMessagesListener[] _arrCheckNewMessagesListeners;
         private IWarehouseClientListener[] _arrWarehouseClientListeners;
         private ISendMessageListener[] _arrSendMessageListeners;
+        private IRemoveMessageListener[] _arrRemoveMessageListeners;
 
         public WarehouseClient(OFCILogger objLogger)
         {
@@ -57,6 +58,7 @@ namespace PELRIMEX.Warehouse.Client
 
             _arrWarehouseClientListeners = new IWarehouseClientListener[0];
             _arrSendMessageListeners = new ISendMessageListener[0];
+            _arrRemoveMessageListeners = new IRemoveMessageListener[0];
             _arrCheckNewMessagesListeners = new ICheckNewMessagesListener[0];
 
             // Keys are matched ignoring case, so a settings file that writes "warehouse_ws" still
@@ -229,6 +231,8 @@ namespace PELRIMEX.Warehouse.Client
             {
                 _objInbox.MoveProjectFileToInbox(objInfo.Document, objInfo.DocumentFile);
                 WarnDownloadProjectFinished(objInfo.Document);
+                if (!objInfo.LeaveMessagesOnServer)
+                    RemoveMessageFromServer(objInfo.ServiceKey, objInfo.SessionKey, objInfo.Document.MessageID);
 
                 // The position is found by IndexOf, so the list must not contain the same document
                 // twice. A repeat would resolve to its first position and loop back.
@@ -395,6 +399,83 @@ namespace PELRIMEX.Warehouse.Client
             });
         }
         #endregion
+
+        #endregion
+
+        #region Remove message
+
+        public void AddListener(IRemoveMessageListener objListener)
+        {
+            List<IRemoveMessageListener> lstListeners = new List<IRemoveMessageListener>(_arrRemoveMessageListeners);
+            lstListeners.Add(objListener);
+            _arrRemoveMessageListeners = lstListeners.ToArray();
+        }
+
+        public void RemoveListener(IRemoveMessageListener objListener)
+        {
+            List<IRemoveMessageListener> lstListeners = new List<IRemoveMessageListener>(_arrRemoveMessageListeners);
+            if (lstListeners.Remove(objListener))
+                _arrRemoveMessageListeners = lstListeners.ToArray();
+        }
+
+        /// <summary>
+        /// Once every file of the message is in the inbox, the message is removed from the server,
+        /// which removes its files there too. A failure is reported to listeners, not thrown.
+        /// </summary>
+        private void RemoveMessageFromServer(string sServiceKey, string sSessionKey, string sMessageID)
+        {
+            Message objMessage = _objInbox.GetAllMessages().Find(objInboxMessage => objInboxMessage.MessageID == sMessageID);
+            if (objMessage == null || !_objInbox.ContainsAllFiles(objMessage.Attachments))
+                return;
+            WarnRemoveMessageStarted(objMessage);
+            try
+            {
+                _objConnection.RemoveMessage(sServiceKey, sSessionKey, sMessageID);
+                WarnRemoveMessageFinished(objMessage);
+            }
+            catch (Exception exErr)
+            {
+                LogError(exErr);
+                WarnRemoveMessageFailed(objMessage);
+            }
+        }
+
+        private delegate void WarnRemoveMessageListenerHandler(IRemoveMessageListener objListener);
+        private void WarnRemoveMessageStarted(Message objMessage)
+        {
+            WarnListener((IRemoveMessageListener objListener) =>
+            {
+                objListener.RemoveMessageStarted(objMessage);
+            });
+        }
+
+        private void WarnRemoveMessageFailed(Message objMessage)
+        {
+            WarnListener((IRemoveMessageListener objListener) =>
+            {
+                objListener.RemoveMessageFailed(objMessage);
+            });
+        }
+
+        private void WarnRemoveMessageFinished(Message objMessage)
+        {
+            WarnListener((IRemoveMessageListener objListener) =>
+            {
+                objListener.RemoveMessageFinished(objMessage);
+            });
+        }
+
+        private void WarnListener(WarnRemoveMessageListenerHandler evHandler)
+        {
+            BackgroundWorker objNotifier = new BackgroundWorker();
+            objNotifier.DoWork += (sender, e) =>
+            {
+                IRemoveMessageListener[] arrListeners = (IRemoveMessageListener[])e.Argument;
+                foreach (IRemoveMessageListener objListener in arrListeners)
+                    evHandler(objListener);
+            };
+            objNotifier.RunWorkerAsync(_arrRemoveMessageListeners);
+        }
 
         #endregion
 

@@ -96,6 +96,11 @@ namespace PELRIMEX.Warehouse.Client
         {
             return _objSoapWS.IsWarehouseUser(sServiceKey, sSessionKey);
         }
+
+        public void RemoveMessage(string sServiceKey, string sSessionKey, string sMessageID)
+        {
+            _objSoapWS.RemoveMessage(sServiceKey, sSessionKey, sMessageID);
+        }
         #endregion
 
         #region IUploadListener Interface

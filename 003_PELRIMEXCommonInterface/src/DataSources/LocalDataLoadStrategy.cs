@@ -1,6 +1,5 @@
 using System;
 using PELRIMEX.Common.Interface.Models;
-using PELRIMEX.Common.Interface.Models.ViewModels;
 using PELRIMEX.Common.Interface.Classes;
 using PELRIMEX.Common.Interface.Models.Metro;
 using PELRIMEX.Common.Interface.Services;

@@ -21,7 +21,7 @@ namespace PELRIMEX.Common.Interface.DataSources
             var objPrd = objProduct.Product;
             // The relevance score of 0 is a placeholder result, used only so the product can pass
             // through the search filter.
-            var objResult = new PELRIMEX.Core.Entities.Search.ProductSearchResult(objPrd, 0.0f);
+            var objResult = new PELRIMEX.Core.Entities.Search.ProductSearchResult(objPrd, 0);
             var objGraphicResult = new PELRIMEX.Core.Entities.Search.ProductSearchResultGraphics();
             // Graphic types the product lacks stay unset, and the filter sees them as absent.
             if (objPrd.DWG2D != null)

@@ -2,8 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using PELRIMEX.Common.Interface.Models;
-using PELRIMEX.Core.ADM;
-using PELRIMEX.Utilities;
 
 namespace PELRIMEX.Common.Interface.Dialogs
 {

@@ -1,5 +1,3 @@
-using PELRIMEX.Core.DAO.Cache;
-using PELRIMEX.Core.DAO.Utilities;
 using PELRIMEX.Core.Entities;
 
 namespace PELRIMEX.Common.Interface.Models

@@ -2,7 +2,6 @@ using PELRIMEX.Common.Interface.PELRIMEXLibraryService;
 using PELRIMEX.Common.Interface.PELRIMEXRenderService;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.Entities;
-using Dynamite.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -107,7 +106,7 @@ namespace PELRIMEX.Common.Interface.Models
             List<ILIBRARY> lstLibraries = new List<ILIBRARY>();
             _objLocation.Manager.LibraryServices.LoadLibraries(lstLibraries, _objAuthor);
             _lstLibrariesModel = new ObservableCollection<ModelLibrary>();
-            lstLibraries.OrderBy("Name").ToList().ForEach(objLibrary =>
+            lstLibraries.OrderBy(objItem => objItem.Name).ToList().ForEach(objLibrary =>
             {
                 _lstLibrariesModel.Add(new ModelLibrary(this, objLibrary));
             });

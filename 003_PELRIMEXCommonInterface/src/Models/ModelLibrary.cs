@@ -4,9 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using PELRIMEX.Core.Entities;
 
-using PELRIMEX.Core.Types;
 using System.Collections;
-using PELRIMEX.Core.Types.UnitObjects;
 
 using System.IO;
 using PELRIMEX.Core.DAO;
@@ -448,7 +446,7 @@ namespace PELRIMEX.Common.Interface.Models
                     EXTENDED_PROPERTY_VALUE objValue = (EXTENDED_PROPERTY_VALUE)objExtendedPropertyValue;
                     // The type is checked before the value is cast to IGENERIC_PROPERTY, so values
                     // of other property types are never cast.
-                    if (objValue.ExtendedProperty.Type == ExtendedPropertyType.GENERIC_PROPERTY && ((IGENERIC_PROPERTY)objValue.Value).IsOnlySuggested)
+                    if (objValue.ExtendedProperty.Type == ExtendedPropertyType.GenericProperty && ((IGENERIC_PROPERTY)objValue.Value).IsOnlySuggested)
                     {
                         lstResult.Add(new GENERIC_PROPERTY((IGENERIC_PROPERTY)objValue.Value));
                     }

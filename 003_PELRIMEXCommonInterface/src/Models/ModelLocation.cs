@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Dynamite.Extensions;
 using PELRIMEX.Common.Interface.Classes;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Common.Interface.Properties;
@@ -315,9 +314,8 @@ namespace PELRIMEX.Common.Interface.Models
             {
                 _lstAuthorsModel = new ObservableCollection<ModelAuthor>();
 
-                // Authors are sorted by the Name property, using the OrderBy overload that takes a
-                // string.
-                foreach (IAUTHOR objAuthor in lstAuthors.OrderBy("Name"))
+                // Authors are sorted by the Name property.
+                foreach (IAUTHOR objAuthor in lstAuthors.OrderBy(objItem => objItem.Name))
                 {
                     _lstAuthorsModel.Add(new ModelAuthor(this, objAuthor));
                 }

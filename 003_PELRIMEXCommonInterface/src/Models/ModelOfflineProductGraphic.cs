@@ -134,7 +134,7 @@ namespace PELRIMEX.Common.Interface.Models
          _objProduct       = null;
          _objTypical       = objItem.Typical as ModelLibraryTypical;
          _sPartNumber      = objItem.Typical.Name;
-         _sDescription     = objItem.Typical.Description;
+         _sDescription     = ((ITypical)objItem.Typical).Description;
          _sFilename        = string.Empty;
          _objGraphic       = null;
          _objGraphic3D     = null;

@@ -109,7 +109,7 @@ namespace PELRIMEX.Common.Interface.Models
                 {
                     // Flags are tested one by one, so a product can contribute several entries,
                     // one per requested format it has.
-                    if ((enumGraphicFilter & SearchGraphicFilter.RFA_Symbol) == SearchGraphicFilter.RFA_Symbol)
+                    if ((enumGraphicFilter & SearchGraphicFilter.RFA) == SearchGraphicFilter.RFA)
                     {
                         if (objProduct.RFAGraphic != null)
                         {
@@ -117,7 +117,7 @@ namespace PELRIMEX.Common.Interface.Models
                         }
                     }
 
-                    if ((enumGraphicFilter & SearchGraphicFilter.RVT_Symbol) == SearchGraphicFilter.RVT_Symbol)
+                    if ((enumGraphicFilter & SearchGraphicFilter.RVT) == SearchGraphicFilter.RVT)
                     {
                         if (objProduct.RVTGraphic != null)
                         {
@@ -128,7 +128,7 @@ namespace PELRIMEX.Common.Interface.Models
                     // When all DWG bits are requested and the product has any DWG graphic, one
                     // entry carries both 2D and 3D, so such a product yields one combined entry
                     // here rather than two separate ones.
-                    if ((enumGraphicFilter & SearchGraphicFilter.DWG_Both) == SearchGraphicFilter.DWG_Both)
+                    if ((enumGraphicFilter & SearchGraphicFilter.DWG2D3D) == SearchGraphicFilter.DWG2D3D)
                     {
                         if (objProduct.DWG2DGraphic != null || objProduct.DWG3DGraphic != null)
                         {
@@ -138,7 +138,7 @@ namespace PELRIMEX.Common.Interface.Models
                         {
                             // Reached only when both DWG graphics are null, so these inner checks
                             // never add anything.
-                            if ((enumGraphicFilter & SearchGraphicFilter.DWG_2D) == SearchGraphicFilter.DWG_2D)
+                            if ((enumGraphicFilter & SearchGraphicFilter.DWG2D) == SearchGraphicFilter.DWG2D)
                             {
                                 if (objProduct.DWG2DGraphic != null)
                                 {
@@ -146,7 +146,7 @@ namespace PELRIMEX.Common.Interface.Models
                                 }
                             }
 
-                            if ((enumGraphicFilter & SearchGraphicFilter.DWG_3D) == SearchGraphicFilter.DWG_3D)
+                            if ((enumGraphicFilter & SearchGraphicFilter.DWG3D) == SearchGraphicFilter.DWG3D)
                             {
                                 if (objProduct.DWG3DGraphic != null)
                                 {
@@ -157,7 +157,7 @@ namespace PELRIMEX.Common.Interface.Models
                     }
                     else
                     {
-                        if ((enumGraphicFilter & SearchGraphicFilter.DWG_2D) == SearchGraphicFilter.DWG_2D)
+                        if ((enumGraphicFilter & SearchGraphicFilter.DWG2D) == SearchGraphicFilter.DWG2D)
                         {
                             if (objProduct.DWG2DGraphic != null)
                             {
@@ -165,7 +165,7 @@ namespace PELRIMEX.Common.Interface.Models
                             }
                         }
 
-                        if ((enumGraphicFilter & SearchGraphicFilter.DWG_3D) == SearchGraphicFilter.DWG_3D)
+                        if ((enumGraphicFilter & SearchGraphicFilter.DWG3D) == SearchGraphicFilter.DWG3D)
                         {
                             if (objProduct.DWG3DGraphic != null)
                             {

@@ -6,7 +6,6 @@ using PELRIMEX.Common.Interface.Models.Metro;
 using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows;
-using PELRIMEX.Core.Entities.SmartSearch;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Common.Interface.Services;
 

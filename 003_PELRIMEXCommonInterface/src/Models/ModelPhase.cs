@@ -1,6 +1,5 @@
 using PELRIMEX.Core;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Utilities;
 
 namespace PELRIMEX.Common.Interface.Models
 {

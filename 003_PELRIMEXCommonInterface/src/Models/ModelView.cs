@@ -1,7 +1,6 @@
 using System;
 using PELRIMEX.Core;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Utilities;
 
 namespace PELRIMEX.Common.Interface.Models
 {

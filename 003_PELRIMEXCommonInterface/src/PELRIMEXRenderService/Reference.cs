@@ -59,5 +59,8 @@ namespace PELRIMEX.Common.Interface.PELRIMEXRenderService {
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IncompleteProduct = 11,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        New = 12,
     }
 }

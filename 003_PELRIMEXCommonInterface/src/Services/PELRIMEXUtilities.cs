@@ -20,9 +20,9 @@ namespace PELRIMEX.Common.Interface.Services
 
         /// <summary>
         /// A <see cref="Dictionary`2"/> containing a mapping between the cache <see cref="string"/> (web service key + version number) and an
-        /// <see cref="PELRIMEX.Common.Interface.PELRIMEXProductsService.OFC_PRODUCT_CHANGE_LOG"/> array
+        /// <see cref="PELRIMEX.Common.Interface.PELRIMEXProductsService.BRAVAFEN_PRODUCT_CHANGE_LOG"/> array
         /// </summary>
-        private static Dictionary<string, OFC_PRODUCT_CHANGE_LOG[]> _mapProductChangeLogCache = new Dictionary<string, PELRIMEX.Common.Interface.PELRIMEXProductsService.OFC_PRODUCT_CHANGE_LOG[]>();
+        private static Dictionary<string, BRAVAFEN_PRODUCT_CHANGE_LOG[]> _mapProductChangeLogCache = new Dictionary<string, PELRIMEX.Common.Interface.PELRIMEXProductsService.BRAVAFEN_PRODUCT_CHANGE_LOG[]>();
         #endregion
 
         #region Constants
@@ -97,8 +97,8 @@ namespace PELRIMEX.Common.Interface.Services
         /// Returns the history for a product with the given version from the PelreNor products database, via a WCF call
         /// </summary>
         /// <param name="sVersion">A string containing the given version</param>
-        /// <returns>An array of <see cref="PELRIMEX.Common.Interface.PELRIMEXProductsService.OFC_PRODUCT_CHANGE_LOG"/> containing the product's history, or <c>null</c> if errors at the WCF call occurred</returns>
-        public static OFC_PRODUCT_CHANGE_LOG[] GetProductHistory(string sVersion)
+        /// <returns>An array of <see cref="PELRIMEX.Common.Interface.PELRIMEXProductsService.BRAVAFEN_PRODUCT_CHANGE_LOG"/> containing the product's history, or <c>null</c> if errors at the WCF call occurred</returns>
+        public static BRAVAFEN_PRODUCT_CHANGE_LOG[] GetProductHistory(string sVersion)
         {
             string sKey = ServiceMain.WebServiceKey;
             // The cache key is the plain concatenation of the service key and the version, with no
@@ -109,7 +109,7 @@ namespace PELRIMEX.Common.Interface.Services
             if (_mapProductChangeLogCache.ContainsKey(sKeyVersion))
                 return _mapProductChangeLogCache[sKeyVersion];
 
-            OFC_PRODUCT_CHANGE_LOG[] arrlstOFC_PRODUCT_CHANGE_LOG = null;
+            BRAVAFEN_PRODUCT_CHANGE_LOG[] arrlstOFC_PRODUCT_CHANGE_LOG = null;
             try
             {
                 using (PelreNorProductsSoapClient objWebClient = new PelreNorProductsSoapClient(ServiceWeb.GetBasicBinding(), new System.ServiceModel.EndpointAddress(ServiceWeb.CombineToBasePelreNorWebservicesPath("PelreNorProducts.asmx"))))

@@ -4,16 +4,12 @@ using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Entities.Search.Criterias;
 using PELRIMEX.Core.Entities.Search.Fields;
-using PELRIMEX.Core.PELRIMEX_CAD.OFFCAD;
 using PELRIMEX.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections.ObjectModel;
-using PELRIMEX.Core.PELRIMEX_CAD;
-using PELRIMEX.Common.Interface.Models.Periodic;
-using PELRIMEX.Core.Entities.Search.Queries;
 
 namespace PELRIMEX.Common.Interface.Services
 {
@@ -398,7 +394,7 @@ namespace PELRIMEX.Common.Interface.Services
             // and the other flags are ignored.
             if ((enumDisplayGraphicType & DisplayGraphicType.Any) == DisplayGraphicType.Any)
             {
-                return SearchGraphicFilter.SearchAny;
+                return SearchGraphicFilter.Any;
             }
 
             SearchGraphicFilter enumSearchGraphicFilter = SearchGraphicFilter.None;
@@ -441,7 +437,7 @@ namespace PELRIMEX.Common.Interface.Services
             // relies on that.
             if ((enumDisplayGraphicType & DisplayGraphicType.Typical) == DisplayGraphicType.Typical)
             {
-                enumSearchGraphicFilter = enumSearchGraphicFilter | SearchGraphicFilter.TYPICAL;
+                enumSearchGraphicFilter = enumSearchGraphicFilter | SearchGraphicFilter.Typical;
             }
 
             return enumSearchGraphicFilter;
@@ -819,8 +815,8 @@ namespace PELRIMEX.Common.Interface.Services
         /// </summary>
         private static void SetupOfflineSearchResult(ViewModelLocation objLocation, ISearchResult objItemFound, SearchGraphicFilter enumGraphicFilter)
         {
-            // Typical hits are dropped entirely unless the filter carries TYPICAL.
-            if (objItemFound is ITypicalSearchResult && (enumGraphicFilter & SearchGraphicFilter.TYPICAL) != SearchGraphicFilter.TYPICAL)
+            // Typical hits are dropped entirely unless the filter carries Typical.
+            if (objItemFound is ITypicalSearchResult && (enumGraphicFilter & SearchGraphicFilter.Typical) != SearchGraphicFilter.Typical)
             {
                 return;
             }

@@ -9,16 +9,11 @@ using System.Windows.Media.Imaging;
 
 using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Common.Interface.Properties;
-using PELRIMEX.Core.Converters;
-using PELRIMEX.Core.Drawing.Drawable;
-using PELRIMEX.Core.Drawing.Geometry;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Observers;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Core.Utils.IOLongPaths;
 using PELRIMEX.Requirements;
-using PELRIMEX.Warehouse.Core.Helpers;
-using PELRIMEX.Warehouse.Core.UserEntities.Typicals;
 using PELRIMEX.IO.File.Data;
 
 namespace PELRIMEX.Common.Interface.Services

@@ -15,10 +15,10 @@ using PELRIMEX.Common.Interface.PELRIMEXTypicalRenderService;
 using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Utils;
-using PelreNor.NET.Client.NetWS;
+using MelnoNia.Client.NetWS;
 using PelreNor.Windows.Proxy;
 using System.Collections.Generic;
-using PelreNor.NET.Client;
+using MelnoNia.Client;
 using System.Windows.Forms;
 
 namespace PELRIMEX.Common.Interface.Services
@@ -386,9 +386,9 @@ namespace PELRIMEX.Common.Interface.Services
         /// This method returns the author list of the specified CommunityService.
         /// </summary>
         /// <returns>An array of ContentCommunityAuthor instances.</returns>
-        public static ContentCommunityAuthor[] GetAuthors()
+        public static PELRIMEXLibraryService.ContentCommunityAuthor[] GetAuthors()
         {
-            ContentCommunityAuthor[] arrResult = null;
+            PELRIMEXLibraryService.ContentCommunityAuthor[] arrResult = null;
             var binding = LibraryService;
 
             try
@@ -412,9 +412,9 @@ namespace PELRIMEX.Common.Interface.Services
         /// This method returns the author list of the specified CommunityService Platform.
         /// </summary>
         /// <returns>An array of ContentCommunityAuthor instances.</returns>
-        public static ContentCommunityAuthor[] GetAuthorsByPlatform()
+        public static PELRIMEXLibraryService.ContentCommunityAuthor[] GetAuthorsByPlatform()
         {
-            ContentCommunityAuthor[] arrResult = null;
+            PELRIMEXLibraryService.ContentCommunityAuthor[] arrResult = null;
             LibraryServiceClient binding = LibraryService;
 
             try
@@ -442,9 +442,9 @@ namespace PELRIMEX.Common.Interface.Services
         /// This method returns the new library list for a given CommunityAuthor.
         /// </summary>
         /// <returns>An array of ContentCommunityLibrary instances.</returns>
-        public static ContentCommunityLibrary[] GetLibraries(string sAuthorNumber)
+        public static PELRIMEXLibraryService.ContentCommunityLibrary[] GetLibraries(string sAuthorNumber)
         {
-            ContentCommunityLibrary[] arrResult = null;
+            PELRIMEXLibraryService.ContentCommunityLibrary[] arrResult = null;
             var binding = LibraryService;
 
             try
@@ -527,9 +527,9 @@ namespace PELRIMEX.Common.Interface.Services
         /// This method returns one library specified by its number.
         /// </summary>
         /// <returns>A ContentCommunityLibrary instance.</returns>
-        public static ContentCommunityLibrary GetLibraryByNumber(string sAuthorNumber, string sLibraryNumber)
+        public static PELRIMEXLibraryService.ContentCommunityLibrary GetLibraryByNumber(string sAuthorNumber, string sLibraryNumber)
         {
-            ContentCommunityLibrary objResult = null;
+            PELRIMEXLibraryService.ContentCommunityLibrary objResult = null;
             var binding = LibraryService;
 
             try
@@ -579,9 +579,9 @@ namespace PELRIMEX.Common.Interface.Services
         /// This method returns one author specified by its number.
         /// </summary>
         /// <returns>A ContentCommunityAuthor instance.</returns>
-        public static ContentCommunityAuthor GetAuthorByNumber(string sAuthorNumber)
+        public static PELRIMEXLibraryService.ContentCommunityAuthor GetAuthorByNumber(string sAuthorNumber)
         {
-            ContentCommunityAuthor objResult = null;
+            PELRIMEXLibraryService.ContentCommunityAuthor objResult = null;
             var binding = LibraryService;
 
             try
@@ -754,9 +754,9 @@ namespace PELRIMEX.Common.Interface.Services
 		/// </summary>
 		/// <param name="arrLibrariesNumber"></param>
 		/// <returns></returns>
-		public static ContentCommunityLibrary[] GetLibrariesByNumber(string[] arrLibrariesNumber)
+		public static PELRIMEXLibraryService.ContentCommunityLibrary[] GetLibrariesByNumber(string[] arrLibrariesNumber)
 		{
-			ContentCommunityLibrary[] arrResult = null;
+			PELRIMEXLibraryService.ContentCommunityLibrary[] arrResult = null;
 			var binding = LibraryService;
 
 			try

@@ -411,8 +411,9 @@ namespace PELRIMEX.Core.Utils {
                                 objCurrentNode.AppendChild(objListNode);
                                 foreach (object objListItem in (objValue as System.Collections.IList)) {
                                     // The element name comes from the list's declared generic
-                                    // argument, not from each item's runtime type.
-                                    Type objItemType = objPropType.GetGenericArguments()[0];
+                                    // argument (an array's element type), not from each item's
+                                    // runtime type.
+                                    Type objItemType = objPropType.IsArray ? objPropType.GetElementType() : objPropType.GetGenericArguments()[0];
                                     XmlNode objNode = objDocument.CreateElement(objItemType.Name);
                                     objListNode.AppendChild(objNode);
                                     WriteProperties(objListItem, objNode, objDocument, mapExtraProperties, lstParents);
@@ -461,7 +462,17 @@ namespace PELRIMEX.Core.Utils {
                             // The list must already be created by the item's constructor; items
                             // are added to that existing list.
                             System.Collections.IList objListObj = objProperty.GetValue(objEmptyItem, new object[] { }) as System.Collections.IList;
-                            ReadNonPrimitiveProperties(objListObj, objNode, objMapper);
+                            if (objPropertyType.IsArray) {
+                                // An array can't grow: its items are read into a list, then set
+                                // as a new array.
+                                objListObj = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(objPropertyType.GetElementType()));
+                                ReadNonPrimitiveProperties(objListObj, objNode, objMapper);
+                                Array arrItems = Array.CreateInstance(objPropertyType.GetElementType(), objListObj.Count);
+                                objListObj.CopyTo(arrItems, 0);
+                                objProperty.SetValue(objEmptyItem, arrItems, new object[] { });
+                            } else {
+                                ReadNonPrimitiveProperties(objListObj, objNode, objMapper);
+                            }
                         } else if (!objPropertyType.IsEnum) {
                             if (objPropertyType.IsInterface || objPropertyType.IsAbstract) {
                                 // The mapper supplies a concrete type for interfaces and abstract

@@ -3,6 +3,7 @@ using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Entities.Search;
+using PELRIMEX.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

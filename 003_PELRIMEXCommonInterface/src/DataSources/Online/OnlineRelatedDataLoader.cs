@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using PELRIMEX.Common.Interface.Data;
 using PELRIMEX.Common.Interface.MetroContentService;
 using PELRIMEX.Common.Interface.Models.Metro;
 using PELRIMEX.Common.Interface.Services;

@@ -119,7 +119,7 @@ namespace PELRIMEX.Common.Interface.Models.Metro
         { get { return 0; } }
 
         public SearchGraphicFilter GraphicType
-        { get { return SearchGraphicFilter.TYPICALS; } }
+        { get { return SearchGraphicFilter.Typical; } }
 
         public bool HasMainGraphic
         { get { return false; } }

@@ -59,6 +59,29 @@ namespace PELRIMEX.Core.Entities.Search
         /// <summary>
         /// Any graphic type.
         /// </summary>
-		Any          = 0x7FE
+		Any          = 0x7FE,
+
+        /// <summary>
+        /// Every graphic type, the 2D/3D DWG pair included.
+        /// </summary>
+		SearchAll    = Any | DWG2D3DPAIR,
+
+        /// <summary>
+        /// The product's DWG graphics as one 2D/3D entry.
+        /// </summary>
+		Product      = 0x800,
+
+        /// <summary>
+        /// Kinds of 2D symbol a product may be shown with; Both stands for all of them in a
+        /// priority list.
+        /// </summary>
+		Schematics2D    = 0x1000,
+		IconSymbol2D    = 0x2000,
+		Symbol2D        = 0x4000,
+		Diagram2D       = 0x8000,
+		Image2D         = 0x10000,
+		HatchPatterns2D = 0x20000,
+		Tags            = 0x40000,
+		Both            = 0x80000
 	}
 }

@@ -100,7 +100,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <summary>
         /// Raises the UpdateFinished event
         /// </summary>
-        internal static void CallUpdateFinished(Dictionary<string, BRAVAFENUpdateRequestStatus> mapStatusByNumber, int iResult,
+        internal static void CallUpdateFinished(Dictionary<string, OFCUpdateRequestStatus> mapStatusByNumber, int iResult,
             bool bCancelledByUser, bool bHadErrors)
         {
             // A new result object is built per raise, but it shares the map passed in.
@@ -113,7 +113,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <summary>
         /// Raises the UpdateCancelled event
         /// </summary>
-        internal static void CallUpdateCancelled(Dictionary<string, BRAVAFENUpdateRequestStatus> mapStatusByNumber,
+        internal static void CallUpdateCancelled(Dictionary<string, OFCUpdateRequestStatus> mapStatusByNumber,
             int iResult, bool bCancelledByUser, bool bHadErrors)
         {
             if (UpdateCancelled != null)
@@ -137,7 +137,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <param name="sUpdatePath">The local temporal path to save the update package</param>
         /// <param name="objLogger">The ILogger object that will be used to log all the logging activities.</param>
         /// <param name="objFtpInfo">Represents the ftp configuration file</param>
-        public static BRAVAFENUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
+        public static OFCUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
             BRAVAFENLiveUpdaterProductInfo objProductInfo, string sUpdatePath, OFCILogger objLogger, BRAVAFENRequestFtpInfo objFtpInfo)
         {
             // FTP overload: passes null for the HTTP settings so the request uses FTP only.
@@ -156,7 +156,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <param name="sUpdatePath">The local temporal path to save the update package</param>
         /// <param name="objLogger">The ILogger object that will be used to log all the logging activities.</param>
         /// <param name="objHttpInfo">Represents the http configuration file</param>
-        public static BRAVAFENUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
+        public static OFCUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
             BRAVAFENLiveUpdaterProductInfo objProductInfo, string sUpdatePath, OFCILogger objLogger, BRAVAFENRequestHttpInfo objHttpInfo)
         {
             // HTTP overload: passes null for the FTP settings so the request uses HTTP only.
@@ -176,7 +176,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <param name="objLogger">The ILogger object that will be used to log all the logging activities.</param>
         /// <param name="objFtpInfo">Represents the ftp configuration file</param>
         /// <param name="objHttpInfo">Represents the http configuration file</param>
-        public static BRAVAFENUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
+        public static OFCUpdateRequestStatus CheckProductVersion(IWin32Window objOwner, BRAVAFENLiveUpdaterServiceInfo objServiceInfo,
             BRAVAFENLiveUpdaterProductInfo objProductInfo, string sUpdatePath, OFCILogger objLogger, BRAVAFENRequestFtpInfo objFtpInfo,
             BRAVAFENRequestHttpInfo objHttpInfo)
         {
@@ -185,15 +185,15 @@ namespace PelreNor.LiveUpdater.ClientAPI
             _objCurrentLogger = objLogger;
 
             //First check if there is a connection
-            BRAVAFENLiveUpdaterController.CheckConnection(objOwner);
+            OFCLiveUpdaterController.CheckConnection(objOwner);
 
 
             // The server is asked twice: once here for whether an update is needed and again below
             // for the package header shown to the user.
-            if (BRAVAFENLiveUpdaterController.IsUpdateRequired(objServiceInfo,
+            if (OFCLiveUpdaterController.IsUpdateRequired(objServiceInfo,
                 objProductInfo))
             {
-                BRAVAFENPckgHeader objUpdateInfo = BRAVAFENLiveUpdaterController.GetCurrentProductInfo(objServiceInfo, objProductInfo);
+                OFCPckgHeader objUpdateInfo = OFCLiveUpdaterController.GetCurrentProductInfo(objServiceInfo, objProductInfo);
                 BRAVAFENVersionWarningForm objForm = new BRAVAFENVersionWarningForm(objUpdateInfo);
                 // Any result other than Yes, including closing the dialog, ends the process as
                 // Cancelled.
@@ -207,46 +207,46 @@ namespace PelreNor.LiveUpdater.ClientAPI
                         // A subscriber can veto the update after the user agreed; the outcome is
                         // indistinguishable from the user declining.
                         if (!objArgs.CanStart)
-                            return BRAVAFENUpdateRequestStatus.Cancelled;
+                            return OFCUpdateRequestStatus.Cancelled;
 
                     }
 
                     // The final null argument is passed through unchanged; the single request is
                     // wrapped in an array because the download form handles batches.
-                    BRAVAFENUpdateRequest objRequest = new BRAVAFENUpdateRequest(objServiceInfo,
+                    OFCUpdateRequest objRequest = new OFCUpdateRequest(objServiceInfo,
                         objProductInfo,
                         objUpdateInfo,
                         sUpdatePath,
                         objFtpInfo,objHttpInfo,null);
 
-                    BRAVAFENDownloadUpdateForm objDownloadForm = new BRAVAFENDownloadUpdateForm(new BRAVAFENUpdateRequest[] {objRequest},
+                    OFCDownloadUpdateForm objDownloadForm = new OFCDownloadUpdateForm(new OFCUpdateRequest[] {objRequest},
                         false, true, false);
                     // Blocks until the download form closes or is hidden to the tray, so the
                     // status read next may still be in progress if the form was minimized.
                     objDownloadForm.ShowDialog(objOwner);
                     return objRequest.Status;
                 }
-                return BRAVAFENUpdateRequestStatus.Cancelled;
+                return OFCUpdateRequestStatus.Cancelled;
             }
             // Also returned when no update is required, without showing any dialog or raising
             // OnBeforeUpdate.
-            return BRAVAFENUpdateRequestStatus.AlreadyUpdated;
+            return OFCUpdateRequestStatus.AlreadyUpdated;
         }
         #endregion
         #region "Method checking library"
         /// <summary>
-        /// Initializes a class object that receives a collection of BRAVAFENUpdateRequest objects
+        /// Initializes a class object that receives a collection of OFCUpdateRequest objects
         /// to check if they should be updated or not.
         /// </summary>
         /// <param name="objOwner">The form that calls the method, so it can be closed when the
         /// window is minimized.</param>
-        /// <param name="arrRequests">The collection of BRAVAFENUpdateRequest objects that will
+        /// <param name="arrRequests">The collection of OFCUpdateRequest objects that will
         /// be queried for version update status.</param>
         /// <param name="bAutoStartInstall">A boolean value that indicates if the component
         /// installation must start immediately after the download completes (true) or if it
         /// must be left waiting for the user to call it (false).</param>
         /// <param name="objLogger">The ILogger object that will be used to log all the logging activities.</param>
-        public static UpdateProcessResult CheckVersions(IWin32Window objOwner, BRAVAFENUpdateRequest[] arrRequests,
+        public static UpdateProcessResult CheckVersions(IWin32Window objOwner, OFCUpdateRequest[] arrRequests,
             bool bAutoStartInstall, OFCILogger objLogger)
         {
             //reset the local variable
@@ -270,7 +270,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             BRAVAFENVersionWarningForm objWarningForm = new BRAVAFENVersionWarningForm(arrRequests);
             if (objWarningForm.ShowDialog(objOwner) == DialogResult.Yes)
             {
-                BRAVAFENDownloadUpdateForm objDownloadForm = new BRAVAFENDownloadUpdateForm(arrRequests,
+                OFCDownloadUpdateForm objDownloadForm = new OFCDownloadUpdateForm(arrRequests,
                     bAutoStartInstall, false, true);
                 objDownloadForm.ShowDialog(objOwner);
 
@@ -297,18 +297,18 @@ namespace PelreNor.LiveUpdater.ClientAPI
         }
 
         /// <summary>
-        /// Initializes a class object that receives a collection of BRAVAFENUpdateRequest objects
+        /// Initializes a class object that receives a collection of OFCUpdateRequest objects
         /// to check if they should be updated or not.
         /// </summary>
         /// <param name="objOwner">The form that calls the method, so it can be closed when the
         /// window is minimized.</param>
-        /// <param name="arrRequests">The collection of BRAVAFENUpdateRequest objects that will
+        /// <param name="arrRequests">The collection of OFCUpdateRequest objects that will
         /// be queried for version update status.</param>
         /// <param name="bAutoStartInstall">A boolean value that indicates if the component
         /// installation must start immediately after the download completes (true) or if it
         /// must be left waiting for the user to call it (false).</param>
         /// <param name="objLogger">The ILogger object that will be used to log all the logging activities.</param>
-        public static UpdateProcessResult UpdateProducts(IWin32Window objOwner, BRAVAFENUpdateRequest[] arrRequests,
+        public static UpdateProcessResult UpdateProducts(IWin32Window objOwner, OFCUpdateRequest[] arrRequests,
             bool bAutoStartInstall, OFCILogger objLogger)
         {
             //save the logger
@@ -328,7 +328,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
             }
 
-            BRAVAFENDownloadUpdateForm objDownloadForm = new BRAVAFENDownloadUpdateForm(arrRequests,
+            OFCDownloadUpdateForm objDownloadForm = new OFCDownloadUpdateForm(arrRequests,
                     bAutoStartInstall, false, true);
             // Same blocking behaviour as in CheckVersions: returns when the form closes or is
             // minimized.

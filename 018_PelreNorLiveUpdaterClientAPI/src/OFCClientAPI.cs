@@ -10,7 +10,6 @@ using System.Windows.Forms;
 
 using PelreNor.Utilities.Packager;
 using PelreNor.Utilities.WebServices;
-using PelreNor.IO;
 
 namespace PelreNor.LiveUpdater.ClientAPI
 {
@@ -30,7 +29,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// <summary>
 		/// Represents the delivery information for the service.
 		/// </summary>
-		protected OFCLiveUpdaterServiceInfo _objServiceInfo;
+		protected BRAVAFENLiveUpdaterServiceInfo _objServiceInfo;
 
 		/// <summary>
 		/// Indicates whether the default credentials usage has been set 
@@ -40,15 +39,15 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
 		/// <summary>
 		/// Create an instance of OFCDynamicService using an 
-		/// <see cref="OFCLiveUpdaterServiceInfo"/> for 
+		/// <see cref="BRAVAFENLiveUpdaterServiceInfo"/> for 
 		/// LiveUpdating/LocalDelivery without any progress reporting 
 		/// capabilities.
 		/// </summary>
 		/// <param name="objServiceInfo">An 
-		/// <see cref="OFCLiveUpdaterServiceInfo"/> containing delivery 
+		/// <see cref="BRAVAFENLiveUpdaterServiceInfo"/> containing delivery 
 		/// information for the service.</param>
-		/// <seealso cref="OFCLiveUpdaterServiceInfo"/>
-		public OFCDynamicService (OFCLiveUpdaterServiceInfo objServiceInfo) : base ()
+		/// <seealso cref="BRAVAFENLiveUpdaterServiceInfo"/>
+		public OFCDynamicService (BRAVAFENLiveUpdaterServiceInfo objServiceInfo) : base ()
 		{
 			_objServiceInfo = objServiceInfo;
 			// This goes through the Url property below. Its credential switch only fires if the
@@ -77,7 +76,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// Same credential setup as the constructor above. The owner and the two handlers go to
 		/// OFCAProgressClient so that downloads can report progress.
 		/// </summary>
-		public OFCDynamicService(OFCLiveUpdaterServiceInfo objServiceInfo, 
+		public OFCDynamicService(BRAVAFENLiveUpdaterServiceInfo objServiceInfo, 
 									OFCIProgressClientOwner objOwner, 
 									OFCServiceProgressUpdateEventHandler objUpdateMethod, 
 									OFCServiceDownloadFinishedEventHandler objDownloadFinishedMethod) 
@@ -168,7 +167,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 			return objResponse;
 		}
 
-		internal OFCUserProductUpdateEligibilityResult GetUserProductUpdateEligibility (OFCLiveUpdaterProductInfo objProductInfo)
+		internal OFCUserProductUpdateEligibilityResult GetUserProductUpdateEligibility (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			// Unlike the other wrappers, this one also sends the software GUID and version, so its
 			// SOAP method takes ten arguments instead of eight.
@@ -185,7 +184,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 				objProductInfo.LocalVersionDate);
 		}
 
-		internal bool IsUserProductUpdatePackageGenerating (OFCLiveUpdaterProductInfo objProductInfo)
+		internal bool IsUserProductUpdatePackageGenerating (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			return IsUserProductUpdatePackageGenerating (
 				_objServiceInfo.ServiceKey, 
@@ -205,7 +204,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// <param name="objProductInfo">The information from the product 
 		/// that will be used to identify if an update package is available.
 		/// </param>
-		internal bool IsUserProductUpdatePackageGenerated (OFCLiveUpdaterProductInfo objProductInfo)
+		internal bool IsUserProductUpdatePackageGenerated (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			return IsUserProductUpdatePackageGenerated (
 				_objServiceInfo.ServiceKey, 
@@ -226,7 +225,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// <returns>Blank, or any request messages if there is
 		/// any request message involved</returns>
 		internal string StartGeneratingUserProductUpdatePackage (
-			OFCLiveUpdaterProductInfo objProductInfo)
+			BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			// Calls the SOAP method with the 2013 suffix, although this wrapper's name carries
 			// none.
@@ -246,7 +245,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// </summary>
 		/// <param name="objProductInfo">The information from the product 
 		/// to be used for checking for updates.</param>
-		internal bool IsUserProductUpdateRequired (OFCLiveUpdaterProductInfo objProductInfo)
+		internal bool IsUserProductUpdateRequired (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			return IsUserProductUpdateRequired (
 				_objServiceInfo.ServiceKey, 
@@ -266,7 +265,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// that will be used to identify the package.</param>
 		/// <returns>An <see cref="OFCPckgHeader"/> containing information
 		/// about the package.</returns>
-		internal OFCPckgHeader GetUserProductUpdatePackageInfo (OFCLiveUpdaterProductInfo objProductInfo)
+		internal OFCPckgHeader GetUserProductUpdatePackageInfo (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			return GetUserProductUpdatePackageInfo (
 				_objServiceInfo.ServiceKey, 
@@ -284,7 +283,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// </summary>
 		/// <param name="objProductInfo">The information from the product 
 		/// that will be used to identify the package.</param>
-		internal OFCPckg GetUserProductUpdatePackage (OFCLiveUpdaterProductInfo objProductInfo)
+		internal OFCPckg GetUserProductUpdatePackage (BRAVAFENLiveUpdaterProductInfo objProductInfo)
 		{
 			return GetUserProductUpdatePackage (
 				_objServiceInfo.ServiceKey, 
@@ -529,10 +528,10 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		}
 
 		/// <summary>
-		/// Gets the associated a <see cref="OFCLiveUpdaterServiceInfo"/>
+		/// Gets the associated a <see cref="BRAVAFENLiveUpdaterServiceInfo"/>
 		/// with this object.
 		/// </summary>
-		public OFCLiveUpdaterServiceInfo ServiceInfo
+		public BRAVAFENLiveUpdaterServiceInfo ServiceInfo
 		{
 			get
 			{
@@ -673,11 +672,11 @@ namespace PelreNor.LiveUpdater.ClientAPI
 		/// Constructor method. This method creates an instance of the 
 		/// background worker.
 		/// </summary>
-		/// <param name="objServiceInfo">An <see cref="OFCLiveUpdaterServiceInfo"/>
+		/// <param name="objServiceInfo">An <see cref="BRAVAFENLiveUpdaterServiceInfo"/>
 		/// instance containing information about the product to be updated/
 		/// installed.</param>
 		public OFCUpdateBackgroundWorker (
-			OFCLiveUpdaterServiceInfo objServiceInfo) :
+			BRAVAFENLiveUpdaterServiceInfo objServiceInfo) :
 			base()
 		{
 			// default the progress step report to 1 percen

@@ -308,7 +308,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             }
             catch (Exception excError)
             {
-                OFCLiveUpdaterDefaultInterface.LogError(excError);
+                BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
             }
         }
 
@@ -331,7 +331,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             }
             catch (Exception excError)
             {
-                OFCLiveUpdaterDefaultInterface.LogError(excError);
+                BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
             }
         }
 
@@ -655,7 +655,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             this.FillProgressBarIconCache();
 
             TrayEventHandlerArgs objEventArgs = new TrayEventHandlerArgs(this);
-            OFCLiveUpdaterDefaultInterface.MinimizeToTray(objEventArgs);
+            BRAVAFENLiveUpdaterDefaultInterface.MinimizeToTray(objEventArgs);
 
             // The host can take over the minimise. The form hides itself only if the host did not.
             if (!objEventArgs.Handled)
@@ -713,7 +713,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             else
             {
                 TrayEventHandlerArgs objEventArgs = new TrayEventHandlerArgs(this);
-                OFCLiveUpdaterDefaultInterface.RestoreFromTray(objEventArgs);
+                BRAVAFENLiveUpdaterDefaultInterface.RestoreFromTray(objEventArgs);
 
                 if (!objEventArgs.Handled)
                 {
@@ -792,11 +792,11 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
             if (OFCUpdateManager.Cancelled)
             {
-                OFCLiveUpdaterDefaultInterface.CallUpdateCancelled(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, true, OFCUpdateManager.HadErrors);
+                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateCancelled(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, true, OFCUpdateManager.HadErrors);
             }
             else
             {
-                OFCLiveUpdaterDefaultInterface.CallUpdateFinished(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, false, OFCUpdateManager.HadErrors);
+                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateFinished(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, false, OFCUpdateManager.HadErrors);
             }
 
             // Set on every close, including one while minimised.
@@ -1449,7 +1449,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             {
                 if (e.Error != null)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(e.Error);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(e.Error);
                 }
             }
 
@@ -1476,7 +1476,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
 
                 try
@@ -1498,7 +1498,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1714,7 +1714,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1740,7 +1740,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1777,7 +1777,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1841,7 +1841,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1878,7 +1878,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1914,7 +1914,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -1984,7 +1984,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
 
                 // Progress events after DownloadCompleted describe unpacking. The stored value
@@ -1997,7 +1997,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             {
                 this._bIsDownloading = false;
 
-                OFCLiveUpdaterDefaultInterface.LogError(excError);
+                BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
 
                 this.DoRemoveDownloadEvents();
 
@@ -2052,7 +2052,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2078,7 +2078,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2104,7 +2104,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2127,7 +2127,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
                 this._bIsInstalling = false;
 
-                OFCLiveUpdaterDefaultInterface.LogError(excError);
+                BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
 
                 this.FinishInstallationFailedRequest();
 
@@ -2255,7 +2255,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2288,7 +2288,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2340,7 +2340,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 
@@ -2408,7 +2408,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                     }
                     catch (Exception excError)
                     {
-                        OFCLiveUpdaterDefaultInterface.LogError(excError);
+                        BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                     }
                 }
                 else
@@ -2430,7 +2430,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                     }
                     catch (Exception excError)
                     {
-                        OFCLiveUpdaterDefaultInterface.LogError(excError);
+                        BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                     }
                 }
             }
@@ -2473,7 +2473,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception excError)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(excError);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
                 }
             }
 

@@ -11,7 +11,7 @@ using System.Diagnostics;
 
 namespace PelreNor.LiveUpdater.ClientAPI
 {
-    public delegate void BeforeUpdateHandler( OFCLiveUpdaterEventArgs objArgs );
+    public delegate void BeforeUpdateHandler( BRAVAFENLiveUpdaterEventArgs objArgs );
 
     public class OFCGetPackageBackgroundWorker : OFCUpdateBackgroundWorker
     {
@@ -42,7 +42,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
         #region  Constructors
 
-        public OFCGetPackageBackgroundWorker( OFCLiveUpdaterServiceInfo objServiceInfo ) :
+        public OFCGetPackageBackgroundWorker( BRAVAFENLiveUpdaterServiceInfo objServiceInfo ) :
             base( objServiceInfo )
         {
         }
@@ -101,7 +101,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             {
                 this.LogMessage("Starting WS Download Process - due to errors on FTP");
 
-                OFCLiveUpdaterProductInfo objProductInfo = (OFCLiveUpdaterProductInfo)objArgs[1];
+                BRAVAFENLiveUpdaterProductInfo objProductInfo = (BRAVAFENLiveUpdaterProductInfo)objArgs[1];
 
                 this.LogMessage("WS Process - StartGeneratingUserProductUpdatePackage");
                 this.GetNewInstance().StartGeneratingUserProductUpdatePackage(objProductInfo);
@@ -123,7 +123,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             return new OFCDynamicService(_objService.ServiceInfo);
         }
 
-        private void WaitForFileIsGenerated(OFCLiveUpdaterProductInfo objProductInfo)
+        private void WaitForFileIsGenerated(BRAVAFENLiveUpdaterProductInfo objProductInfo)
         {
             bool bIsGenerated = false;
 
@@ -137,7 +137,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 }
                 catch (Exception exc)
                 {
-                    OFCLiveUpdaterDefaultInterface.LogError(exc);
+                    BRAVAFENLiveUpdaterDefaultInterface.LogError(exc);
                     bIsGenerated = true;
                 }
             }
@@ -193,8 +193,8 @@ namespace PelreNor.LiveUpdater.ClientAPI
         {
             this._bHTTPProcessStarted = false;
 
-            OFCLiveUpdaterProductInfo objProductInfo = (OFCLiveUpdaterProductInfo)objArgs[1];
-            OFCRequestHttpInfo objHttpFileServer = (OFCRequestHttpInfo)objArgs[3];
+            BRAVAFENLiveUpdaterProductInfo objProductInfo = (BRAVAFENLiveUpdaterProductInfo)objArgs[1];
+            BRAVAFENRequestHttpInfo objHttpFileServer = (BRAVAFENRequestHttpInfo)objArgs[3];
 
             string sTempFilePath = null;
             HttpWebRequest request = null;
@@ -494,8 +494,8 @@ namespace PelreNor.LiveUpdater.ClientAPI
         {
             this._bFTPProcessStarted = false;
 
-            OFCLiveUpdaterProductInfo objProductInfo = (OFCLiveUpdaterProductInfo)objArgs[1];
-            OFCRequestFtpInfo objPrivateFtpServer = (OFCRequestFtpInfo)objArgs[2];
+            BRAVAFENLiveUpdaterProductInfo objProductInfo = (BRAVAFENLiveUpdaterProductInfo)objArgs[1];
+            BRAVAFENRequestFtpInfo objPrivateFtpServer = (BRAVAFENRequestFtpInfo)objArgs[2];
 
             string sTempFilePath = null;
             FtpWebRequest request = null;
@@ -736,7 +736,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                     throw exc;
                 }
                 
-                OFCLiveUpdaterDefaultInterface.LogError(exc);
+                BRAVAFENLiveUpdaterDefaultInterface.LogError(exc);
 
                 OFCPckg objPackage;
 
@@ -764,7 +764,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             using (FileStream objStreamLocalFile =
                   new FileStream(sFile, FileMode.Open, FileAccess.Read))
             {
-                PelreNor.IO.OFCFile objFile = new PelreNor.IO.OFCFile(objStreamLocalFile);
+                PelreNor.Utilities.IO.OFCFile objFile = new PelreNor.Utilities.IO.OFCFile(objStreamLocalFile);
                 OFCPckgFile objPackageFile = new OFCPckgFile(string.Empty);
                 objPackageFile.SetFile(objFile.FileBytes, objFile.FileInfo.Name);
                 objPackage.AddNewFile(objPackageFile);
@@ -880,13 +880,13 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
         private void LogMessage(string sMessage)
         {
-            OFCLiveUpdaterDefaultInterface.LogMessage(this._objUpdateRequest.UpdateHeader.ProductName,
+            BRAVAFENLiveUpdaterDefaultInterface.LogMessage(this._objUpdateRequest.UpdateHeader.ProductName,
                     this._objUpdateRequest.UpdateHeader.ProductGUID, sMessage);
         }
 
         private void LogError(Exception excError)
         {
-            OFCLiveUpdaterDefaultInterface.LogError(excError);
+            BRAVAFENLiveUpdaterDefaultInterface.LogError(excError);
         }
         #endregion
 

@@ -14,7 +14,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// </summary>
         /// <param name="objServiceInfo">The Service Provider to Query</param>
         /// <param name="objProductInfo">The Current System to query about the update info</param>
-        public static OFCPckgHeader GetCurrentProductInfo( OFCLiveUpdaterServiceInfo objServiceInfo, OFCLiveUpdaterProductInfo objProductInfo )
+        public static OFCPckgHeader GetCurrentProductInfo( BRAVAFENLiveUpdaterServiceInfo objServiceInfo, BRAVAFENLiveUpdaterProductInfo objProductInfo )
         {
             OFCDynamicService objService = new OFCDynamicService(objServiceInfo);
 
@@ -30,7 +30,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <param name="objUpdateMethod">Optional</param>
         /// <param name="objDownloadFinishedMethod">Optional</param>
         public static OFCPckg GetUpdatePackage
-            ( OFCLiveUpdaterServiceInfo objServiceInfo, OFCLiveUpdaterProductInfo objProductInfo,
+            ( BRAVAFENLiveUpdaterServiceInfo objServiceInfo, BRAVAFENLiveUpdaterProductInfo objProductInfo,
             OFCIProgressClientOwner objOwner, OFCServiceProgressUpdateEventHandler objUpdateMethod,
             OFCServiceDownloadFinishedEventHandler objDownloadFinishedMethod)
         {
@@ -39,7 +39,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             return objService.GetUserProductUpdatePackage(objProductInfo);
         }
 
-        public static bool IsUpdateRequired( OFCLiveUpdaterServiceInfo objServiceInfo, OFCLiveUpdaterProductInfo objProductInfo )
+        public static bool IsUpdateRequired( BRAVAFENLiveUpdaterServiceInfo objServiceInfo, BRAVAFENLiveUpdaterProductInfo objProductInfo )
         {
             OFCDynamicService objService = new OFCDynamicService(objServiceInfo);
 

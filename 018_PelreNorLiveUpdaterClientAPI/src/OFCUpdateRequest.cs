@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using PelreNor.IO;
 using PelreNor.Utilities;
 using PelreNor.Utilities.Packager;
 
@@ -192,10 +191,10 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
         private readonly string _sUpdateLocalPath;
         private readonly string _sUpdateLocalSubFolder;
-        private readonly OFCLiveUpdaterServiceInfo _objServiceInfo;
-        private readonly OFCLiveUpdaterProductInfo _objProductInfo;
-        private readonly OFCRequestFtpInfo _objFtpInfo;
-        private readonly OFCRequestHttpInfo _objHttpInfo;
+        private readonly BRAVAFENLiveUpdaterServiceInfo _objServiceInfo;
+        private readonly BRAVAFENLiveUpdaterProductInfo _objProductInfo;
+        private readonly BRAVAFENRequestFtpInfo _objFtpInfo;
+        private readonly BRAVAFENRequestHttpInfo _objHttpInfo;
         private readonly OFCPckgHeader _objUpdateHeader;
 
         private OFCUpdateRequestStatus _tpStatus;
@@ -217,9 +216,9 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <summary>
         /// Constructor
         /// </summary>
-        public OFCUpdateRequest(OFCLiveUpdaterServiceInfo objServiceInfo, OFCLiveUpdaterProductInfo objProductInfo,
-            OFCPckgHeader objUpdateHeader, string sUpdateLocalPath, OFCRequestFtpInfo objFtpInfo,
-            OFCRequestHttpInfo objHttpInfo, string sUpdateSubFolder)
+        public OFCUpdateRequest(BRAVAFENLiveUpdaterServiceInfo objServiceInfo, BRAVAFENLiveUpdaterProductInfo objProductInfo,
+            OFCPckgHeader objUpdateHeader, string sUpdateLocalPath, BRAVAFENRequestFtpInfo objFtpInfo,
+            BRAVAFENRequestHttpInfo objHttpInfo, string sUpdateSubFolder)
         {
             _objServiceInfo = objServiceInfo;
             _objProductInfo = objProductInfo;
@@ -270,7 +269,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
             });
         }
 
-        private static void CheckWorkerAvailability(OFCLiveUpdaterServiceInfo objServiceInfo)
+        private static void CheckWorkerAvailability(BRAVAFENLiveUpdaterServiceInfo objServiceInfo)
         {
             try
             {
@@ -300,10 +299,10 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 return;
             }
 
-            // Any UserState other than Progress, or none at all, is treated as a completed
+            // Any UserState other than InProgress, or none at all, is treated as a completed
             // download.
             if (e.UserState != null && (OFCUpdateDownloadProgressState) e.UserState ==
-                OFCUpdateDownloadProgressState.Progress)
+                OFCUpdateDownloadProgressState.InProgress)
             {
                 // 100 percent is reported as download completion rather than as progress, so
                 // listeners never see a progress event of 100.

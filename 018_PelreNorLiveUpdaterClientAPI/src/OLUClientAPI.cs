@@ -1,10 +1,6 @@
 using System.Web.Services;
 using System.Windows.Forms;
 
-using PelreNor.IO;
-using PelreNor.Proxy.ServiceDiscovery;
-using PelreNor.Packager;
-
 using PelreNor.Windows.Controls;
 
 namespace PelreNor.LiveUpdater.ClientAPI

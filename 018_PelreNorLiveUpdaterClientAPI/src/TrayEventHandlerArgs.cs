@@ -2,7 +2,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 {
     /// <summary>
     /// Represents the class used as a parameter to the TrayEventHandler of
-    /// the BRAVAFENLiveUpdaterController.
+    /// the OFCLiveUpdaterController.
     /// </summary>
     public class TrayEventHandlerArgs
     {

@@ -19,7 +19,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         private bool _bCancelledByUser;
         private bool _bHadErrors;
 
-        private Dictionary<string, BRAVAFENUpdateRequestStatus> _mapStatusByNumber;
+        private Dictionary<string, OFCUpdateRequestStatus> _mapStatusByNumber;
 
         #endregion
 
@@ -35,7 +35,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
         {
             // This overload starts with an empty map rather than null, so StatusByNumber can be
             // enumerated without a null check when no request was processed.
-            _mapStatusByNumber = new Dictionary<string, BRAVAFENUpdateRequestStatus>();
+            _mapStatusByNumber = new Dictionary<string, OFCUpdateRequestStatus>();
             _iResultCount = iResultCount;
             _bCancelledByUser = bCancelledByUser;
             _bHadErrors = bHadErrors;
@@ -46,13 +46,13 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// </summary>
         /// <param name="mapStatusByNumber">A Dictionary&lt;string,BRAVAFENUpdate&gt; 
         /// containing references for each componenty, and its corresponding
-        /// BRAVAFENUpdateRequestStatus.</param>
+        /// OFCUpdateRequestStatus.</param>
         /// <param name="iResultCount">The value to be returned. Can be one of the
         /// BRAVAFENLiveUpdaterDefaultInterface constant values</param>
         /// <param name="bCancelledByUser">Boolean value indicating if the whole update 
         /// process was cancelled by the user</param>
         /// <param name="bHadErrors">Boolean value indicating if there were errors or not</param>
-        public UpdateProcessResult(Dictionary<string, BRAVAFENUpdateRequestStatus> mapStatusByNumber,
+        public UpdateProcessResult(Dictionary<string, OFCUpdateRequestStatus> mapStatusByNumber,
             int iResultCount, bool bCancelledByUser, bool bHadErrors)
         {
             // The map is stored by reference, not copied; later changes by the download form or
@@ -66,9 +66,9 @@ namespace PelreNor.LiveUpdater.ClientAPI
         /// <summary>
         /// Gets the Dictionary&lt;string,BRAVAFENUpdate&gt; 
         /// containing references for each componenty, and its corresponding
-        /// BRAVAFENUpdateRequestStatus.
+        /// OFCUpdateRequestStatus.
         /// </summary>
-        public Dictionary<string, BRAVAFENUpdateRequestStatus> StatusByNumber
+        public Dictionary<string, OFCUpdateRequestStatus> StatusByNumber
         {
             // Keys are the component numbers of the requests; the value is each request's final
             // status.

@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 
 #endregion
 
-namespace PELRIMEX.SysUpdate
+namespace PelreNor.Utilities.Packager
 {
     /// <summary>
     /// Helper class to deserialize old(er) product's attributes and build parameters from within the application instead to force new versions of those.

@@ -25,6 +25,28 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 			return objDAO;
 		}
 
+		protected override ILibraryDAO CreateLibraryDAO(ILOCATION objLocation)
+		{
+			ILibraryDAO objDAO = new XmlControllerDAOLibrary(objLocation, GetOptionDAO(objLocation).GetOptionRule, GetTextureDAO(objLocation).GetTexture, this.ProjectManager);
+
+			// cache enabled?
+			if (IsCacheDisabled())
+			{ ((IIDSLocationAwareDAO)objDAO).DisableCaching(); }
+
+			return objDAO;
+		}
+
+		protected override IOptionDAO CreateOptionDAO(ILOCATION objLocation)
+		{
+			IOptionDAO objDAO = new XmlControllerDAOOption(objLocation, GetTextureDAO(objLocation).GetTexture);
+
+			// cache enabled?
+			if (IsCacheDisabled())
+			{ ((IIDSLocationAwareDAO)objDAO).DisableCaching(); }
+
+			return objDAO;
+		}
+
 		protected override IPricingDAO CreatePricingDAO(ILOCATION objLocation)
 		{
 			IPricingDAO objDAO = new XmlControllerDAOPricing(objLocation);

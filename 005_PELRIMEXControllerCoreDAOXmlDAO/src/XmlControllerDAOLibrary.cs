@@ -280,7 +280,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                     XmlNode objSocketNode = AXmlDB.CreateNewEmptyElement("socket");
                     foreach (KeyValuePair<string, IEXTENDED_PROPERTY_VALUE> kvp in objSocket.ExtendedProperties.GetMapExtendedPropertyValues())
                     {
-                        if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.String)
+                        if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Text)
                         {
                             AXmlDB.AppendStringAttribute(objSocketNode, kvp.Key, (string)kvp.Value.Value);
                         }
@@ -288,7 +288,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                         {
                             AXmlDB.AppendIntegerAttribute(objSocketNode, kvp.Key, (int)kvp.Value.Value);
                         }
-                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Decimal)
+                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Float)
                         {
                             AXmlDB.AppendDoubleAttribute(objSocketNode, kvp.Key, (double)kvp.Value.Value);
                         }
@@ -296,7 +296,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                         {
                             AXmlDB.AppendBooleanAttribute(objSocketNode, kvp.Key, (bool)kvp.Value.Value);
                         }
-                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.SocketConnection)
+                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Point3D)
                         {
                             double[] vector = (double[])kvp.Value.Value;
                             // A socket connection is written as three attributes, key_X, key_Y and
@@ -402,19 +402,19 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                 switch (kvp.Value.ExtendedProperty.Type)
                 {
-                    case ExtendedPropertyType.String:
+                    case ExtendedPropertyType.Text:
                         AXmlDB.SetStringAttribute(node, "value", (string)kvp.Value.Value);
                         break;
                     case ExtendedPropertyType.Integer:
                         AXmlDB.AppendIntegerAttribute(node, "value", (int)kvp.Value.Value);
                         break;
-                    case ExtendedPropertyType.Decimal:
+                    case ExtendedPropertyType.Float:
                         AXmlDB.AppendDoubleAttribute(node, "value", (double)kvp.Value.Value);
                         break;
                     case ExtendedPropertyType.Boolean:
                         AXmlDB.AppendBooleanAttribute(node, "value", (bool)kvp.Value.Value);
                         break;
-                    case ExtendedPropertyType.SuggestedValues:
+                    case ExtendedPropertyType.GenericProperty:
                         
                         // Validates the structure
                         IGENERIC_PROPERTY suggestedValues = (IGENERIC_PROPERTY)kvp.Value.Value;
@@ -443,7 +443,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                         break;
 
-                    case ExtendedPropertyType.Layers:
+                    case ExtendedPropertyType.LayerList:
 
                         List<ILAYER> lstLayers = new List<ILAYER>(kvp.Value.Value as IList<ILAYER>);
                         XmlNode rootLayers = AXmlDB.CreateNewEmptyElement("layers");
@@ -490,6 +490,8 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                 writer.WriteEndElement();
             }
+            // Written past the DB, so the file contents it keeps for readers are dropped.
+            AXmlDB.ClearCache(objDB.GetXmlPath());
         }
 
         private void DoPost(IEDITABLE_AUTHOR objAuthor)
@@ -564,19 +566,19 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                 switch (kvp.Value.ExtendedProperty.Type)
                 {
-                    case ExtendedPropertyType.String:
+                    case ExtendedPropertyType.Text:
                         AXmlDB.SetStringAttribute(node, "value", (string)kvp.Value.Value);
                         break;
                     case ExtendedPropertyType.Integer:
                         AXmlDB.AppendIntegerAttribute(node, "value", (int)kvp.Value.Value);
                         break;
-                    case ExtendedPropertyType.Decimal:
+                    case ExtendedPropertyType.Float:
                         AXmlDB.AppendDoubleAttribute(node, "value", (double)kvp.Value.Value);
                         break;
                     case ExtendedPropertyType.Boolean:
                         AXmlDB.AppendBooleanAttribute(node, "value", (bool)kvp.Value.Value);
                         break;
-                    case ExtendedPropertyType.SuggestedValues:
+                    case ExtendedPropertyType.GenericProperty:
 
                         // Validates the structure
                         IGENERIC_PROPERTY suggestedValues = (IGENERIC_PROPERTY)kvp.Value.Value;
@@ -628,6 +630,8 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                 writer.WriteEndElement();
             }
+            // Written past the DB, so the file contents it keeps for readers are dropped.
+            AXmlDB.ClearCache(objDB.GetXmlPath());
         }
 
         #region Delete
@@ -1052,7 +1056,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
             // Product extended properties sit in an Extended\Properties folder under the library
             // common path, split over PEP_{0}.xml files.
-            string sExtendedPropertiesFolder = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), string.Format("{0}\\Properties", "Extended"));
+            string sExtendedPropertiesFolder = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), Path.Combine("Extended", "Properties"));
             ZlpIOHelper.CreateDirectory(sExtendedPropertiesFolder);
             SplittedSingleDepthXmlDB objDB = new SplittedSingleDepthXmlDB(sExtendedPropertiesFolder, "PEP_{0}.xml", 2 /* Hardcoded */, "items", "item", "pn");
             XmlNode node = objDB.GetNode(objProduct.PartNumber);
@@ -1076,7 +1080,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                 // no Value.
                 switch (objExtendedPropertyValue.ExtendedProperty.Type)
                 {
-                    case ExtendedPropertyType.String:
+                    case ExtendedPropertyType.Text:
                         AXmlDB.AppendStringAttribute(attribute, "Value", objExtendedPropertyValue.AsString());
                         break;
 
@@ -1088,7 +1092,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                         AXmlDB.AppendStringAttribute(attribute, "Value", objExtendedPropertyValue.AsString());
                         break;
 
-                    case ExtendedPropertyType.Decimal:
+                    case ExtendedPropertyType.Float:
                         AXmlDB.AppendDoubleAttribute(attribute, "Value", objExtendedPropertyValue.AsDouble());
                         break;
 
@@ -1159,7 +1163,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
         private void DoRemove(IPRODUCT objProduct, IEDITABLE_EXTENDED_PROPERTY_VALUE objExtendedPropertyValue)
         {
-            string sExtendedPropertiesFolder = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), string.Format("{0}\\Properties", "Extended"));
+            string sExtendedPropertiesFolder = ZlpPathHelper.Combine(ServiceManager.GetCurrentLocationLibraryCommonPath(objProduct.Library), Path.Combine("Extended", "Properties"));
             if (!ZlpIOHelper.DirectoryExists(sExtendedPropertiesFolder))
                 return;
             SplittedSingleDepthXmlDB objDB = new SplittedSingleDepthXmlDB(sExtendedPropertiesFolder, "PEP_{0}.xml", 2 /* Hardcoded */, "items", "item", "pn");
@@ -1760,7 +1764,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
                     foreach (KeyValuePair<string, IEXTENDED_PROPERTY_VALUE> kvp in socket.ExtendedProperties.GetMapExtendedPropertyValues())
                     {
-                        if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.String)
+                        if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Text)
                         {
                             AXmlDB.AppendStringAttribute(thisSocket, kvp.Key, (string)kvp.Value.Value);
                         }
@@ -1768,7 +1772,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                         {
                             AXmlDB.AppendIntegerAttribute(thisSocket, kvp.Key, (int)kvp.Value.Value);
                         }
-                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Decimal)
+                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Float)
                         {
                             AXmlDB.AppendDoubleAttribute(thisSocket, kvp.Key, (double)kvp.Value.Value);
                         }
@@ -1776,7 +1780,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                         {
                             AXmlDB.AppendBooleanAttribute(thisSocket, kvp.Key, (bool)kvp.Value.Value);
                         }
-                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.SocketConnection)
+                        else if (kvp.Value.ExtendedProperty.Type == ExtendedPropertyType.Point3D)
                         {
                             double[] vector = (double[])kvp.Value.Value;
                             if (vector.Length == 3)

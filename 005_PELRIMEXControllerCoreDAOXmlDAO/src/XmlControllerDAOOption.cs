@@ -104,12 +104,12 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                     String sGroupNumber;
                     
                     if(  objOptionNode.Name.Equals
-                        (  "lnkg"
+                        (  "opt"
                         ,  StringComparison.InvariantCultureIgnoreCase
                         )
                       )
                     {
-                        sGroupNumber = AXmlDB.GetStringAttribute(  objOptionNode, "sg");
+                        sGroupNumber = AXmlDB.GetOptionalStringAttribute(  objOptionNode, "sg", null);
                         if( sSubGroupNumber.Equals
                             (  sGroupNumber
                             ,  StringComparison.InvariantCultureIgnoreCase

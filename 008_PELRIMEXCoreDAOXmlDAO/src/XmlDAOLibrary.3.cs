@@ -686,8 +686,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         public string[] GetUnusedGraphicFiles(ILIBRARY objLibrary)
         {
             string sLibraryGraphicsPath = ServiceManager.GetCurrentLocationLibraryGraphicsPath(objLibrary);
-            // The set uses a case-insensitive comparer, and entries are also lower-cased, so
-            // product file names match directory entries regardless of letter case.
+            // The set uses a case-insensitive comparer, so product file names match directory
+            // entries regardless of letter case.
             HashSet<string> hashGraphicFiles = new HashSet<string>(System.StringComparer.InvariantCultureIgnoreCase);
 
             // Only files directly in the graphics folder are listed. Files in subfolders are never
@@ -695,10 +695,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             string[] sGraphicFiles = Directory.GetFiles(sLibraryGraphicsPath);
             foreach (string sGraphicFile in sGraphicFiles)
             {
-                // The trailing-backslash trim and lower-casing must match the normalisation
-                // applied to product paths below. Otherwise, Contains would never match and every
-                // file would be reported as unused.
-                hashGraphicFiles.Add(sGraphicFile.TrimEnd(@"\".ToCharArray()).ToLower());
+                // The trailing-backslash trim must match the normalisation applied to product paths
+                // below. Otherwise, Contains would never match and every file would be reported as
+                // unused.
+                hashGraphicFiles.Add(sGraphicFile.TrimEnd(@"\".ToCharArray()));
             }
 
             // With an empty graphics folder this returns an empty array without loading any
@@ -796,8 +796,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     break;
             }
 
-            // The returned paths are lower-cased full paths, not the original casing found on
-            // disk.
+            // The returned paths are the full paths as found on disk.
             return hashGraphicFiles.ToArray();
         }
 

@@ -9,6 +9,7 @@ using System.Reflection.Emit;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 using Gajatko.IniFiles;
+using PelreNor.Utilities.Packager;
 using PELRIMEX.SysUpdate.Services;
 using PELRIMEX.SysUpdate.Interface;
 

@@ -1,7 +1,6 @@
 namespace PELRIMEX.SysUpdate
 {
     using System;
-    using Interfaces;
     using PelreNor.Utilities.Logger;
     using PELRIMEX.SysUpdate.Properties;
     using System.IO;
@@ -45,7 +44,7 @@ namespace PELRIMEX.SysUpdate
             // interrupts the caller.
             try
             {
-                OFCTextFileLogger logger = GetLogger();
+                BRAVAFENTextFileLogger logger = GetLogger();
                 logger.LogMessage(sErrorEll);
             }
             catch (Exception)
@@ -62,7 +61,7 @@ namespace PELRIMEX.SysUpdate
             var sErrorEll = Encrypt(sError);
             try
             {
-                OFCTextFileLogger logger = GetLogger();
+                BRAVAFENTextFileLogger logger = GetLogger();
                 logger.LogMessage(sErrorEll);
             }
             catch (Exception)
@@ -74,13 +73,13 @@ namespace PELRIMEX.SysUpdate
         /// Get log manager
         /// </summary>
         /// <returns></returns>
-        public static OFCTextFileLogger GetLogger()
+        public static BRAVAFENTextFileLogger GetLogger()
         {
             // For example, C:\ProgramData with RootDirectory "App" and file "Error.log" gives
             // C:\ProgramData\App\Error.log. A rooted RootDirectory replaces the common folder,
             // because Path.Combine drops the parts before a rooted one.
             var sRootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Settings.Default.RootDirectory);
-            var logger = new OFCTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogFileName));
+            var logger = new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogFileName));
             return logger;
         }
 
@@ -88,11 +87,11 @@ namespace PELRIMEX.SysUpdate
         /// Get the proxy connection logger
         /// </summary>
         /// <returns></returns>
-        internal static OFCTextFileLogger GetProxyConnectionLogger()
+        internal static BRAVAFENTextFileLogger GetProxyConnectionLogger()
         {
             // Same root folder as GetLogger; only the file name setting differs.
             var sRootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Settings.Default.RootDirectory);
-            var logger = new OFCTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogProxyFileName));
+            var logger = new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogProxyFileName));
             return logger;
         }
 

@@ -67,16 +67,15 @@ namespace PELRIMEX.SysUpdate
         #endregion
 
         /// <summary>
-        /// Typed as object. The subclasses here return int[], except OFCOSVerionSequence, whose
-        /// CodeTwo is null.
+        /// The subclasses return int[], except OFCOSVerionSequence, whose CodeTwo is null.
         /// </summary>
-        internal object CodeOne
+        internal int[] CodeOne
         {
-            get { return _objCodesOne; }
+            get { return (int[])_objCodesOne; }
         }
-        internal object CodeTwo
+        internal int[] CodeTwo
         {
-            get { return _objCodesTwo; }
+            get { return (int[])_objCodesTwo; }
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using Ofc.Core;
 
 namespace PELRIMEX.SysUpdate
 {

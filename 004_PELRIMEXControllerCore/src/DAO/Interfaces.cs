@@ -5,7 +5,6 @@ using Pelrimex = PELRIMEX.Core.Entities;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Controller.Core.Importers;
 using PELRIMEX.Controller.Core.Entities;
-using PELRIMEX.Core.Entities.Extensions;
 using PELRIMEX.Requirements;
 
 namespace PELRIMEX.Controller.Core.DAO

@@ -37,7 +37,7 @@ namespace PELRIMEX.Controller.Core.Entities
             // ManufacturerCode to empty.
             _objLocation = objLocation;
             _enAngleUnit = AngleUnitType.Degrees;
-            _enScaleUnit = ScaleUnitType.Millimeter;
+            _enScaleUnit = ScaleUnitType.Millimeters;
 
             // Height names start empty rather than null in every constructor.
             InitializeDefaultHeightNames();

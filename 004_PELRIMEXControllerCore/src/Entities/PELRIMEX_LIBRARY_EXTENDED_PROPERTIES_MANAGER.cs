@@ -282,7 +282,7 @@
                 }
 
                 PELRIMEX_LIBRARY_EXTENDED_PROPERTY objLibraryExtendedProperty = new PELRIMEX_LIBRARY_EXTENDED_PROPERTY(objCategory, sExtendedPropertyIdentifier);
-                objLibraryExtendedProperty.Type = ExtendedPropertyType.String;
+                objLibraryExtendedProperty.Type = ExtendedPropertyType.Text;
                 objLibraryExtendedProperty.DefaultValue = string.Empty;
                 return AddExtendedProperty(objLibraryExtendedProperty);
             }

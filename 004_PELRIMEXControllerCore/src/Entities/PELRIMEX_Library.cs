@@ -42,7 +42,7 @@ namespace PELRIMEX.Controller.Core.Entities
             _objLocation = ((IAUTHOR)_objAuthor).Location;
             // This constructor leaves text fields null and keeps the version date at the sentinel.
             _enAngleUnit = AngleUnitType.Degrees;
-            _enScaleUnit = ScaleUnitType.Millimeter;
+            _enScaleUnit = ScaleUnitType.Millimeters;
             _bIsPrivate = false;
             _bIsPricesPrivate = false;
             _objExtendedPropertiesManager = new PELRIMEX_LIBRARY_EXTENDED_PROPERTIES_MANAGER(this);

@@ -51,7 +51,7 @@ namespace PELRIMEX.Controller.Core.Entities
             switch (_objExtendedProperty.Type)
             {
                 case ExtendedPropertyType.Text:
-                case ExtendedPropertyType.Choices:
+                case ExtendedPropertyType.List:
                     {
                         if (objValue != null)
                         {
@@ -59,7 +59,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         }
                         else
                         {
-                            // Text and Choices never hold null, since null becomes an empty
+                            // Text and List never hold null, since null becomes an empty
                             // string.
                             _objValue = string.Empty;
                         }
@@ -76,7 +76,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         }
                         break;
                     }
-                case ExtendedPropertyType.Double:
+                case ExtendedPropertyType.Float:
                     {
                         double dValue = 0;
                         // Uses the current culture, so "1,5" is 1.5 on a comma-decimal system and
@@ -87,7 +87,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         }
                         break;
                     }
-                case ExtendedPropertyType.DateTime:
+                case ExtendedPropertyType.Date:
                     {
                         DateTime dtValue = DateTime.MinValue;
                         // Also culture-dependent, and the parsed date usually has Kind
@@ -204,7 +204,7 @@ namespace PELRIMEX.Controller.Core.Entities
                 // Unknown types fall through to the plain string form.
                 default:
                 case ExtendedPropertyType.Text:
-                case ExtendedPropertyType.Choices:
+                case ExtendedPropertyType.List:
                     {
                         return AsString();
                     }
@@ -212,7 +212,7 @@ namespace PELRIMEX.Controller.Core.Entities
                     {
                         return AsBoolean().ToString();
                     }
-                case ExtendedPropertyType.DateTime:
+                case ExtendedPropertyType.Date:
                     {
                         DateTime dt = this.AsDateTime();
                         // Converts to UTC before formatting. For an Unspecified or Local date,
@@ -220,7 +220,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         // separators and sorts as text.
                         return dt.ToUniversalTime().ToString("yyyyMMddHHmmss");
                     }
-                case ExtendedPropertyType.Double:
+                case ExtendedPropertyType.Float:
                     {
                         // The invariant format always uses "." for the decimal, e.g. 1.5 becomes
                         // "1.5" whatever the current culture.

@@ -38,7 +38,7 @@ namespace PELRIMEX.Controller.Core.Entities
         }
 
         /// <summary>
-        /// Starts as plastic with a bitmap map, image fade 0.0 and glossiness 0.2.
+        /// Starts as plastic with the default map, image fade 0.0 and glossiness 0.2.
         /// </summary>
         public PELRIMEX_TEXTURE(IAUTHOR objAuthor, string sNumber)
         {
@@ -46,7 +46,7 @@ namespace PELRIMEX.Controller.Core.Entities
             _sNumber = sNumber;
 
             _objMaterialType = MaterialType.Plastic;
-            _objMapType = TextureMapType.Bitmap;
+            _objMapType = TextureMapType.Default;
             _sClasses = null;
             _dImageFade = G_D_DEFAULT_IMAGE_FADE;
             _dGlossiness = G_D_DEFAULT_GLOSSINESS;

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using PELRIMEX.Core;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Enumerations;
-using PELRIMEX.Core.Importer;
-using PELRIMEX.Core.PluginFramework;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Controller.Core.DAO;
 using System.IO.Packaging;
-using PELRIMEX.Controller.Core.Enumerations;
-using PELRIMEX.Core.DataExchangeXml;
 
 namespace PELRIMEX.Controller.Core.Services
 {

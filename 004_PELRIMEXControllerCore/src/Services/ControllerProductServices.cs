@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using PELRIMEX.Core;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
-using PELRIMEX.Core.Enumerations;
-using PELRIMEX.Core.Importer;
-using PELRIMEX.Core.PluginFramework;
 using PELRIMEX.Core.Services;
 using System.Linq;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.Core.Utils.IOLongPaths;
 using PELRIMEX.Controller.Core.DAO;
 using System.IO.Packaging;
-using PELRIMEX.Controller.Core.Enumerations;
-using PELRIMEX.Core.DataExchangeXml;
 
 namespace PELRIMEX.Controller.Core.Services
 {
@@ -200,8 +195,8 @@ namespace PELRIMEX.Controller.Core.Services
                 }
                 catch (Exception objException)
                 {
-                    ServiceManager.Logger.TryLogMessage(String.Format("*** ERROR trying to delete the unused file [{0}]. See details below.", sFile));
-                    ServiceManager.Logger.TryLogError(objException);
+                    ServiceLoggerAncestor.TryLogMessage(String.Format("*** ERROR trying to delete the unused file [{0}]. See details below.", sFile));
+                    ServiceLoggerAncestor.TryLogError(objException);
                 }
             }
         }

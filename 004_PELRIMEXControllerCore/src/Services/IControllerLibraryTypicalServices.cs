@@ -3,12 +3,9 @@ using System.Linq;
 
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Services;
-using PELRIMEX.Core.Utilities;
-using PELRIMEX.Core.PELRIMEXSystem.Entities;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Controller.Core.DAO;
 using PELRIMEX.Controller.Core.Entities;
-using PELRIMEX.Core.Services.Parameters;
 
 namespace PELRIMEX.Controller.Core.Services
 {

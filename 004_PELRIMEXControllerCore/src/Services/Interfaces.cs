@@ -3,13 +3,10 @@ using System.Collections.Generic;
 
 using PELRIMEX.Core.Entities;
 
-using PELRIMEX.Core.PELRIMEXSystem.Entities;
 using PELRIMEX.Core.DAO;
 using PELRIMEX.Controller.Core.Entities;
 using PELRIMEX.Controller.Core.DAO;
-using PELRIMEX.Controller.Core.Entities.Extensions;
 using PELRIMEX.Controller.Core.Importers;
-using PELRIMEX.Controller.Core.Utilities;
 using PELRIMEX.Requirements;
 
 namespace PELRIMEX.Controller.Core.Services
@@ -19,7 +16,7 @@ namespace PELRIMEX.Controller.Core.Services
     /// </summary>
     public enum ConfirmResult
     {
-        Replace,
+        Overwrite,
         KeepExistent,
         Merge
     }

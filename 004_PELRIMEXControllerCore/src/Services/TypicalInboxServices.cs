@@ -95,7 +95,7 @@ namespace PELRIMEX.Controller.Core.Services
         {
             if (objClassification != null)
             {
-                PELRIMEX.Core.Entities.Typicals.LibraryTypicals.LibraryTypicalInfo objNewTypical = new LibraryTypicalInfo(objTypical.Number, objTypical.Name, objTypical.Description, objTypical.Project, objTypical.Thumbnail);
+                PELRIMEX.Core.Entities.Typicals.LibraryTypicals.LibraryTypicalInfo objNewTypical = new LibraryTypicalInfo(objTypical.Name, objTypical.Number, objTypical.Description, objTypical.Project, objTypical.Thumbnail);
                 PELRIMEX.Core.Entities.IEDITABLE_TYPICAL objResult = ServiceManager.Current.EntitiesFactory.LibraryTypicalFactory.CreateTypicalInstance(objNewTypical, objLibrary);
                 // The typical is posted before it is added to the classification, so the
                 // classification post that follows refers to a saved typical.

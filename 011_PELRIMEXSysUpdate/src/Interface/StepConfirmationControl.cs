@@ -81,7 +81,7 @@ namespace PELRIMEX.SysUpdate.Interface
         {
             // For AlreadyActivated, Finish succeeds without running the base handler. Every other
             // status goes through the base handler.
-            if (ActivationInfo.Result.ActivateStatus == ProductActivateStatus.AlreadyActivated)
+            if (ActivationInfo.Result.ActivateStatus == Services.OFCActivationStatus.ACTIVATED)
                 return true;
             else
                 return base.FinishControlHandler();

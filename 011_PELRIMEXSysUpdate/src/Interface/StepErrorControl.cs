@@ -56,19 +56,18 @@ namespace PELRIMEX.SysUpdate.Interface
 
             // Keys are the enum values cast to int. Each status is added only once, since Add
             // throws on a duplicate key.
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.AlreadyAssociatedSerialNumber, Resources.CONST_S_MSG_ALREADY_ASSOCIATED_SERIAL_NUMBER);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.Deactivated, Resources.CONST_S_MSG_DEACTIVATED);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.InvalidData, Resources.CONST_S_MSG_INVALID_DATA);
-            // InvalidDataFullyConsistent and InvalidRequestCodeFormat share the invalid-data text
-            // with InvalidData.
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.InvalidDataFullyConsistent, Resources.CONST_S_MSG_INVALID_DATA);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.InvalidRequestCodeFormat, Resources.CONST_S_MSG_INVALID_DATA);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.PlatformDontMatch, Resources.CONST_S_MSG_PLATFORM_DONT_MATCH);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.ProductNotPaid, Resources.CONST_S_MSG_PRODUCT_NOT_PAID);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.PurchaseDontExist, Resources.CONST_S_MSG_PURCHASE_DONT_EXIST);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.ProductSeedDontExist, Resources.CONST_S_MSG_PRODUCT_SEED_DONT_EXIST);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.UnknownError, Resources.CONST_S_MSG_UNKNOWN_ERROR);
-            _dicMessagesToEachError.Add((int)ProductActivateStatus.UnknownSerialNumber, Resources.CONST_S_MSG_UNKNOWN_SERIAL_NUMBER);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.ALREADYASSOCIATEDSERIALNUMBER, Resources.CONST_S_MSG_ALREADY_ASSOCIATED_SERIAL_NUMBER);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.DEACTIVATED, Resources.CONST_S_MSG_DEACTIVATED);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.INVALIDSERIALNUMBER, Resources.CONST_S_MSG_INVALID_DATA);
+            // The three invalid-data statuses share one text.
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.INVALIDACTIVATIONCODE, Resources.CONST_S_MSG_INVALID_DATA);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.INVALIDREQUESTCODE, Resources.CONST_S_MSG_INVALID_DATA);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.OFCPRODUCTPLATFORMDONOTMATCH, Resources.CONST_S_MSG_PLATFORM_DONT_MATCH);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.PRODUCTNOTPAID, Resources.CONST_S_MSG_PRODUCT_NOT_PAID);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.PURCHASENOTEXISTS, Resources.CONST_S_MSG_PURCHASE_DONT_EXIST);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.SEEDPRODUCTDONOTEXIST, Resources.CONST_S_MSG_PRODUCT_SEED_DONT_EXIST);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.UNKNOWN, Resources.CONST_S_MSG_UNKNOWN_ERROR);
+            _dicMessagesToEachError.Add((int)Services.OFCActivationStatus.UNKNOWNSERIALNUMBER, Resources.CONST_S_MSG_UNKNOWN_SERIAL_NUMBER);
 
             // Must stay after the dictionary is filled.
             ConfigOptionButtons();

@@ -38,7 +38,8 @@ namespace PELRIMEX.SysUpdate.Interface
                     lblRemainingDays.Text = Resources.msgShortLastDay;
                 break;
                 default:
-                    lblWarning.Text = string.Format(Resources.msgDaysForFree, ActivationInfo.TrialDaysLeft);
+                    // The text holds a second placeholder, left empty; the LITE text follows below.
+                    lblWarning.Text = string.Format(Resources.msgDaysForFree, ActivationInfo.TrialDaysLeft, string.Empty);
                     if (objOwner.CanShowLITEText())
                         lblWarning.Text += "\n\n" + Resources.msgLITEWarning;
                     lblRemainingDays.Text = string.Format(Resources.msgShortDaysForFree, ActivationInfo.TrialDaysLeft);

@@ -47,8 +47,8 @@ namespace PELRIMEX.SysUpdate.Services {
                     PELRIMEXUpdateManager.FillRequestCodes(objInternalData);
                     ServiceManager.CurrentInstance.TryToActivateProduct(objInternalData);
 
-                    // Any status other than SUCCESSS moves on to the next matching serial.
-                    if (objInternalData.Result.ActivateStatus != PELRIMEX.SysUpdate.Interface.PELRIMEXActivatorResult.EIDSActivateResult.SUCCESSS) {
+                    // Any status other than ACTIVATED moves on to the next matching serial.
+                    if (objInternalData.Result.ActivateStatus != OFCActivationStatus.ACTIVATED) {
                         continue;
                     }
 

@@ -1,6 +1,16 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
+using System.Runtime.CompilerServices;
 using Autodesk.AutoCAD.Runtime;
+using PelreNor.LiveUpdater.ClientAPI;
+using PelreNor.Utilities.Logger;
+using PELRIMEX.SysUpdate;
+using PELRIMEX.SysUpdate.Interface;
 
 [assembly: ExtensionApplication(typeof(DrateNoApp))]
+[assembly: InternalsVisibleTo("DrateNo.Tests")]
 
 /// <summary>
 /// The add-in's start: the CAD program calls Initialize when it loads the module and Terminate when it
@@ -8,11 +18,54 @@ using Autodesk.AutoCAD.Runtime;
 /// </summary>
 public class DrateNoApp : IExtensionApplication
 {
+    /// <summary>
+    /// The update check's outcome as 018 reports it: the request status, or the error that ended it.
+    /// </summary>
+    internal static OFCUpdateRequestStatus? LiveUpdateResult;
+    internal static System.Exception LiveUpdateError;
+
     public void Initialize()
     {
+        // The licence state (011), as the native loader set it.
+        DrateNoLicence.Check();
+
+        // The program's own update check (018), behind the licence state: not when the user cancelled it.
+        if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
+        {
+            CheckForUpdates(PELRIMEXUpdateManager.GetCurrentSerialNumber(DrateNoLicence.MainProductSeed.ToString()));
+        }
     }
 
     public void Terminate()
     {
+    }
+
+    /// <summary>
+    /// Asks the update service named in the host's settings whether this version needs an update and,
+    /// when the user agrees, downloads and installs it. Without a service address no check runs.
+    /// </summary>
+    private static void CheckForUpdates(string sUserSerialNumber)
+    {
+        NameValueCollection colSettings = ConfigurationManager.AppSettings;
+        if (string.IsNullOrEmpty(colSettings["LiveUpdateServiceUrl"]))
+        {
+            return;
+        }
+        string sAddInFolder = Path.GetDirectoryName(typeof(DrateNoApp).Assembly.Location);
+        string sVersion = typeof(DrateNoApp).Assembly.GetName().Version.ToString();
+        try
+        {
+            LiveUpdateResult = BRAVAFENLiveUpdaterDefaultInterface.CheckProductVersion(null,
+                new BRAVAFENLiveUpdaterServiceInfo(colSettings["LiveUpdateServiceUrl"], colSettings["LiveUpdateServiceKey"]),
+                new BRAVAFENLiveUpdaterProductInfo(colSettings["LiveUpdateProductGUID"], colSettings["LiveUpdateLanguage"],
+                    colSettings["LiveUpdatePlatform"], sVersion, colSettings["LiveUpdateSoftwareGUID"], sVersion, sUserSerialNumber, DateTime.Today),
+                colSettings["LiveUpdatePath"] ?? sAddInFolder,
+                new BRAVAFENTextFileLogger(Path.Combine(sAddInFolder, "LiveUpdater.log")),
+                new BRAVAFENRequestHttpInfo(colSettings["LiveUpdateHttpServer"], null, null));
+        }
+        catch (System.Exception excError)
+        {
+            LiveUpdateError = excError;
+        }
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using Autodesk.AutoCAD.ApplicationServices;
+using PELRIMEX.SysUpdate.Interface;
 using Xunit;
 
 namespace DrateNo.Tests
@@ -19,6 +22,8 @@ namespace DrateNo.Tests
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true
             };
+            // Without a display the licence check cannot open its activation wizard and wait for a user.
+            objStart.EnvironmentVariables.Remove("DISPLAY");
             using (Process objProcess = Process.Start(objStart))
             {
                 objProcess.StandardInput.Write(sCommands);
@@ -36,6 +41,34 @@ namespace DrateNo.Tests
             string sOutput = RunHost("NOSUCHCOMMAND\n");
 
             Assert.Contains("Unknown command \"NOSUCHCOMMAND\".", sOutput);
+        }
+
+        /// <summary>
+        /// The start runs the licence check with the serial number the installer left: the request code
+        /// cannot be made from the redacted position lists, so the add-in starts free, and with no update
+        /// service set no update check runs.
+        /// </summary>
+        [Fact]
+        public void StartSetsTheLicenceStateFromTheLicenceCheck()
+        {
+            string sProductFolder = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor\\Products"),
+                DrateNoLicence.MainProductSeed.ToString());
+            Directory.CreateDirectory(sProductFolder);
+            File.WriteAllText(Path.Combine(sProductFolder, "OFCIDSINFO.ini"), "[PelreNorRALMETEC]\nSerialNumber = 123-45678901\n");
+            try
+            {
+                Host objHost = new Host();
+                objHost.Load(typeof(DrateNoApp).Assembly);
+                objHost.Terminate();
+
+                Assert.Equal(PELRIMEXActivatorResult.ErrorResult, DrateNoLicence.Result);
+                Assert.True(DrateNoLicence.IsFree);
+                Assert.Null(DrateNoApp.LiveUpdateResult);
+            }
+            finally
+            {
+                Directory.Delete(sProductFolder, true);
+            }
         }
     }
 }

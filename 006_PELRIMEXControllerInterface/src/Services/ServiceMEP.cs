@@ -89,7 +89,7 @@ namespace PELRIMEX.Controller.Interface.Services
             objLibrary.Name = string.Format(CONST_S_ELECTRICAL_LIBRARY_NAME, Environment.UserName);
             objLibrary.Description = string.Format(CONST_S_ELECTRIAL_LIBRARY_DESCRIPTION, Environment.UserName, Environment.MachineName);
             objLibrary.Number = sLibraryNumber;
-            objLibrary.ScaleUnit = ScaleUnitType.METER;
+            objLibrary.ScaleUnit = ScaleUnitType.Meters;
             // The library is saved before its model is built and the author is added to the
             // location.
             ServiceController.Post(objLibrary);

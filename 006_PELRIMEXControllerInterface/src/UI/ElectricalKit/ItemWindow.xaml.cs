@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Common.Interface;
-using PELRIMEX.Controller.Interface.Base;
 using PELRIMEX.Controller.Interface.Services;
 using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Controller.Core.Entities;

@@ -18,7 +18,6 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
     using PELRIMEX.Core.Entities;
     using Microsoft.Win32;
     using System.Windows;
-    using PELRIMEX.Common.Interface.Entities;
     using System.Windows.Input;
     using System.Windows.Controls;
     using System.Windows.Interop;

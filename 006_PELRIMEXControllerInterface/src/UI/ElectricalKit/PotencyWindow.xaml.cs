@@ -6,9 +6,6 @@ using System.Windows.Interop;
 using System.Windows.Markup;
 
 using PELRIMEX.Controller.Interface.Services;
-using PELRIMEX.Core.PELRIMEX_CAD;
-using PELRIMEX.Core.PELRIMEX_CLR;
-using PELRIMEX.Core.PELRIMEX_Bravafen;
 using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Common.Interface;
 

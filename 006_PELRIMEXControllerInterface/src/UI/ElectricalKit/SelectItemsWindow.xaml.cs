@@ -12,9 +12,6 @@ using System.Windows.Markup;
 using System.Collections.ObjectModel;
 using System.Windows.Media.Animation;
 
-using PELRIMEX.Core.PELRIMEX_CAD;
-using PELRIMEX.Core.PELRIMEX_CLR;
-using PELRIMEX.Core.PELRIMEX_Bravafen;
 using PELRIMEX.IO.File;
 using PELRIMEX.IO.File.Data;
 using PELRIMEX.Controller.Interface.Services;
@@ -22,7 +19,6 @@ using PELRIMEX.Common.Interface.Models;
 using PELRIMEX.Controller.Core.Entities;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Common.Interface;
-using PELRIMEX.Controller.Interface.UI.Library;
 using PELRIMEX.Controller.Core.DAO;
 
 namespace PELRIMEX.Controller.Interface.UI.ElectricalKit

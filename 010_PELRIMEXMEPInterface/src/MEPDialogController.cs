@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Interop;
 using PELRIMEX.Common.Interface.Models;
-using PELRIMEX.Core.Logs;
 using PELRIMEX.MEP.Interface.Localization;
 using PELRIMEX.MEP.Interface.Service;
 using PELRIMEX.MEP.Interface.Properties;
@@ -149,7 +148,7 @@ namespace PELRIMEX.MEP.Interface
 
                 // The stored model is loaded before the window is built so the wizard starts from
                 // the last saved calculation.
-                var oModelCalc = Calculation.SewageDisposal.BRAVAFENSewageDisposalService.GetModelCalc();
+                var oModelCalc = Calculation.SewageDisposal.OFCSewageDisposalService.GetModelCalc();
                 var window = new UInterfaces.SewageDisposal.OFCDOSWizardMainWindow(oModelCalc);
                 WindowInteropHelper helper = new WindowInteropHelper(window);
                 helper.Owner = iParentHwnd;
@@ -157,7 +156,7 @@ namespace PELRIMEX.MEP.Interface
                 // a result; cancel or close leaves the stored model unchanged.
                 if (window.ShowDialog() == true && window.Result != null)
                 {
-                    Calculation.SewageDisposal.BRAVAFENSewageDisposalService.SaveModelCalc(window.Result);
+                    Calculation.SewageDisposal.OFCSewageDisposalService.SaveModelCalc(window.Result);
                 }
             });
         }

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using PELRIMEX.Core.Report;
 
 #endregion
 

@@ -10,7 +10,6 @@ using System.Windows.Markup;
 using System.Windows.Media.TextFormatting; 
 
 using PELRIMEX.Common.Interface.Models;
-using PELRIMEX.MEP.Interface.UInterfaces.Styles.Model;
 using PELRIMEX.MEP.Interface.UInterfaces.Styles.ViewModel;
 
 #endregion

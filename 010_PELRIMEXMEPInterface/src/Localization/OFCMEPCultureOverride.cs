@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Threading;
-using PELRIMEX.Core.Logs;
 using PELRIMEX.Core.Utils;
 using PELRIMEX.MEP.Interface.Properties;
 

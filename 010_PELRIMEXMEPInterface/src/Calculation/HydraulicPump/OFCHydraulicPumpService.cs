@@ -1,4 +1,3 @@
-using PELRIMEX.Common.API;
 
 namespace PELRIMEX.MEP.Interface.Calculation.HydraulicPump
 {

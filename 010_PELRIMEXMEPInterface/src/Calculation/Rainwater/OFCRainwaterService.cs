@@ -28,9 +28,8 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater
             // such as the surface names follow pt-BR.
             Resources.Culture = newCultureInfo;
 
-            // The window is created synchronously here, and the culture is restored only after
-            // this call returns.
-            new RainwaterMainWindow();
+            // The window is shown modally here, and the culture is restored only after it closes.
+            new RainwaterMainWindow().ShowDialog();
 
             if (oldCultureInfo != null && oldCultureUiInfo != null)
             {

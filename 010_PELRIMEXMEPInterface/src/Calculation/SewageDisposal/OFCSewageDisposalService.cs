@@ -26,7 +26,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal
 
             //Get the dll path + the name of the file to read.
             string sFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            sFilePath +="\\Config.xml";                                   
+            sFilePath = Path.Combine(sFilePath, "Config.xml");
 
             if (File.Exists(sFilePath))
             {
@@ -81,7 +81,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal
 
             //Get the dll path + the name of the file to write.
             string sFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            sFilePath += "\\Config.xml";
+            sFilePath = Path.Combine(sFilePath, "Config.xml");
 
             //Instantiate the XmlSerializer class with the objToSave class type.
             List<Type> lstType = new List<Type>();

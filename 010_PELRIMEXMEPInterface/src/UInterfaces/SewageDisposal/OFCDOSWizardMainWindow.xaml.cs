@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model;
 using PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel;
-using PELRIMEX.Common.Interface.Collections;
-using PELRIMEX.MEP.Interface.Entities.SewageDisposal;
 
 namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal
 {

@@ -71,7 +71,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 // rises with diameter.
                 if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_50)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 32.0;
                     }
@@ -90,7 +90,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_75)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 95.0;
                     }
@@ -109,7 +109,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_100)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 204.0;
                     }
@@ -128,7 +128,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_125)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 370.0;
                     }
@@ -147,7 +147,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_150)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 602.0;
                     }
@@ -166,7 +166,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_200)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 1300.0;
                     }
@@ -185,7 +185,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_250)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 2350.0;
                     }
@@ -204,7 +204,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
                 }
                 else if (HorizontalDiameter == OFCConductorHorizontalDiameter.V_300)
                 {
-                    if (HorizontalSlope == OFCConductorHorizontalSlope.NA)
+                    if (HorizontalSlope == OFCConductorHorizontalSlope.V_05)
                     {
                         dThroughut = 3820.0;
                     }

@@ -1,4 +1,3 @@
-using PELRIMEX.MEP.Interface.Calculation.Rainwater.Conversion;
 
 namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
 {
@@ -49,21 +48,21 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
 
                 if (Distance == OFCGutterDistance.LESS_THAN_2M)
                 {
-                    if (CurveType == OFCGutterCurveType.RIGHT_ANGLE)
+                    if (CurveType == OFCGutterCurveType.ANGLED_CORNER)
                         dltMultCoefficient = 1.2;
                     else if (CurveType == OFCGutterCurveType.ROUNDED_CORNER)
                         dltMultCoefficient = 1.1;
                 }
                 else if (Distance == OFCGutterDistance.BETWEEN_2_AND_4M)
                 {
-                    if (CurveType == OFCGutterCurveType.RIGHT_ANGLE)
+                    if (CurveType == OFCGutterCurveType.ANGLED_CORNER)
                         dltMultCoefficient = 1.1;
                     else if (CurveType == OFCGutterCurveType.ROUNDED_CORNER)
                         dltMultCoefficient = 1.05;
                 }
                 else if (Distance == OFCGutterDistance.MORE_THAN_4M)
                 {
-                    if (CurveType == OFCGutterCurveType.RIGHT_ANGLE)
+                    if (CurveType == OFCGutterCurveType.ANGLED_CORNER)
                         dltMultCoefficient = 1;
                     else if (CurveType == OFCGutterCurveType.ROUNDED_CORNER)
                         dltMultCoefficient = 1;

@@ -1,6 +1,5 @@
 using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model;
-using PELRIMEX.MEP.Interface.Core.UI.PropertyChangedBase;
 using System;
 using System.ComponentModel;
 using System.Text;

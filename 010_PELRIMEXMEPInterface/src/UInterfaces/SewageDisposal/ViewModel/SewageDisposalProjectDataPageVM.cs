@@ -42,7 +42,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
                 // and forth.
                 if (_objCalc.EvictionsContribution.Model != value)
                 {
-                    if (value == EvictionsContributionModel.CONSUMPTION)
+                    if (value == EvictionsContributionModel.DAILY_CONSUMPTION)
                     {
                         _objCalc.EvictionsContribution = this.ConsumptionEvictionsContribution;
                     }

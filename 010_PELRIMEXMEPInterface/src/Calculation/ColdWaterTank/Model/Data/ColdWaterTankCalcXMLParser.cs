@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.SiteNatures;
-using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.SiteNatures.Prescriptions;
 
 namespace PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.Data
 {

@@ -11,10 +11,10 @@ namespace PELRIMEX.Common.Interface
     {
 
         #region shared stuff
-        private const string CONST_S_FTP_SERVER = @"ftp://files.example/";
+        private static readonly string CONST_S_FTP_SERVER = Services.ServiceRegistryCommon.GetServerAddress(Services.ServiceRegistryCommon.CONST_S_FILES_FTP_SERVER_REG_KEY, "ftp://files.example/");
         private const string CONST_S_FTP_USER = "<FTP_USER>";
         private const string CONST_S_FTP_PASS = "<FTP_PASSWORD>";
-        private const string CONST_S_HTTP_SERVER = @"http://files.example";
+        private static readonly string CONST_S_HTTP_SERVER = Services.ServiceRegistryCommon.GetServerAddress(Services.ServiceRegistryCommon.CONST_S_FILES_HTTP_SERVER_REG_KEY, "http://files.example");
         private const string CONST_S_HTTP_USER = "";
         private const string CONST_S_HTTP_PASS = "";
 

@@ -10,7 +10,7 @@ namespace PELRIMEX.Common.Interface
     /// </summary>
     public sealed class InternetConnectivityListener
     {
-        private const string CONST_S_TEST_ADDRESS = "www.connectivity-check.example";
+        private static readonly string CONST_S_TEST_ADDRESS = Services.ServiceRegistryCommon.GetServerAddress(Services.ServiceRegistryCommon.CONST_S_CONNECTIVITY_CHECK_REG_KEY, "www.connectivity-check.example");
 
         #region Fields
 

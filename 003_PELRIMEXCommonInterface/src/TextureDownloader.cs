@@ -22,11 +22,11 @@ namespace PELRIMEX.Common.Interface
 
         #region Consts...
 
-        private const string CONST_S_FTP_SERVER = @"ftp://cloud.example/";
+        private static readonly string CONST_S_FTP_SERVER = Services.ServiceRegistryCommon.GetServerAddress(Services.ServiceRegistryCommon.CONST_S_CLOUD_FTP_SERVER_REG_KEY, "ftp://cloud.example/");
         private const string CONST_S_FTP_USER = "<FTP_USER>";
         private const string CONST_S_FTP_PASS = "<FTP_PASSWORD>";
 
-        private const string CONST_S_HTTP_SERVER = @"http://cloud.example";
+        private static readonly string CONST_S_HTTP_SERVER = Services.ServiceRegistryCommon.GetServerAddress(Services.ServiceRegistryCommon.CONST_S_CLOUD_HTTP_SERVER_REG_KEY, "http://cloud.example");
         private const string CONST_S_HTTP_USER = "<FTP_USER>";
         private const string CONST_S_HTTP_PASS = "<FTP_PASSWORD>";
 

@@ -221,7 +221,7 @@ namespace PELRIMEX.Common.Interface.Models
             objThumbLoader.RunWorkerCompleted += new RunWorkerCompletedEventHandler(objThumbLoader_RunWorkerCompleted);
             // The logo address is built from the author's number; Author dereferences the library,
             // so a result whose library resolved to null cannot start this load.
-            objThumbLoader.RunWorkerAsync(new Uri(string.Format("http://cloud.catalog.example/ContentCommunityPublic/{0}/logo_thumb.gif", Author.Number), UriKind.Absolute));
+            objThumbLoader.RunWorkerAsync(new Uri(string.Format("{0}ContentCommunityPublic/{1}/logo_thumb.gif", ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.catalog.example/"), Author.Number), UriKind.Absolute));
         }
 
         /// <summary>

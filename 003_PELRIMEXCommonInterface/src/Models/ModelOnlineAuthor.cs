@@ -70,7 +70,7 @@ namespace PELRIMEX.Common.Interface.Models
 
         private string GetAuthorImageURI()
         {
-            return string.Format( "http://cloud.contentcommunity.example/ContentCommunityPublic/{0}/logo_thumb.gif", Number );
+            return string.Format( "{0}ContentCommunityPublic/{1}/logo_thumb.gif", ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.contentcommunity.example/"), Number );
         }
 
         /// <summary>

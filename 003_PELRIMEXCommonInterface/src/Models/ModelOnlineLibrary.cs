@@ -75,7 +75,7 @@ namespace PELRIMEX.Common.Interface.Models
 
         private string GetLibraryImageURI()
         {
-            return string.Format( "http://cloud.contentcommunity.example/ContentCommunityPublic/{0}/{1}/{1}.jpg", _objOnlineAuthor.Number, Number );
+            return string.Format( "{0}ContentCommunityPublic/{1}/{2}/{2}.jpg", ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.contentcommunity.example/"), _objOnlineAuthor.Number, Number );
         }
 
         /// <summary>

@@ -212,9 +212,9 @@ namespace PELRIMEX.Common.Interface.Models
 
             // For 2D/3D pairs the thumbnail comes from the 3D graphic's file name.
             if (!IsDWG2D3D)
-                objThumbLoader.RunWorkerAsync (ProductServices.GetOnlineThumbFullPath(Author.Number, Library.Number, Filename, "http://cloud.example/ContentCommunityPublic/"));
+                objThumbLoader.RunWorkerAsync (ProductServices.GetOnlineThumbFullPath(Author.Number, Library.Number, Filename, ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_HTTP_SERVER_REG_KEY, "http://cloud.example").TrimEnd('/') + "/ContentCommunityPublic/"));
             else
-                objThumbLoader.RunWorkerAsync(ProductServices.GetOnlineThumbFullPath(Author.Number, Library.Number, _objGraphic3D.Filename, "http://cloud.example/ContentCommunityPublic/"));
+                objThumbLoader.RunWorkerAsync(ProductServices.GetOnlineThumbFullPath(Author.Number, Library.Number, _objGraphic3D.Filename, ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_HTTP_SERVER_REG_KEY, "http://cloud.example").TrimEnd('/') + "/ContentCommunityPublic/"));
         }
 
         void objThumbLoader_DoWork(object sender, DoWorkEventArgs e)

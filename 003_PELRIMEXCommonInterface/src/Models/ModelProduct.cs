@@ -24,7 +24,7 @@ namespace PELRIMEX.Common.Interface.Models
         /// Format placeholders are filled in order with the part number, the author number and the
         /// library number by GetThumbnailURL.
         /// </summary>
-        private const string CONST_S_URL_THUMBNAIL = "http://content.example/ContentCommunity.WCF/Handlers/MetroItem.ashx?serv=pelrenorsite2013&sk=&nb={0}&author={1}&library={2}";
+        private static readonly string CONST_S_URL_THUMBNAIL = ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://content.example/") + "ContentCommunity.WCF/Handlers/MetroItem.ashx?serv=pelrenorsite2013&sk=&nb={0}&author={1}&library={2}";
 
         #region Private members
 

@@ -14,7 +14,7 @@ namespace PELRIMEX.Common.Interface.Services
     {
         static int CONST_ADS_UPDATE_INTERVAL = 1; //in days
         static string CONST_S_ADSUPDATE_REG_KEY = "lastadsupdate";
-        static string CONST_S_UPDATE_ADS_URL = "http://ads.example/ContentCommunity.WCF/Handlers/ContentOffers.ashx?v=2.0";
+        static string CONST_S_UPDATE_ADS_URL = ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_ADS_SERVER_REG_KEY, "http://ads.example/") + "ContentCommunity.WCF/Handlers/ContentOffers.ashx?v=2.0";
         static string CONST_S_TEMP_XML_NAME = "7BDF6B89-C615-4141-A33B-5573E975679A.xml";
         static PELRIMEXDataPackageAd dataPackage = null;
 

@@ -14,6 +14,18 @@ namespace PELRIMEX.Common.Interface.Services
 
         private const string CONST_S_REGISTRY_ROOT = @"SOFTWARE\PelreNor\PELRIMEX.Common.Interface";
 
+        // The values that hold the addresses of the servers; when one is absent, the address the
+        // product ships with is used.
+        public const string CONST_S_CLOUD_SERVER_REG_KEY = "CLOUD_SERVER_URL";
+        public const string CONST_S_RENDER_SERVER_REG_KEY = "RENDER_SERVER_URL";
+        public const string CONST_S_WEBSERVICES_SERVER_REG_KEY = "WEBSERVICES_SERVER_URL";
+        public const string CONST_S_ADS_SERVER_REG_KEY = "ADS_SERVER_URL";
+        public const string CONST_S_FILES_FTP_SERVER_REG_KEY = "FILES_FTP_SERVER_URL";
+        public const string CONST_S_FILES_HTTP_SERVER_REG_KEY = "FILES_HTTP_SERVER_URL";
+        public const string CONST_S_CLOUD_FTP_SERVER_REG_KEY = "CLOUD_FTP_SERVER_URL";
+        public const string CONST_S_CLOUD_HTTP_SERVER_REG_KEY = "CLOUD_HTTP_SERVER_URL";
+        public const string CONST_S_CONNECTIVITY_CHECK_REG_KEY = "CONNECTIVITY_CHECK_ADDRESS";
+
         private const string CONST_S_PATH_REGISTRY_PELRENOR_KILN = @"Software\PelreNor\PelreNor Kiln";
         private const string CONST_S_PATH_REGISTRY_IDQUOTE = @"Software\PelreNor\PelreNor IDQuote";
         private const string CONST_S_IDQUOTE_INSTALL_PATH_KEY = "InstallPath";
@@ -78,6 +90,18 @@ namespace PELRIMEX.Common.Interface.Services
             }
             catch (Exception) { }
             return null;
+        }
+
+        /// <summary>
+        /// Reads the address of a server from the HKCU\SOFTWARE\PelreNor\PELRIMEX.Common.Interface registry.
+        /// </summary>
+        /// <param name="sKey">Name of the value that holds the address</param>
+        /// <param name="sDefault">The address when the value is absent</param>
+        /// <returns></returns>
+        public static string GetServerAddress(string sKey, string sDefault)
+        {
+            string sAddress = GetRegProperty(sKey);
+            return string.IsNullOrEmpty(sAddress) ? sDefault : sAddress;
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace PELRIMEX.Common.Interface.Services
 		/// <returns></returns>
 		public static string CombineToBaseWebServicesPath(string sServiceFile)
 		{
-			return "http://cloud.vendor.example/ContentCommunity.WCF/" + sServiceFile;
+			return ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.vendor.example/") + "ContentCommunity.WCF/" + sServiceFile;
 		}
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace PELRIMEX.Common.Interface.Services
         /// <returns></returns>
         public static string CombineToBaseRenderWebServicesPath(string sServiceFile)
         {
-            return "http://render.vendor.example/" + sServiceFile;
+            return ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_RENDER_SERVER_REG_KEY, "http://render.vendor.example/") + sServiceFile;
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace PELRIMEX.Common.Interface.Services
         /// <returns></returns>
         public static string CombineToBasePelreNorWebservicesPath(string sServiceFile)
         {
-            return "http://webservices.vendor.example/" + sServiceFile;
+            return ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_WEBSERVICES_SERVER_REG_KEY, "http://webservices.vendor.example/") + sServiceFile;
         }
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace PELRIMEX.Common.Interface.Services
 		/// <returns></returns>
 		public static string CombineToBaseMetroWebServicesPath(string sServiceFile)
 		{
-			return "http://cloud.vendor.example/ContentCommunity.WCF/Metro/" + sServiceFile + "/soap";
+			return ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.vendor.example/") + "ContentCommunity.WCF/Metro/" + sServiceFile + "/soap";
 		}
 
 		/// <summary>
@@ -104,7 +104,7 @@ namespace PELRIMEX.Common.Interface.Services
 		/// <returns></returns>
 		public static string CombineToBaseMetroHandlerPath(string sServiceFile)
 		{
-			return "http://cloud.vendor.example/ContentCommunity.WCF/Handlers/" +
+			return ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.vendor.example/") + "ContentCommunity.WCF/Handlers/" +
 					sServiceFile;
 		}
 
@@ -172,7 +172,7 @@ namespace PELRIMEX.Common.Interface.Services
 		{
 			return
 				String.Format("{0}{1}/logo_thumb.gif",
-				"http://cloud.vendor.example/ContentCommunityPublic/", sAuthorNumber);
+				ServiceRegistryCommon.GetServerAddress(ServiceRegistryCommon.CONST_S_CLOUD_SERVER_REG_KEY, "http://cloud.vendor.example/") + "ContentCommunityPublic/", sAuthorNumber);
 		}
 
 		/// <summary>

@@ -6,6 +6,12 @@ using System.Runtime.CompilerServices;
 using Autodesk.AutoCAD.Runtime;
 using PelreNor.LiveUpdater.ClientAPI;
 using PelreNor.Utilities.Logger;
+using PELRIMEX.Common.Interface.Factories;
+using PELRIMEX.Common.Interface.Services;
+using PELRIMEX.Core.DAO.XmlDAO;
+using PELRIMEX.Core.Factories;
+using PELRIMEX.Core.Services;
+using PELRIMEX.IO.File.Parser;
 using PELRIMEX.SysUpdate;
 using PELRIMEX.SysUpdate.Interface;
 
@@ -29,6 +35,8 @@ public class DrateNoApp : IExtensionApplication
         // The licence state (011), as the native loader set it.
         DrateNoLicence.Check();
 
+        InitializeContentLibrary();
+
         // The program's own update check (018), behind the licence state: not when the user cancelled it.
         if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
         {
@@ -38,6 +46,32 @@ public class DrateNoApp : IExtensionApplication
 
     public void Terminate()
     {
+    }
+
+    /// <summary>
+    /// The content library (003 over 007 and 008): its log, its services over the user's locations,
+    /// the favourites, then the cache of locations, authors and libraries.
+    /// </summary>
+    private static void InitializeContentLibrary()
+    {
+        ServiceLogger.Initialize();
+        ServiceManager.Initialize(new DefaultEntityFactoriesFactory(new LocalTypicalFactory(), new LibraryTypicalFactory(), new SmartSearchFactory(),
+            new SharedFolderFactory(), new ModelFinishedItemFactory()), new XmlDAOFactory(ServiceMain.GetLocationDefaultRoamingPath(), new PELRIMEXParser()));
+        ServiceFavorite.Initialize();
+        try
+        {
+            InitializeContentCache();
+        }
+        catch (TypeInitializationException objException)
+        {
+            // The cache's models hold WPF types: where WPF is missing (Mono) it cannot load.
+            ServiceLogger.LogError(objException);
+        }
+    }
+
+    private static void InitializeContentCache()
+    {
+        ServiceCache.Initialize();
     }
 
     /// <summary>

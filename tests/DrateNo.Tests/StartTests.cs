@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Autodesk.AutoCAD.ApplicationServices;
+using PELRIMEX.Core.Services;
 using PELRIMEX.SysUpdate.Interface;
 using Xunit;
 
@@ -45,8 +46,8 @@ namespace DrateNo.Tests
 
         /// <summary>
         /// The start runs the licence check with the serial number the installer left: the request code
-        /// cannot be made from the redacted position lists, so the add-in starts free, and with no update
-        /// service set no update check runs.
+        /// cannot be made from the redacted position lists, so the add-in starts free; the content
+        /// library's services are up, and with no update service set no update check runs.
         /// </summary>
         [Fact]
         public void StartSetsTheLicenceStateFromTheLicenceCheck()
@@ -63,6 +64,7 @@ namespace DrateNo.Tests
 
                 Assert.Equal(PELRIMEXActivatorResult.ErrorResult, DrateNoLicence.Result);
                 Assert.True(DrateNoLicence.IsFree);
+                Assert.NotNull(ServiceManager.Current.LocationServices);
                 Assert.Null(DrateNoApp.LiveUpdateResult);
             }
             finally

@@ -34,6 +34,10 @@ public class DrateNoApp : IExtensionApplication
     {
         // The licence state (011), as the native loader set it.
         DrateNoLicence.Check();
+        // 022's licence flags: BOM and PES show the ad to free and trial users.
+        ZenleRix.Utils.OFCCADServices.IsFree = DrateNoLicence.IsFree;
+        ZenleRix.Utils.OFCCADServices.IsTrial = DrateNoLicence.IsTrial;
+        ZenleRix.Utils.OFCCADServices.MainProductSeed = DrateNoLicence.MainProductSeed;
 
         InitializeContentLibrary();
 

@@ -16,7 +16,7 @@ namespace ZenleRix
     /// <summary>
     /// Reporting. Presentation class for BRAVAFEN Reports.
     /// </summary>
-    public class BRAVAFENReportViewer : BRAVAFENBaseForm
+    public class BRAVAFENReportViewer : OFCBaseForm
     {
         # region Constants
 

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
 
-using PelreNor.Collections.Generic;
 using PelreNor.Utilities.Logger;
 
 namespace ZenleRix
@@ -155,7 +154,7 @@ namespace ZenleRix
 		{
 			if(_objPluginLogger == null)
 			{
-				_objPluginLogger = new OFCTextFileLogger(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Properties.Settings.Default.ZenleRix_LogFile));
+				_objPluginLogger = new BRAVAFENTextFileLogger(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Properties.Settings.Default.ZenleRix_LogFile));
 			}
 			return _objPluginLogger;
 		}

@@ -23,7 +23,7 @@ namespace ZenleRix
         private WaitThreadDialog _objThreadDialog = null;
         
         // XCD that is being used
-        private OFC_REPORT_IMPORT _objProposalImport = null;
+        private BRAVAFEN_REPORT_IMPORT _objProposalImport = null;
 
         private string _sReportsDiretory = null;
 
@@ -39,7 +39,7 @@ namespace ZenleRix
 
             // Created before loading so the background worker fills this instance; the report
             // viewer is later given the same object.
-            _objProposalImport = new OFC_REPORT_IMPORT();
+            _objProposalImport = new BRAVAFEN_REPORT_IMPORT();
 
             // Set directories
 			_sReportsDiretory = sReportsDirectory;
@@ -184,7 +184,7 @@ namespace ZenleRix
             string sRDLFileName = string.Format(@"{0}\{1}", GetReportsDirectory(), lvReports.SelectedItems[0].Text);
 
             //Call the report preview dialog
-            using (OFCReportViewer objReportViewer = new OFCReportViewer(_objProposalImport, sRDLFileName, CultureName))
+            using (BRAVAFENReportViewer objReportViewer = new BRAVAFENReportViewer(_objProposalImport, sRDLFileName, CultureName))
             {
                 objReportViewer.ShowDialog();
             }

@@ -1265,7 +1265,7 @@ namespace ZenleRix.Dictionary
         /// Tags the active viewport with the handle of the chosen visibility setting. It falls back
         /// to the current viewport table record when no active viewport id is available.
         /// </summary>
-        public static void SaveVisibIdToActiveViewport(BRAVAFENVisib objSelectedVisib)
+        public static void SaveVisibIdToActiveViewport(OFCVisib objSelectedVisib)
         {
             var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;

@@ -13,9 +13,9 @@ namespace ZenleRix.Interface
     /// </summary>
     public partial class OFCSelectScale : Window
     {
-        private ScaleType _enScale;
+        private UnitsValue _enScale;
 
-        public ScaleType EnScale
+        public UnitsValue EnScale
         {
             get { return _enScale; }
             set { this._enScale = value; }

@@ -137,7 +137,7 @@ namespace ZenleRix.Layers
             // different entry and a wrongly named layer.
             if (sNameDicPlace != string.Empty && sNameDicType != string.Empty)
             {
-                return OFCDictionaryUtils.hasDictionaryByName(new List<string>() { DIC_PELRENOR,
+                return BRAVAFENDictionaryUtils.hasDictionaryByName(new List<string>() { DIC_PELRENOR,
                                                                                    DIC_LAYERS,
                                                                                    DIC_ELECTRICAL,
                                                                                    sNameDicPlace + sNameDicType});
@@ -168,7 +168,7 @@ namespace ZenleRix.Layers
 
                 dicInfo.Add(sNameDicPlace + sNameDicType, getTableIdTypeValues(objIDLayer));
 
-                return OFCDictionaryUtils.WriteDictionary(hierarchy, dicInfo);
+                return BRAVAFENDictionaryUtils.WriteDictionary(hierarchy, dicInfo);
             }
 
             return false;
@@ -196,7 +196,7 @@ namespace ZenleRix.Layers
 
                 Dictionary<string, TypedValue[]> myDic = new Dictionary<string, TypedValue[]>();
 
-                if (OFCDictionaryUtils.LoadDictionaryByName(hierarchy, ref myDic))
+                if (BRAVAFENDictionaryUtils.LoadDictionaryByName(hierarchy, ref myDic))
                 {
                     // Only the first value set is used: the loop returns during its first pass.
                     // Its element 0 is cast to ObjectId, which matches the single soft-pointer

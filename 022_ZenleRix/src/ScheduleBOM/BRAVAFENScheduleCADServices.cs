@@ -12,11 +12,9 @@ using System.Collections.Generic;
 using ZenleRix.Properties;
 using System.Linq;
 using PELRIMEX.IO.File.Data;
-using ZenleRix.ScheduleBOM.Service;
 using System.IO;
 using System.Globalization;
 using ZenleRix.Interface.ScheduleBOM.Data;
-using ZenleRix.Collections;
 using System.Windows;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
@@ -61,10 +59,10 @@ namespace ZenleRix.ScheduleBOM
 
         //Delegates
         #region Delegates
-        public delegate void SearchItems(ref BRAVAFENSchedule oSchedule, out List<BRAVAFENScheduleItem> lstItems);
+        public delegate void SearchItems(ref OFCSchedule oSchedule, out List<OFCScheduleItem> lstItems);
         public static SearchItems OnSearchItems;
 
-        public delegate void FieldsFromCategory(List<String> lstClasses, out List<BRAVAFENScheduleField> lstFields);
+        public delegate void FieldsFromCategory(List<String> lstClasses, out List<OFCScheduleField> lstFields);
         public static FieldsFromCategory DoFieldsFromCategory;
 
         public delegate void DirReport(ref string sDir);
@@ -85,7 +83,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="oSchedule">The schedule whose classes are used to filter entities.</param>
         /// <returns>A list of entity pelrimex.</returns>
-        public static ObjectIdCollection SelectScheduleEntities(BRAVAFENSchedule oSchedule)
+        public static ObjectIdCollection SelectScheduleEntities(OFCSchedule oSchedule)
         {
             //Check
             if (oSchedule == null)
@@ -152,7 +150,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="oSchedule"></param>
         /// <returns></returns>
-        public static ObjectIdCollection SelectAllEntities(BRAVAFENSchedule oSchedule)
+        public static ObjectIdCollection SelectAllEntities(OFCSchedule oSchedule)
         {
             //Check
             if (oSchedule == null)
@@ -227,7 +225,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <param name="dicGroups"></param>
-        public static void SelectAllEntities(BRAVAFENSchedule objSchedule, ref Dictionary<string, List<IntPtr>> dicGroups)
+        public static void SelectAllEntities(OFCSchedule objSchedule, ref Dictionary<string, List<IntPtr>> dicGroups)
         {
             //Check
             if (objSchedule == null)
@@ -316,7 +314,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="oSchedule"></param>
         /// <param name="lstOldPelrimex"></param>
-        public static void SetEntitiesByOldPelrimex(BRAVAFENSchedule oSchedule, List<IntPtr> lstOldPelrimex)
+        public static void SetEntitiesByOldPelrimex(OFCSchedule oSchedule, List<IntPtr> lstOldPelrimex)
         {
             ObjectIdCollection objEntities = new ObjectIdCollection();
             foreach (IntPtr ptr in lstOldPelrimex)
@@ -340,7 +338,7 @@ namespace ZenleRix.ScheduleBOM
         /// <param name="oSchedule">The schedule whose classes are used to filter entities.</param>
         /// <param name="bCrossing">True to use a crossing window.</param>
         /// <returns>A list of entity pelrimex.</returns>
-        public static ObjectIdCollection SelectScheduleEntities(ref BRAVAFENSchedule oSchedule, bool bCrossing)
+        public static ObjectIdCollection SelectScheduleEntities(ref OFCSchedule oSchedule, bool bCrossing)
         {
             //Check
             if (oSchedule == null)
@@ -422,7 +420,7 @@ namespace ZenleRix.ScheduleBOM
         /// <param name="oSchedule">The schedule with the saved corners.</param>
         /// <param name="bCrossing">True to use a crossing window.</param>
         /// <returns>A list of entity pelrimex.</returns>
-        public static ObjectIdCollection SelectScheduleEntitiesWithCorners(BRAVAFENSchedule oSchedule, bool bCrossing)
+        public static ObjectIdCollection SelectScheduleEntitiesWithCorners(OFCSchedule oSchedule, bool bCrossing)
         {
             //Check
             if (oSchedule == null)
@@ -570,7 +568,7 @@ namespace ZenleRix.ScheduleBOM
         }
 
 
-        public static void UpdateTable(BRAVAFENSchedule objSchedule, string sOldName)
+        public static void UpdateTable(OFCSchedule objSchedule, string sOldName)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
@@ -608,7 +606,7 @@ namespace ZenleRix.ScheduleBOM
         /// Update a table.
         /// </summary>
         /// <param name="objSchedule"></param>
-        public static void UpdateTable(BRAVAFENSchedule objSchedule)
+        public static void UpdateTable(OFCSchedule objSchedule)
         {
             //Check
             if ((objSchedule.TableId.IsNull) || (!objSchedule.TableId.IsValid))
@@ -671,7 +669,7 @@ namespace ZenleRix.ScheduleBOM
             }
         }
 
-        public static void UpdateTable(BRAVAFENSchedule objSchedule, ObjectId objTableId)
+        public static void UpdateTable(OFCSchedule objSchedule, ObjectId objTableId)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
@@ -689,7 +687,7 @@ namespace ZenleRix.ScheduleBOM
                     //See reference
                     if (OnSearchItems != null)
                     {
-                        List<BRAVAFENScheduleItem> oItems = null;
+                        List<OFCScheduleItem> oItems = null;
                         // Items are fetched again through the delegate before the rebuild. If no
                         // handler is set, the schedule's current items are used unchanged.
                         OnSearchItems(ref objSchedule, out oItems);
@@ -736,7 +734,7 @@ namespace ZenleRix.ScheduleBOM
         /// Places a table into the current drawing.
         /// </summary>
         /// <param name="objSchedule">The object with the data to generate a schedule list.</param>
-        public static ObjectId PositionTable(BRAVAFENSchedule objSchedule)
+        public static ObjectId PositionTable(OFCSchedule objSchedule)
         {
             //Initializes variables
             Document doc = Application.DocumentManager.MdiActiveDocument;
@@ -856,12 +854,12 @@ namespace ZenleRix.ScheduleBOM
             }            
         }
 
-        private static Table FormatTable(BRAVAFENSchedule objSchedule, ref Table tb, Database db, BlockTable bt, Dictionary<string, double> dicColumnsWidths)
+        private static Table FormatTable(OFCSchedule objSchedule, ref Table tb, Database db, BlockTable bt, Dictionary<string, double> dicColumnsWidths)
         {
 
             //Get columns and rows number
             string sName = objSchedule.Name;
-            string sBlockPreviewName = BRAVAFENScheduleField.CreateBlockPreviewField().Name;
+            string sBlockPreviewName = OFCScheduleField.CreateBlockPreviewField().Name;
             // Two rows go before the data: row 0 is the merged title and row 1 holds the field
             // headers. For example, 3 groups give 5 rows, with data in rows 2 to 4.
             int iRows = objSchedule.NonHierarchicalGroups.Count + 2;
@@ -1200,7 +1198,7 @@ namespace ZenleRix.ScheduleBOM
             if (HasDictionary(sOldName))
             {
                 // A rename goes ahead only when the old schedule both exists and loads.
-                BRAVAFENSchedule objItem = LoadScheduleByName(sOldName);
+                OFCSchedule objItem = LoadScheduleByName(sOldName);
                 if (objItem != null)
                 {
                     RenameBOMDictionary(sOldName, sNewName);
@@ -1212,7 +1210,7 @@ namespace ZenleRix.ScheduleBOM
         /// Save a object in bom dictionary.
         /// </summary>
         /// <param name="objSchedule"></param>
-        public static void SaveBOMDictionary(BRAVAFENSchedule objSchedule)
+        public static void SaveBOMDictionary(OFCSchedule objSchedule)
         {
             Dictionary<string, TypedValue[]> dicScheduleContent = new Dictionary<string, TypedValue[]>();
             dicScheduleContent.Add(KEY_DIC_SCHEDULE_FILTER, getFilterTypeValues(objSchedule));
@@ -1322,7 +1320,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getFilterTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getFilterTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[] { 
                 new TypedValue((int)DxfCode.Int16, objSchedule.ScheduleProductFilter) 
@@ -1335,7 +1333,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getSelectionTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getSelectionTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[] { 
                 new TypedValue((int)DxfCode.Int16, objSchedule.SelectionType) 
@@ -1348,7 +1346,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getFieldTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getFieldTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[objSchedule.Fields.Count];
             for (int i = 0; i < objSchedule.Fields.Count; i++)
@@ -1363,7 +1361,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getCategoryTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getCategoryTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[] { 
                 new TypedValue((int)DxfCode.Text, objSchedule.Category.Name)
@@ -1376,7 +1374,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getClassNameTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getClassNameTypeValues(OFCSchedule objSchedule)
         {
             // Classes are stored as flat pairs of name and inherit type. For example, 3 classes
             // give 6 values: name0, type0, name1, type1, name2, type2. loadScheduleData reads them
@@ -1395,7 +1393,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getEntitySelTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getEntitySelTypeValues(OFCSchedule objSchedule)
         {
             List<TypedValue> lstTypeValues = new List<TypedValue>();
             
@@ -1423,7 +1421,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getEntityOrderTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getEntityOrderTypeValues(OFCSchedule objSchedule)
         {
             //Init values
             TypedValue[] values = new TypedValue[objSchedule.Entities.Count];
@@ -1438,7 +1436,7 @@ namespace ZenleRix.ScheduleBOM
                 int iIndexOf = -1;
                 if (!bHasGroupFields)
                 {
-                    foreach (BRAVAFENScheduleItem item in objSchedule.Items)
+                    foreach (OFCScheduleItem item in objSchedule.Items)
                     {
                         if (item.ObjId == objSchedule.Entities[i])
                         {
@@ -1459,9 +1457,9 @@ namespace ZenleRix.ScheduleBOM
                 }
                 else
                 {
-                    foreach (BRAVAFENScheduleItem item in objSchedule.NonHierarchicalGroups)
+                    foreach (OFCScheduleItem item in objSchedule.NonHierarchicalGroups)
                     {
-                        foreach (BRAVAFENScheduleItem childItem in item.ChildItems)
+                        foreach (OFCScheduleItem childItem in item.ChildItems)
                         {
                             if (childItem.ObjId == objSchedule.Entities[i])
                             {
@@ -1495,7 +1493,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getGroupByTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getGroupByTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[objSchedule.GroupFields.Count];
             for (int i = 0; i < objSchedule.GroupFields.Count; i++)
@@ -1510,7 +1508,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getGroupByTypesTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getGroupByTypesTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[objSchedule.GroupFields.Count];
             for (int i = 0; i < objSchedule.GroupFields.Count; i++)
@@ -1525,7 +1523,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getSortFieldsTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getSortFieldsTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[objSchedule.SortFields.Count];
             for (int i = 0; i < objSchedule.SortFields.Count; i++)
@@ -1540,7 +1538,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getSortOrderTypesTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getSortOrderTypesTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[objSchedule.SortFields.Count];
             for (int i = 0; i < objSchedule.SortFields.Count; i++)
@@ -1594,7 +1592,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getTableStyleSelTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getTableStyleSelTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[] { 
                 new TypedValue((int)DxfCode.Text, objSchedule.TableStyleKey) 
@@ -1607,7 +1605,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getGroupDepTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getGroupDepTypeValues(OFCSchedule objSchedule)
         {
             TypedValue[] values = new TypedValue[] { 
                 new TypedValue((int)DxfCode.Text, objSchedule.GroupDep) 
@@ -1620,7 +1618,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <returns></returns>
-        private static TypedValue[] getCornersTypeValues(BRAVAFENSchedule objSchedule)
+        private static TypedValue[] getCornersTypeValues(OFCSchedule objSchedule)
         {
             // Both corners are stored with the extended-data X-coordinate code. loadScheduleData
             // reads them back as Point3d at index 0 and 1 in that order.
@@ -1670,7 +1668,7 @@ namespace ZenleRix.ScheduleBOM
         /// Load schedules saved in .dwg
         /// </summary>
         /// <returns></returns>
-        public static BRAVAFENSchedule[] LoadSchedules()
+        public static OFCSchedule[] LoadSchedules()
         {
             //Theirs keys
             List<string> lstKeys = new List<string>() { 
@@ -1707,7 +1705,7 @@ namespace ZenleRix.ScheduleBOM
 
             //Verify schedules count            
             int iNumOfSchedules = dictLoaded.Keys.Count;
-            BRAVAFENSchedule[] arrSchedules = new BRAVAFENSchedule[iNumOfSchedules];
+            OFCSchedule[] arrSchedules = new OFCSchedule[iNumOfSchedules];
 
             //Get schedules name
             string[] strSchedulesName = new string[iNumOfSchedules];
@@ -1716,10 +1714,10 @@ namespace ZenleRix.ScheduleBOM
 
             //Fill properties
             iNumOfSchedules = 0;
-            BRAVAFENSchedule objSchedule;
+            OFCSchedule objSchedule;
             foreach (string sSchedulesName in strSchedulesName)
             {
-                objSchedule = new BRAVAFENSchedule();
+                objSchedule = new OFCSchedule();
                 loadScheduleData(ref objSchedule, dictLoaded[sSchedulesName]);
                 objSchedule.Name = sSchedulesName;
                 arrSchedules[iNumOfSchedules] = objSchedule;
@@ -1770,7 +1768,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="sName"></param>
         /// <returns></returns>
-        public static BRAVAFENSchedule LoadScheduleByName(string sName)
+        public static OFCSchedule LoadScheduleByName(string sName)
         {
             //Theirs keys
             List<string> lstKeys = new List<string>() { 
@@ -1804,7 +1802,7 @@ namespace ZenleRix.ScheduleBOM
             BRAVAFENDictionaryUtils.loadScheduleDictionaryByName(lstKeys, sName, ref dictLoaded);
 
             //Verify schedules count
-            BRAVAFENSchedule objSchedule = new BRAVAFENSchedule();
+            OFCSchedule objSchedule = new OFCSchedule();
             // A name with no stored dictionary makes this indexer throw KeyNotFoundException.
             // RenameDictionary checks HasDictionary first.
             loadScheduleData(ref objSchedule, dictLoaded[sName]);
@@ -1819,7 +1817,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="objSchedule"></param>
         /// <param name="dictLoaded"></param>
-        private static void loadScheduleData(ref BRAVAFENSchedule objSchedule, Dictionary<string, TypedValue[]> dictLoaded)
+        private static void loadScheduleData(ref OFCSchedule objSchedule, Dictionary<string, TypedValue[]> dictLoaded)
         {
             //Get dictionary items
             if (dictLoaded.ContainsKey(KEY_DIC_SCHEDULE_IS_DEFAULT))
@@ -1839,18 +1837,18 @@ namespace ZenleRix.ScheduleBOM
             if (dictLoaded.ContainsKey(KEY_DIC_SCHEDULE_FIELD))
             {
                 string sFieldName;
-                BRAVAFENScheduleField oFieldItem;
-                BRAVAFENScheduleField oFieldQt;
-                BRAVAFENScheduleField oFieldPreview;
+                OFCScheduleField oFieldItem;
+                OFCScheduleField oFieldQt;
+                OFCScheduleField oFieldPreview;
                 foreach (TypedValue val in dictLoaded[KEY_DIC_SCHEDULE_FIELD])
                 {
                     sFieldName = val.Value.ToString();
                     // Stored names equal to the built-in item, quantity or preview fields are
                     // turned back into those special field objects. Any other name becomes a plain
                     // field.
-                    oFieldItem = BRAVAFENScheduleField.CreateItemField();
-                    oFieldQt = BRAVAFENScheduleField.CreateQuantField();
-                    oFieldPreview = BRAVAFENScheduleField.CreateBlockPreviewField();
+                    oFieldItem = OFCScheduleField.CreateItemField();
+                    oFieldQt = OFCScheduleField.CreateQuantField();
+                    oFieldPreview = OFCScheduleField.CreateBlockPreviewField();
                     if (sFieldName.Equals(oFieldItem.Name))
                     {
                         objSchedule.Fields.Add(oFieldItem);
@@ -1865,7 +1863,7 @@ namespace ZenleRix.ScheduleBOM
                     }
                     else
                     {
-                        BRAVAFENScheduleField oNewField = new BRAVAFENScheduleField();
+                        OFCScheduleField oNewField = new OFCScheduleField();
                         oNewField.Name = sFieldName;
                         objSchedule.Fields.Add(oNewField);
                     }
@@ -1875,7 +1873,7 @@ namespace ZenleRix.ScheduleBOM
             {
                 // The category holds only its culture-mapped name. Its classes come from the
                 // class-name pairs below.
-                objSchedule.Category = new BRAVAFENScheduleCategory();
+                objSchedule.Category = new OFCScheduleCategory();
                 objSchedule.Category.Name = BRAVAFENScheduleCultureService.GetCategoryName(dictLoaded[KEY_DIC_SCHEDULE_CATEGORY][0].Value.ToString());
 
             }
@@ -1883,7 +1881,7 @@ namespace ZenleRix.ScheduleBOM
             {
                 for (int i = 0; i < (dictLoaded[KEY_DIC_SCHEDULE_CLASS_NAME].Length / 2); i++)
                 {
-                    BRAVAFENScheduleClassType objClassType = new BRAVAFENScheduleClassType();
+                    OFCScheduleClassType objClassType = new OFCScheduleClassType();
                     TypedValue objValue1 = dictLoaded[KEY_DIC_SCHEDULE_CLASS_NAME][i * 2];
                     TypedValue objValue2 = dictLoaded[KEY_DIC_SCHEDULE_CLASS_NAME][(i * 2) + 1];
                     objClassType.Name = objValue1.Value.ToString();
@@ -1924,12 +1922,12 @@ namespace ZenleRix.ScheduleBOM
                 }
 
                 i = 0;
-                BRAVAFENScheduleField bravafenGpByValue;
+                OFCScheduleField bravafenGpByValue;
                 // Names and flags are paired by index, and only up to the shorter of the two
                 // arrays.
                 while (i < strLstGpBy.Length && i < arrLstGpByTypes.Length)
                 {
-                    bravafenGpByValue = new BRAVAFENScheduleField();
+                    bravafenGpByValue = new OFCScheduleField();
                     bravafenGpByValue.Name = strLstGpBy[i];
                     bravafenGpByValue.GroupBy = arrLstGpByTypes[i];
                     objSchedule.GroupFields.Add(bravafenGpByValue);
@@ -1939,10 +1937,10 @@ namespace ZenleRix.ScheduleBOM
             else if (dictLoaded.ContainsKey(KEY_DIC_SCHEDULE_GROUP_BY))
             {
                 bool[] arrLstGpByTypes = new bool[dictLoaded[KEY_DIC_SCHEDULE_GROUP_BY].Length];
-                BRAVAFENScheduleField bravafenGpByValue;
+                OFCScheduleField bravafenGpByValue;
                 foreach (TypedValue val in dictLoaded[KEY_DIC_SCHEDULE_GROUP_BY])
                 {
-                    bravafenGpByValue = new BRAVAFENScheduleField();
+                    bravafenGpByValue = new OFCScheduleField();
                     bravafenGpByValue.Name = val.Value.ToString().Contains(' ') == true ? string.Concat("\"", val.Value.ToString(), "\"") : val.Value.ToString();
                     bravafenGpByValue.GroupBy = true;
                     objSchedule.GroupFields.Add(bravafenGpByValue);
@@ -1970,12 +1968,12 @@ namespace ZenleRix.ScheduleBOM
                 }
 
                 i = 0;
-                BRAVAFENScheduleField oSortValue;
+                OFCScheduleField oSortValue;
                 // Sort names and order types pair up to the shorter length, in the same way as the
                 // group fields.
                 while (i < strSortFieldsValue.Length && i < arrOrderTypes.Length)
                 {
-                    oSortValue = new BRAVAFENScheduleField();
+                    oSortValue = new OFCScheduleField();
                     oSortValue.Name = strSortFieldsValue[i];
                     oSortValue.OrderType = arrOrderTypes[i];
                     objSchedule.SortFields.Add(oSortValue);
@@ -2061,7 +2059,7 @@ namespace ZenleRix.ScheduleBOM
         /// Create default schedule.
         /// </summary>
         /// <returns></returns>
-        public static BRAVAFENSchedule CreateDefaultSchedule()
+        public static OFCSchedule CreateDefaultSchedule()
         {
             return CreateDefaultSchedule(null);
         }
@@ -2071,24 +2069,24 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="arrSelectedObjects"></param>
         /// <returns></returns>
-        public static BRAVAFENSchedule CreateDefaultSchedule(ObjectIdCollection arrSelectedObjects)
+        public static OFCSchedule CreateDefaultSchedule(ObjectIdCollection arrSelectedObjects)
         {
             //Verify if "Default Schedule" exists in database
-            BRAVAFENSchedule objDefSchedule;
+            OFCSchedule objDefSchedule;
             // The default schedule is created and saved once. Later calls load it and force the
             // default and user-named flags.
             if (!HasDictionary("Default Schedule"))
             {
-                objDefSchedule = new BRAVAFENSchedule();
+                objDefSchedule = new OFCSchedule();
                 objDefSchedule.Name = "Default Schedule";
                 objDefSchedule.UserHasDefinedName = true;
 
                 //Get first category recorded in XML
-                BRAVAFENScheduleCategory objCategory = ZenleRix.Interface.ScheduleBOM.Data.XMLDataReader.FirstFoundCategory();
+                OFCScheduleCategory objCategory = ZenleRix.Interface.ScheduleBOM.Data.XMLDataReader.FirstFoundCategory();
                 objDefSchedule.Category = objCategory;
                 if (DoFieldsFromCategory != null)
                 {
-                    List<BRAVAFENScheduleField> lstFields = null;
+                    List<OFCScheduleField> lstFields = null;
                     DoFieldsFromCategory(ZenleRix.Interface.ScheduleBOM.Data.XMLDataReader.FieldClassesFromCategory(objCategory), out lstFields);
 
                     if (ZenleRix.Interface.ScheduleBOM.Service.ScheduleWizardService.IsMEPProduct)
@@ -2102,8 +2100,8 @@ namespace ZenleRix.ScheduleBOM
                     }
 
                     //Add preview and count
-                    objDefSchedule.Fields.InsertRange(0, BRAVAFENScheduleField.CreatePreFields());
-                    objDefSchedule.Fields.InsertRange(objDefSchedule.Fields.Count, BRAVAFENScheduleField.CreatePosFields());
+                    objDefSchedule.Fields.InsertRange(0, OFCScheduleField.CreatePreFields());
+                    objDefSchedule.Fields.InsertRange(objDefSchedule.Fields.Count, OFCScheduleField.CreatePosFields());
                 }
 
                 //Add default style
@@ -2156,11 +2154,11 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="lstFields"></param>
         /// <returns></returns>
-        private static List<BRAVAFENScheduleField> FilterFields(List<BRAVAFENScheduleField> lstFields)
+        private static List<OFCScheduleField> FilterFields(List<OFCScheduleField> lstFields)
         {
-            List<BRAVAFENScheduleField> lstRes = new List<BRAVAFENScheduleField>();
+            List<OFCScheduleField> lstRes = new List<OFCScheduleField>();
 
-            foreach (BRAVAFENScheduleField field in lstFields)
+            foreach (OFCScheduleField field in lstFields)
             {
                 // In MEP products these field names are left out of the default schedule.
                 if (!field.Name.Equals("Group") &&
@@ -2185,7 +2183,7 @@ namespace ZenleRix.ScheduleBOM
         /// Create quotes.
         /// </summary>
         /// <param name="objSchedule"></param>
-        public static void CreateQuote(BRAVAFENSchedule objSchedule)
+        public static void CreateQuote(OFCSchedule objSchedule)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             // The trailing space submits the command, like Enter.

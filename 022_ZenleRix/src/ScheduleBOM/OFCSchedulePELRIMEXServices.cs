@@ -1,11 +1,5 @@
-using PELRIMEX.Interface.Types;
-using PELRIMEX.Interface.ObjectWraper;
 using System.Xml.XPath;
-using PELRIMEX.Interface.Catalog;
-using ZenleRix.Catalog;
-using PELRIMEX.Interface.Database;
 
-using PelreNor.Utilities;
 
 namespace ZenleRix.ScheduleBOM
 {

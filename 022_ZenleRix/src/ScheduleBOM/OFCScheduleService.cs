@@ -1,7 +1,7 @@
 using ZenleRix.Utils;
 using ZenleRix.Interface.ScheduleBOM;
 using PELRIMEX.Interface.UI;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;

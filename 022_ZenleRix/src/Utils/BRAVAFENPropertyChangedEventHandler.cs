@@ -1,4 +1,3 @@
-using ZenleRix.Interface.Utils;
 
 namespace ZenleRix.Utils
 {
@@ -6,5 +5,5 @@ namespace ZenleRix.Utils
     /// Callback signature that takes the add-in's own event args type rather than the framework
     /// PropertyChangedEventArgs.
     /// </summary>
-    public delegate void BRAVAFENPropertyChangedEventHandler(object sender, BRAVAFENPropertyChangedEventArgs e);
+    public delegate void BRAVAFENPropertyChangedEventHandler(object sender, OFCPropertyChangedEventArgs e);
 }

@@ -4,49 +4,21 @@ using System.Linq;
 using System.Collections;
 using System.Xml.Serialization;
 
-using PELRIMEX.Core;
-using PELRIMEX.Common;
-using PELRIMEX.Common.Components;
-using PELRIMEX.Core.PluginAttributes;
-using PELRIMEX.Core.AutoCAD2;
-using PELRIMEX.Core.V2.MCAD;
-using PELRIMEX.Core.V2.MCAD.Components;
-using PELRIMEX.Core.V2.Geometries;
 using PELRIMEX.Controller.Interface;
 
-using PELRIMEX.Interface.Tools;
-using PELRIMEX.Common.Controls;
 
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.BoundaryRepresentation;
 using Autodesk.AutoCAD.Runtime;
 
-using PELRIMEX.Controller.Interface.MEP;
-using PELRIMEX.Controller.Interface.MEP.DuctFitting;
-using PELRIMEX.Controller.Interface.MEP.DuctFitting.StandardImplement;
 
-using PELRIMEX.AutoCAD2.InteropProvider;
-using mcadInterOp;
-using PELRIMEX.IO.File.BIM22SW.BIM22I;
-using PELRIMEX.IO.File.BIM22SW.DAO;
-using PELRIMEX.IO.File.BIM22SW.FrameworkModel.DataDeliveryV3;
-using PELRIMEX.Interface.Database;
-using PELRIMEX.Interface.Desktop;
 
-using PELRIMEX.Platform.Schema.Database;
 
-using Autodesk.AutoCAD.Brep;
-using Autodesk.AutoCAD.Internal.DatabaseServices;
 
-using PELRIMEX.Interface.System;
 
-using PELRIMEX.Core.ObjectInspector.interfaces;
-using PELRIMEX.Core.ObjectInspector.winforms.UI;
 
-using ZenleRix.Object_Classes;
 
 using Microsoft.Win32;
 

@@ -31,7 +31,7 @@ namespace ZenleRix.Utils
         private const string CONST_S_ENTER_ROTATION = "\nEnter rotation value:";
         private const string CONST_S_INVALID_ROTATION = "\nInvalid rotation value: [{0}]. Please enter rotation again.";
         private const string CONST_S_PARTNUMBER_FOUND_IN_TYPICAL = "\n-- the item [{0}] was found in the typical [{1}]. Fixing item...";
-        private const string CONST_S_TYPICALS_FOLDER = "Common\\typicals";
+        private static readonly string CONST_S_TYPICALS_FOLDER = Path.Combine("Common", "Typicals");
 
         [CommandMethod("TYPFIX")]
         public static void Run()

@@ -192,6 +192,75 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return PieceAt(Math.Max(StartParam, Math.Min(EndParam, dParam)), out dFraction).Key.PointAt(ExtendedFraction(dParam, dFraction));
         }
 
+        /// <summary>
+        /// The point of the curve nearest to givenPoint as seen along direction: the curve and the
+        /// point are projected onto the plane normal to direction. Straight pieces are solved
+        /// exactly (and extended at the open ends when asked); circular ones by search.
+        /// </summary>
+        public Point3d GetClosestPointTo(Point3d givenPoint, Vector3d direction, bool extend)
+        {
+            Vector3d vecNormal = direction.GetNormal();
+            Func<Vector3d, Vector3d> funcFlat = objVector => objVector - vecNormal * objVector.DotProduct(vecNormal);
+            List<KeyValuePair<CurveSegment, double[]>> lstPieces = Pieces();
+            Point3d ptBest = StartPoint;
+            double dBestDistance = double.MaxValue;
+            for (int i = 0; i < lstPieces.Count; i++)
+            {
+                CurveSegment objSegment = lstPieces[i].Key;
+                bool bExtendHere = extend && !Closed && (i == 0 || i == lstPieces.Count - 1);
+                List<double> lstFractions = new List<double>();
+                if (objSegment is StraightSegment)
+                {
+                    Vector3d vecStart = funcFlat(givenPoint.GetVectorTo(objSegment.PointAt(0)));
+                    Vector3d vecAlong = funcFlat(objSegment.PointAt(0).GetVectorTo(objSegment.PointAt(1)));
+                    double dSquared = vecAlong.DotProduct(vecAlong);
+                    double dFraction = dSquared == 0 ? 0 : -vecStart.DotProduct(vecAlong) / dSquared;
+                    bool bBefore = bExtendHere && i == 0, bAfter = bExtendHere && i == lstPieces.Count - 1;
+                    lstFractions.Add(Math.Max(bBefore ? dFraction : 0, Math.Min(bAfter ? dFraction : 1, dFraction)));
+                }
+                else
+                {
+                    // Coarse samples, then a finer search around the best one.
+                    double dStep = 1.0 / 64, dBestFraction = 0, dBestSample = double.MaxValue;
+                    for (double dFraction = 0; dFraction <= 1 + 1e-12; dFraction += dStep)
+                    {
+                        double dSample = funcFlat(givenPoint.GetVectorTo(objSegment.PointAt(dFraction))).Length;
+                        if (dSample < dBestSample)
+                        {
+                            dBestSample = dSample;
+                            dBestFraction = dFraction;
+                        }
+                    }
+                    for (int iPass = 0; iPass < 40; iPass++)
+                    {
+                        dStep /= 2;
+                        foreach (double dCandidate in new[] { dBestFraction - dStep, dBestFraction + dStep })
+                        {
+                            double dFraction = Math.Max(0, Math.Min(1, dCandidate));
+                            double dSample = funcFlat(givenPoint.GetVectorTo(objSegment.PointAt(dFraction))).Length;
+                            if (dSample < dBestSample)
+                            {
+                                dBestSample = dSample;
+                                dBestFraction = dFraction;
+                            }
+                        }
+                    }
+                    lstFractions.Add(dBestFraction);
+                }
+                foreach (double dFraction in lstFractions)
+                {
+                    Point3d ptCandidate = objSegment.PointAt(dFraction);
+                    double dDistance = funcFlat(givenPoint.GetVectorTo(ptCandidate)).Length;
+                    if (dDistance < dBestDistance)
+                    {
+                        dBestDistance = dDistance;
+                        ptBest = ptCandidate;
+                    }
+                }
+            }
+            return ptBest;
+        }
+
         private double ExtendedFraction(double dParam, double dFraction)
         {
             // A parameter beyond either end stays on the first or last piece's line or circle.

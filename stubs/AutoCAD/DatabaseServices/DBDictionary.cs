@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.DatabaseServices
@@ -19,7 +20,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Value { get; private set; }
     }
 
-    public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
+    public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>, IDictionary
     {
         private SortedList<string, ObjectId> _lstEntries = new SortedList<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
 
@@ -132,6 +133,86 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return GetEnumerator();
         }
 
+        #region IDictionary (read-only: names to object ids)
+
+        private Hashtable EntryTable()
+        {
+            Hashtable objTable = new Hashtable(StringComparer.OrdinalIgnoreCase);
+            foreach (DBDictionaryEntry objEntry in Entries())
+            {
+                objTable[objEntry.Key] = objEntry.Value;
+            }
+            return objTable;
+        }
+
+        ICollection IDictionary.Keys
+        {
+            get { return Entries().Select(objEntry => objEntry.Key).ToList(); }
+        }
+
+        ICollection IDictionary.Values
+        {
+            get { return Entries().Select(objEntry => objEntry.Value).ToList(); }
+        }
+
+        object IDictionary.this[object key]
+        {
+            get { return GetAt((string)key); }
+            set { throw new NotSupportedException(); }
+        }
+
+        bool IDictionary.IsReadOnly
+        {
+            get { return true; }
+        }
+
+        bool IDictionary.IsFixedSize
+        {
+            get { return true; }
+        }
+
+        bool IDictionary.Contains(object key)
+        {
+            return Contains((string)key);
+        }
+
+        void IDictionary.Add(object key, object value)
+        {
+            throw new NotSupportedException();
+        }
+
+        void IDictionary.Clear()
+        {
+            throw new NotSupportedException();
+        }
+
+        void IDictionary.Remove(object key)
+        {
+            throw new NotSupportedException();
+        }
+
+        IDictionaryEnumerator IDictionary.GetEnumerator()
+        {
+            return EntryTable().GetEnumerator();
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get { return this; }
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            EntryTable().CopyTo(array, index);
+        }
+
+        #endregion
+
         internal override void CopyCollections()
         {
             _lstEntries = new SortedList<string, ObjectId>(_lstEntries, StringComparer.OrdinalIgnoreCase);
@@ -157,7 +238,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ResultBuffer Data
         {
             get { return _lstData.Count == 0 ? null : new ResultBuffer(_lstData.ToArray()); }
-            set { _lstData = value == null ? new List<TypedValue>() : new List<TypedValue>(value.AsArray()); }
+            set { _lstData = value == null ? new List<TypedValue>() : value.AsArray().Select(objValue => objValue.AsStored()).ToList(); }
         }
 
         internal override void CopyCollections()

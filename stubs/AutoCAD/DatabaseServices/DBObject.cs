@@ -2,6 +2,7 @@
 // object keeps a copy of its state, so that aborting the transaction puts the object back.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Runtime;
@@ -72,7 +73,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 // Each application's group replaces the one stored for it; a group holding only its
                 // name removes that application's data.
                 List<List<TypedValue>> lstGroups = SplitXData(_lstXData);
-                foreach (List<TypedValue> lstNewGroup in SplitXData(value == null ? new List<TypedValue>() : new List<TypedValue>(value.AsArray())))
+                foreach (List<TypedValue> lstNewGroup in SplitXData(value == null ? new List<TypedValue>() : value.AsArray().Select(objValue => objValue.AsStored()).ToList()))
                 {
                     int iIndex = lstGroups.FindIndex(lstGroup => Equals(lstGroup[0].Value, lstNewGroup[0].Value));
                     if (iIndex >= 0)

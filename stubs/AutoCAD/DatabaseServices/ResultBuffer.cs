@@ -58,6 +58,37 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             return "(" + _iTypeCode + "," + _objValue + ")";
         }
+
+        /// <summary>
+        /// The value as the drawing stores it: a number is kept in the type its group code holds
+        /// (16-bit, 32-bit, real or Boolean), so it reads back as that type.
+        /// </summary>
+        internal TypedValue AsStored()
+        {
+            System.Type objType = null;
+            int i = _iTypeCode;
+            if ((i >= 60 && i <= 79) || (i >= 170 && i <= 179) || (i >= 270 && i <= 289) || (i >= 370 && i <= 389) || (i >= 400 && i <= 409) || (i >= 1060 && i <= 1070))
+            {
+                objType = typeof(short);
+            }
+            else if ((i >= 90 && i <= 99) || i == 1071)
+            {
+                objType = typeof(int);
+            }
+            else if ((i >= 40 && i <= 59) || (i >= 140 && i <= 149) || (i >= 1040 && i <= 1042))
+            {
+                objType = typeof(double);
+            }
+            else if (i >= 290 && i <= 299)
+            {
+                objType = typeof(bool);
+            }
+            if (objType == null || _objValue == null || _objValue.GetType() == objType || !(_objValue is System.IConvertible))
+            {
+                return this;
+            }
+            return new TypedValue(_iTypeCode, System.Convert.ChangeType(_objValue, objType, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 
     public class ResultBuffer : Runtime.DisposableWrapper, IEnumerable<TypedValue>

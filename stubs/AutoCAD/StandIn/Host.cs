@@ -62,11 +62,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
             Type[] arrCommandClasses = objAssembly.GetCustomAttributes<CommandClassAttribute>().Select(objAttribute => objAttribute.Type).ToArray();
             // Without [CommandClass] the CAD program looks for commands in every type of the assembly.
-            foreach (Type objType in arrCommandClasses.Length > 0 ? arrCommandClasses : objAssembly.GetTypes())
+            foreach (Type objType in arrCommandClasses.Length > 0 ? arrCommandClasses : LoadableTypes(objAssembly))
             {
                 foreach (MethodInfo objMethod in objType.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
                 {
-                    foreach (CommandMethodAttribute objCommand in objMethod.GetCustomAttributes<CommandMethodAttribute>())
+                    foreach (CommandMethodAttribute objCommand in CommandAttributes(objMethod))
                     {
                         _dicCommands[objCommand.GlobalName] = objMethod;
                     }
@@ -75,12 +75,58 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
             ExtensionApplicationAttribute objStart = objAssembly.GetCustomAttribute<ExtensionApplicationAttribute>();
             Type objStartType = objStart != null ? objStart.Type
-                : objAssembly.GetTypes().FirstOrDefault(objType => typeof(IExtensionApplication).IsAssignableFrom(objType) && !objType.IsAbstract);
+                : LoadableTypes(objAssembly).FirstOrDefault(objType => typeof(IExtensionApplication).IsAssignableFrom(objType) && !objType.IsAbstract);
             if (objStartType != null)
             {
                 IExtensionApplication objApplication = (IExtensionApplication)Activator.CreateInstance(objStartType);
                 _lstApplications.Add(objApplication);
                 objApplication.Initialize();
+            }
+        }
+
+        /// <summary>
+        /// The types of the assembly that load here; the CAD program passes over those it cannot load
+        /// (under Mono: the windows, whose framework is missing).
+        /// </summary>
+        private static IEnumerable<Type> LoadableTypes(Assembly objAssembly)
+        {
+            Type[] arrTypes;
+            try
+            {
+                arrTypes = objAssembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException objException)
+            {
+                arrTypes = objException.Types.Where(objType => objType != null).ToArray();
+            }
+            List<Type> lstTypes = new List<Type>();
+            foreach (Type objType in arrTypes)
+            {
+                try
+                {
+                    // Setting the type up (as a cast check does) loads the types of its fields.
+                    typeof(IExtensionApplication).IsAssignableFrom(objType);
+                    lstTypes.Add(objType);
+                }
+                catch (System.Exception objException) when (objException is TypeLoadException || objException is FileNotFoundException)
+                {
+                }
+            }
+            return lstTypes;
+        }
+
+        /// <summary>
+        /// A method whose signature names a type that cannot load here has no command.
+        /// </summary>
+        private static IEnumerable<CommandMethodAttribute> CommandAttributes(MethodInfo objMethod)
+        {
+            try
+            {
+                return objMethod.GetCustomAttributes<CommandMethodAttribute>().ToList();
+            }
+            catch (System.Exception objException) when (objException is TypeLoadException || objException is FileNotFoundException)
+            {
+                return Enumerable.Empty<CommandMethodAttribute>();
             }
         }
 

@@ -46,6 +46,11 @@ namespace PririNor.Collections
 			_objItemList.Add(objItem);
 		}
 
+		public virtual void Insert(int iIndex, GSAItem objItem)
+		{
+			_objItemList.Insert(iIndex, objItem);
+		}
+
 		public virtual void Clear()
 		{
 			_objItemList.Clear();

@@ -24,11 +24,11 @@ namespace ZenleRix.Auditorium.Controler
     /// </summary>
     public class BRAVAFENAudService
     {
-        private static BRAVAFENAudMain _dlgAudit;
-        private static ObservableCollection<BRAVAFENAudAutor> _listAuditoriumSupplier;
+        private static OFCAudMain _dlgAudit;
+        private static ObservableCollection<OFCAudAutor> _listAuditoriumSupplier;
         private static Dictionary<String, ModelProduct> _bagLoadedModelProduct;
-        private static BRAVAFENAudChair _objMainChair;
-        private static Dictionary<String, BRAVAFENAudChair> _dicNonSelModel;
+        private static OFCAudChair _objMainChair;
+        private static Dictionary<String, OFCAudChair> _dicNonSelModel;
         private static BRAVAFENAudConfigIluId _objCfgIluId;
         private static int iIsertPt;
         private static int iAligment;
@@ -38,7 +38,7 @@ namespace ZenleRix.Auditorium.Controler
         /// The handler receives the target database's unmanaged pointer and the insertion
         /// description. It is expected to set the insertion's ObjID.
         /// </summary>
-        public delegate void RumInsertion(IntPtr db, BRAVAFENAudInsertion objInsertion);
+        public delegate void RumInsertion(IntPtr db, OFCAudInsertion objInsertion);
         public static RumInsertion OnRumInsertion;
 
         #region Comandos
@@ -69,7 +69,7 @@ namespace ZenleRix.Auditorium.Controler
             
             if (!_bIsActivatedMode) return;
 
-            _listAuditoriumSupplier = new ObservableCollection<BRAVAFENAudAutor>();
+            _listAuditoriumSupplier = new ObservableCollection<OFCAudAutor>();
             _bagLoadedModelProduct = new Dictionary<string, ModelProduct>();
             ReadXMLLib();
 
@@ -77,8 +77,8 @@ namespace ZenleRix.Auditorium.Controler
             // found. The insertion point defaults to 2 and the alignment to 0.
             if (_listAuditoriumSupplier.Count != 0)
             {
-                _objMainChair = new BRAVAFENAudChair();
-                _dicNonSelModel = new Dictionary<string, BRAVAFENAudChair>();
+                _objMainChair = new OFCAudChair();
+                _dicNonSelModel = new Dictionary<string, OFCAudChair>();
                 _objCfgIluId = new BRAVAFENAudConfigIluId();
 
                 iIsertPt = 2;
@@ -108,7 +108,7 @@ namespace ZenleRix.Auditorium.Controler
                         {
                             // Each library is expected to keep its auditorium catalogue at this
                             // fixed path below its root. Libraries without the file are skipped.
-                            String sFile = Library.Path + "\\Common\\AEC\\Auditorium\\Auditorium.pelrenor";
+                            String sFile = System.IO.Path.Combine(Library.Path, "Common", "AEC", "Auditorium", "Auditorium.pelrenor");
 
                             if (System.IO.File.Exists(sFile)){
                                 // The reader adds to the shared supplier list by reference, so
@@ -144,7 +144,7 @@ namespace ZenleRix.Auditorium.Controler
 
             // A new dialog is created for each run. Helpers such as InsertBlocks read its radio
             // buttons through this static field.
-            _dlgAudit = new BRAVAFENAudMain();
+            _dlgAudit = new OFCAudMain();
             Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor; 
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             //Setando os paramentros do filtro de seleção
@@ -183,7 +183,7 @@ namespace ZenleRix.Auditorium.Controler
                                         // The length is the distance along the curve at its end
                                         // point, which works for lines, arcs and polylines alike.
                                         double dLenght = objCurve.GetDistAtPoint(objCurve.EndPoint);
-                                        BRAVAFENAudPath objPath = new BRAVAFENAudPath(objId, dLenght);
+                                        OFCAudPath objPath = new OFCAudPath(objId, dLenght);
                                         // Only arcs get a radius. CheckArcMinIsValid treats an
                                         // ArcMin of -1 as "not an arc" and accepts it.
                                         if (objCurve as Arc != null) { objPath.ArcMin = (objCurve as Arc).Radius; }
@@ -219,7 +219,7 @@ namespace ZenleRix.Auditorium.Controler
                     // are redistributed automatically, and then the preview is refreshed.
                     _dlgAudit.ObjAudiView.ReadDictionary();
 
-                    foreach (BRAVAFENAudPath objPath in _dlgAudit.ObjAudiView.LstPaths)
+                    foreach (OFCAudPath objPath in _dlgAudit.ObjAudiView.LstPaths)
                     {
                         if (!objPath.IsManual)
                         {
@@ -238,7 +238,7 @@ namespace ZenleRix.Auditorium.Controler
         /// <summary>
         /// Check if arc depth is smaller selected chair minimum arc
         /// </summary>
-        public static bool CheckArcMinIsValid(BRAVAFENAudPath objPath)
+        public static bool CheckArcMinIsValid(OFCAudPath objPath)
         {
             // Check if arc depth is smaller selected chair minimum arc
             if (objPath.ArcMin != -1 && objPath.ArcMin < BRAVAFENAudService.MainChair.SelectedLibrary.ArcMin) {
@@ -248,7 +248,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static void SetBaseLinesInDB(Database dbPrev, List<BRAVAFENAudPath> lstPath, System.Windows.Controls.ComboBox cbLineBase)
+        public static void SetBaseLinesInDB(Database dbPrev, List<OFCAudPath> lstPath, System.Windows.Controls.ComboBox cbLineBase)
         {
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             //Copy lines to Prev database
@@ -273,11 +273,11 @@ namespace ZenleRix.Auditorium.Controler
                             // entity in a block table record is taken as the nth selected path.
                             // iPos restarts for every record, so only one record is expected to
                             // hold entities.
-                            BRAVAFENAudPath objPath = lstPath[iPos];
+                            OFCAudPath objPath = lstPath[iPos];
                             objPath.ObjIdPreviewLine = objId;
                             iPos++;
                             System.Windows.Controls.ComboBoxItem cbItem = new System.Windows.Controls.ComboBoxItem();
-                            List<BRAVAFENAudPath> listA = new List<BRAVAFENAudPath>();
+                            List<OFCAudPath> listA = new List<OFCAudPath>();
                             listA.Add(objPath);
                             cbItem.Tag = listA;
                             // Combo entries are numbered from 1. Each is tagged with a one-item
@@ -300,7 +300,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static void ChangeBaseLineColor(Database db, List<BRAVAFENAudPath> lstPath )
+        public static void ChangeBaseLineColor(Database db, List<OFCAudPath> lstPath )
         {
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -308,7 +308,7 @@ namespace ZenleRix.Auditorium.Controler
                 {
                     ObjectIdCollection objIdSelected = new ObjectIdCollection();
  
-                    foreach (BRAVAFENAudPath objPath in lstPath)
+                    foreach (OFCAudPath objPath in lstPath)
                     {
                         objIdSelected.Add(objPath.ObjIdPreviewLine);
                     }
@@ -347,7 +347,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static void InsertBlocks(Database db, List<BRAVAFENAudPath> lstPath, bool bIsPreview)
+        public static void InsertBlocks(Database db, List<OFCAudPath> lstPath, bool bIsPreview)
         {
             Database dwb = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             using (dwb)
@@ -370,7 +370,7 @@ namespace ZenleRix.Auditorium.Controler
                         {
                             BlockTable db_Blocos = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                             BlockTableRecord db_BlocodeDesenho = trans.GetObject(db_Blocos[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-                            foreach (BRAVAFENAudPath objPath in lstPath)
+                            foreach (OFCAudPath objPath in lstPath)
                             {
                                 if (!bIsPreview)
                                 {
@@ -457,7 +457,7 @@ namespace ZenleRix.Auditorium.Controler
                                         objPath.ObjIdCollOrigBlocks.Add(idLegend2);
                                     }
                                     int iTypeChair = 0;
-                                    foreach (BRAVAFENAudChair objChair in objPath.LstAllChairs)
+                                    foreach (OFCAudChair objChair in objPath.LstAllChairs)
                                     {
                                         double dy = 0;
                                         if (_dlgAudit.rb1.IsChecked == true)
@@ -471,7 +471,7 @@ namespace ZenleRix.Auditorium.Controler
 
                                         iTypeChair++;
 
-                                        foreach (BRAVAFENAudBlock objAudBlock in objChair.BlockList)
+                                        foreach (OFCAudBlock objAudBlock in objChair.BlockList)
                                         {
                                             double dChangeX = 0;
                                             // dx moves forward by half the block width before
@@ -501,7 +501,7 @@ namespace ZenleRix.Auditorium.Controler
                                                 dAngle = (dx) + 0.00001;
                                             }
 
-                                            BRAVAFENAudInsertion objInsertion = new BRAVAFENAudInsertion(objAudBlock, objChair.SelectedLibrary.GUID, objChair.GetBlockConfig(objAudBlock.EnTypeBlock));
+                                            OFCAudInsertion objInsertion = new OFCAudInsertion(objAudBlock, objChair.SelectedLibrary.GUID, objChair.GetBlockConfig(objAudBlock.EnTypeBlock));
                                             objInsertion.SetPointToTransf(ptStart);
                                             // The second translation applies the row offset. Radio
                                             // button rb1 moves blocks by minus half the chair
@@ -562,7 +562,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static ObjectId DrawLegendLeght2(BlockTableRecord currSpace, Transaction trans, BRAVAFENAudPath objPath, Curve objPoly, double dTotalLength)
+        public static ObjectId DrawLegendLeght2(BlockTableRecord currSpace, Transaction trans, OFCAudPath objPath, Curve objPoly, double dTotalLength)
         {
             // Legend text height is a seventh of the first chair's depth. For example, a depth of
             // 0.7 gives a height of 0.1. The row must contain at least one chair, since First
@@ -627,7 +627,7 @@ namespace ZenleRix.Auditorium.Controler
             return objId;
         }
 
-        public static ObjectId DrawLegendQuant2(BlockTableRecord currSpace, Transaction trans, BRAVAFENAudPath objPath, Curve objPoly, double dTotalLength)
+        public static ObjectId DrawLegendQuant2(BlockTableRecord currSpace, Transaction trans, OFCAudPath objPath, Curve objPoly, double dTotalLength)
         {
             double dDepthCurrB = objPath.LstAllChairs.First().SelectedModel.Depth;//Get Curve Current UCS depth
 
@@ -685,7 +685,7 @@ namespace ZenleRix.Auditorium.Controler
             return objId;
         }
 
-        public static ObjectId DrawAccessoryId2(BlockTableRecord currSpace, Transaction trans, BRAVAFENAudChair objChair, BRAVAFENAudInsertion objInsertion)
+        public static ObjectId DrawAccessoryId2(BlockTableRecord currSpace, Transaction trans, OFCAudChair objChair, OFCAudInsertion objInsertion)
         {
             ObjectId objId = ObjectId.Null;
 
@@ -766,7 +766,7 @@ namespace ZenleRix.Auditorium.Controler
             return objId;
         }
 
-        public static ObjectId DrawChairId2 (BlockTableRecord currSpace, Transaction trans, BRAVAFENAudChair objChair, BRAVAFENAudInsertion objInsertion)
+        public static ObjectId DrawChairId2 (BlockTableRecord currSpace, Transaction trans, OFCAudChair objChair, OFCAudInsertion objInsertion)
         {
             ObjectId objId = ObjectId.Null;
 
@@ -834,7 +834,7 @@ namespace ZenleRix.Auditorium.Controler
             return objId;
         }
 
-        public static void DeletOldBlocks2(Transaction trans, BRAVAFENAudPath objPath, Database db)
+        public static void DeletOldBlocks2(Transaction trans, OFCAudPath objPath, Database db)
         {
             // Entities already erased or not found are skipped silently. The id list is always
             // cleared afterwards, so later edits start fresh.
@@ -856,7 +856,7 @@ namespace ZenleRix.Auditorium.Controler
         /// This form runs its own transaction on db and commits only when the text was appended.
         /// Failures return ObjectId.Null.
         /// </summary>
-        public static ObjectId DrawLegendLeght(Database db, BRAVAFENAudPath objPath, Curve objPoly, double dTotalLength)
+        public static ObjectId DrawLegendLeght(Database db, OFCAudPath objPath, Curve objPoly, double dTotalLength)
         {
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -926,7 +926,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static ObjectId DrawLegendQuant(Database db, BRAVAFENAudPath objPath, Curve objPoly, double dTotalLength)
+        public static ObjectId DrawLegendQuant(Database db, OFCAudPath objPath, Curve objPoly, double dTotalLength)
         {
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -1001,7 +1001,7 @@ namespace ZenleRix.Auditorium.Controler
         /// This form, like DrawChairId below, opens its own transaction and upgrades model space
         /// only when it draws a number. It commits only then.
         /// </summary>
-        public static ObjectId DrawAccessoryId(Database db, BRAVAFENAudChair objChair, BRAVAFENAudInsertion objInsertion)
+        public static ObjectId DrawAccessoryId(Database db, OFCAudChair objChair, OFCAudInsertion objInsertion)
         {
            
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -1092,7 +1092,7 @@ namespace ZenleRix.Auditorium.Controler
             }
         }
 
-        public static ObjectId DrawChairId(Database db, BRAVAFENAudChair objChair, BRAVAFENAudInsertion objInsertion)
+        public static ObjectId DrawChairId(Database db, OFCAudChair objChair, OFCAudInsertion objInsertion)
         {
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -1176,7 +1176,7 @@ namespace ZenleRix.Auditorium.Controler
         /// Erasure is committed in its own transaction, even if some pelrimex fail. The id list is
         /// cleared after the commit.
         /// </summary>
-        public static void DeletOldBlocks(BRAVAFENAudPath objPath, Database db)
+        public static void DeletOldBlocks(OFCAudPath objPath, Database db)
         {
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -1199,7 +1199,7 @@ namespace ZenleRix.Auditorium.Controler
 
         #region Get & Set
 
-        public static BRAVAFENAudChair MainChair
+        public static OFCAudChair MainChair
         {
             get { return BRAVAFENAudService._objMainChair; }
             set { BRAVAFENAudService._objMainChair = value; }
@@ -1208,13 +1208,13 @@ namespace ZenleRix.Auditorium.Controler
         /// <summary>
         /// List of products non selected by the user.
         /// </summary>
-        public static Dictionary<string, BRAVAFENAudChair> DicNonSelModel
+        public static Dictionary<string, OFCAudChair> DicNonSelModel
         {
             get { return BRAVAFENAudService._dicNonSelModel; }
             set { BRAVAFENAudService._dicNonSelModel = value; }
         }
 
-        public static BRAVAFENAudMain DlgAudit
+        public static OFCAudMain DlgAudit
         {
             get { return BRAVAFENAudService._dlgAudit; }
             set { BRAVAFENAudService._dlgAudit = value; }
@@ -1229,22 +1229,22 @@ namespace ZenleRix.Auditorium.Controler
             set { BRAVAFENAudService._bagLoadedModelProduct = value; }
         }
 
-        public static ObservableCollection<BRAVAFENAudAutor> ListAuditoriumSupplier
+        public static ObservableCollection<OFCAudAutor> ListAuditoriumSupplier
         {
             get { return BRAVAFENAudService._listAuditoriumSupplier; }
             set { BRAVAFENAudService._listAuditoriumSupplier = value; }
         }
 
-        public static ObservableCollection<BRAVAFENAudLibrary> ListAuditoriumLibrary
+        public static ObservableCollection<OFCAudLibrary> ListAuditoriumLibrary
         {
             // A new flat collection of all suppliers' libraries is built on every read. Changes to
             // it do not reach the suppliers.
             get
             {
-                ObservableCollection<BRAVAFENAudLibrary> listLib = new ObservableCollection<BRAVAFENAudLibrary>();
-                foreach (BRAVAFENAudAutor objAudAutor in BRAVAFENAudService._listAuditoriumSupplier)
+                ObservableCollection<OFCAudLibrary> listLib = new ObservableCollection<OFCAudLibrary>();
+                foreach (OFCAudAutor objAudAutor in BRAVAFENAudService._listAuditoriumSupplier)
                 {
-                    foreach (BRAVAFENAudLibrary objLibrary in objAudAutor.ListLibrary)
+                    foreach (OFCAudLibrary objLibrary in objAudAutor.ListLibrary)
                     {
                         listLib.Add(objLibrary);
                     }

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using Autodesk.AutoCAD.Geometry;
-using ZenleRix.Geometry;
-using ZenleRix.Auditorium.Factory;
-using ZenleRix.Auditorium.Factory.Objects;
 
 namespace ZenleRix.Auditorium.Model
 {
@@ -104,12 +101,12 @@ namespace ZenleRix.Auditorium.Model
     public class BRAVAFENAudChairDistr
     {
         private int _iIndexChair;
-        private List<BRAVAFENAudChair> _lstDif;
+        private List<OFCAudChair> _lstDif;
 
         /// <summary>
         /// The list is kept by reference, so later changes to it change what the index points at.
         /// </summary>
-        public BRAVAFENAudChairDistr(int iIndexChair, List<BRAVAFENAudChair> lstDif)
+        public BRAVAFENAudChairDistr(int iIndexChair, List<OFCAudChair> lstDif)
         {
             _iIndexChair = iIndexChair;
             _lstDif = lstDif;
@@ -141,6 +138,6 @@ namespace ZenleRix.Auditorium.Model
         /// Reads ChairWidth, not the central width that DiferenceTo compares.
         /// </summary>
         public double Widht { get { return _lstDif[_iIndexChair].ChairWidth; } }
-        public BRAVAFENAudChair objChair { get { return _lstDif[_iIndexChair]; } }
+        public OFCAudChair objChair { get { return _lstDif[_iIndexChair]; } }
     }
 }

@@ -1,5 +1,4 @@
 using Autodesk.AutoCAD.Geometry;
-using ZenleRix.Core.Function;
 using System;
 using System.ComponentModel;
 

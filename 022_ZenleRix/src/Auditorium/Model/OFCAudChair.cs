@@ -129,7 +129,7 @@ namespace ZenleRix.Auditorium.Model
             _sNumbIdRight = "";
             _sNumbIdChair = "";
 
-            SourceLibrary = OFCAudService.ListAuditoriumLibrary;
+            SourceLibrary = BRAVAFENAudService.ListAuditoriumLibrary;
             // Setting IndexLibrary reloads the models, which resets IndexModel to 0 and loads that
             // model's accessories; the order of these lines matters.
             IndexLibrary = 0;
@@ -157,7 +157,7 @@ namespace ZenleRix.Auditorium.Model
             _sNumbIdRight = "";
             _sNumbIdChair = "";
 
-            SourceLibrary = OFCAudService.ListAuditoriumLibrary;
+            SourceLibrary = BRAVAFENAudService.ListAuditoriumLibrary;
             // SelectedLibrary must be set before SelectedModel, since the model is searched for in
             // the library's model list.
             SelectedLibrary = objModel.LibraryParent;
@@ -308,14 +308,14 @@ namespace ZenleRix.Auditorium.Model
                 // Keyed by ProductID alone, unlike the "PN= Lib=" keys used for insertions.
                 string sBagKeyProduct = SelectedModel.ProductID;
 
-                if (OFCAudService.BagLoadedModelProduct.ContainsKey(sBagKeyProduct) == true)
+                if (BRAVAFENAudService.BagLoadedModelProduct.ContainsKey(sBagKeyProduct) == true)
                 {
-                    return OFCAudService.BagLoadedModelProduct[sBagKeyProduct].Description;
+                    return BRAVAFENAudService.BagLoadedModelProduct[sBagKeyProduct].Description;
                 }
                 else
                 {
                     PELRIMEX.Common.Interface.Models.ModelProduct objProd = PELRIMEX.Common.Interface.Services.ServiceCache.SearchProduct(SelectedLibrary.GUID, sPN);
-                    OFCAudService.BagLoadedModelProduct.Add(sBagKeyProduct, objProd);
+                    BRAVAFENAudService.BagLoadedModelProduct.Add(sBagKeyProduct, objProd);
                     return objProd.Description;
                 }
             }

@@ -65,14 +65,14 @@ namespace ZenleRix.Auditorium.Model
 
             // Looked-up products are shared across insertions through this bag; a failed lookup
             // result is stored too and reused for the same key.
-            if (OFCAudService.BagLoadedModelProduct.ContainsKey(sBagKeyProduct) == true)
+            if (BRAVAFENAudService.BagLoadedModelProduct.ContainsKey(sBagKeyProduct) == true)
             {
-                _objModelProduct = OFCAudService.BagLoadedModelProduct[sBagKeyProduct];
+                _objModelProduct = BRAVAFENAudService.BagLoadedModelProduct[sBagKeyProduct];
             }
             else
             {
                 _objModelProduct = ServiceCache.SearchProduct(sLibraryNumber, sProductNumber);
-                OFCAudService.BagLoadedModelProduct.Add(sBagKeyProduct, _objModelProduct);
+                BRAVAFENAudService.BagLoadedModelProduct.Add(sBagKeyProduct, _objModelProduct);
             }
         }
 

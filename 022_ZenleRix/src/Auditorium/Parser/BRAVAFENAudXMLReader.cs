@@ -39,16 +39,16 @@ namespace ZenleRix.Auditorium.Parser
         private const string CONST_S_ATT_RIGHT_BLOCK = "right_block";
         private const string CONST_S_ATT_CHAIR_BLOCK = "chair_block";
 
-        private static Dictionary<string, BRAVAFENAudBlock> _lstBlocks;
-        private static Dictionary<string, BRAVAFENAudAccessory> _lstAccessories;
+        private static Dictionary<string, OFCAudBlock> _lstBlocks;
+        private static Dictionary<string, OFCAudAccessory> _lstAccessories;
 
-        public static void Read(string sFileName, ref ObservableCollection<BRAVAFENAudAutor> lstAutor)
+        public static void Read(string sFileName, ref ObservableCollection<OFCAudAutor> lstAutor)
         {
             // The lookup tables are static and rebuilt on every call, so references between
             // blocks, accessories and models resolve only within one file and never across calls.
             // Concurrent calls would share and overwrite them.
-            _lstBlocks = new Dictionary<string, BRAVAFENAudBlock>();
-            _lstAccessories = new Dictionary<string, BRAVAFENAudAccessory>();
+            _lstBlocks = new Dictionary<string, OFCAudBlock>();
+            _lstAccessories = new Dictionary<string, OFCAudAccessory>();
 
             using (Stream objStream = GetSream(sFileName))
             {
@@ -67,7 +67,7 @@ namespace ZenleRix.Auditorium.Parser
                 if (!objReader.Name.Equals(CONST_S_NODE_AUTOR, StringComparison.CurrentCultureIgnoreCase))
                     throw new Exception("Invalid XML file or incorrect version");
 
-                BRAVAFENAudAutor objAutor = new BRAVAFENAudAutor(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME));
+                OFCAudAutor objAutor = new OFCAudAutor(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME));
 
                 // Verificar se o fabricante já'existe
                 var lstAutores = lstAutor.Where(objTag => objTag.GUID.Equals(objAutor.GUID));
@@ -110,9 +110,9 @@ namespace ZenleRix.Auditorium.Parser
 
         #region Leitura Biblioteca
 
-        private static void ReadLibrary(XmlReader objReader, ref BRAVAFENAudAutor objSupplier)
+        private static void ReadLibrary(XmlReader objReader, ref OFCAudAutor objSupplier)
         {
-            BRAVAFENAudLibrary objLibrary = new BRAVAFENAudLibrary(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME), Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_ARC_MIN)));
+            OFCAudLibrary objLibrary = new OFCAudLibrary(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME), Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_ARC_MIN)));
 
             objSupplier.AddLibrary(objLibrary);
 
@@ -172,7 +172,7 @@ namespace ZenleRix.Auditorium.Parser
                             // attribute is not read for blocks.
                             double dThickness = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_WIDTH));
 
-                            BRAVAFENAudBlock objBlock = new BRAVAFENAudBlock(objPosition, dThickness, sNp, sNp_Il, sNp_Id, sNp_Ilid, sNpid, sNpid_Il, sNpid_Id, sNpid_Ilid);
+                            OFCAudBlock objBlock = new OFCAudBlock(objPosition, dThickness, sNp, sNp_Il, sNp_Id, sNp_Ilid, sNpid, sNpid_Il, sNpid_Id, sNpid_Ilid);
 
                             // Blocks are keyed by their pn value. A repeated pn throws
                             // ArgumentException, and a missing pn throws ArgumentNullException.
@@ -209,9 +209,9 @@ namespace ZenleRix.Auditorium.Parser
 
                             // All three referenced blocks must already be loaded. If they are not,
                             // the lookup throws.
-                            BRAVAFENAudBlock objBlockLeft = _lstBlocks[sNpLeftBlock];
-                            BRAVAFENAudBlock objBlockCenter = _lstBlocks[sNpCenterBlock];
-                            BRAVAFENAudBlock objBlockRight = _lstBlocks[sNpRightBlock];
+                            OFCAudBlock objBlockLeft = _lstBlocks[sNpLeftBlock];
+                            OFCAudBlock objBlockCenter = _lstBlocks[sNpCenterBlock];
+                            OFCAudBlock objBlockRight = _lstBlocks[sNpRightBlock];
 
                             // The role is written onto the shared block instance, so a block
                             // referenced by several accessories or models keeps whichever role was
@@ -220,7 +220,7 @@ namespace ZenleRix.Auditorium.Parser
                             objBlockCenter.EnTypeBlock = TypeBlock.AccessoryCentral;
                             objBlockRight.EnTypeBlock = TypeBlock.AccessoryRight;
 
-                            BRAVAFENAudAccessory obj = new BRAVAFENAudAccessory(sNumber, sName, objBlockLeft, objBlockCenter, objBlockRight);
+                            OFCAudAccessory obj = new OFCAudAccessory(sNumber, sName, objBlockLeft, objBlockCenter, objBlockRight);
 
                             // Accessory numbers must be unique within the file. A duplicate throws
                             // ArgumentException.
@@ -236,7 +236,7 @@ namespace ZenleRix.Auditorium.Parser
 
         #region Leitura ListModels
 
-        private static void ReadModels(XmlReader objReader, ref BRAVAFENAudLibrary objLibrary)
+        private static void ReadModels(XmlReader objReader, ref OFCAudLibrary objLibrary)
         {
             if (!objReader.IsEmptyElement)
             {
@@ -256,11 +256,11 @@ namespace ZenleRix.Auditorium.Parser
                             // chair block.
                             if (sNpChairBlock != null)
                             {
-                                BRAVAFENAudBlock objBlockChair = _lstBlocks[sNpChairBlock];
+                                OFCAudBlock objBlockChair = _lstBlocks[sNpChairBlock];
 
                                 objBlockChair.EnTypeBlock = TypeBlock.Chair;
 
-                                BRAVAFENAudModel objModel = new BRAVAFENAudModel(stName, dDepth, dWidth, objBlockChair);
+                                OFCAudModel objModel = new OFCAudModel(stName, dDepth, dWidth, objBlockChair);
 
                                 // Nested accessories are read before the model is added, so the
                                 // library only ever receives a fully populated model.
@@ -270,7 +270,7 @@ namespace ZenleRix.Auditorium.Parser
                             }
                             else
                             {
-                                BRAVAFENAudModel objModel = new BRAVAFENAudModel(stName, dDepth, dWidth);
+                                OFCAudModel objModel = new OFCAudModel(stName, dDepth, dWidth);
 
                                 ReadModel(objReader, ref objModel);
 
@@ -288,7 +288,7 @@ namespace ZenleRix.Auditorium.Parser
 
         #region Leitura Model
         
-        private static void ReadModel(XmlReader objReader, ref BRAVAFENAudModel objModel)
+        private static void ReadModel(XmlReader objReader, ref OFCAudModel objModel)
         {
             if (!objReader.IsEmptyElement)
             {
@@ -305,7 +305,7 @@ namespace ZenleRix.Auditorium.Parser
                             // The referenced accessory must have been declared earlier in an
                             // accessories section. The same instance is shared by every model that
                             // lists it.
-                            BRAVAFENAudAccessory objAcessory = _lstAccessories[sNumber];
+                            OFCAudAccessory objAcessory = _lstAccessories[sNumber];
 
                             objModel.ListAcessories.Add(objAcessory);
 

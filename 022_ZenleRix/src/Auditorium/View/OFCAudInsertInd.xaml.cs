@@ -37,7 +37,7 @@ namespace ZenleRix.Auditorium.View
 
             // Edits go to a clone of the main chair, which is the data context for the product
             // fields.
-            _objMainChair = OFCAudService.MainChair.Clone();
+            _objMainChair = BRAVAFENAudService.MainChair.Clone();
 
             GridMain.DataContext = _objMainChair;
              
@@ -52,7 +52,7 @@ namespace ZenleRix.Auditorium.View
             OFCAudPath pathClone;
             // Paths are cloned in the same order as LstPaths. btOk_Click copies back by index and
             // relies on this.
-            foreach (OFCAudPath objPath in OFCAudService.DlgAudit.ObjAudiView.LstPaths)
+            foreach (OFCAudPath objPath in BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths)
             {
                 pathClone = new OFCAudPath();
                 pathClone.ObjIdOrigLine = objPath.ObjIdOrigLine;
@@ -63,12 +63,12 @@ namespace ZenleRix.Auditorium.View
 
             // This must run before the chair loop, because InsertChair places chairs on
             // ObjIdPreviewLine in dbPrev.
-            OFCAudService.SetBaseLinesInDB( dbPrev, _lstPaths, cbLine);
+            BRAVAFENAudService.SetBaseLinesInDB( dbPrev, _lstPaths, cbLine);
 
             OFCAudChair objChairClone, objChairClone2;
-            for (int i = 0; i < OFCAudService.DlgAudit.ObjAudiView.LstPaths.Count; i++)
+            for (int i = 0; i < BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths.Count; i++)
             {
-                OFCAudPath objOrigPath = OFCAudService.DlgAudit.ObjAudiView.LstPaths[i];
+                OFCAudPath objOrigPath = BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths[i];
                 OFCAudPath objClonepath = _lstPaths[i];
 
                 double dDist = 0;
@@ -104,7 +104,7 @@ namespace ZenleRix.Auditorium.View
         {            
             ComboBoxItem cbi = cbLine.SelectedValue as ComboBoxItem;
             List<OFCAudPath> lst = (List<OFCAudPath>)cbi.Tag;
-            OFCAudService.ChangeBaseLineColor(dbPrev, lst);
+            BRAVAFENAudService.ChangeBaseLineColor(dbPrev, lst);
             _Preview.SetDB(dbPrev.Wblock());            
         }
         
@@ -116,14 +116,14 @@ namespace ZenleRix.Auditorium.View
             // the main preview is refreshed.
             for(int i = 0; i < _lstPaths.Count(); i ++)
             {
-                OFCAudService.DlgAudit.ObjAudiView.LstPaths[i].CopyElements(_lstPaths[i]);
+                BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths[i].CopyElements(_lstPaths[i]);
             }
 
-            foreach (OFCAudPath objPath in OFCAudService.DlgAudit.ObjAudiView.LstPaths)
+            foreach (OFCAudPath objPath in BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths)
             {
-                OFCAudService.DlgAudit.ObjAudiView.AutomaticDistribute(objPath);
+                BRAVAFENAudService.DlgAudit.ObjAudiView.AutomaticDistribute(objPath);
             }
-            OFCAudService.DlgAudit.ObjAudiView.AtualizePreview();
+            BRAVAFENAudService.DlgAudit.ObjAudiView.AtualizePreview();
         }
         
         private void btCancel_Click(object sender, RoutedEventArgs e)
@@ -384,7 +384,7 @@ namespace ZenleRix.Auditorium.View
                 OFCAudInsertion objOfcAudinsert = new OFCAudInsertion(objOfcblk, objChairToAdd.SelectedLibrary.GUID, objChairToAdd.GetBlockConfig(objOfcblk.EnTypeBlock));
                 objOfcAudinsert.SetPointToTransf(ptInsert);
                 objOfcAudinsert.SetAngleToTransf(dAng, Vector3d.ZAxis, ptInsert);
-                OFCAudService.OnRumInsertion(dbPrev.UnmanagedObject, objOfcAudinsert);
+                BRAVAFENAudService.OnRumInsertion(dbPrev.UnmanagedObject, objOfcAudinsert);
                 // Only created entities are tracked, so a failed insertion leaves nothing for
                 // RemoveChair to erase.
                 if (objOfcAudinsert.ObjID != ObjectId.Null)

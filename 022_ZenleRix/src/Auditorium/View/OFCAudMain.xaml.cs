@@ -33,14 +33,14 @@ namespace ZenleRix.Auditorium.View
             this.InitializeComponent();
 
             this._objAudiView = new OFCAudDlgView(this);
-            GridMain.DataContext = OFCAudService.MainChair;
+            GridMain.DataContext = BRAVAFENAudService.MainChair;
             _Preview.InitDrawingControl();
 
             // The stored insertion point and alignment are applied after the view exists. Until
             // then, _objAudiView is null, and the Checked and SelectionChanged handlers skip their
             // work.
-            _objAudiView.SelPtInsertion = OFCAudService.IsertPt;
-            _objAudiView.SelAlignment = OFCAudService.Aligment;
+            _objAudiView.SelPtInsertion = BRAVAFENAudService.IsertPt;
+            _objAudiView.SelAlignment = BRAVAFENAudService.Aligment;
         }
 
         public OFCAudDlgView ObjAudiView
@@ -95,18 +95,18 @@ namespace ZenleRix.Auditorium.View
 
             var objItems = new System.Collections.ObjectModel.ObservableCollection<OFCAudChair>();
 
-            foreach (OFCAudModel objModel in OFCAudService.MainChair.SelectedLibrary.ListModels)
+            foreach (OFCAudModel objModel in BRAVAFENAudService.MainChair.SelectedLibrary.ListModels)
             {
-                if (!OFCAudService.DicNonSelModel.ContainsKey(objModel.ProductID))
-                    OFCAudService.DicNonSelModel.Add(objModel.ProductID, new OFCAudChair(objModel));
+                if (!BRAVAFENAudService.DicNonSelModel.ContainsKey(objModel.ProductID))
+                    BRAVAFENAudService.DicNonSelModel.Add(objModel.ProductID, new OFCAudChair(objModel));
 
-                if (OFCAudService.MainChair.SelectedModel != objModel)
-                    objItems.Add(OFCAudService.DicNonSelModel[objModel.ProductID]);
+                if (BRAVAFENAudService.MainChair.SelectedModel != objModel)
+                    objItems.Add(BRAVAFENAudService.DicNonSelModel[objModel.ProductID]);
             }
 
             lvDistrib.ItemsSource = objItems;
 
-            cbAccess.SelectedIndex = OFCAudService.MainChair.IndexAccessory;
+            cbAccess.SelectedIndex = BRAVAFENAudService.MainChair.IndexAccessory;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace ZenleRix.Auditorium.View
             foreach (OFCAudPath objPath in _objAudiView.LstPaths)
             {
                 nCount++;
-                if (!OFCAudService.CheckArcMinIsValid(objPath))
+                if (!BRAVAFENAudService.CheckArcMinIsValid(objPath))
                 {
                     sRadiusMin += String.Format("\"Baseline {0}\" with radius {1}\n", nCount, objPath.ArcMin.ToString("#.##"));
                 }
@@ -129,7 +129,7 @@ namespace ZenleRix.Auditorium.View
             _objAudiView.AtualizePreview();
             if (sRadiusMin != "")
             {
-				MessageBox.Show($"The following baseline(s):\n\n{sRadiusMin}\n Will not be considered, because its radius are smaller than the minimum radius ({OFCAudService.MainChair.SelectedLibrary.ArcMin.ToString("#.##")}) of the selected library.", "Radius not allowed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+				MessageBox.Show($"The following baseline(s):\n\n{sRadiusMin}\n Will not be considered, because its radius are smaller than the minimum radius ({BRAVAFENAudService.MainChair.SelectedLibrary.ArcMin.ToString("#.##")}) of the selected library.", "Radius not allowed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 			}
         }
 
@@ -151,7 +151,7 @@ namespace ZenleRix.Auditorium.View
                         _objAudiView.AutomaticDistribute(objPath);
                 }
 
-                OFCAudService.InsertBlocks(objDB, _objAudiView.LstPaths, false);
+                BRAVAFENAudService.InsertBlocks(objDB, _objAudiView.LstPaths, false);
             }
 
             _objAudiView.WriteLine();
@@ -183,7 +183,7 @@ namespace ZenleRix.Auditorium.View
         {
             if (_objAudiView != null)
             {
-                OFCAudService.IsertPt = this.ObjAudiView.SelPtInsertion;
+                BRAVAFENAudService.IsertPt = this.ObjAudiView.SelPtInsertion;
                 _objAudiView.AtualizePreview();
             }
         }
@@ -192,7 +192,7 @@ namespace ZenleRix.Auditorium.View
         {
             if (_objAudiView != null)
             {
-                OFCAudService.Aligment = (sender as ComboBox).SelectedIndex;
+                BRAVAFENAudService.Aligment = (sender as ComboBox).SelectedIndex;
                 _objAudiView.AtualizePreview();
             }
         }

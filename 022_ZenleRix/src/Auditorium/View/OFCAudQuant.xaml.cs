@@ -50,7 +50,7 @@ namespace ZenleRix.Auditorium.View
             // Working copies of the main view's paths; edits stay here until OK copies them back
             // by index, so order must match the main view's LstPaths.
             _lstPaths = new List<OFCAudPath>();
-            foreach (OFCAudPath p in OFCAudService.DlgAudit.ObjAudiView.LstPaths)
+            foreach (OFCAudPath p in BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths)
             {
                 OFCAudPath p2 = new OFCAudPath();
                 p2.CopyElements(p);
@@ -58,7 +58,7 @@ namespace ZenleRix.Auditorium.View
             }
 
             dbPrev = new Database();
-            OFCAudService.SetBaseLinesInDB(dbPrev, _lstPaths, cbBLine);
+            BRAVAFENAudService.SetBaseLinesInDB(dbPrev, _lstPaths, cbBLine);
             // Setting the index raises cbBaseLines_SelectionChanged, which fills the chair list
             // and legend before the preview is first shown.
             cbBLine.SelectedIndex = 0;
@@ -80,9 +80,9 @@ namespace ZenleRix.Auditorium.View
 
             for (int i = 0; i < _lstPaths.Count(); i++)
             {
-                OFCAudService.DlgAudit.ObjAudiView.LstPaths[i].CopyElements(_lstPaths[i]);
+                BRAVAFENAudService.DlgAudit.ObjAudiView.LstPaths[i].CopyElements(_lstPaths[i]);
             }
-            OFCAudService.DlgAudit.ObjAudiView.AtualizePreview();
+            BRAVAFENAudService.DlgAudit.ObjAudiView.AtualizePreview();
         }
 
         private void btCancel_Click(object sender, RoutedEventArgs e)
@@ -152,7 +152,7 @@ namespace ZenleRix.Auditorium.View
             // Each combo item's Tag holds the list of paths it stands for; a count of one means a
             // single baseline, more means a group.
             _lstPathSel = (List<OFCAudPath>)_cbi.Tag;
-            OFCAudService.ChangeBaseLineColor(dbPrev, _lstPathSel);
+            BRAVAFENAudService.ChangeBaseLineColor(dbPrev, _lstPathSel);
             AtualizePreview();
 
             _lstChair.Clear();
@@ -167,8 +167,8 @@ namespace ZenleRix.Auditorium.View
             {
                 // A group starts from one default chair built from the service's main chair model
                 // and accessory, not from any path's chairs.
-                OFCAudChair _chair = new OFCAudChair(OFCAudService.MainChair.SelectedModel);
-                _chair.SelectedAccessory = OFCAudService.MainChair.SelectedAccessory;
+                OFCAudChair _chair = new OFCAudChair(BRAVAFENAudService.MainChair.SelectedModel);
+                _chair.SelectedAccessory = BRAVAFENAudService.MainChair.SelectedAccessory;
                 _lstChair.Add(_chair);
             }
             AtualizeLegend();
@@ -228,7 +228,7 @@ namespace ZenleRix.Auditorium.View
             // Disabled while the preview database is rebuilt so no edits come in halfway through.
             this.IsEnabled = false;
             Database db = new Database();
-            OFCAudService.InsertBlocks(db, _lstPaths, true);
+            BRAVAFENAudService.InsertBlocks(db, _lstPaths, true);
             
             ObjectIdCollection _objPelrimex = new ObjectIdCollection();
             foreach (OFCAudPath p in _lstPaths)

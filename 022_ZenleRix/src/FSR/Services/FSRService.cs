@@ -10,7 +10,6 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using AcadApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
-using PELRIMEX.Interface.Model;
 using PELRIMEX.Interface.Model.FSR;
 using PELRIMEX.Interface.UI;
 using PELRIMEX.Interface.UI.ViewModel;

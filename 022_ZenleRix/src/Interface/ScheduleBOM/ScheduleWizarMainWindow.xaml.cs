@@ -24,7 +24,7 @@ namespace ZenleRix.Interface.ScheduleBOM
             this.DataContext = _objxScheduleWizardViewModel;
         }
 
-        public ScheduleWizarMainWindow(BRAVAFENSchedule oSchedule, List<string> lstScheduleName)
+        public ScheduleWizarMainWindow(OFCSchedule oSchedule, List<string> lstScheduleName)
         {
             ScheduleWizardService.reset();
             // The category is restored after the reset and before the pages are created, so they
@@ -36,7 +36,7 @@ namespace ZenleRix.Interface.ScheduleBOM
             this.DataContext = _objxScheduleWizardViewModel;
         }
 
-        public BRAVAFENSchedule Result
+        public OFCSchedule Result
         {
             get
             {

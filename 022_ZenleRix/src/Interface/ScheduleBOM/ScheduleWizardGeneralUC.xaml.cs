@@ -126,7 +126,7 @@ namespace ZenleRix.Interface.ScheduleBOM
 
         private void selectDefaultCategory()
         {
-            BRAVAFENScheduleCategory category = null;
+            OFCScheduleCategory category = null;
             // initializeTree adds exactly one root item, so index 0 is the root.
             TreeViewItem tree = treeCategory.Items[0] as TreeViewItem;
             // Category must be non-null here. An empty stored name falls back to selecting the

@@ -46,14 +46,14 @@ namespace ZenleRix.Interface.ScheduleBOM
                 int oc = rtbText.Document.ContentStart.GetOffsetToPosition(rtbText.CaretPosition);
                 TextRange tr = new TextRange(rtbText.Document.ContentStart, rtbText.CaretPosition);
                 string stext = tr.Text;
-                List<BRAVAFENScheduleField> fields = null;
+                List<OFCScheduleField> fields = null;
                 BRAVAFENScheduleCADServices.DoFieldsFromCategory(XMLDataReader.FieldClassesFromCategory(ScheduleWizardService.Category), out fields);
-                fields.InsertRange(0, BRAVAFENScheduleField.CreatePreFields());
+                fields.InsertRange(0, OFCScheduleField.CreatePreFields());
 
                 string[] sDelims = new string[fields.Count];
                 int count = 0;
 
-                foreach (BRAVAFENScheduleField bravafenField in fields)
+                foreach (OFCScheduleField bravafenField in fields)
                 {
                     sDelims[count] = "[" + bravafenField.ShowName + "]";
                     count++;

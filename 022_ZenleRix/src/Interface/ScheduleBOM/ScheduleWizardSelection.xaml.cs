@@ -9,16 +9,16 @@ namespace ZenleRix.Interface.ScheduleBOM
     /// </summary>
     public partial class ScheduleWizardSelection : UserControl
     {
-        private BRAVAFENSchedule _objSchedule = null;
+        private OFCSchedule _objSchedule = null;
         
         public ScheduleWizardSelection()
         {
             InitializeComponent();
             // This constructor gives a new empty schedule. The other one stores whatever it is
             // given, including null.
-            _objSchedule = new BRAVAFENSchedule();
+            _objSchedule = new OFCSchedule();
         }
-        public ScheduleWizardSelection(BRAVAFENSchedule objSchedule)
+        public ScheduleWizardSelection(OFCSchedule objSchedule)
         {
             InitializeComponent();
             _objSchedule = objSchedule;
@@ -27,7 +27,7 @@ namespace ZenleRix.Interface.ScheduleBOM
         /// <summary>
         /// The schedule this page works on.
         /// </summary>
-        public BRAVAFENSchedule Schedule
+        public OFCSchedule Schedule
         {
             get { return _objSchedule; }
         }

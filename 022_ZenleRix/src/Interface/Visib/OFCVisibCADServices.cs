@@ -36,17 +36,17 @@ namespace ZenleRix.Interface.Visib
 
         public static bool HasDictionary(string sDicName)
         {
-            return ZenleRix.Dictionary.OFCDictionaryUtils.hasVisibDictionaryByName(sDicName).IsValid ;
+            return ZenleRix.Dictionary.BRAVAFENDictionaryUtils.hasVisibDictionaryByName(sDicName).IsValid ;
         }
 
         public static bool RemoveVisibDictionary(string sVisibName)
         {
-           return ZenleRix.Dictionary.OFCDictionaryUtils.RemoveDictInVisibDictionary(sVisibName);
+           return ZenleRix.Dictionary.BRAVAFENDictionaryUtils.RemoveDictInVisibDictionary(sVisibName);
         }
 
         public static bool RenameVisibDictionary(string sOldName, string sNewName)
         {
-            return ZenleRix.Dictionary.OFCDictionaryUtils.RenameVisibDictionary(sOldName, sNewName);
+            return ZenleRix.Dictionary.BRAVAFENDictionaryUtils.RenameVisibDictionary(sOldName, sNewName);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace ZenleRix.Interface.Visib
                 dictSaving.Add(pair.Key, getVisibTypeValues(pair.Value));
             }
             
-            objVisib.NODObjId = ZenleRix.Dictionary.OFCDictionaryUtils.WriteVisibDictionary(dictSaving,  objVisib.Name,  bOverwrite);
+            objVisib.NODObjId = ZenleRix.Dictionary.BRAVAFENDictionaryUtils.WriteVisibDictionary(dictSaving,  objVisib.Name,  bOverwrite);
         }
 
 
@@ -148,14 +148,14 @@ namespace ZenleRix.Interface.Visib
         {
             Dictionary<string, Dictionary<string, TypedValue[]>> dictLoaded = new Dictionary<string, Dictionary<string, TypedValue[]>>();
 
-            ZenleRix.Dictionary.OFCDictionaryUtils.loadVisibDictionaryByName(VisibListKeys, sName, ref dictLoaded);
+            ZenleRix.Dictionary.BRAVAFENDictionaryUtils.loadVisibDictionaryByName(VisibListKeys, sName, ref dictLoaded);
             // Only one key
             ZenleRix.Visib.Model.OFCVisib retVal = new OFCVisib();
             loadVisibData(ref retVal, dictLoaded[sName]);
             retVal.Name = sName;
             // NODObjId is looked up again here because FillVisibItems does nothing unless this id
             // is valid.
-            retVal.NODObjId = ZenleRix.Dictionary.OFCDictionaryUtils.hasVisibDictionaryByName(sName);
+            retVal.NODObjId = ZenleRix.Dictionary.BRAVAFENDictionaryUtils.hasVisibDictionaryByName(sName);
             return retVal;
         }
 
@@ -171,7 +171,7 @@ namespace ZenleRix.Interface.Visib
             ObjectId idDefaultTextStyle = GetVisibDefaultTextStyle();
             Dictionary<string, Dictionary<string, TypedValue[]>> dictLoaded = new Dictionary<string, Dictionary<string, TypedValue[]>>();
             // An empty name asks the loader for all profiles instead of a single one.
-            ZenleRix.Dictionary.OFCDictionaryUtils.loadVisibDictionaryByName(VisibListKeys, "", ref dictLoaded);
+            ZenleRix.Dictionary.BRAVAFENDictionaryUtils.loadVisibDictionaryByName(VisibListKeys, "", ref dictLoaded);
 
             int iFound = dictLoaded.Keys.Count;
             ZenleRix.Visib.Model.OFCVisib[] retValue = new ZenleRix.Visib.Model.OFCVisib[iFound];
@@ -187,7 +187,7 @@ namespace ZenleRix.Interface.Visib
                 OFCVisib oVisib = new OFCVisib();
                 loadVisibData(ref oVisib, dictLoaded[key]);
                 oVisib.Name = key;
-                oVisib.NODObjId = ZenleRix.Dictionary.OFCDictionaryUtils.hasVisibDictionaryByName(key);
+                oVisib.NODObjId = ZenleRix.Dictionary.BRAVAFENDictionaryUtils.hasVisibDictionaryByName(key);
 
                 bool bFilled =FillVisibItems(ref oVisib, idDefaultLayer, idDefaultTextStyle);
 
@@ -646,7 +646,7 @@ namespace ZenleRix.Interface.Visib
                 retOVisib = LoadVisibByName(sVisibName);
 
                 retOVisib.IsDefault = bIsDefault;
-                retOVisib.NODObjId = ZenleRix.Dictionary.OFCDictionaryUtils.hasVisibDictionaryByName(sVisibName);
+                retOVisib.NODObjId = ZenleRix.Dictionary.BRAVAFENDictionaryUtils.hasVisibDictionaryByName(sVisibName);
 
                 bExisting = true;
             }
@@ -690,7 +690,7 @@ namespace ZenleRix.Interface.Visib
             LoadVisibs();
 
             if (bExisting == false)
-                ZenleRix.Dictionary.OFCDictionaryUtils.SaveVisibIdToActiveViewport(retOVisib);
+                ZenleRix.Dictionary.BRAVAFENDictionaryUtils.SaveVisibIdToActiveViewport(retOVisib);
 
             return retOVisib;
 
@@ -709,11 +709,11 @@ namespace ZenleRix.Interface.Visib
 				sVisibName = "Default";
 			}
 			ObjectId oVisibId;
-			if (ZenleRix.Dictionary.OFCDictionaryUtils.hasVisibDictionaryByName(sVisibName).IsValid == true)
+			if (ZenleRix.Dictionary.BRAVAFENDictionaryUtils.hasVisibDictionaryByName(sVisibName).IsValid == true)
 			{
 				oVisibId = ObjectId.Null;
-				if (ZenleRix.Dictionary.OFCDictionaryUtils.FindVisibObjectIdByName(sVisibName,ref oVisibId) == true){
-					return ZenleRix.Dictionary.OFCDictionaryUtils.SetVisibKeyLayer(oVisibId, sVisibKey, idLayer);
+				if (ZenleRix.Dictionary.BRAVAFENDictionaryUtils.FindVisibObjectIdByName(sVisibName,ref oVisibId) == true){
+					return ZenleRix.Dictionary.BRAVAFENDictionaryUtils.SetVisibKeyLayer(oVisibId, sVisibKey, idLayer);
 				}
 			}
 			return bChanged;

@@ -197,14 +197,14 @@ namespace ZenleRix.Interface.Visib
         {
             // The visib stored on the active viewport decides the initial selection. If none
             // matches, DefaultVisib is used and then written back to the viewport.
-            ObjectId idVisibCurrentVp = OFCDictionaryUtils.GetVisibIdFromCurrentViewport();
+            ObjectId idVisibCurrentVp = BRAVAFENDictionaryUtils.GetVisibIdFromCurrentViewport();
             
             IEnumerable<OFCVisib> visibs = _objVisibMainWindowViewModel.Visibs.Where(x => x.NODObjId == idVisibCurrentVp);
 
             _objVisibMainWindowViewModel.SelectedVisib = visibs.Count() > 0 ? visibs.First() : _objVisibMainWindowViewModel.DefaultVisib;
             _objVisibMainWindowViewModel.SelectedVisib.IsCurrent = true;
             _objVisibMainWindowViewModel.CurrentVisib = _objVisibMainWindowViewModel.SelectedVisib;
-            OFCDictionaryUtils.SaveVisibIdToActiveViewport(_objVisibMainWindowViewModel.CurrentVisib);
+            BRAVAFENDictionaryUtils.SaveVisibIdToActiveViewport(_objVisibMainWindowViewModel.CurrentVisib);
         }
         #endregion Private Voids
 
@@ -399,7 +399,7 @@ namespace ZenleRix.Interface.Visib
                 return;
             foreach (OFCVisib vis in _objVisibMainWindowViewModel.Visibs)
                 vis.IsCurrent = (vis == objSelVisib);
-            OFCDictionaryUtils.SaveVisibIdToActiveViewport(objSelVisib);
+            BRAVAFENDictionaryUtils.SaveVisibIdToActiveViewport(objSelVisib);
             _objVisibMainWindowViewModel.CurrentVisib = objSelVisib;
         }
 

@@ -24,7 +24,7 @@ namespace ZenleRix.MEP.Electrical
         /// Set once per run from the chosen scale; every helper reads sizes from it, so it must be
         /// built before any helper is called.
         /// </summary>
-        public static BRAVAFENElectricalCADDiagramParam oD; // cada desenho vai ter os seus valores escalados
+        public static OFCElectricalCADDiagramParam oD; // cada desenho vai ter os seus valores escalados
         #endregion
         #region Helper Functions
         private static void DrawGroundSymbol(Transaction tr, BlockTableRecord btr, ref ObjectIdCollection ents, Point3d ptG, double dSize, ObjectId idLayer)
@@ -102,7 +102,7 @@ namespace ZenleRix.MEP.Electrical
             if (bHatch)
             {
                 // Hatch Solid
-                ObjectId oHatchId = BRAVAFENAcadDrawingUtils.HatchSolid(tr, btr, oCircle, oCircle.LayerId);
+                ObjectId oHatchId = OFCAcadDrawingUtils.HatchSolid(tr, btr, oCircle, oCircle.LayerId);
                 ents.Add(oHatchId);
             }
         }
@@ -112,7 +112,7 @@ namespace ZenleRix.MEP.Electrical
             // draw
             MText oMText = new MText();
             oMText.SetDatabaseDefaults();
-            oMText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            oMText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             oMText.TextStyleId = oD.idTxt1;
             oMText.Location = ptText;
             // Text is right-attached at ptText and limited to two rows wide, so long specs wrap to
@@ -128,7 +128,7 @@ namespace ZenleRix.MEP.Electrical
             // add leader
             Leader ldr = new Leader();
             ldr.SetDatabaseDefaults();
-            ldr.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            ldr.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             ldr.AppendVertex(ptLeader);
             ldr.AppendVertex(ptText);
             ldr.HasArrowHead = true;
@@ -138,7 +138,7 @@ namespace ZenleRix.MEP.Electrical
             tr.AddNewlyCreatedDBObject(ldr, true);
         }
 
-        private static Table FormatTable(BRAVAFENElectricalPanel oPanel, int iBus, Transaction tr, ref Table tb, Database db, BlockTable bt, ref ObjectIdCollection ents, ref Point3d ptTb)
+        private static Table FormatTable(OFCElectricalPanel oPanel, int iBus, Transaction tr, ref Table tb, Database db, BlockTable bt, ref ObjectIdCollection ents, ref Point3d ptTb)
         {
             EnumNameConverter enumConverter = new EnumNameConverter();
 
@@ -218,15 +218,15 @@ namespace ZenleRix.MEP.Electrical
 
                     // On spacing rows iCircIndex still points at the circuit of the next row, so
                     // this lookup never goes past the list; the last row is always a circuit row.
-                    BRAVAFENElectricalPanelCircuit oCirc = oPanel.GetBusCircuits(iBus)[iCircIndex];
+                    OFCElectricalPanelCircuit oCirc = oPanel.GetBusCircuits(iBus)[iCircIndex];
 
-                    BRAVAFENElectricalPanel oCircPan = null;
+                    OFCElectricalPanel oCircPan = null;
                     // Sub-panel values replace the circuit's own section, protection and power
                     // only when the callback is set and the circuit has exactly one entity;
                     // otherwise the circuit's stored values are shown.
-                    if (oCirc.IsPanel && BRAVAFENElectricalCADServices.OnCircuitPanelIdToManagedPanel != null && oCirc.Entities.Count == 1)
+                    if (oCirc.IsPanel && OFCElectricalCADServices.OnCircuitPanelIdToManagedPanel != null && oCirc.Entities.Count == 1)
                     {
-                        BRAVAFENElectricalCADServices.OnCircuitPanelIdToManagedPanel(oCirc.Entities[0], ref oCircPan);
+                        OFCElectricalCADServices.OnCircuitPanelIdToManagedPanel(oCirc.Entities[0], ref oCircPan);
                     }
 
                     string sValue = string.Empty;
@@ -361,9 +361,9 @@ namespace ZenleRix.MEP.Electrical
             DrawCircleWithHatch(tr, btr, ref ents, ptjCircArc, oD.dArcPointsRadius, idLayerDR, false);
         }
 
-        private static void DrawDistributionSystem(Transaction tr, BlockTableRecord btr, ref ObjectIdCollection ents, Point3d ptMainBus, double dBotG, BRAVAFENElectricalPanel oPanel)
+        private static void DrawDistributionSystem(Transaction tr, BlockTableRecord btr, ref ObjectIdCollection ents, Point3d ptMainBus, double dBotG, OFCElectricalPanel oPanel)
         {
-            ObjectId idLayerDistSystem = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
+            ObjectId idLayerDistSystem = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
             Plane plnDrawing = new Plane(Point3d.Origin, Vector3d.ZAxis);
 
             double dGround1LineWidth = oD.dFirstLineDS;
@@ -374,7 +374,7 @@ namespace ZenleRix.MEP.Electrical
             double dXsLength = oD.dGroundNeutralLineWidth;
 
 
-            DrawCircleWithHatch(tr, btr, ref ents, ptMainBus, oD.dBusPointRadius, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+            DrawCircleWithHatch(tr, btr, ref ents, ptMainBus, oD.dBusPointRadius, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
 
             Point3d pt1 = ptMainBus;
             Point3d pt2 = pt1 + new Vector3d(-dGround1LineWidth, 0, 0);
@@ -384,7 +384,7 @@ namespace ZenleRix.MEP.Electrical
             tr.AddNewlyCreatedDBObject(oLine1, true);
 
             // draw Main Protection
-            ObjectId idLayerDR = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
+            ObjectId idLayerDR = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
             Point3d ptiCircArc = pt2 + new Vector3d(-oD.dArcPointsRadius, 0, 0);
             Point3d ptjCircArc = ptiCircArc + new Vector3d(-oD.dBreakerRadius * 2, 0, 0);
 
@@ -393,7 +393,7 @@ namespace ZenleRix.MEP.Electrical
             // Main protection value
             MText oMPText = new MText();
             oMPText.SetDatabaseDefaults();
-            oMPText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
+            oMPText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
             oMPText.TextStyleId = oD.idTxt1;
             oMPText.Contents = string.Format("{0} A", oPanel.MainProtection.I.ToString("#"));
             oMPText.Location = new LineSegment3d(ptiCircArc, ptjCircArc).MidPoint + new Vector3d(0, oD.dBreakerRadius * 1.8, 0);
@@ -413,7 +413,7 @@ namespace ZenleRix.MEP.Electrical
             // Distribution System Text
             MText oDSText = new MText();
             oDSText.SetDatabaseDefaults();
-            oDSText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
+            oDSText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
             oDSText.TextStyleId = oD.idTxt1;
             oDSText.Contents = "CONDUTOR:\nSEÇÃO:";
             oDSText.Location = p4;
@@ -424,7 +424,7 @@ namespace ZenleRix.MEP.Electrical
 
             // Draw distribution system symbol:
             LineSegment3d oDSLine = new LineSegment3d(p3, p4);
-            ObjectId oTextLayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
+            ObjectId oTextLayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
             double dPointSpacingDist = oD.dRowHeight;
             double dDSXStart = 0.8 * oD.dHeaderRowHeight / 2;
             double dDSV2V2Width = 0.8 * oD.dHeaderRowHeight / 4;
@@ -474,7 +474,7 @@ namespace ZenleRix.MEP.Electrical
             // Distribution text
             MText dsWire = new MText();
             dsWire.SetDatabaseDefaults();
-            dsWire.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
+            dsWire.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
             dsWire.TextStyleId = oD.idTxt1;
             dsWire.Attachment = AttachmentPoint.TopCenter;
             dsWire.Contents = oPanel.DistributionWireText;
@@ -490,7 +490,7 @@ namespace ZenleRix.MEP.Electrical
             Point3d p1Grpp = p1Grp + new Vector3d(-dGroundPointSearchRadius / 4, 0, 0);
 
             Polyline oPL = new Polyline();
-            oPL.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            oPL.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             oPL.ColorIndex = 4;
             oPL.Linetype = "DASHED";
             oPL.LinetypeScale = oD.dBusPointRadius * 10;
@@ -508,13 +508,13 @@ namespace ZenleRix.MEP.Electrical
 
             // Leader
             Polyline oLPl = new Polyline();
-            oLPl.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            oLPl.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             oLPl.ColorIndex = 4;
             MText oLPText = new MText();
             oLPText.LayerId = oLPl.LayerId;
             oLPText.TextStyleId = oD.idTxt1;
             oLPText.ColorIndex = 4;
-            BRAVAFENAcadDrawingUtils.CreateMTextWithRectangle(p1Grpp, " NEUTRO ", oD.iTextHeightHeader, 0, Math.PI / 2, ref oLPl, ref oLPText);
+            OFCAcadDrawingUtils.CreateMTextWithRectangle(p1Grpp, " NEUTRO ", oD.iTextHeightHeader, 0, Math.PI / 2, ref oLPl, ref oLPText);
 
             Extents3d oLeaderExt = oLPl.GeometricExtents;
             // The labelled rectangle is moved left by half its width so it is centred on the jump
@@ -535,7 +535,7 @@ namespace ZenleRix.MEP.Electrical
             Point3d p1GEpp = p1GEp + new Vector3d(-dGroundPointSearchRadius / 4, 0, 0);
 
             Polyline oEPL = new Polyline();
-            oEPL.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            oEPL.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             oEPL.ColorIndex = 3;
             oEPL.Linetype = "DASHED";
             oEPL.LinetypeScale = oD.dBusPointRadius * 10;
@@ -551,13 +551,13 @@ namespace ZenleRix.MEP.Electrical
 
             // Leader
             Polyline oEPLPl = new Polyline();
-            oEPLPl.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+            oEPLPl.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
             oEPLPl.ColorIndex = 3;
             MText oEPLText = new MText();
             oEPLText.LayerId = oEPLPl.LayerId;
             oEPLText.TextStyleId = oD.idTxt1;
             oEPLText.ColorIndex = 3;
-            BRAVAFENAcadDrawingUtils.CreateMTextWithRectangle(p1GEpp, " TERRA ", oD.iTextHeightHeader, 0, Math.PI / 2, ref oEPLPl, ref oEPLText);
+            OFCAcadDrawingUtils.CreateMTextWithRectangle(p1GEpp, " TERRA ", oD.iTextHeightHeader, 0, Math.PI / 2, ref oEPLPl, ref oEPLText);
 
             Extents3d oLeaderEExt = oEPLPl.GeometricExtents;
             Vector3d vRectTextECorrection = new Vector3d(-(oLeaderEExt.MaxPoint.X - oLeaderEExt.MinPoint.X) / 2, 0, 0);
@@ -573,9 +573,9 @@ namespace ZenleRix.MEP.Electrical
             Point3d ptEstill = oEPLText.Location + new Vector3d(0, 0.8 * (oLeaderEExt.MaxPoint.Y - oLeaderEExt.MinPoint.Y) / 2, 0);
             Point3d ptEground = oLine1.GetClosestPointTo(ptEstill, Vector3d.YAxis, true);
 
-            ObjectId idLayerDPS = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS);
-            DrawCircleWithHatch(tr, btr, ref ents, ptEground, oD.dBusPointRadius / 2, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
-            DrawCircleWithHatch(tr, btr, ref ents, ptEstill, oD.dBusPointRadius / 2, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+            ObjectId idLayerDPS = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS);
+            DrawCircleWithHatch(tr, btr, ref ents, ptEground, oD.dBusPointRadius / 2, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+            DrawCircleWithHatch(tr, btr, ref ents, ptEstill, oD.dBusPointRadius / 2, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
 
             LineSegment3d lSeg1 = new LineSegment3d(ptEground, ptEstill);
             // The gap between the two contacts is split in thirds; the surge device box fills the
@@ -605,7 +605,7 @@ namespace ZenleRix.MEP.Electrical
 
             MText oT = new MText();
             oT.SetDatabaseDefaults();
-            oT.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
+            oT.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
             oT.TextStyleId = oD.idTxt1;
             oT.Attachment = AttachmentPoint.MiddleCenter;
             oT.Contents = oPanel.ClamperProduct;
@@ -651,24 +651,24 @@ namespace ZenleRix.MEP.Electrical
                 Point3d ptEstillVSP = oEPLText.Location + new Vector3d(0, -0.8 * (oLeaderEExt.MaxPoint.Y - oLeaderEExt.MinPoint.Y) / 2, 0);
                 Point3d ptEgroundVSP = new Point3d(ptEstillVSP.X, dBotG - oD.dRowHeight, 0);
 
-                DrawCircleWithHatch(tr, btr, ref ents, ptEstillVSP, oD.dBusPointRadius / 2, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
-                DrawCircleWithHatch(tr, btr, ref ents, ptEgroundVSP, oD.dBusPointRadius / 2, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+                DrawCircleWithHatch(tr, btr, ref ents, ptEstillVSP, oD.dBusPointRadius / 2, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+                DrawCircleWithHatch(tr, btr, ref ents, ptEgroundVSP, oD.dBusPointRadius / 2, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
 
                 Line ht = new Line(ptEstillVSP, ptEgroundVSP);
                 ht.LayerId = idLayerDPS;
                 ents.Add(btr.AppendEntity(ht));
                 tr.AddNewlyCreatedDBObject(ht, true);
 
-                DrawGroundSymbol(tr, btr, ref ents, ptEgroundVSP, oD.DRSize, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS));
+                DrawGroundSymbol(tr, btr, ref ents, ptEgroundVSP, oD.DRSize, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS));
             }
         }
 
-        private static void DrawCircuitLine(Transaction tr, Database db, ref Table tb, Point3d ptTb, int iRow, BRAVAFENElectricalPanelCircuit oCirc, ref ObjectIdCollection ents)
+        private static void DrawCircuitLine(Transaction tr, Database db, ref Table tb, Point3d ptTb, int iRow, OFCElectricalPanelCircuit oCirc, ref ObjectIdCollection ents)
         {
             // Find the current space for the database
             BlockTableRecord btr = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
 
-            ObjectId idLayerDisjVertical = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
+            ObjectId idLayerDisjVertical = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
 
             // ptTb is the top of the circuit row, so half the row height puts the circuit line in
             // the row's middle.
@@ -683,7 +683,7 @@ namespace ZenleRix.MEP.Electrical
             // Vertical lines
             LineSegment3d lg = new LineSegment3d(ptB, ptD);
 
-            ObjectId oTextLayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
+            ObjectId oTextLayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
             double dq = oD.dRowHeight / 3;
             double dDSLength = 0.8 * oD.dRowHeight / 2;
             double dDSV2V2Width = 0.8 * oD.dRowHeight / 4;
@@ -736,12 +736,12 @@ namespace ZenleRix.MEP.Electrical
                 if (oCirc.SecondaryProtection.ProtectionType != BRAVAFENElectricalProtection.none)
                 {
                     Polyline oPl4 = new Polyline();
-                    oPl4.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
+                    oPl4.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
                     MText oMTe4 = new MText();
-                    oMTe4.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR_TXT);
+                    oMTe4.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR_TXT);
                     oMTe4.TextStyleId = oD.idTxt1;
                     oMTe4.Contents = oCirc.SecondaryProtection.ProtectionTypeSymbol;
-                    BRAVAFENAcadDrawingUtils.CreateSquareWithText(ptD, oD.DRSize, true, ref oPl4, ref oMTe4);
+                    OFCAcadDrawingUtils.CreateSquareWithText(ptD, oD.DRSize, true, ref oPl4, ref oMTe4);
                     ents.Add(btr.AppendEntity(oPl4));
                     tr.AddNewlyCreatedDBObject(oPl4, true);
                     ents.Add(btr.AppendEntity(oMTe4));
@@ -766,7 +766,7 @@ namespace ZenleRix.MEP.Electrical
 
             ptD = pt4;
 
-            ObjectId idLayerDR = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
+            ObjectId idLayerDR = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
 
             // Protection breaker
             Point3d pt2 = ptD + new Vector3d(-oD.dArcPointsRadius, 0, 0);
@@ -786,7 +786,7 @@ namespace ZenleRix.MEP.Electrical
             {
                 MText oMText = new MText();
                 oMText.SetDatabaseDefaults();
-                oMText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
+                oMText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
                 oMText.TextStyleId = oD.idTxt1;
                 oMText.Location = new LineSegment3d(pt4b, pt5b).MidPoint + new Vector3d(0, oD.iTextHeight / 4, 0);
                 oMText.TextHeight = oD.iTextHeight;
@@ -801,7 +801,7 @@ namespace ZenleRix.MEP.Electrical
         #endregion Helper Functions
 
         #region Create Unifilar Diagram
-        public static void CreateUnifilarTable(BRAVAFENElectricalPanel oPanel, double dScale)
+        public static void CreateUnifilarTable(OFCElectricalPanel oPanel, double dScale)
         {
             // A panel with no bus bars or no circuits would leave oBusBarsMidP empty and the main
             // bus code would index it at 0, so the command stops here with a message.
@@ -813,7 +813,7 @@ namespace ZenleRix.MEP.Electrical
 
             // oD is shared static state read by every helper, so it must be rebuilt with the
             // current scale before any drawing call; all sizes below come from it.
-            oD = new BRAVAFENElectricalCADDiagramParam(dScale);
+            oD = new OFCElectricalCADDiagramParam(dScale);
 
             Document acAcDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = acAcDoc.Database;
@@ -869,7 +869,7 @@ namespace ZenleRix.MEP.Electrical
                         Table tbTable = new Table();
                         tbTable.TableStyle = oD.idTbl1;
                         tbTable.Position = ptPanel;
-                        tbTable.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TABLE1);
+                        tbTable.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TABLE1);
                         int iThisBus = oPanel.BusBarList[ibus];
 
                         // Fill table and store it
@@ -887,7 +887,7 @@ namespace ZenleRix.MEP.Electrical
                         Point3d p3 = p2 + new Vector3d(-oD.dBusWidth, 0, 0);
 
                         Polyline oBusBar = new Polyline();
-                        oBusBar.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+                        oBusBar.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
                         oBusBar.AddVertexAt(0, p0.Convert2d(plnDrawing), 0, 0, 0);
                         oBusBar.AddVertexAt(1, p1.Convert2d(plnDrawing), 0, 0, 0);
                         oBusBar.AddVertexAt(2, p3.Convert2d(plnDrawing), 0, 0, 0);
@@ -898,14 +898,14 @@ namespace ZenleRix.MEP.Electrical
 
                         // Draw bus point on the side of table
                         Point3d ptJump = tbTable.Position + new Vector3d(-oD.BusHorizontalDistance, -oD.dHeaderRowHeight, 0);
-                        DrawCircleWithHatch(tr, btr, ref oEnts, ptJump, oD.dBusPointRadius, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+                        DrawCircleWithHatch(tr, btr, ref oEnts, ptJump, oD.dBusPointRadius, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
 
                         // Bus Label (using a leader on table's bus name)
                         Point3d ptBusLabel = p1 + new Vector3d(-oD.dBusWidth * 2, oD.dBusWidth, 0);
                         DrawLeader(tr, btr, ref oEnts, ptBusLabel, p1, oPanel.GetBusProductSpec(iThisBus));
 
                         // Horizontal line coming out of table
-                        ObjectId oLayerHorizontalBus = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC); ;
+                        ObjectId oLayerHorizontalBus = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC); ;
 
                         Point3d pB = ptJump;
                         Point3d ptVrt = pB + new Vector3d(-oD.dFirstLine, 0, 0);
@@ -936,11 +936,11 @@ namespace ZenleRix.MEP.Electrical
                             if (oPanel.SecondaryProtection.ProtectionType != BRAVAFENElectricalProtection.none)
                             {
                                 Polyline oPl4 = new Polyline();
-                                oPl4.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
+                                oPl4.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
                                 MText oMTe4 = new MText();
-                                oMTe4.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR_TXT);
+                                oMTe4.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR_TXT);
                                 oMTe4.Contents = oPanel.SecondaryProtection.ProtectionTypeSymbol;
-                                BRAVAFENAcadDrawingUtils.CreateSquareWithText(ptVrt, oD.DRSize, true, ref oPl4, ref oMTe4);
+                                OFCAcadDrawingUtils.CreateSquareWithText(ptVrt, oD.DRSize, true, ref oPl4, ref oMTe4);
                                 oEnts.Add(btr.AppendEntity(oPl4));
                                 tr.AddNewlyCreatedDBObject(oPl4, true);
                                 oEnts.Add(btr.AppendEntity(oMTe4));
@@ -949,7 +949,7 @@ namespace ZenleRix.MEP.Electrical
                                 // Text above terminal protection
                                 MText oSDSText = new MText();
                                 oSDSText.SetDatabaseDefaults();
-                                oSDSText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
+                                oSDSText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
                                 oSDSText.TextStyleId = oD.idTxt1;
                                 oSDSText.Contents = string.Format("{0} A", oPanel.GetBusTotalIc(iThisBus).ToString("#")) + "\n" + oPanel.SecondaryProtectionSensibilidade;
                                 oSDSText.Location = ptVrt + new Vector3d(-oD.DRSize / 2, oD.dBreakerRadius * 1.4, 0);
@@ -972,7 +972,7 @@ namespace ZenleRix.MEP.Electrical
 
                             ptD = pt4;
 
-                            ObjectId idLayerDR = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
+                            ObjectId idLayerDR = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR);
 
                             Point3d pt1 = ptD;
                             Point3d pt2 = pt1 + new Vector3d(-oD.dArcPointsRadius, 0, 0);
@@ -983,7 +983,7 @@ namespace ZenleRix.MEP.Electrical
                             // Protection Text
                             MText oA2Text = new MText();
                             oA2Text.SetDatabaseDefaults();
-                            oA2Text.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
+                            oA2Text.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DPS_TXT);
                             oA2Text.TextStyleId = oD.idTxt1;
                             oA2Text.Contents = string.Format("{0} A", oPanel.GetBusTotalIc(iThisBus).ToString("#"));
                             oA2Text.Location = new LineSegment3d(pt2, pt3b).MidPoint + new Vector3d(0, oD.dBreakerRadius * 1.8, 0);
@@ -1004,7 +1004,7 @@ namespace ZenleRix.MEP.Electrical
                         }
 
                         if (oPanel.BusBarList.Count() > 1)
-                            DrawCircleWithHatch(tr, btr, ref oEnts, ptD, oD.dBusPointRadius, BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
+                            DrawCircleWithHatch(tr, btr, ref oEnts, ptD, oD.dBusPointRadius, OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS), true);
 
                         // add point to be used with MidP between panels
                         oBusBarsMidP.Add(ptD);
@@ -1022,7 +1022,7 @@ namespace ZenleRix.MEP.Electrical
                     if (oPanel.BusBarList.Count() > 1)
                     {
                         Polyline oBusMainBar = new Polyline();
-                        oBusMainBar.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
+                        oBusMainBar.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS);
                         oBusMainBar.AddVertexAt(0, pM.Convert2d(plnDrawing), 0, 0, 0);
                         oBusMainBar.AddVertexAt(1, pM1.Convert2d(plnDrawing), 0, 0, 0);
                         oBusMainBar.AddVertexAt(2, pM3.Convert2d(plnDrawing), 0, 0, 0);
@@ -1058,7 +1058,7 @@ namespace ZenleRix.MEP.Electrical
                     Point3d p13 = new Point3d(pMidP.X - oD.dFirstLineDS * 1.4,  dPanelBot, 0);
 
                     Polyline oSPl = new Polyline();
-                    oSPl.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
+                    oSPl.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_GENERIC);
                     oSPl.Linetype = "DASHED";
                     oSPl.LinetypeScale = oD.dBusPointRadius * 10;
 
@@ -1074,7 +1074,7 @@ namespace ZenleRix.MEP.Electrical
                     // Main Info Text (board name) - create over highlight pline
                     MText oAddText = new MText();
                     oAddText.SetDatabaseDefaults();
-                    oAddText.LayerId = BRAVAFENElectricalCADDiagramParam.idLayer(BRAVAFENLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
+                    oAddText.LayerId = OFCElectricalCADDiagramParam.idLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_TXT);
                     oAddText.TextStyleId = oD.idTxt1;
                     oAddText.Contents = "DIAGRAMA UNIFILAR - " + oPanel.Name;
                     oAddText.Location = p10 + new Vector3d(0, oD.dBreakerRadius, 0);

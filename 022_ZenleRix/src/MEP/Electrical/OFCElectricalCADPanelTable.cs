@@ -8,7 +8,6 @@ using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 
 using ZenleRix.MEP.Electrical.Model;
-using ZenleRix.Interface.General;
 using ZenleRix.Layers;
 
 namespace ZenleRix.MEP.Electrical

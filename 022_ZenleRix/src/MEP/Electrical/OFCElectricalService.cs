@@ -126,8 +126,8 @@ namespace ZenleRix.MEP.Electrical
         /// result can be empty when no section meets both limits.
         /// </summary>
         public static IDictionary<double, string> FindCircuitAvailableWireSection(double dIc, int iHotConductor,
-            OFCElectricalWireInsulationType nWireInsulation, OFCElectricalWireMaterial nWireMaterial,
-            OFCElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature,
+            BRAVAFENElectricalWireInsulationType nWireInsulation, BRAVAFENElectricalWireMaterial nWireMaterial,
+            BRAVAFENElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature,
             double mainCurrentProtection, OFCElectricalCircuitType circuitType)
         {
             IDictionary<double, string> dicWSec = FindAvailableWireSection(dIc, iHotConductor, nWireInsulation,
@@ -158,8 +158,8 @@ namespace ZenleRix.MEP.Electrical
         /// <param name="nTemperature">Ambient temperature.</param>
         /// <returns>A dictionary with the wire section and the nominal section as string ordered by ascending order</returns>
         public static IDictionary<double, string> FindAvailableWireSection(double dIc, int iHotConductor,
-            OFCElectricalWireInsulationType nWireInsulation, OFCElectricalWireMaterial nWireMaterial,
-            OFCElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature,
+            BRAVAFENElectricalWireInsulationType nWireInsulation, BRAVAFENElectricalWireMaterial nWireMaterial,
+            BRAVAFENElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature,
             double mainCurrentProtection)
         {
             IDictionary<double, string> mindicWiresSection;
@@ -215,8 +215,8 @@ namespace ZenleRix.MEP.Electrical
         /// <param name="nTemperature">Ambient temperature.</param>
         /// <returns>The maximum current conduction capability if it is found, otherwise zero</returns>
         public static double FindWireConductionCapability(double dIc, int iHotConductor,
-            OFCElectricalWireInsulationType nWireInsulation, OFCElectricalWireMaterial nWireMaterial,
-            OFCElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature)
+            BRAVAFENElectricalWireInsulationType nWireInsulation, BRAVAFENElectricalWireMaterial nWireMaterial,
+            BRAVAFENElectricalInstallationMethod nInstallationMethod, OFCElectricalAmbientTemperature nTemperature)
         {
             double dResult = 0;
             double dTemperatureFactor;
@@ -249,8 +249,8 @@ namespace ZenleRix.MEP.Electrical
                 // result at zero. Zero therefore means "no capacity found", not a real capacity.
                 XElement oWirCon = ic.First();
 
-                // The element value, not its key, holds the capacity returned here.
-                dResult = double.Parse(oWirCon.Value, CultureInfo.InvariantCulture);
+                // The row's key holds the capacity returned here.
+                dResult = double.Parse(oWirCon.Attribute("key").Value, CultureInfo.InvariantCulture);
 
             }
             catch (Exception)
@@ -363,15 +363,15 @@ namespace ZenleRix.MEP.Electrical
         /// Returns 1 when no row matches, so the division by this factor in the section lookups
         /// never divides by zero unless the table itself holds a zero.
         /// </summary>
-        public static double FindTemperatureFactor(OFCElectricalWireInsulationType nWireInsulation,
-            OFCElectricalInstallationMethod nInstallationMethod,
+        public static double FindTemperatureFactor(BRAVAFENElectricalWireInsulationType nWireInsulation,
+            BRAVAFENElectricalInstallationMethod nInstallationMethod,
             OFCElectricalAmbientTemperature nTemperature)
         {
             double dResult = 1;
             string sWireInstallationPlace = "ambient";
             // Installation method D is looked up among the "ground" rows, and every other method
             // among the "ambient" rows.
-            if (nInstallationMethod == OFCElectricalInstallationMethod.eimD)
+            if (nInstallationMethod == BRAVAFENElectricalInstallationMethod.eimD)
             {
                 sWireInstallationPlace = "ground";
             }

@@ -1,29 +1,8 @@
-using PELRIMEX.MEP.Electrical.Interface;
 using System.Windows;
-using PELRIMEX.Core.PELRIMEX_MEP;
-using PelreNor.Collections;
-using PelreNor.Collections.Controller;
-using PELRIMEX.MEP.Electrical.Electroducts;
-using PELRIMEX.MEP.Electrical.Interface.ArchitectPelrimex;
-using PELRIMEX.MEP.Electrical.Interface.ArchitectPelrimex.SplitPelrimexChildren;
-using PELRIMEX.Core.PELRIMEX_Lines;
-using PELRIMEX.Core.PELRIMEX_Geom;
-using ZenleRix.MEP.Electrical.Interface;
 using System.Data.SqlClient;
-using PELRIMEX.MEP.Electrical.Electroducts.RigidNonMeta;
-using PELRIMEX.MEP.Electrical.Electroducts.RigidMeta;
-using PELRIMEX.MEP.Electrical.Electroducts.Flexi;
-using PELRIMEX.MEP.Electrical.Electroducts;
-using PELRIMEX.Core.PlugIns;
-using PELRIMEX.Interface.PlugIns;
-using Base.Utilities.Controller;
 using PELRIMEX.Controller.Interface;
-using PELRIMEX.IO.FILE.Controller;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using PELRIMEX.CAD.AutoCAD.Controller;
-using PelreNor.Collections.Interface;
-using ZenleRix.MEP.Electrical.Electroducts.Report;
 
 namespace ZenleRix.MEP.Electrical
 {

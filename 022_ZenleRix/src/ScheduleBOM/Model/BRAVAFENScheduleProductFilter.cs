@@ -1,5 +1,5 @@
 using System;
-using ZenleRix.Interface.General.FriendlyEnumValues;
+using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using ZenleRix.Properties;
 
 namespace ZenleRix.ScheduleBOM.Model

@@ -1,5 +1,5 @@
 using System;
-using ZenleRix.Interface.General.FriendlyEnumValues;
+using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using ZenleRix.Properties;
 
 namespace ZenleRix.ScheduleBOM.Model
@@ -11,6 +11,7 @@ namespace ZenleRix.ScheduleBOM.Model
     [Flags]
     public enum BRAVAFENScheduleProductFilterView
     {
+        Empty = 0,
         [LocalizableDescription("dlgBomEnumNone", typeof(Resources))]
         None = 1,
         [LocalizableDescription("dlgBomEnumNew", typeof(Resources))]

@@ -1,4 +1,4 @@
-using ZenleRix.Interface.General.FriendlyEnumValues;
+using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using ZenleRix.Properties;
 
 namespace ZenleRix.ScheduleBOM.Model

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Collections;
-using
-
-ZenleRix.ScheduleBOM.Data;
 using ZenleRix.ScheduleBOM.Model;
 using ZenleRix.Interface.ScheduleBOM.Data;
 
@@ -32,7 +29,7 @@ namespace ZenleRix.ScheduleBOM.Model
         #region Fields
         private string _sName;
         private bool _bUserHasDefinedName;
-        private OFCScheduleProductFilterView _eProductFilter;
+        private BRAVAFENScheduleProductFilterView _eProductFilter;
         private OFCScheduleCategory _objCategory;
         private List<OFCScheduleField> _lstFields;
         private List<OFCScheduleField> _lstSourceFields;
@@ -46,7 +43,7 @@ namespace ZenleRix.ScheduleBOM.Model
         private bool _bAutoUpdate;
         private Dictionary<string, int> _dictCountTypical;
         private bool _bIsDefault;
-        private OFCScheduleSelectionType _eSelectionType;
+        private BRAVAFENScheduleSelectionType _eSelectionType;
         private string _sGroupDep;
         private Point3d _ptSel1stCorner;
         private Point3d _ptSel2ndCorner;
@@ -54,7 +51,7 @@ namespace ZenleRix.ScheduleBOM.Model
         private bool _bKeynoteVisible;
         private bool _bUseLeaderInKeynote;
         private string _sKeynoteColor;
-        private OFCScheduleTagType _eKeynoteTag;
+        private BRAVAFENScheduleTagType _eKeynoteTag;
         private bool _bIsEditing;
         #endregion
 
@@ -73,15 +70,15 @@ namespace ZenleRix.ScheduleBOM.Model
             this._dictCountTypical = new Dictionary<string, int>();
             this._bIsDefault = false;
             // By default, receive own components and special products
-            this._eProductFilter = OFCScheduleProductFilterView.None | OFCScheduleProductFilterView.Special;
+            this._eProductFilter = BRAVAFENScheduleProductFilterView.None | BRAVAFENScheduleProductFilterView.Special;
             this._sGroupDep = string.Empty;
-            this._eSelectionType = OFCScheduleSelectionType.None;
+            this._eSelectionType = BRAVAFENScheduleSelectionType.None;
             this._objCategory = new OFCScheduleCategory();
             this._sKeynoteText = "";
             this._bKeynoteVisible = false;
             this._bUseLeaderInKeynote = true;
             this._sKeynoteColor = "1";
-            this._eKeynoteTag = OFCScheduleTagType.Circle;
+            this._eKeynoteTag = BRAVAFENScheduleTagType.Circle;
         }
         #endregion
 
@@ -140,7 +137,7 @@ namespace ZenleRix.ScheduleBOM.Model
             get
             {
                 ClearCategoryClasses();
-                return Category.Classes.Where(c => c.InheritType == OFCScheduleInherits.Entity).Select(c => c.Name).ToList();
+                return Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Entity).Select(c => c.Name).ToList();
             }
         }
 
@@ -148,7 +145,7 @@ namespace ZenleRix.ScheduleBOM.Model
         {
             get
             {
-                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == OFCScheduleInherits.Component).Select(c => c.Name));
+                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Component).Select(c => c.Name));
 
                 return lstClassName;
             }
@@ -158,13 +155,13 @@ namespace ZenleRix.ScheduleBOM.Model
         {
             get
             {
-                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == OFCScheduleInherits.Object).Select(c => c.Name));
+                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Object).Select(c => c.Name));
 
                 return lstClassName;
             }
         }
 
-        public OFCScheduleProductFilterView ScheduleProductFilter
+        public BRAVAFENScheduleProductFilterView ScheduleProductFilter
         {
             get { return _eProductFilter; }
             set { _eProductFilter = value; }
@@ -296,7 +293,7 @@ namespace ZenleRix.ScheduleBOM.Model
             {
                 // Only fields with an order type that is not None and that allow sorting take part
                 // in ordering.
-                return this.SortFields.FindAll(x => (!x.OrderType.Equals(OFCScheduleFieldOrderType.None) && x.CanSort));
+                return this.SortFields.FindAll(x => (!x.OrderType.Equals(BRAVAFENScheduleFieldOrderType.None) && x.CanSort));
             }
         }
 
@@ -380,7 +377,7 @@ namespace ZenleRix.ScheduleBOM.Model
             set { _bIsDefault = value; }
         }
 
-        public OFCScheduleSelectionType SelectionType
+        public BRAVAFENScheduleSelectionType SelectionType
         {
             get { return _eSelectionType; }
             set { _eSelectionType = value; }
@@ -402,7 +399,7 @@ namespace ZenleRix.ScheduleBOM.Model
 
                 // Only if schedule is 'under group/department' type can try to replace
                 // the name automatically
-                if (this.SelectionType == OFCScheduleSelectionType.IsInGroup && this.CanSetNameInternally())
+                if (this.SelectionType == BRAVAFENScheduleSelectionType.IsInGroup && this.CanSetNameInternally())
                 {
                     if (IsValidName(this._sGroupDep))
                     {
@@ -434,13 +431,13 @@ namespace ZenleRix.ScheduleBOM.Model
         public bool KeynoteVisible       { get { return _bKeynoteVisible;    } set { _bKeynoteVisible = value;  }  }
         public bool UseLeaderInKeynote   { get { return _bUseLeaderInKeynote;} set { _bUseLeaderInKeynote = value;}  }
         public string KeynoteColor       { get { return _sKeynoteColor;      } set { _sKeynoteColor = value;    }  }
-        public OFCScheduleTagType KeynoteTag { get { return _eKeynoteTag; } set { _eKeynoteTag = value; } }
+        public BRAVAFENScheduleTagType KeynoteTag { get { return _eKeynoteTag; } set { _eKeynoteTag = value; } }
 
         public string KeynoteTagName { 
             get { return _eKeynoteTag.ToString(); }  
             // Enum.Parse is case-sensitive here. An unknown tag name throws instead of keeping the
             // current tag.
-            set { _eKeynoteTag = (OFCScheduleTagType) Enum.Parse(typeof(OFCScheduleTagType),value); }
+            set { _eKeynoteTag = (BRAVAFENScheduleTagType) Enum.Parse(typeof(BRAVAFENScheduleTagType),value); }
         }
 
         #endregion
@@ -597,10 +594,10 @@ namespace ZenleRix.ScheduleBOM.Model
             List<OFCScheduleField> lstSourceFields = new List<OFCScheduleField>();
 
             // When no field provider is registered, the source fields stay an empty list.
-            if (OFCScheduleCADServices.DoFieldsFromCategory != null)
+            if (BRAVAFENScheduleCADServices.DoFieldsFromCategory != null)
             {
                 lstSourceFields = null;
-                OFCScheduleCADServices.DoFieldsFromCategory(XMLDataReader.FieldClassesFromCategory(Category), out lstSourceFields);
+                BRAVAFENScheduleCADServices.DoFieldsFromCategory(XMLDataReader.FieldClassesFromCategory(Category), out lstSourceFields);
 
                 // Fixed pre-fields go first and fixed post-fields go last, around the
                 // category-specific fields.
@@ -668,7 +665,7 @@ namespace ZenleRix.ScheduleBOM.Model
             {
                 OFCScheduleField oCurrField = lstSortFields[i];
 
-                if (OFCScheduleFieldOrderType.Ascending.Equals(oCurrField.OrderType))
+                if (BRAVAFENScheduleFieldOrderType.Ascending.Equals(oCurrField.OrderType))
                 {
                     if (iOrderedEnumerableReturn == null)
                     {
@@ -681,7 +678,7 @@ namespace ZenleRix.ScheduleBOM.Model
                         iOrderedEnumerableReturn = iOrderedEnumerableReturn.ThenBy(p => p.FieldsAndValues[oCurrField.Name]);
                     }
                 }
-                else if (OFCScheduleFieldOrderType.Descending.Equals(oCurrField.OrderType))
+                else if (BRAVAFENScheduleFieldOrderType.Descending.Equals(oCurrField.OrderType))
                 {
                     if (iOrderedEnumerableReturn == null)
                     {
@@ -710,7 +707,7 @@ namespace ZenleRix.ScheduleBOM.Model
             {
                 OFCScheduleField oCurrField = lstSortFields[i];
 
-                if (OFCScheduleFieldOrderType.Ascending.Equals(oCurrField.OrderType))
+                if (BRAVAFENScheduleFieldOrderType.Ascending.Equals(oCurrField.OrderType))
                 {
                     if (iOrderedEnumerableReturn == null)
                     {
@@ -721,7 +718,7 @@ namespace ZenleRix.ScheduleBOM.Model
                         iOrderedEnumerableReturn = iOrderedEnumerableReturn.ThenBy(p => p.FieldsAndValues[oCurrField.Name]);
                     }
                 }
-                else if (OFCScheduleFieldOrderType.Descending.Equals(oCurrField.OrderType))
+                else if (BRAVAFENScheduleFieldOrderType.Descending.Equals(oCurrField.OrderType))
                 {
                     if (iOrderedEnumerableReturn == null)
                     {

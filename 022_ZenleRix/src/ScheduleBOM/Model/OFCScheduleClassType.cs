@@ -8,7 +8,7 @@ namespace ZenleRix.ScheduleBOM.Model
   {
     public OFCScheduleClassType()
     {
-      _eInheritType = OFCScheduleInherits.None;
+      _eInheritType = BRAVAFENScheduleInherits.None;
     }
     public string Name
     {
@@ -26,7 +26,7 @@ namespace ZenleRix.ScheduleBOM.Model
       }
     }
 
-    public OFCScheduleInherits InheritType
+    public BRAVAFENScheduleInherits InheritType
     {
       get
       {
@@ -72,7 +72,7 @@ namespace ZenleRix.ScheduleBOM.Model
       return base.GetHashCode();
     }
 
-    protected OFCScheduleInherits _eInheritType;
+    protected BRAVAFENScheduleInherits _eInheritType;
     protected string _sName = null;
   }
 }

@@ -26,7 +26,7 @@ namespace ZenleRix.ScheduleBOM.Model
       {
         // The stored Name acts as the lookup key, and only this property and ToString give the
         // culture-specific heading.
-        return OFCScheduleCultureService.GetColumnName(Name);
+        return BRAVAFENScheduleCultureService.GetColumnName(Name);
       }
     }
     public bool IsSelected
@@ -39,7 +39,7 @@ namespace ZenleRix.ScheduleBOM.Model
       set { _bGroupBy = value; }
       get { return _bGroupBy; }
     }
-    public OFCScheduleFieldOrderType OrderType
+    public BRAVAFENScheduleFieldOrderType OrderType
     {
       set { _eOrderType = value; }
       get { return _eOrderType; }
@@ -67,14 +67,14 @@ namespace ZenleRix.ScheduleBOM.Model
 
     public override string ToString()
     {
-      return OFCScheduleCultureService.GetColumnName(Name);
+      return BRAVAFENScheduleCultureService.GetColumnName(Name);
     }
 
     public static OFCScheduleField CreateQuantField()
     {
       // The quantity column is never sorted or grouped, and keeps the default Can flags for
       // position and show.
-      return new OFCScheduleField() { Name = "Quant.", OrderType = OFCScheduleFieldOrderType.None, CanSort = false, CanGroup = false };
+      return new OFCScheduleField() { Name = "Quant.", OrderType = BRAVAFENScheduleFieldOrderType.None, CanSort = false, CanGroup = false };
     }
 
     public static List<OFCScheduleField> CreatePreFields()
@@ -91,18 +91,18 @@ namespace ZenleRix.ScheduleBOM.Model
 
     public static OFCScheduleField CreateItemField()
     {
-      return new OFCScheduleField() { Name = "Item Nº", OrderType = OFCScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = true };
+      return new OFCScheduleField() { Name = "Item Nº", OrderType = BRAVAFENScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = true };
     }
 
     public static OFCScheduleField CreateKeynotesField()
     {
-      return new OFCScheduleField() { Name = OFCD_RALMETEC_KEYNOTE, OrderType = OFCScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = true };
+      return new OFCScheduleField() { Name = OFCD_RALMETEC_KEYNOTE, OrderType = BRAVAFENScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = true };
     }
 
     public static OFCScheduleField CreateBlockPreviewField()
     {
       // Block preview is the only factory column created with CanShow false.
-      return new OFCScheduleField() { Name = "Block Preview", OrderType = OFCScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = false };
+      return new OFCScheduleField() { Name = "Block Preview", OrderType = BRAVAFENScheduleFieldOrderType.None, CanSort = false, CanGroup = false, CanShow = false };
     }
 
     public static List<OFCScheduleField> Copy(List<OFCScheduleField> lstSourceScheduleField)
@@ -135,7 +135,7 @@ namespace ZenleRix.ScheduleBOM.Model
 
     #region Private Variables
     private string _sName;
-    private OFCScheduleFieldOrderType _eOrderType;
+    private BRAVAFENScheduleFieldOrderType _eOrderType;
     private bool _bIsSelected;
     private bool _bGroupBy;
     private bool _bCanSort = true;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
-using PelreNor.Collections.Filter;
 using ZenleRix.ScheduleBOM;
 using ZenleRix.ScheduleBOM.Model;
 using Window = System.Windows.Window;
@@ -118,7 +117,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
                     bObjectEntityFound = true;
                 }
                 foreach (OFCScheduleClassType sClassType in lstClass)
-                    if (sClassType.InheritType.Equals(OFCScheduleInherits.Entity))
+                    if (sClassType.InheritType.Equals(BRAVAFENScheduleInherits.Entity))
                         lstResult.Add(sClassType.Name);
             }
             return lstResult;
@@ -150,10 +149,10 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         public static List<string> FieldClassesFromCategory(OFCScheduleCategory oCategory)
         {
             List<string> lstResult = new List<string>();
-            List<OFCScheduleClassType> lstClassTypes = XMLDataReader.classesInCategoryName(OFCScheduleCultureService.GetCategoryNameEnUS(oCategory.Name));
+            List<OFCScheduleClassType> lstClassTypes = XMLDataReader.classesInCategoryName(BRAVAFENScheduleCultureService.GetCategoryNameEnUS(oCategory.Name));
             foreach (OFCScheduleClassType oClassType in lstClassTypes)
                 lstResult.Add(oClassType.Name);
-            if (lstClassTypes.FindAll(x => x.InheritType == OFCScheduleInherits.Entity).Count == 0)
+            if (lstClassTypes.FindAll(x => x.InheritType == BRAVAFENScheduleInherits.Entity).Count == 0)
                 // the ones that are the base entities don't present them self as inherits entity
                 lstResult.AddRange(XMLDataReader.ParentEntityClassName(oCategory));
             return lstResult;
@@ -171,10 +170,10 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         private static void searchCategoryByName(XmlNode xmlNode, string sName, ref OFCScheduleCategory oCategory)
         {
             string sCategoryName = xmlNode.Attributes["name"].Value;
-            if (OFCScheduleCultureService.GetCategoryNameEnUS(sName).CompareTo(sCategoryName) == 0)
+            if (BRAVAFENScheduleCultureService.GetCategoryNameEnUS(sName).CompareTo(sCategoryName) == 0)
             {
                 oCategory = new OFCScheduleCategory();
-                oCategory.Name = OFCScheduleCultureService.GetCategoryName(xmlNode.Attributes["name"].Value);
+                oCategory.Name = BRAVAFENScheduleCultureService.GetCategoryName(xmlNode.Attributes["name"].Value);
                 // Name must be set before this call, because AllCategoryClasses locates the node
                 // by that name.
                 oCategory.Classes = XMLDataReader.AllCategoryClasses(oCategory);
@@ -225,7 +224,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         /// </summary>
         private static void goToCategory(XmlNode xNode, OFCScheduleCategory category, ref XmlNode xFoundNode)
         {
-            string cat_name_en = OFCScheduleCultureService.GetCategoryNameEnUS(category.Name);
+            string cat_name_en = BRAVAFENScheduleCultureService.GetCategoryNameEnUS(category.Name);
             if (cat_name_en.CompareTo(xNode.Attributes["name"].Value) == 0)
             {
                 xFoundNode = xNode;
@@ -251,9 +250,9 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
             {
                 oResult.Name = xElement.Attribute("name").Value;
                 string bInheritsTestString = xElement.Attribute("inherits").Value;
-                OFCScheduleInherits[] enumInherits = (OFCScheduleInherits[])Enum.GetValues(typeof(OFCScheduleInherits));
-                foreach (OFCScheduleInherits ei in enumInherits)
-                    if (Enum.GetName(typeof(OFCScheduleInherits), ei).CompareTo(bInheritsTestString) == 0)
+                BRAVAFENScheduleInherits[] enumInherits = (BRAVAFENScheduleInherits[])Enum.GetValues(typeof(BRAVAFENScheduleInherits));
+                foreach (BRAVAFENScheduleInherits ei in enumInherits)
+                    if (Enum.GetName(typeof(BRAVAFENScheduleInherits), ei).CompareTo(bInheritsTestString) == 0)
                     {
                         oResult.InheritType = ei;
                         break;
@@ -286,7 +285,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         
         private static void categoryNameToTreeViewItem(XmlNode xNode, System.Windows.Controls.TreeViewItem treeViewItem, System.Windows.RoutedEventHandler selectedAction)
         {         
-            treeViewItem.Header = OFCScheduleCultureService.GetCategoryName((xNode.Attributes["name"].Value));
+            treeViewItem.Header = BRAVAFENScheduleCultureService.GetCategoryName((xNode.Attributes["name"].Value));
             treeViewItem.IsExpanded = true;
             // Selected is a bubbling routed event, so selecting a child also raises the handler on
             // each ancestor item.

@@ -1,4 +1,4 @@
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.Interface.ScheduleBOM.Data;
 using ZenleRix.Interface.ScheduleBOM.Service;
 using ZenleRix.Properties;
@@ -249,10 +249,10 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             List<OFCScheduleField> lstFields = new List<OFCScheduleField>();
             // If no delegate is registered, lstFields stays empty and both lists come out empty.
             // CheckMessage then blocks the page.
-            if (OFCScheduleCADServices.DoFieldsFromCategory != null)
+            if (BRAVAFENScheduleCADServices.DoFieldsFromCategory != null)
             {
                 lstFields = null;
-                OFCScheduleCADServices.DoFieldsFromCategory(XMLDataReader.FieldClassesFromCategory(ScheduleWizardService.Category), out lstFields);
+                BRAVAFENScheduleCADServices.DoFieldsFromCategory(XMLDataReader.FieldClassesFromCategory(ScheduleWizardService.Category), out lstFields);
 
                 // The pre fields always lead the list and the pos fields always close it, around
                 // the category fields.

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ZenleRix.Interface.General.FriendlyEnumValues;
+using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using ZenleRix.ScheduleBOM.Model;
 
 namespace ZenleRix.Interface.ScheduleBOM.ViewModel
@@ -10,11 +10,11 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
     /// </summary>
     public class ScheduleFilterCheck : INotifyPropertyChanged
     {
-        private BRAVAFENSchedule _objSchedule;
+        private OFCSchedule _objSchedule;
         private BRAVAFENScheduleProductFilterView _eProductFilter;
         private bool _bIsSelected = false;
 
-        public ScheduleFilterCheck(BRAVAFENSchedule objSchedule, BRAVAFENScheduleProductFilterView eProductFilter)
+        public ScheduleFilterCheck(OFCSchedule objSchedule, BRAVAFENScheduleProductFilterView eProductFilter)
         {
             this._objSchedule = objSchedule;
             this._eProductFilter = eProductFilter;
@@ -30,7 +30,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             }
         }
 
-        public BRAVAFENSchedule Schedule
+        public OFCSchedule Schedule
         {
             get
             {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.Interface.General.FriendlyEnumValues;
 using ZenleRix.Interface.ScheduleBOM.Service;
 using ZenleRix.Properties;
@@ -24,7 +24,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         private List<string> _lstStyles;
         private ReadOnlyCollection<ScheduleFilterCheck> _lstStateFilter;
 
-        public ScheduleGeneralPageViewModel(BRAVAFENSchedule objSchedule, ScheduleWizardRunMode eMode)
+        public ScheduleGeneralPageViewModel(OFCSchedule objSchedule, ScheduleWizardRunMode eMode)
             : base(objSchedule, eMode)
         {
             ScheduleWizardService.CategoriesChanged += new EventHandler(setScheduleCategories);

@@ -10,16 +10,13 @@ using Autodesk.AutoCAD.ApplicationServices.Core;
 using Autodesk.AutoCAD.DatabaseServices;
 using PELRIMEX.Common.Interface.Services;
 using Microsoft.Win32;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.Interface.ScheduleBOM.Data;
 using ZenleRix.Interface.ScheduleBOM.Service;
 using ZenleRix.Properties;
 using ZenleRix.ScheduleBOM;
-using ZenleRix.ScheduleBOM.Delegates;
-using ZenleRix.ScheduleBOM.Identifiers;
 using ZenleRix.ScheduleBOM.Model;
 using ZenleRix.ScheduleBOM.Model.Exporter;
-using ZenleRix.ScheduleBOM.Unit;
 using Activator = System.Activator;
 using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
@@ -39,9 +36,9 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         #region private fields
         private RelayCommand _cancelCommand;
-        private BRAVAFENSchedule _oDefaultSchedule;
-        private BRAVAFENSchedule _oSelectedSchedule;
-        private ObservableCollection<BRAVAFENSchedule> _lstSchedules;
+        private OFCSchedule _oDefaultSchedule;
+        private OFCSchedule _oSelectedSchedule;
+        private ObservableCollection<OFCSchedule> _lstSchedules;
 
         private RelayCommand _cmdAddSchedule;
         private RelayCommand _cmdRemoveSchedule;
@@ -70,7 +67,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         private void InitializeAttributes(ObjectIdCollection arrSelectedObjects)
         {
-            _lstSchedules = new ObservableCollection<BRAVAFENSchedule>();
+            _lstSchedules = new ObservableCollection<OFCSchedule>();
 
             if (!BRAVAFENScheduleCADServices.HasDictionary(DEFAULT_SCHEDULE_NAME))
                 createDefaultSchedule(arrSelectedObjects);
@@ -97,13 +94,13 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         #region properties
 
-        public ObservableCollection<BRAVAFENSchedule> Schedules
+        public ObservableCollection<OFCSchedule> Schedules
         {
             get { return _lstSchedules; }
             set { _lstSchedules = value; }
         }
 
-        public BRAVAFENSchedule SelectedSchedule
+        public OFCSchedule SelectedSchedule
         {
             get { return _oSelectedSchedule; }
             set
@@ -128,13 +125,13 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             set { _hashCacheScheduleItems = value; }
         }
 
-        public List<BRAVAFENScheduleItem> SelectedScheduleNHItems
+        public List<OFCScheduleItem> SelectedScheduleNHItems
         {
             get
             {
                 try
                 {
-                    var listItems = new List<BRAVAFENScheduleItem>();
+                    var listItems = new List<OFCScheduleItem>();
                     if (SelectedSchedule != null)
                     {
                         // The cache is keyed by schedule name. Any code that renames, edits or
@@ -149,7 +146,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                                 // its key is removed.
                                 UpdateEntitiesBySelectionType();
 
-                                List<BRAVAFENScheduleItem> items = null;
+                                List<OFCScheduleItem> items = null;
                                 // The delegate takes the backing field by ref, so the handler may
                                 // swap the selected schedule object itself; the property is read
                                 // again afterwards so that any replacement gets the items.
@@ -182,7 +179,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             }
         }
 
-        public BRAVAFENSchedule DefaultSchedule
+        public OFCSchedule DefaultSchedule
         {
             get { return _oDefaultSchedule; }
             set { _oDefaultSchedule = value; }
@@ -196,7 +193,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         private void addSchedule()
         {
             bool freeProduct = false;
-            BRAVAFENSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
+            OFCSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
 
             // In free mode the service shows its own message, and nothing is added.
             if (freeProduct)
@@ -295,7 +292,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         private void positionTable()
         {
             bool freeProduct = false;
-            BRAVAFENSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
+            OFCSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
 
             if (freeProduct)
                 return;
@@ -332,7 +329,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
                 // The wizard receives a copy, so cancelling leaves the selected schedule
                 // untouched.
-                var dlgEdit = new ScheduleWizarMainWindow(BRAVAFENSchedule.Copy(SelectedSchedule), listNames);
+                var dlgEdit = new ScheduleWizarMainWindow(OFCSchedule.Copy(SelectedSchedule), listNames);
 
                 if (Application.ShowModalWindow(dlgEdit) == true)
                 {
@@ -381,7 +378,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                 foreach (var sch in Schedules)
                     listNames.Add(string.Copy(sch.Name));
 
-                var dupeSchedule = BRAVAFENSchedule.Copy(SelectedSchedule);
+                var dupeSchedule = OFCSchedule.Copy(SelectedSchedule);
 
                 var done = false;
                 // A numeric suffix is tried until a free name turns up, e.g. "Pumps" becomes
@@ -431,7 +428,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         private void printSchedule()
         {
             bool freeProduct = false;
-            BRAVAFENSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
+            OFCSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage(out freeProduct);
 
             if (freeProduct)
                 return;
@@ -497,7 +494,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                 var settRegKey = Resources.dlgBomExportDefaultName;
 
                 bool freeProduct = false;
-                BRAVAFENSchedulePELRIMEXServices.DoIsProductInFreeMode(out freeProduct);
+                OFCSchedulePELRIMEXServices.DoIsProductInFreeMode(out freeProduct);
                 if (freeProduct)
                     filter = simpleFilter;
                 else
@@ -530,13 +527,13 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterXML(SelectedSchedule));
                             break;
                         case 3:
-                            schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterPELRIMEX(SelectedSchedule));
+                            schExporter = new BRAVAFENScheduleExporter(new OFCScheduleExporterPELRIMEX(SelectedSchedule));
                             break;
                         case 4:
-                            schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterGroupedCSV(SelectedSchedule));
+                            schExporter = new BRAVAFENScheduleExporter(new OFCScheduleExporterGroupedCSV(SelectedSchedule));
                             break;
                         case 5:
-                            schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterCSV(SelectedSchedule));
+                            schExporter = new BRAVAFENScheduleExporter(new OFCScheduleExporterCSV(SelectedSchedule));
                             break;
                         case 6:
                             schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterSIF(SelectedSchedule));
@@ -545,7 +542,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterFSL(SelectedSchedule));
                             break;
                         case 8:
-                            schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterTXT(SelectedSchedule));
+                            schExporter = new BRAVAFENScheduleExporter(new OFCScheduleExporterTXT(SelectedSchedule));
                             break;
                         case 9:
                             schExporter = new BRAVAFENScheduleExporter(new BRAVAFENScheduleExporterXCD(SelectedSchedule));
@@ -616,7 +613,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         private bool canCreateQuote()
         {
             bool freeProduct = false;
-            BRAVAFENSchedulePELRIMEXServices.DoIsProductInFreeMode(out freeProduct);
+            OFCSchedulePELRIMEXServices.DoIsProductInFreeMode(out freeProduct);
             
             // Quotes are never offered in free mode or for a schedule without items.
             return SelectedSchedule != null && SelectedSchedule.Items.Count > 0 &&
@@ -696,7 +693,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             // A renamed copy replaces the selected schedule at the same index, so the list's order
             // is kept.
             var index = Schedules.IndexOf(SelectedSchedule);
-            var tmpSch = BRAVAFENSchedule.Copy(SelectedSchedule);
+            var tmpSch = OFCSchedule.Copy(SelectedSchedule);
             tmpSch.Name = sNewName;
             Schedules.Remove(SelectedSchedule);
             Schedules.Insert(index, tmpSch);
@@ -721,11 +718,11 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         private void loadSchedules()
         {
-            BRAVAFENSchedule[] arrSchedules = BRAVAFENScheduleCADServices.LoadSchedules();
+            OFCSchedule[] arrSchedules = BRAVAFENScheduleCADServices.LoadSchedules();
 
             // The default schedule is recognised only by an exact, case-sensitive match on its
             // name.
-            IEnumerable<BRAVAFENSchedule> found = arrSchedules.Where(x => x.Name.Equals( DEFAULT_SCHEDULE_NAME));
+            IEnumerable<OFCSchedule> found = arrSchedules.Where(x => x.Name.Equals( DEFAULT_SCHEDULE_NAME));
             _oDefaultSchedule = found.FirstOrDefault();
 
             if (_oDefaultSchedule != null)
@@ -742,7 +739,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             // below skips it to avoid adding it twice.
             _lstSchedules.Add(DefaultSchedule);
 
-            foreach (BRAVAFENSchedule tempSch in arrSchedules)
+            foreach (OFCSchedule tempSch in arrSchedules)
             {
                 if (!tempSch.Name.Equals(DEFAULT_SCHEDULE_NAME))
                     _lstSchedules.Add(tempSch);

@@ -1,4 +1,4 @@
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.ScheduleBOM.Model;
 using System;
 using System.Collections.Generic;
@@ -65,7 +65,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
     public class ScheduleSelection : System.ComponentModel.INotifyPropertyChanged
     {
         #region Constructors
-        public ScheduleSelection(OFCSchedule _oSchedule, OFCScheduleSelectionType eSelectionType)
+        public ScheduleSelection(OFCSchedule _oSchedule, BRAVAFENScheduleSelectionType eSelectionType)
         {
             this._oSchedule = _oSchedule;
             this._eSelectionType = eSelectionType;
@@ -108,7 +108,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             }
         }
 
-        public OFCScheduleSelectionType SelectionType
+        public BRAVAFENScheduleSelectionType SelectionType
         {
             get
             {
@@ -138,14 +138,14 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                     // Adds the flag by integer addition only when it is not fully present, so the
                     // same bits are never counted twice.
                     if ((this._oSchedule.SelectionType & this._eSelectionType) != _eSelectionType)
-                        this._oSchedule.SelectionType = (OFCScheduleSelectionType)((int)this._oSchedule.SelectionType + (int)this._eSelectionType);
+                        this._oSchedule.SelectionType = (BRAVAFENScheduleSelectionType)((int)this._oSchedule.SelectionType + (int)this._eSelectionType);
                 }
                 else
                 {
                     // Subtracts only when every bit is present, so clearing an option that is
                     // already off leaves the schedule unchanged.
                     if ((this._oSchedule.SelectionType & this._eSelectionType) == _eSelectionType)
-                        this._oSchedule.SelectionType = (OFCScheduleSelectionType)((int)this._oSchedule.SelectionType - (int)this._eSelectionType);
+                        this._oSchedule.SelectionType = (BRAVAFENScheduleSelectionType)((int)this._oSchedule.SelectionType - (int)this._eSelectionType);
 
                     // Unchecking an option also turns off group choice for it.
                     this.EnableGroup = false;
@@ -209,28 +209,28 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         #region Private Methods
 
-            private string getName(OFCScheduleSelectionType eSelType)
+            private string getName(BRAVAFENScheduleSelectionType eSelType)
             {
                 string _sName = string.Empty;
 
                 switch (eSelType)
                 {
-                    case OFCScheduleSelectionType.All:
+                    case BRAVAFENScheduleSelectionType.All:
                         _sName = Properties.Resources.dlgBomAllItems;
                         break;
-                    case OFCScheduleSelectionType.Selected:
+                    case BRAVAFENScheduleSelectionType.Selected:
                         _sName = Properties.Resources.dlgBomSelectedItems;
                         break;
-                    case OFCScheduleSelectionType.Crossing:
+                    case BRAVAFENScheduleSelectionType.Crossing:
                         _sName = Properties.Resources.dlgBomCrossingSelection;
                         break;
-                    case OFCScheduleSelectionType.Window:
+                    case BRAVAFENScheduleSelectionType.Window:
                         _sName = Properties.Resources.dlgBomWindowsSelection;
                         break;
-                    case OFCScheduleSelectionType.IsInGroup:
+                    case BRAVAFENScheduleSelectionType.IsInGroup:
                         _sName = Properties.Resources.dlgBomInGroup;
                         break;
-                    case OFCScheduleSelectionType.IsNotInGroup:
+                    case BRAVAFENScheduleSelectionType.IsNotInGroup:
                         _sName = Properties.Resources.dlgBomNotInGroup;
                         break;
                 }
@@ -238,28 +238,28 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                 return _sName;
             }
 
-            private string getDescription(OFCScheduleSelectionType eSelType)
+            private string getDescription(BRAVAFENScheduleSelectionType eSelType)
             {
                 string _sName = string.Empty;
 
                 switch (eSelType)
                 {
-                    case OFCScheduleSelectionType.All:
+                    case BRAVAFENScheduleSelectionType.All:
                         _sName = Properties.Resources.dlgBomAllItemsDesc;
                         break;
-                    case OFCScheduleSelectionType.Selected:
+                    case BRAVAFENScheduleSelectionType.Selected:
                         _sName = Properties.Resources.dlgBomSelectedItemsDesc;
                         break;
-                    case OFCScheduleSelectionType.Crossing:
+                    case BRAVAFENScheduleSelectionType.Crossing:
                         _sName = Properties.Resources.dlgBomCrossingSelectionDesc;
                         break;
-                    case OFCScheduleSelectionType.Window:
+                    case BRAVAFENScheduleSelectionType.Window:
                         _sName = Properties.Resources.dlgBomWindowsSelectionDesc;
                         break;
-                    case OFCScheduleSelectionType.IsInGroup:
+                    case BRAVAFENScheduleSelectionType.IsInGroup:
                         _sName = Properties.Resources.dlgBomInGroupDesc;
                         break;
-                    case OFCScheduleSelectionType.IsNotInGroup:
+                    case BRAVAFENScheduleSelectionType.IsNotInGroup:
                         _sName = Properties.Resources.dlgBomNotInGroupDesc;
                         break;
                 }
@@ -276,7 +276,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             /// </summary>
             public void selectAllProducts()
             {
-                OFCScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
+                BRAVAFENScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
                 this.OnPropertyChanged("Groups");
             }
         #endregion
@@ -305,31 +305,31 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             {
                 switch (this._eSelectionType)
 	            {
-                    case OFCScheduleSelectionType.None:
+                    case BRAVAFENScheduleSelectionType.None:
                         this.Schedule.Entities = null;
                         break;
-                    case OFCScheduleSelectionType.All:
-                                this.Schedule.Entities = OFCScheduleCADServices.SelectAllEntities(this.Schedule);
+                    case BRAVAFENScheduleSelectionType.All:
+                                this.Schedule.Entities = BRAVAFENScheduleCADServices.SelectAllEntities(this.Schedule);
                         break;
-                    case OFCScheduleSelectionType.Selected:
-                                this.Schedule.Entities = OFCScheduleCADServices.SelectScheduleEntities(this.Schedule);
+                    case BRAVAFENScheduleSelectionType.Selected:
+                                this.Schedule.Entities = BRAVAFENScheduleCADServices.SelectScheduleEntities(this.Schedule);
                         break;
-                    case OFCScheduleSelectionType.Crossing:
-                                this.Schedule.Entities = OFCScheduleCADServices.SelectScheduleEntities(ref this._oSchedule, true);
+                    case BRAVAFENScheduleSelectionType.Crossing:
+                                this.Schedule.Entities = BRAVAFENScheduleCADServices.SelectScheduleEntities(ref this._oSchedule, true);
                         break;
-                    case OFCScheduleSelectionType.Window:
-                                this.Schedule.Entities = OFCScheduleCADServices.SelectScheduleEntities(ref this._oSchedule, false);
+                    case BRAVAFENScheduleSelectionType.Window:
+                                this.Schedule.Entities = BRAVAFENScheduleCADServices.SelectScheduleEntities(ref this._oSchedule, false);
                         break;
-                    case OFCScheduleSelectionType.IsInGroup:
-                        OFCScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
+                    case BRAVAFENScheduleSelectionType.IsInGroup:
+                        BRAVAFENScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
                         // Picks the first key in dictionary order, not the first name in the
                         // sorted list shown; with no groups the selection is empty.
                         this.Group = this.DicGroups.Count > 0 ? this.DicGroups.Keys.ElementAt(0) : string.Empty;
                         this.EnableGroup = true;
                         this.OnPropertyChanged("Groups");
                         break;
-                    case OFCScheduleSelectionType.IsNotInGroup:
-                        OFCScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
+                    case BRAVAFENScheduleSelectionType.IsNotInGroup:
+                        BRAVAFENScheduleCADServices.SelectAllEntities(this.Schedule, ref this._dicGroups);
                         this.Group = this.DicGroups.Count > 0 ? this.DicGroups.Keys.ElementAt(0) : string.Empty;
                         this.EnableGroup = true;
                         this.OnPropertyChanged("Groups");
@@ -366,16 +366,16 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             {
                 switch (this.Schedule.SelectionType)
                 {
-                    case OFCScheduleSelectionType.IsInGroup:
+                    case BRAVAFENScheduleSelectionType.IsInGroup:
                         // An unknown group leaves the entities and GroupDep as they were.
                         if (this._dicGroups.ContainsKey(this.Group))
                         {
-                            OFCScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, this._dicGroups[this.Group]);
+                            BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, this._dicGroups[this.Group]);
                             this.Schedule.GroupDep = this.Group;
                             this.OnPropertyChanged("Groups");
                         }
                         break;
-                    case OFCScheduleSelectionType.IsNotInGroup:
+                    case BRAVAFENScheduleSelectionType.IsNotInGroup:
                         // Collects the pelrimex of every other group; pelrimex that are in no group are
                         // never added here.
                         List<IntPtr> lstPelrimex = new List<IntPtr>();
@@ -385,15 +385,15 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             if (!_g.Equals(this.Group))
                                 lstPelrimex.AddRange(this._dicGroups[_g]);
                         }
-                        OFCScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, lstPelrimex); 
+                        BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, lstPelrimex); 
                         this.Schedule.GroupDep = this.Group;
                         this.OnPropertyChanged("Groups");
                         break;
-                    case OFCScheduleSelectionType.None:
-                    case OFCScheduleSelectionType.All:
-                    case OFCScheduleSelectionType.Selected:
-                    case OFCScheduleSelectionType.Crossing:
-                    case OFCScheduleSelectionType.Window:
+                    case BRAVAFENScheduleSelectionType.None:
+                    case BRAVAFENScheduleSelectionType.All:
+                    case BRAVAFENScheduleSelectionType.Selected:
+                    case BRAVAFENScheduleSelectionType.Crossing:
+                    case BRAVAFENScheduleSelectionType.Window:
                         // Selection types not based on groups clear any stored group choice.
                         this.Schedule.GroupDep = string.Empty;
                         break;
@@ -410,7 +410,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 
         #region Properties
         private OFCSchedule _oSchedule;        
-        private OFCScheduleSelectionType _eSelectionType;
+        private BRAVAFENScheduleSelectionType _eSelectionType;
         private Dictionary<string, List<IntPtr>> _dicGroups;
         private Boolean _bEnableGroup;
         private string _sGroup;

@@ -41,10 +41,10 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
             get
             {
                 List<ScheduleSelection> lstScheduleSelection = new List<ScheduleSelection>();
-                Model.OFCScheduleSelectionType[] selTypes = (Model.OFCScheduleSelectionType[])System.Enum.GetValues(typeof(Model.OFCScheduleSelectionType));
-                foreach (Model.OFCScheduleSelectionType selType in selTypes)
+                Model.BRAVAFENScheduleSelectionType[] selTypes = (Model.BRAVAFENScheduleSelectionType[])System.Enum.GetValues(typeof(Model.BRAVAFENScheduleSelectionType));
+                foreach (Model.BRAVAFENScheduleSelectionType selType in selTypes)
                 {
-                    if (selType != Model.OFCScheduleSelectionType.NONE)
+                    if (selType != Model.BRAVAFENScheduleSelectionType.NONE)
                     {
                         // We set the schedule so there isn't a recursion issue
                         if (Schedule.SelectionType != selType)
@@ -52,7 +52,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             // In Create mode the All entry starts checked even though the schedule
                             // itself still has a different selection type.
                             ScheduleSelection objSelection = new ScheduleSelection(Schedule, selType);
-                            if (_eMode == ScheduleWizardRunMode.Create && selType == Model.OFCScheduleSelectionType.All)
+                            if (_eMode == ScheduleWizardRunMode.Create && selType == Model.BRAVAFENScheduleSelectionType.All)
                                 objSelection.IsChecked = true;
                             lstScheduleSelection.Add(objSelection);
                         }
@@ -65,7 +65,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             selection.IsChecked = true;
                             // Group-based selections also turn on the group picker and pre-select
                             // every product.
-                            if (Schedule.SelectionType == Model.OFCScheduleSelectionType.IsInGroup || Schedule.SelectionType == Model.OFCScheduleSelectionType.IsNotInGroup)
+                            if (Schedule.SelectionType == Model.BRAVAFENScheduleSelectionType.IsInGroup || Schedule.SelectionType == Model.BRAVAFENScheduleSelectionType.IsNotInGroup)
                             {
                                 selection.EnableGroup = true;
                                 selection.selectAllProducts();
@@ -102,7 +102,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         /// </summary>
         internal override bool CheckMessage()
         {
-            if (Schedule.SelectionType == Model.OFCScheduleSelectionType.NONE)
+            if (Schedule.SelectionType == Model.BRAVAFENScheduleSelectionType.NONE)
             {
                 MessageBox.Show(Properties.Resources.dlgBomInvalidSelectionMessage,
                     Properties.Resources.dlgBomInvalidSelectionCaption,

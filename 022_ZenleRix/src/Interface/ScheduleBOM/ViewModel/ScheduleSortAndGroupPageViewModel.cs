@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using ZenleRix.ScheduleBOM.Model;
 using System.Windows.Input;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using System.ComponentModel;
 namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 {

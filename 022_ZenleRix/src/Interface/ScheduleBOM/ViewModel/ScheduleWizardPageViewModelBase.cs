@@ -194,7 +194,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 			}
 		}
 
-		public OFCScheduleTagType TagType
+		public BRAVAFENScheduleTagType TagType
 		{
 			get
 			{
@@ -216,7 +216,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 				List<OFCScheduleField> fields = null;
 
 				// fields is only assigned by this call; if it leaves it null, InsertRange throws.
-				OFCScheduleCADServices.DoFieldsFromCategory(Data.XMLDataReader.FieldClassesFromCategory(Service.ScheduleWizardService.Category), out fields);
+				BRAVAFENScheduleCADServices.DoFieldsFromCategory(Data.XMLDataReader.FieldClassesFromCategory(Service.ScheduleWizardService.Category), out fields);
 				fields.InsertRange(0, OFCScheduleField.CreatePreFields());
 
 
@@ -230,11 +230,11 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 			{
 				// The schedule keeps keynote text in en-US form; it is converted to the current
 				// culture for display and back on save.
-				return OFCScheduleCultureService.KeynoteToCurrentCulture(Schedule.KeynoteText);
+				return BRAVAFENScheduleCultureService.KeynoteToCurrentCulture(Schedule.KeynoteText);
 			}
 			set
 			{
-				Schedule.KeynoteText = OFCScheduleCultureService.KeynoteToEnUs( value);
+				Schedule.KeynoteText = BRAVAFENScheduleCultureService.KeynoteToEnUs( value);
 				FirePropertyChanged("Text");
 			}
 		}
@@ -287,7 +287,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 				MessageBox.Show(Properties.Resources.dlgBomMsgSelectCategory, Properties.Resources.dlgBomMsgSelectCategoryCaption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 				return false;
 			}
-			if (Schedule.ScheduleProductFilter == OFCScheduleProductFilterNames.None)
+			if (Schedule.ScheduleProductFilter == BRAVAFENScheduleProductFilterView.Empty)
 			{
 				MessageBox.Show(Properties.Resources.dlgBomMsgSelectFilter, Properties.Resources.dlgBomMsgSelectFilterCaption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 				return false;
@@ -346,7 +346,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 		{
 			get
 			{
-				return new ZenleRix.Interface.General.Command.RelayCommand(
+				return new PELRIMEX.Common.Interface.General.Command.RelayCommand(
 					  () => cmdSetColor()
 					  );
 			}

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
 using ZenleRix.ScheduleBOM.Model;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 namespace ZenleRix.Interface.ScheduleBOM.ViewModel
 {
 	public class ScheduleWizardViewModel : INotifyPropertyChanged

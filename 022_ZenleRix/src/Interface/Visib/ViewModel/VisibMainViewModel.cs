@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.Visib.Model;
 using PELRIMEX.Common.Interface.Services;
 using Autodesk.AutoCAD.ApplicationServices.Core;
@@ -162,7 +162,7 @@ namespace ZenleRix.Interface.Visib.ViewModel
             _cmdRemoveVisib = new RelayCommand(
             new Action(removeVisib), new Func<bool>(canRemoveVisib));
 
-            _cancelCommand = new ZenleRix.Interface.General.Command.RelayCommand(
+            _cancelCommand = new PELRIMEX.Common.Interface.General.Command.RelayCommand(
                 () => { CancelOrder(); });
 
             //Edit Visib Command

@@ -1,5 +1,4 @@
-using ZenleRix.Interface.General.FriendlyEnumValues;
-using ZenleRix.Interface.MEP.Electrical;
+using PELRIMEX.Common.Interface.General.FriendlyEnumValues;
 using ZenleRix.Properties;
 
 namespace ZenleRix.MEP.Electrical.Model

@@ -1,4 +1,3 @@
-using ZenleRix.Interface.MEP.Electrical;
 
 namespace ZenleRix.MEP.Electrical.Model
 {

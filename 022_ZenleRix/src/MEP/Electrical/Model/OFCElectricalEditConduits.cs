@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
-using PelreNor.Collections;
 using ZenleRix.Visib.Model;
 using System.Collections.ObjectModel;
 

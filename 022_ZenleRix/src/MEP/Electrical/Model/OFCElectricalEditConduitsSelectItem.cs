@@ -2,7 +2,6 @@
 #define _OFCElectricalEditConduitsSelectItem_cs
 
 using Autodesk.AutoCAD.DatabaseServices;
-using PelreNor.Collections;
 
 
 namespace ZenleRix.MEP.Electrical.Model

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 
-using ZenleRix.MEP.Electrical.Model.Enum;
 
 using ZenleRix.Utils;
 using System.ComponentModel;
@@ -30,12 +29,12 @@ namespace ZenleRix.MEP.Electrical.Model
 
         private OFCElectricalDistributionVoltage _nVoltage;
         private OFCElectricalDistributionType _nDistributionType;
-        private OFCElectricalInstallationMethod _nInstallationMethod;
-        private OFCElectricalWireInsulationType _nWireInsulationType;
+        private BRAVAFENElectricalInstallationMethod _nInstallationMethod;
+        private BRAVAFENElectricalWireInsulationType _nWireInsulationType;
         private OFCElectricalAmbientTemperature _nAmbientTemperature;
 
-        private IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableMainProtection;
-        private IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableSecondaryProtection;
+        private IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableMainProtection;
+        private IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableSecondaryProtection;
 
         private OFCElectricalPanelSwitch _oMainProtection;
         private OFCElectricalPanelSwitch _oSecondaryProtection;
@@ -61,14 +60,14 @@ namespace ZenleRix.MEP.Electrical.Model
         private int _iCircuitsTypeOrder;
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        public event OFCPropertyChangedEventHandler PropertyChangedCheck;
+        public event BRAVAFENPropertyChangedEventHandler PropertyChangedCheck;
 
         /// <summary>
         /// Restores a saved panel. The order matters: protection types first, then the secondary
         /// list filtered by the main type, then Ib, then current ratings, and finally the wire
         /// section, which depends on the main rating.
         /// </summary>
-        public OFCElectricalPanel(ObjectId id, string sName, string sDescription, OFCElectricalDistributionVoltage nVoltage, OFCElectricalDistributionType nDistributionType, OFCElectricalInstallationMethod nInstallationMethod, OFCElectricalWireInsulationType nWireInsulationType, OFCElectricalAmbientTemperature nAmbientTemperature, bool bManualCurrentProtection, OFCElectricalProtection oMainProtectionType, double dMainCurrentProtection, bool bManualCurrentSecondaryProtection, OFCElectricalProtection oSecundaryProtectionType, double dSecondaryCurrentProtection, bool bManualWireSection, double dWireSection, string sCircuitsOrderColumnName, int iCircuitsTypeOrder)
+        public OFCElectricalPanel(ObjectId id, string sName, string sDescription, OFCElectricalDistributionVoltage nVoltage, OFCElectricalDistributionType nDistributionType, BRAVAFENElectricalInstallationMethod nInstallationMethod, BRAVAFENElectricalWireInsulationType nWireInsulationType, OFCElectricalAmbientTemperature nAmbientTemperature, bool bManualCurrentProtection, BRAVAFENElectricalProtection oMainProtectionType, double dMainCurrentProtection, bool bManualCurrentSecondaryProtection, BRAVAFENElectricalProtection oSecundaryProtectionType, double dSecondaryCurrentProtection, bool bManualWireSection, double dWireSection, string sCircuitsOrderColumnName, int iCircuitsTypeOrder)
         {
             _id                          = id;
             _sName                       = sName;
@@ -90,7 +89,7 @@ namespace ZenleRix.MEP.Electrical.Model
 
             // If the saved main type is absent, the first available type is used. If the list is
             // empty, _oMainProtection stays null and the next line throws.
-            _lstAvailableMainProtection = OFCElectricalPanelSwitch.CreateListOfSwitches(true, OFCElectricalProtection.none);
+            _lstAvailableMainProtection = OFCElectricalPanelSwitch.CreateListOfSwitches(true, BRAVAFENElectricalProtection.none);
             if (_lstAvailableMainProtection.ContainsKey(oMainProtectionType))
             {
                 _oMainProtection = _lstAvailableMainProtection[oMainProtectionType];
@@ -149,7 +148,7 @@ namespace ZenleRix.MEP.Electrical.Model
             }
 
 
-            _lstAvailableWireSection = OFCElectricalService.FindAvailableWireSection(dIb, HotWires, _nWireInsulationType, OFCElectricalWireMaterial.ewmCopper, _nInstallationMethod, _nAmbientTemperature, _oMainProtection.I);
+            _lstAvailableWireSection = OFCElectricalService.FindAvailableWireSection(dIb, HotWires, _nWireInsulationType, BRAVAFENElectricalWireMaterial.ewmCopper, _nInstallationMethod, _nAmbientTemperature, _oMainProtection.I);
 
             // A manual wire section is kept as saved even if it is not in the available list. The
             // property setters, by contrast, reset it.
@@ -172,14 +171,14 @@ namespace ZenleRix.MEP.Electrical.Model
             _lstCircuits = new ObservableCollection<OFCElectricalPanelCircuit>();
             _nVoltage = OFCElectricalDistributionVoltage.ev127;
             _nDistributionType = OFCElectricalDistributionType.edtMono;
-            _nInstallationMethod = OFCElectricalInstallationMethod.eimB1;
-            _nWireInsulationType = OFCElectricalWireInsulationType.ewiPVC;
+            _nInstallationMethod = BRAVAFENElectricalInstallationMethod.eimB1;
+            _nWireInsulationType = BRAVAFENElectricalWireInsulationType.ewiPVC;
             _nAmbientTemperature = OFCElectricalAmbientTemperature.eat30;
 
 
             _dLastIc = 0;
 
-            _lstAvailableMainProtection = OFCElectricalPanelSwitch.CreateListOfSwitches(true, OFCElectricalProtection.none);
+            _lstAvailableMainProtection = OFCElectricalPanelSwitch.CreateListOfSwitches(true, BRAVAFENElectricalProtection.none);
             if (_lstAvailableMainProtection.Count > 0)
             {
                 _oMainProtection = _lstAvailableMainProtection.First().Value;
@@ -836,7 +835,7 @@ namespace ZenleRix.MEP.Electrical.Model
             }
         }
 
-        public OFCElectricalInstallationMethod InstallationMethod
+        public BRAVAFENElectricalInstallationMethod InstallationMethod
         {
             get { return _nInstallationMethod; }
             set
@@ -850,7 +849,7 @@ namespace ZenleRix.MEP.Electrical.Model
             }
         }
 
-        public OFCElectricalWireInsulationType WireInsulationType
+        public BRAVAFENElectricalWireInsulationType WireInsulationType
         {
             get { return _nWireInsulationType; }
             set
@@ -950,12 +949,12 @@ namespace ZenleRix.MEP.Electrical.Model
             }
         }
 
-        public IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> AvailableMainProtection
+        public IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> AvailableMainProtection
         {
             get { return _lstAvailableMainProtection; }
         }
 
-        public IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> AvailableSecondaryProtection
+        public IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> AvailableSecondaryProtection
         {
             get { return _lstAvailableSecondaryProtection; }
         }
@@ -972,12 +971,12 @@ namespace ZenleRix.MEP.Electrical.Model
 
         public bool AvailableMainCurrentProtectionEnabled
         {
-            get { return !(this._oMainProtection.ProtectionType == OFCElectricalProtection.none); }
+            get { return !(this._oMainProtection.ProtectionType == BRAVAFENElectricalProtection.none); }
         }
 
         public bool AvailableSecondaryCurrentProtectionEnabled
         {
-            get { return !(this._oSecondaryProtection.ProtectionType == OFCElectricalProtection.none); }
+            get { return !(this._oSecondaryProtection.ProtectionType == BRAVAFENElectricalProtection.none); }
         }
 
         public OFCElectricalPanelSwitch MainProtection
@@ -998,7 +997,7 @@ namespace ZenleRix.MEP.Electrical.Model
             }
         }
 
-        public OFCElectricalProtection MainProtectionType
+        public BRAVAFENElectricalProtection MainProtectionType
         {
             get { return _oMainProtection.ProtectionType; }
             set
@@ -1031,7 +1030,7 @@ namespace ZenleRix.MEP.Electrical.Model
             }
         }
 
-        public OFCElectricalProtection SecondaryProtectionType
+        public BRAVAFENElectricalProtection SecondaryProtectionType
         {
             get { return _oSecondaryProtection.ProtectionType; }
             set
@@ -1501,12 +1500,12 @@ namespace ZenleRix.MEP.Electrical.Model
             UpdateAvailableWireSection(Ic, HotWires, _nWireInsulationType, _nInstallationMethod, _nAmbientTemperature, MainCurrentProtection);
         }
 
-        private void UpdateAvailableWireSection(double ib, int hotWires, OFCElectricalWireInsulationType wireInsulationType, OFCElectricalInstallationMethod installationMethod, OFCElectricalAmbientTemperature temperature, double currentProtection)
+        private void UpdateAvailableWireSection(double ib, int hotWires, BRAVAFENElectricalWireInsulationType wireInsulationType, BRAVAFENElectricalInstallationMethod installationMethod, OFCElectricalAmbientTemperature temperature, double currentProtection)
         {
             // Going through the property setter raises IsAvailableWireSectionEnabled. Assigning
             // WireSection afterwards snaps it to the smallest section, or keeps a manual section
             // that is still valid.
-            AvailableWireSection = OFCElectricalService.FindAvailableWireSection(ib, hotWires, wireInsulationType, OFCElectricalWireMaterial.ewmCopper, installationMethod, temperature, currentProtection);
+            AvailableWireSection = OFCElectricalService.FindAvailableWireSection(ib, hotWires, wireInsulationType, BRAVAFENElectricalWireMaterial.ewmCopper, installationMethod, temperature, currentProtection);
             
 
             if (AvailableWireSection.Count > 0)
@@ -1538,7 +1537,7 @@ namespace ZenleRix.MEP.Electrical.Model
 
         public static void LoadCurrentProtectionData(OFCElectricalPanelSwitch protection, double ic, ref IDictionary<double, OFCElectricalPanelSwitch> lstAvailable)
         {
-            if (protection.ProtectionType == OFCElectricalProtection.none)
+            if (protection.ProtectionType == BRAVAFENElectricalProtection.none)
             {
                 lstAvailable = new Dictionary<double, OFCElectricalPanelSwitch>();
             }

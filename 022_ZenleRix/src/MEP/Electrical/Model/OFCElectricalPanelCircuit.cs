@@ -67,8 +67,8 @@ namespace ZenleRix.MEP.Electrical.Model
       _lstEntities = new ObjectIdCollection();
       _lstConduits = new ObjectIdCollection();
 
-      _nInstallationMethod = OFCElectricalInstallationMethod.eimB1;
-      _nWireInsulationType = OFCElectricalWireInsulationType.ewiPVC;
+      _nInstallationMethod = BRAVAFENElectricalInstallationMethod.eimB1;
+      _nWireInsulationType = BRAVAFENElectricalWireInsulationType.ewiPVC;
       _nAmbientTemperature = OFCElectricalAmbientTemperature.eat30;
       _sCurrentStandard = "1";
       _dLastIc = 0;
@@ -77,7 +77,7 @@ namespace ZenleRix.MEP.Electrical.Model
       // becomes the default device.
       _lstAvailableMainProtection =
         OFCElectricalPanelSwitch.CreateListOfSwitches(true,
-                                                      new OFCElectricalProtection[] { OFCElectricalProtection.none });
+                                                      new BRAVAFENElectricalProtection[] { BRAVAFENElectricalProtection.none });
       
       // When the list is empty the main device stays null, and the secondary list built next would
       // dereference it.
@@ -88,7 +88,7 @@ namespace ZenleRix.MEP.Electrical.Model
       // The secondary list depends on the chosen main type, which is why it is built after the
       // main device.
       _lstAvailableSecondaryProtection =
-        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new OFCElectricalProtection[] { _oMainProtection.ProtectionType });
+        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new BRAVAFENElectricalProtection[] { _oMainProtection.ProtectionType });
     
       if (_lstAvailableSecondaryProtection.Count > 0) _oSecondaryProtection = _lstAvailableSecondaryProtection.First().Value;
 
@@ -195,15 +195,15 @@ namespace ZenleRix.MEP.Electrical.Model
                                      double dTotalPower,
                                      OFCElectricalDistributionType nDistributionType,
                                      OFCElectricalDistributionVoltage nVoltage,
-                                     OFCElectricalInstallationMethod nInstallationMethod,
-                                     OFCElectricalWireInsulationType nWireInsulationType,
+                                     BRAVAFENElectricalInstallationMethod nInstallationMethod,
+                                     BRAVAFENElectricalWireInsulationType nWireInsulationType,
                                      OFCElectricalAmbientTemperature nAmbientTemperature,
                                      int iBusBar,
                                      bool bManualCurrentMainProtection,
-                                     OFCElectricalProtection oMainProtectionType,                                     
+                                     BRAVAFENElectricalProtection oMainProtectionType,                                     
                                      double dMainCurrentProtection, 
                                      bool bManualCurrentSecondaryProtection,
-                                     OFCElectricalProtection oSecundaryProtectionType,
+                                     BRAVAFENElectricalProtection oSecundaryProtectionType,
                                      double dSecondaryCurrentProtection,
                                      bool bManualWireSection,
                                      double dWireSection,
@@ -256,7 +256,7 @@ namespace ZenleRix.MEP.Electrical.Model
       
       _lstAvailableMainProtection =
         OFCElectricalPanelSwitch.CreateListOfSwitches(true,
-                                                      new OFCElectricalProtection[] { OFCElectricalProtection.none });
+                                                      new BRAVAFENElectricalProtection[] { BRAVAFENElectricalProtection.none });
 
       if (_lstAvailableMainProtection.ContainsKey(oMainProtectionType))
       {
@@ -272,7 +272,7 @@ namespace ZenleRix.MEP.Electrical.Model
       // The secondary list is built from the main protection type, so it must be created after the
       // main device is chosen.
       _lstAvailableSecondaryProtection =
-        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new OFCElectricalProtection[] { _oMainProtection.ProtectionType });
+        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new BRAVAFENElectricalProtection[] { _oMainProtection.ProtectionType });
 
       if (_lstAvailableSecondaryProtection.ContainsKey(oSecundaryProtectionType))
       {
@@ -319,7 +319,7 @@ namespace ZenleRix.MEP.Electrical.Model
 
       // The list is taken directly, without the AvailableWireSection setter, so no change
       // notification is raised during construction.
-      _lstAvailableWireSection = OFCElectricalService.FindCircuitAvailableWireSection(dIc, HotWires, _nWireInsulationType, OFCElectricalWireMaterial.ewmCopper, _nInstallationMethod, _nAmbientTemperature, _oMainProtection.I, _nType);
+      _lstAvailableWireSection = OFCElectricalService.FindCircuitAvailableWireSection(dIc, HotWires, _nWireInsulationType, BRAVAFENElectricalWireMaterial.ewmCopper, _nInstallationMethod, _nAmbientTemperature, _oMainProtection.I, _nType);
       
       // A manual section from the saved data is kept even if it is absent from the recomputed
       // list.
@@ -830,7 +830,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Altera o método de instalação do circuito.
     /// </summary>
-    public OFCElectricalInstallationMethod InstallationMethod
+    public BRAVAFENElectricalInstallationMethod InstallationMethod
     {
       get { return _nInstallationMethod; }
       set
@@ -840,7 +840,7 @@ namespace ZenleRix.MEP.Electrical.Model
           // Se esse método de instalação não pertence aos
           // métodos válidos de instalação, é definido o
           // primeiro método como o atual.          
-          List<OFCElectricalInstallationMethod> lstAvailables = System.Enum.GetValues(typeof(OFCElectricalInstallationMethod)).Cast<OFCElectricalInstallationMethod>().ToList();
+          List<BRAVAFENElectricalInstallationMethod> lstAvailables = System.Enum.GetValues(typeof(BRAVAFENElectricalInstallationMethod)).Cast<BRAVAFENElectricalInstallationMethod>().ToList();
           
           // Only values defined in the enum are accepted. Anything else, such as a cast integer,
           // falls back to the first defined method.
@@ -868,7 +868,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Altera o tipo de isolamente dos fios.
     /// </summary>
-    public OFCElectricalWireInsulationType WireInsulationType
+    public BRAVAFENElectricalWireInsulationType WireInsulationType
     {
       get { return _nWireInsulationType; }
       set
@@ -1047,7 +1047,7 @@ namespace ZenleRix.MEP.Electrical.Model
         var aSections = OFCElectricalService.FindAvailableWireSection(Ic,
                                                                       HotWires,
                                                                       WireInsulationType,
-                                                                      OFCElectricalWireMaterial.ewmCopper,
+                                                                      BRAVAFENElectricalWireMaterial.ewmCopper,
                                                                       InstallationMethod,
                                                                       AmbientTemperature, MainCurrentProtection);
         if (aSections.Count > 0)
@@ -1069,7 +1069,7 @@ namespace ZenleRix.MEP.Electrical.Model
         return OFCElectricalService.FindWireConductionCapability(Ic,
                                                                  HotWires,
                                                                  _nWireInsulationType,
-                                                                 OFCElectricalWireMaterial.ewmCopper,
+                                                                 BRAVAFENElectricalWireMaterial.ewmCopper,
                                                                  _nInstallationMethod,
                                                                  _nAmbientTemperature);
       }
@@ -1253,7 +1253,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Obtém a lista de proteções principais disponíveis.
     /// </summary>
-    public IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> AvailableMainProtection
+    public IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> AvailableMainProtection
     {
       get
       {
@@ -1264,7 +1264,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Obtém a lista de proteções secundárias disponíveis.
     /// </summary>
-    public IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> AvailableSecondaryProtection
+    public IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> AvailableSecondaryProtection
     {
       get
       {
@@ -1303,7 +1303,7 @@ namespace ZenleRix.MEP.Electrical.Model
       {
         // Current selection is enabled only when a real device is chosen. The "none" type has no
         // ratings.
-        return _oMainProtection.ProtectionType != OFCElectricalProtection.none;
+        return _oMainProtection.ProtectionType != BRAVAFENElectricalProtection.none;
       }
     }
 
@@ -1314,7 +1314,7 @@ namespace ZenleRix.MEP.Electrical.Model
     {
       get
       {
-        return _oSecondaryProtection.ProtectionType != OFCElectricalProtection.none;
+        return _oSecondaryProtection.ProtectionType != BRAVAFENElectricalProtection.none;
       }
     }
 
@@ -1356,8 +1356,8 @@ namespace ZenleRix.MEP.Electrical.Model
       get
       {
         string sRet = "";
-        bool bMainProtection = MainProtection.ProtectionType != OFCElectricalProtection.none;
-        bool bSecondaryProtection = SecondaryProtection.ProtectionType != OFCElectricalProtection.none;
+        bool bMainProtection = MainProtection.ProtectionType != BRAVAFENElectricalProtection.none;
+        bool bSecondaryProtection = SecondaryProtection.ProtectionType != BRAVAFENElectricalProtection.none;
 
         // When both devices exist the format is "main/secondary", with each current rounded to a
         // whole number. For example, 32 and 25.4 give "32/25". With neither device the result is
@@ -1382,7 +1382,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Obtém a proteção principal.
     /// </summary>
-    public OFCElectricalProtection MainProtectionType
+    public BRAVAFENElectricalProtection MainProtectionType
     {
       get
       {
@@ -1401,7 +1401,7 @@ namespace ZenleRix.MEP.Electrical.Model
           }
 
           _lstAvailableSecondaryProtection =
-            OFCElectricalPanelSwitch.CreateListOfSwitches(false, new OFCElectricalProtection[] { _oMainProtection.ProtectionType });
+            OFCElectricalPanelSwitch.CreateListOfSwitches(false, new BRAVAFENElectricalProtection[] { _oMainProtection.ProtectionType });
 
           if (_lstAvailableSecondaryProtection.Count > 0)
           {
@@ -1421,7 +1421,7 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Obtém a proteção secundária.
     /// </summary>
-    public OFCElectricalProtection SecondaryProtectionType
+    public BRAVAFENElectricalProtection SecondaryProtectionType
     {
       get
       {
@@ -1662,7 +1662,7 @@ namespace ZenleRix.MEP.Electrical.Model
       }
 
       _lstAvailableSecondaryProtection =
-        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new OFCElectricalProtection[] { _oMainProtection.ProtectionType });
+        OFCElectricalPanelSwitch.CreateListOfSwitches(false, new BRAVAFENElectricalProtection[] { _oMainProtection.ProtectionType });
 
       if (_lstAvailableSecondaryProtection.Count > 0 &&
           _lstAvailableSecondaryProtection.ContainsKey(secondaryProtection.ProtectionType))
@@ -1733,13 +1733,13 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <param name="temperature">Ambiente em que se encontra esse circuito</param>
     /// <param name="currentProtection">Corrente da proteção</param>
     /// <param name="type">Tipo do circuito</param>
-    private void UpdateAvailableWireSection(double ic, int hotWires, OFCElectricalWireInsulationType wireInsulationType, OFCElectricalInstallationMethod installationMethod, OFCElectricalAmbientTemperature temperature, double currentProtection, OFCElectricalCircuitType type)
+    private void UpdateAvailableWireSection(double ic, int hotWires, BRAVAFENElectricalWireInsulationType wireInsulationType, BRAVAFENElectricalInstallationMethod installationMethod, OFCElectricalAmbientTemperature temperature, double currentProtection, OFCElectricalCircuitType type)
     {
 
       AvailableWireSection = OFCElectricalService.FindCircuitAvailableWireSection(ic, 
                                                                                   hotWires, 
                                                                                   wireInsulationType, 
-                                                                                  OFCElectricalWireMaterial.ewmCopper,
+                                                                                  BRAVAFENElectricalWireMaterial.ewmCopper,
                                                                                   installationMethod,                                                                                   
                                                                                   temperature, 
                                                                                   currentProtection, 
@@ -1826,7 +1826,7 @@ namespace ZenleRix.MEP.Electrical.Model
     {
       // With no protection device the list of currents is empty, and the switch current is left as
       // it was.
-      if (protection.ProtectionType == OFCElectricalProtection.none)
+      if (protection.ProtectionType == BRAVAFENElectricalProtection.none)
       {
         lstAvailable = new Dictionary<double, OFCElectricalPanelSwitch>();
       }
@@ -1865,7 +1865,7 @@ namespace ZenleRix.MEP.Electrical.Model
       }
     }
 
-    public event OFCPropertyChangedEventHandler PropertyChangedCheck;
+    public event BRAVAFENPropertyChangedEventHandler PropertyChangedCheck;
 
     /// <summary>
     /// This separate event carries the old and new values, so a listener can ask the user to
@@ -1905,8 +1905,8 @@ namespace ZenleRix.MEP.Electrical.Model
       oCircuit._nVoltage = _nVoltage;
       oCircuit._nDistributionType = _nDistributionType;
 
-      oCircuit._lstAvailableMainProtection = new Dictionary<OFCElectricalProtection, OFCElectricalPanelSwitch>(_lstAvailableMainProtection);
-      oCircuit._lstAvailableSecondaryProtection = new Dictionary<OFCElectricalProtection, OFCElectricalPanelSwitch>(_lstAvailableSecondaryProtection);
+      oCircuit._lstAvailableMainProtection = new Dictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch>(_lstAvailableMainProtection);
+      oCircuit._lstAvailableSecondaryProtection = new Dictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch>(_lstAvailableSecondaryProtection);
 
       // The switches are cloned, so rating changes on the copy do not alter this circuit's
       // devices.
@@ -2036,12 +2036,12 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Lista de proteções principais disponíveis.
     /// </summary>
-    private IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableMainProtection;
+    private IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableMainProtection;
 
     /// <summary>
     /// Lista de proteções secundárias disponíveis.
     /// </summary>
-    private IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableSecondaryProtection;
+    private IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> _lstAvailableSecondaryProtection;
 
     /// <summary>
     /// Proteção principal que esse circuito utiliza.
@@ -2096,12 +2096,12 @@ namespace ZenleRix.MEP.Electrical.Model
     /// <summary>
     /// Método de instalação do fio.
     /// </summary>
-    private OFCElectricalInstallationMethod _nInstallationMethod;
+    private BRAVAFENElectricalInstallationMethod _nInstallationMethod;
 
     /// <summary>
     /// Tipo de isolamento do fio.
     /// </summary>
-    private OFCElectricalWireInsulationType _nWireInsulationType;
+    private BRAVAFENElectricalWireInsulationType _nWireInsulationType;
 
     /// <summary>
     /// Temperatura ambiente.

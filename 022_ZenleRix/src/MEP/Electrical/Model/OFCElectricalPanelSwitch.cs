@@ -13,7 +13,7 @@ namespace ZenleRix.MEP.Electrical.Model
 
         private string _sName;
         private string _sDescription;
-        private OFCElectricalProtection _eProtectionType;
+        private BRAVAFENElectricalProtection _eProtectionType;
         private double _dI;
         private string _NominalI;
         private bool _bIsMain;
@@ -28,12 +28,12 @@ namespace ZenleRix.MEP.Electrical.Model
         {
             EnumNameConverter converter = new EnumNameConverter();
 
-            var values = ((OFCElectricalProtection[]) Enum.GetValues(typeof (OFCElectricalProtection)))
+            var values = ((BRAVAFENElectricalProtection[]) Enum.GetValues(typeof (BRAVAFENElectricalProtection)))
                 .AsEnumerable();
 
             foreach (var ofcElectricalProtection in values)
             {
-                if (_bIsMain && ofcElectricalProtection == OFCElectricalProtection.none)
+                if (_bIsMain && ofcElectricalProtection == BRAVAFENElectricalProtection.none)
                     continue;
 
                 string typeName = converter.Convert(ofcElectricalProtection,
@@ -86,7 +86,7 @@ namespace ZenleRix.MEP.Electrical.Model
             set { _dI = value; }
         }
 
-        public OFCElectricalProtection ProtectionType
+        public BRAVAFENElectricalProtection ProtectionType
         {
             get { return _eProtectionType; }
             set { _eProtectionType = value; }
@@ -113,9 +113,9 @@ namespace ZenleRix.MEP.Electrical.Model
             {
                 switch (_eProtectionType)
                 {
-                    case OFCElectricalProtection.residualDifferential:
+                    case BRAVAFENElectricalProtection.residualDifferential:
                         return "DR";
-                    case OFCElectricalProtection.thermomagnetic:
+                    case BRAVAFENElectricalProtection.thermomagnetic:
                         return "DT";
                     default:
                         return "";
@@ -146,12 +146,12 @@ namespace ZenleRix.MEP.Electrical.Model
         /// <param name="isMain">Est-ce un disjoncteur principal ? </param>
         /// <param name="protections">Les protections à ne pas inclure</param>
         /// <returns>Une liste des OFCElectricalSwitch</returns>
-        public static IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> CreateListOfSwitches(bool isMain, params OFCElectricalProtection[] protections)
+        public static IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> CreateListOfSwitches(bool isMain, params BRAVAFENElectricalProtection[] protections)
         {
-            IDictionary<OFCElectricalProtection, OFCElectricalPanelSwitch> listOfSwitches = new Dictionary<OFCElectricalProtection, OFCElectricalPanelSwitch>();
+            IDictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch> listOfSwitches = new Dictionary<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch>();
             EnumNameConverter converter = new EnumNameConverter();
 
-            var values = ((OFCElectricalProtection[]) Enum.GetValues(typeof (OFCElectricalProtection)))
+            var values = ((BRAVAFENElectricalProtection[]) Enum.GetValues(typeof (BRAVAFENElectricalProtection)))
                 .AsEnumerable();
 
             foreach (var ofcElectricalProtection in values)
@@ -177,7 +177,7 @@ namespace ZenleRix.MEP.Electrical.Model
                 newSwitch.ProtectionType = ofcElectricalProtection;
 
                 // Add throws on a duplicate key; enum values sharing a number would collide here.
-                listOfSwitches.Add(new KeyValuePair<OFCElectricalProtection, OFCElectricalPanelSwitch>(ofcElectricalProtection, newSwitch));
+                listOfSwitches.Add(new KeyValuePair<BRAVAFENElectricalProtection, OFCElectricalPanelSwitch>(ofcElectricalProtection, newSwitch));
             }
             return listOfSwitches;
         }

@@ -37,14 +37,14 @@ namespace ZenleRix.MEP.Electrical.Model
 
         public OFCElectricalSettingsAutoWire()
         {
-            GroundLights = OFCElectricalAutoWireService.GetGroundLights();
-            IsGroundCircuit = OFCElectricalAutoWireService.GetGroundCircuit();
-            ReverseFN = OFCElectricalAutoWireService.GetReverseFN();
-            SplitParallelConduits = OFCElectricalAutoWireService.GetSplitParallelConduits();
-            IsRunOnlyManualWire = OFCElectricalAutoWireService.GetRunOnlyManualWire();
+            GroundLights = BRAVAFENElectricalAutoWireService.GetGroundLights();
+            IsGroundCircuit = BRAVAFENElectricalAutoWireService.GetGroundCircuit();
+            ReverseFN = BRAVAFENElectricalAutoWireService.GetReverseFN();
+            SplitParallelConduits = BRAVAFENElectricalAutoWireService.GetSplitParallelConduits();
+            IsRunOnlyManualWire = BRAVAFENElectricalAutoWireService.GetRunOnlyManualWire();
 
-            ConduitDiameters = OFCElectricalAutoWireService.GetLstDiameters();
-            string sMinDiameter = OFCElectricalAutoWireService.GetMinConduitDiameter();
+            ConduitDiameters = BRAVAFENElectricalAutoWireService.GetLstDiameters();
+            string sMinDiameter = BRAVAFENElectricalAutoWireService.GetMinConduitDiameter();
             if (ConduitDiameters.ContainsKey(sMinDiameter))
             {
                 SelectedDiameter = sMinDiameter;
@@ -58,13 +58,13 @@ namespace ZenleRix.MEP.Electrical.Model
 
             // The three symbology flags are kept mutually exclusive: annotation wins over leader,
             // and on-line is the default when neither is stored.
-            if (OFCElectricalAutoWireService.GetSymbologyAnnotation())
+            if (BRAVAFENElectricalAutoWireService.GetSymbologyAnnotation())
             {
                 IsSymbologyOnLine = false;
                 IsSymbologyLeader = false;
                 IsSymbologyAnnotation = true;
             }
-            else if (OFCElectricalAutoWireService.GetSymbologyLeader())
+            else if (BRAVAFENElectricalAutoWireService.GetSymbologyLeader())
             {
                 IsSymbologyOnLine = false;
                 IsSymbologyLeader = true;
@@ -79,9 +79,9 @@ namespace ZenleRix.MEP.Electrical.Model
 
             // Service values are cast straight to the enums, so an out-of-range stored number
             // becomes an undefined enum value rather than an error.
-            WireType = (WireAndCableType)OFCElectricalAutoWireService.GetWireType();
-            WireClass = (WireClass)OFCElectricalAutoWireService.GetWireClass();
-            WireInsulationVoltage = (WireInsulationVoltage)OFCElectricalAutoWireService.GetWireInsulationVoltage();
+            WireType = (WireAndCableType)BRAVAFENElectricalAutoWireService.GetWireType();
+            WireClass = (WireClass)BRAVAFENElectricalAutoWireService.GetWireClass();
+            WireInsulationVoltage = (WireInsulationVoltage)BRAVAFENElectricalAutoWireService.GetWireInsulationVoltage();
             // The extra length is never read from the service; every new instance starts at 0.2.
             WireExtraLength = 0.2;
         }
@@ -166,7 +166,7 @@ namespace ZenleRix.MEP.Electrical.Model
         /// </summary>
         public IEnumerable WireTypes
         {
-            get { return ElectricalTypePack.GetCategoryTypes(CategoryEnum.WireAndCable); }
+            get { return ElectricalTypePack.GetCategoryTypes(CategoryEnum.WIRES_AND_CABLES); }
         }
 
         public WireAndCableType WireType

@@ -2,11 +2,11 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
-using PELRIMEX.Core.PELRIMEX_CAD_Application;
 using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Documents;
+using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
 using DataFormats = System.Windows.DataFormats;
 using DragDropEffects = System.Windows.DragDropEffects;
 
@@ -23,7 +23,7 @@ namespace ZenleRix.MEP.Hydraulic.Calculation
         /// Send results to CAD database.
         /// </summary>
         /// <returns>Bool status</returns>
-        public static bool PositionReport(PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.BRAVAFENColdWaterTankCalc bravaFenColdWaterTankCalc)
+        public static bool PositionReport(PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.OFCColdWaterTankCalc bravaFenColdWaterTankCalc)
         {
             bool bReturnFlag = false;
             //Get the current document and database

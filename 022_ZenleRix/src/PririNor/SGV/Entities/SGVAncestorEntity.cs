@@ -304,10 +304,10 @@ namespace PririNor.SGV.Entities
 		/// </summary>
 		public int ID
 		{
-			get {return _pkID.AsInteger();}
+			get {return _iID;}
 			// The change check is made against the current value, so setting the same id again
 			// leaves Changed as it was.
-			set {_pkID.Value = ChangeProperty(_pkID.Value, value);}
+			set {_iID = ChangeProperty(_iID, value);}
 		}
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     {
        #region Variables
 
-        private PELRIMEX.Common.Interface.Classes.IEXPORTABLE<BRAVAFENScheduleItem> _objExportable;
+        private PELRIMEX.Common.Interface.Classes.IEXPORTABLE<OFCScheduleItem> _objExportable;
 
         #endregion
 
@@ -25,7 +25,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// <summary>
         /// Initializes a new instance of the BRAVAFENScheduleExporter class.
         /// </summary>
-        public BRAVAFENScheduleExporter(PELRIMEX.Common.Interface.Classes.IEXPORTABLE<BRAVAFENScheduleItem> objExportable)
+        public BRAVAFENScheduleExporter(PELRIMEX.Common.Interface.Classes.IEXPORTABLE<OFCScheduleItem> objExportable)
         {
             _objExportable = objExportable;
         }

@@ -4,12 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using Autodesk.AutoCAD.ApplicationServices;
-using PELRIMEX.Common.ApplicationServices;
 using PELRIMEX.Common.Interface.Classes;
-using PELRIMEX.MEP.Interface.Classes;
-using PELRIMEX.MEP.Interface.Application;
-using PELRIMEX.Common.RetroCompatible;
-using PELRIMEX.IO.NewDataDocPath.ApplicationServices;
 
 namespace ZenleRix.ScheduleBOM.Model.Exporter
 {
@@ -17,8 +12,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     /// Writes the FSL format: a fixed header of key=value lines, one record per part-number group,
     /// and an END=SIF footer.
     /// </summary>
-    public class BRAVAFENScheduleExporterFSL : BRAVAFENScheduleExporterFile,
-        PELRIMEX.Common.Interface.Classes.IEXPORTABLE<BRAVAFENScheduleItem>
+    public class BRAVAFENScheduleExporterFSL : OFCScheduleExporterFile,
+        PELRIMEX.Common.Interface.Classes.IEXPORTABLE<OFCScheduleItem>
     {
         #region Variables
         private const int MAX_ITEMSEQUENCENUMBER = 999;
@@ -136,7 +131,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         }
         #endregion
 
-        public BRAVAFENScheduleExporterFSL(BRAVAFENSchedule objSchedule)
+        public BRAVAFENScheduleExporterFSL(OFCSchedule objSchedule)
         {
             Schedule = objSchedule;
         }
@@ -145,7 +140,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         public string Export(string sFullPath)
         {
-            return this.Export(new CustomFormatter<BRAVAFENScheduleItem>(this.FSLFormat), sFullPath);
+            return this.Export(new CustomFormatter<OFCScheduleItem>(this.FSLFormat), sFullPath);
         }
 
         public string Filter
@@ -159,9 +154,9 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         }
         #endregion
 
-        #region IEXPORTABLE(CustomFormatter<BRAVAFENScheduleItem>) Implementation
+        #region IEXPORTABLE(CustomFormatter<OFCScheduleItem>) Implementation
 
-        public string Export(CustomFormatter<BRAVAFENScheduleItem> exportFormatter, string sFullPath)
+        public string Export(CustomFormatter<OFCScheduleItem> exportFormatter, string sFullPath)
         {
             if (exportFormatter == null)
             {
@@ -172,23 +167,23 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
             // The item field is inserted first, and only once, so repeated exports do not add it
             // again. This changes the shared Schedule.
-            BRAVAFENScheduleField oItemField = BRAVAFENScheduleField.CreateItemField();
+            OFCScheduleField oItemField = OFCScheduleField.CreateItemField();
 
             if (Schedule.Fields.Find(x => x.Name.Equals(oItemField.Name)) == null)
             {
                 Schedule.Fields.Insert(0, oItemField);
             }
 
-            BRAVAFENScheduleField oPartNumberField = new BRAVAFENScheduleField();
+            OFCScheduleField oPartNumberField = new OFCScheduleField();
             oPartNumberField.Name = PART_NUMBER_RALMETEC;
 
             // Grouping by part number alone makes each NonHierarchicalGroups entry a single
             // part-number record.
-            Schedule.GroupFields = new List<BRAVAFENScheduleField>() { oPartNumberField };
+            Schedule.GroupFields = new List<OFCScheduleField>() { oPartNumberField };
 
             WriteHeader(ref exportData);
 
-            foreach (BRAVAFENScheduleItem item in Schedule.NonHierarchicalGroups)
+            foreach (OFCScheduleItem item in Schedule.NonHierarchicalGroups)
             {
                 exportData.Append(exportFormatter(item, sFullPath));
             }
@@ -199,7 +194,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         }
         #endregion
 
-        private string FSLFormat(BRAVAFENScheduleItem objItem, string sFullPath)
+        private string FSLFormat(OFCScheduleItem objItem, string sFullPath)
         {
             BRAVAFENSchedulePelreNorFSLItem fslItem = new BRAVAFENSchedulePelreNorFSLItem();
             // At most 999 fields are examined per item.
@@ -207,7 +202,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
             for (int i = 0; i < iLen; i++)
             {
-                BRAVAFENScheduleField oField = Schedule.NonHierarchicalGroupFields[i];
+                OFCScheduleField oField = Schedule.NonHierarchicalGroupFields[i];
 
                 if (ITEM_SEQ_NUMBER.Equals(oField.Name))
                 {
@@ -216,7 +211,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
                 else if (PART_NUMBER_RALMETEC.Equals(oField.Name))
                 {
                     string sCatalogIdentifier = string.Empty;
-                    BRAVAFENSchedulePELRIMEXServices.DoGetCatalogIdentifier(objItem.AuthorNumber, objItem.LibraryNumber, out sCatalogIdentifier);
+                    OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier(objItem.AuthorNumber, objItem.LibraryNumber, out sCatalogIdentifier);
 
                     fslItem.ProductNumber = objItem.FieldsAndValues[oField.Name].ToString();
                     fslItem.CatalogIdentifier = sCatalogIdentifier;

@@ -4,14 +4,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.BoundaryRepresentation;
 using ApplicationServices = Autodesk.AutoCAD.ApplicationServices;
-using PELRIMEX.Common.ApplicationServices;
 using PELRIMEX.Common.Interface.Classes;
-using PELRIMEX.MEP.Interface.Application;
-using PELRIMEX.IO.DataDocPath.ApplicationServices;
-using PELRIMEX.Common.RetroCompatible;
-using PELRIMEX.MEP.Interface.Classes;
 
 namespace ZenleRix.ScheduleBOM.Model.Exporter
 {
@@ -19,8 +13,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     /// Builds the grouped XML export: top-level schedule items are gathered into typicals,
     /// identical typicals are merged with a count, and each item lists its child components.
     /// </summary>
-    public class BRAVAFENScheduleExporterGroupedXML : BRAVAFENScheduleExporterFile,
-        PELRIMEX.Common.Interface.Classes.IEXPORTABLE<BRAVAFENScheduleItem>
+    public class BRAVAFENScheduleExporterGroupedXML : OFCScheduleExporterFile,
+        PELRIMEX.Common.Interface.Classes.IEXPORTABLE<OFCScheduleItem>
     {
         #region Variables
 
@@ -44,7 +38,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         #region Construtor
 
-        public BRAVAFENScheduleExporterGroupedXML(BRAVAFENSchedule objSchedule)
+        public BRAVAFENScheduleExporterGroupedXML(OFCSchedule objSchedule)
         {
             _lstColumns = new List<string>() {"Class", "Group", "Part number", "Description", "Finishes", "GUID", "XData", "State", "Qt.Factor", "Library", "Typical"};
             _mapGroupTypicals = new Dictionary<string, ExportTypicalGXML>(StringComparer.InvariantCultureIgnoreCase);
@@ -62,7 +56,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// <summary>
         /// Joins the "Typical" column value and the typical id with a dash.
         /// </summary>
-        string GetTypicalPartialKey(BRAVAFENScheduleItem objItem)
+        string GetTypicalPartialKey(OFCScheduleItem objItem)
         {
             return objItem.FieldsAndValues[_lstColumns[10]] + "-" + objItem.TypicalId;
         }
@@ -71,7 +65,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Copies the schedule item's columns into an export item and recursively adds its children
         /// as components, so the component tree mirrors ChildItems.
         /// </summary>
-        private ExportItemGXML GetExporterItem(BRAVAFENScheduleItem objItem)
+        private ExportItemGXML GetExporterItem(OFCScheduleItem objItem)
         {
             ExportItemGXML item = new ExportItemGXML((string) objItem.FieldsAndValues[_lstColumns[0]], (string) objItem.FieldsAndValues[_lstColumns[1]],
                 (string) objItem.FieldsAndValues[_lstColumns[2]], (string) objItem.FieldsAndValues[_lstColumns[3]], (string) objItem.FieldsAndValues[_lstColumns[4]],
@@ -129,7 +123,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         public string Export(string sFullPath)
         {
-            return this.Export(new CustomFormatter<BRAVAFENSchedule>(this.XMLFormat), sFullPath);
+            return this.Export(new CustomFormatter<OFCSchedule>(this.XMLFormat), sFullPath);
         }
  
         public string Filter
@@ -147,7 +141,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Any failure while building the text is swallowed and an empty string is returned, so the
         /// caller still writes an empty file.
         /// </summary>
-        public string Export(CustomFormatter<BRAVAFENSchedule> exportFormatter, string sFullPath)
+        public string Export(CustomFormatter<OFCSchedule> exportFormatter, string sFullPath)
         {
             if (exportFormatter == null)
             {
@@ -179,9 +173,9 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Fills _mapTypicals and _mapGroupTypicals. Both maps are fields and are never cleared, so
         /// calling this twice on one instance adds items and counts again.
         /// </summary>
-        void MontStructure(BRAVAFENSchedule objSchedule, string sFullPath)
+        void MontStructure(OFCSchedule objSchedule, string sFullPath)
         {
-            foreach (BRAVAFENScheduleItem schItem in objSchedule.Items)
+            foreach (OFCScheduleItem schItem in objSchedule.Items)
             {
                 // Items with no typical id but with children are keyed by their GUID column, so
                 // each such top-level item becomes its own typical. Items with no typical id and
@@ -210,7 +204,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
                     else //Se é tipico traz descrição como padrão
                     {
                         string sTypicalDescription = string.Empty;
-                        BRAVAFENSchedulePELRIMEXServices.DoGetTypicalDescription(schItem.TypicalNumber, schItem.TypicalAuthor,
+                        OFCSchedulePELRIMEXServices.DoGetTypicalDescription(schItem.TypicalNumber, schItem.TypicalAuthor,
                             schItem.TypicalLibrary, out sTypicalDescription);
 
                         objTypical = new ExportTypicalGXML(schItem.FieldsAndValues[_lstColumns[10]].ToString(), schItem.TypicalId, sTypicalDescription);
@@ -243,7 +237,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Typicals are written sorted by name. Items and components are written in dictionary
         /// insertion order.
         /// </summary>
-        private string XMLFormat(BRAVAFENSchedule objSchedule, string sFullPath)
+        private string XMLFormat(OFCSchedule objSchedule, string sFullPath)
         {
             StringBuilder sbTypicals = new StringBuilder();
 
@@ -281,7 +275,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             return sbTypicals.ToString();
         }
 
-        public string Export(CustomFormatter<BRAVAFENScheduleItem> exportFormatter, string sFullPath)
+        public string Export(CustomFormatter<OFCScheduleItem> exportFormatter, string sFullPath)
         {
             throw new NotSupportedException();
         }

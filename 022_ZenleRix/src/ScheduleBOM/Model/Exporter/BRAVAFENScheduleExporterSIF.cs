@@ -5,15 +5,8 @@ using System.Linq.Expressions;
 using System.Text;
 using System.IO;
 using Autodesk.AutoCAD.ApplicationServices;
-using PELRIMEX.Common.ApplicationServices;
 using PELRIMEX.Common.Interface.Classes;
 using ZenleRix.ScheduleBOM.Model;
-using PELRIMEX.Common.Interface.ApplicationServices;
-using PELRIMEX.MEP.Interface.Classes;
-using PELRIMEX.MEP.Interface.Application;
-using PELRIMEX.Common.RetroCompatible;
-using PELRIMEX.IO.NewDataDocPath.ApplicationServices;
-using PELRIMEX.MEP.Interface.ApplicationServices;
 
 namespace ZenleRix.ScheduleBOM.Model.Exporter
 {
@@ -21,8 +14,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     /// Writes the SIF format: a filename and title header, then one record per distinct part number
     /// and catalog identifier pair.
     /// </summary>
-    public class BRAVAFENScheduleExporterSIF : BRAVAFENScheduleExporterFile, 
-                                          PELRIMEX.Common.Interface.Classes.IEXPORTABLE<BRAVAFENScheduleItem>
+    public class BRAVAFENScheduleExporterSIF : OFCScheduleExporterFile, 
+                                          PELRIMEX.Common.Interface.Classes.IEXPORTABLE<OFCScheduleItem>
     {
         #region Variables
 
@@ -45,7 +38,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         #endregion
 
-        public BRAVAFENScheduleExporterSIF(BRAVAFENSchedule objSchedule)
+        public BRAVAFENScheduleExporterSIF(OFCSchedule objSchedule)
         {
             Schedule = objSchedule;
             _mapItems = new Dictionary<string, ExportItemSIF>();
@@ -78,11 +71,11 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         public string Export(string sFullPath)
         {
-            return this.Export(new CustomFormatter<BRAVAFENSchedule>(this.SIFFormat), sFullPath);
+            return this.Export(new CustomFormatter<OFCSchedule>(this.SIFFormat), sFullPath);
         }
 
-        #region IEXPORTABLE(CustomFormatter<BRAVAFENSchedule>) Implementation
-        public string Export(CustomFormatter<BRAVAFENSchedule> exportFormatter, string sFullPath)
+        #region IEXPORTABLE(CustomFormatter<OFCSchedule>) Implementation
+        public string Export(CustomFormatter<OFCSchedule> exportFormatter, string sFullPath)
         {
             if (exportFormatter == null)
             {
@@ -93,12 +86,12 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     
             // Works on a copy, so changing GroupFields does not alter the caller's schedule. The
             // Schedule property is replaced with that copy.
-            Schedule = BRAVAFENSchedule.Copy(Schedule);
+            Schedule = OFCSchedule.Copy(Schedule);
 
-            BRAVAFENScheduleField oPartNumberField = new BRAVAFENScheduleField();
+            OFCScheduleField oPartNumberField = new OFCScheduleField();
             oPartNumberField.Name = PART_NUMBER_RALMETEC;
 
-            Schedule.GroupFields = new List<BRAVAFENScheduleField>() { oPartNumberField };
+            Schedule.GroupFields = new List<OFCScheduleField>() { oPartNumberField };
 
             WriteHeader(ref exportData,sFullPath);
                        
@@ -108,12 +101,12 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         }
         #endregion
 
-        void MontStructure(BRAVAFENSchedule objSchedule)
+        void MontStructure(OFCSchedule objSchedule)
         {
-            foreach (BRAVAFENScheduleItem schItem in objSchedule.NonHierarchicalItems)
+            foreach (OFCScheduleItem schItem in objSchedule.NonHierarchicalItems)
             {
                 string sCatalogIdentifier = string.Empty;
-                BRAVAFENSchedulePELRIMEXServices.DoGetCatalogIdentifier(schItem.AuthorNumber, schItem.LibraryNumber, out sCatalogIdentifier);
+                OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier(schItem.AuthorNumber, schItem.LibraryNumber, out sCatalogIdentifier);
 
                 // A part number supplied by two catalogs yields two records. Matching is
                 // case-sensitive.
@@ -131,7 +124,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             }
         }
 
-        private string SIFFormat(BRAVAFENSchedule objSchedule, string sFullPath)
+        private string SIFFormat(OFCSchedule objSchedule, string sFullPath)
         {
             MontStructure(objSchedule);
 
@@ -145,17 +138,17 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             return sbItems.ToString();
         }
 
-        private ExportItemSIF GetSIFItem(BRAVAFENScheduleItem objItem)
+        private ExportItemSIF GetSIFItem(OFCScheduleItem objItem)
         {
             //Cria um sif item
             ExportItemSIF item = new ExportItemSIF();
 
             //Cria o code produto e catalogo
             string sManufacturerIdentifier = string.Empty;
-            BRAVAFENSchedulePELRIMEXServices.DoGetManufacturerIdentifier(objItem.AuthorNumber, out sManufacturerIdentifier);
+            OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier(objItem.AuthorNumber, out sManufacturerIdentifier);
 
             string sCatalogIdentifier = string.Empty;
-            BRAVAFENSchedulePELRIMEXServices.DoGetCatalogIdentifier(objItem.AuthorNumber, objItem.LibraryNumber, out sCatalogIdentifier);
+            OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier(objItem.AuthorNumber, objItem.LibraryNumber, out sCatalogIdentifier);
 
             item.ProductNumber = objItem.FieldsAndValues[PART_NUMBER_RALMETEC].ToString();
             item.Quantity = 1;
@@ -167,7 +160,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             return item;
         }
 
-        public string Export(CustomFormatter<BRAVAFENScheduleItem> exportFormatter, string sFullPath)
+        public string Export(CustomFormatter<OFCScheduleItem> exportFormatter, string sFullPath)
         {
             throw new NotSupportedException();
         }

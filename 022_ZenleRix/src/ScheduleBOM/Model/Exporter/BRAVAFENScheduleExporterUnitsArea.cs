@@ -1,4 +1,3 @@
-using ZenleRix.Interface.ScheduleBOM.Exporter;
 
 namespace ZenleRix.ScheduleBOM.Model.Exporter
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using PELRIMEX.Common.Interface.Classes;
-using PELRIMEX.Common.Interface.Classes.Exceptions;
 using System;
 
 namespace ZenleRix.ScheduleBOM.Model.Exporter
@@ -11,7 +10,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     /// Writes a pipe-separated listing: three header lines (version, active drawing folder, item
     /// count), then one line per non-hierarchical item.
     /// </summary>
-    public class BRAVAFENScheduleExporterXCD : BRAVAFENScheduleExporterFile, IEXPORTABLE<BRAVAFENScheduleItem>
+    public class BRAVAFENScheduleExporterXCD : OFCScheduleExporterFile, IEXPORTABLE<OFCScheduleItem>
     {
         private const string _sVersion = "3";
         private List<string> _lstColumns;
@@ -20,7 +19,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Constructs BRAVAFENScheduleExporterXCD with given prepared (filled-in) BRAVAFENSchedule
         /// </summary>
         /// <param name="objSchedule">filled-in BRAVAFENSchedule</param>
-        public BRAVAFENScheduleExporterXCD(BRAVAFENSchedule objSchedule)
+        public BRAVAFENScheduleExporterXCD(OFCSchedule objSchedule)
         {
             // These names are the keys read from each item's FieldsAndValues and also the output
             // column order, so renaming or reordering one changes the file layout.
@@ -51,7 +50,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// </summary>
         public virtual bool CanExport()
         {
-            BRAVAFENScheduleField oItemField = BRAVAFENScheduleField.CreateItemField();
+            OFCScheduleField oItemField = OFCScheduleField.CreateItemField();
             if(Schedule.Fields.Find(x=> x.Name.Equals(oItemField.Name)) == null)
             {
                 Schedule.Fields.Insert(0, oItemField);
@@ -89,7 +88,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// <param name="exportFormatter">Representation of each line</param>
         /// <param name="sFullPath">path to the file to export</param>
         /// <returns></returns>
-        public string Export(CustomFormatter<BRAVAFENScheduleItem> exportFormatter, String sFullPath)
+        public string Export(CustomFormatter<OFCScheduleItem> exportFormatter, String sFullPath)
         {
             if (exportFormatter == null)
             {
@@ -100,7 +99,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             // NonHierarchicalItems, so the two numbers need not agree.
             WriteHeader(ref data, sFullPath, CountTotalItems());
 
-            foreach (BRAVAFENScheduleItem item in Schedule.NonHierarchicalItems)
+            foreach (OFCScheduleItem item in Schedule.NonHierarchicalItems)
             {
                 data.AppendLine(exportFormatter(item, sFullPath));
             }
@@ -114,7 +113,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         {
             int iTotal = 0;
 
-            foreach (BRAVAFENScheduleItem objItem in Schedule.Items)
+            foreach (OFCScheduleItem objItem in Schedule.Items)
             {
                 iTotal += objItem.ChildItems.Count;
                 // Each top-level item counts once for itself plus once per child: 3 items with 2,
@@ -131,7 +130,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// <param name="objItem">parent or child item to format</param>
         /// <param name="sFullPath"></param>
         /// <returns>Returns this item formatted</returns>
-        private string XCDFormat(BRAVAFENScheduleItem objItem, String sFullPath)
+        private string XCDFormat(OFCScheduleItem objItem, String sFullPath)
         {
             string sData = string.Empty;
 

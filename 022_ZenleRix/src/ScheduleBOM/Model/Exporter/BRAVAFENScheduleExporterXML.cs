@@ -9,7 +9,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
     /// Writes an XML listing with one entity per top-level item, each holding its child items
     /// inside a components element.
     /// </summary>
-    public class BRAVAFENScheduleExporterXML : BRAVAFENScheduleExporterFile, IEXPORTABLE<BRAVAFENScheduleItem>
+    public class BRAVAFENScheduleExporterXML : OFCScheduleExporterFile, IEXPORTABLE<OFCScheduleItem>
     {
         private const string _sVersion = "3";
 
@@ -17,7 +17,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// Constructs BRAVAFENScheduleExporterXML with given prepared (filled-in) BRAVAFENSchedule
         /// </summary>
         /// <param name="objSchedule">filled-in BRAVAFENSchedule</param>
-        public BRAVAFENScheduleExporterXML(BRAVAFENSchedule objSchedule)
+        public BRAVAFENScheduleExporterXML(OFCSchedule objSchedule)
         {
             // GetInfoData reads these by position 0 to 11, so this order must match the tags in
             // _sEntityData and _sEntityData2.
@@ -80,7 +80,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// <param name="exportFormatter">Representation of each line</param>
         /// <param name="sFullPath">path to the file to export</param>
         /// <returns></returns>
-        public string Export(CustomFormatter<BRAVAFENScheduleItem> exportFormatter, String sFullPath)
+        public string Export(CustomFormatter<OFCScheduleItem> exportFormatter, String sFullPath)
         {
             if(exportFormatter == null)
             {
@@ -97,7 +97,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
                 StringBuilder entities = new StringBuilder();
 
-                foreach (BRAVAFENScheduleItem item in Schedule.Items)
+                foreach (OFCScheduleItem item in Schedule.Items)
                 {
                     entities.AppendLine(exportFormatter(item, sFullPath));
                 }
@@ -176,7 +176,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         private List<string> _lstColumns;
 
         /// Defines the format for record an item 
-        private string XMLFormat(BRAVAFENScheduleItem objItem, String sFullPath)
+        private string XMLFormat(OFCScheduleItem objItem, String sFullPath)
         {
             string sInfo = string.Empty;
 
@@ -184,7 +184,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
             string sComponent = string.Empty;
             StringBuilder stbComponents = new StringBuilder();
-            foreach(BRAVAFENScheduleItem objChild in objItem.ChildItems)
+            foreach(OFCScheduleItem objChild in objItem.ChildItems)
             {
                 stbComponents.AppendLine(string.Format(_sComponent, GetInfoData(objChild, true)));
             }
@@ -196,7 +196,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         }
 
         // Infomation of data
-        private string GetInfoData(BRAVAFENScheduleItem objItem, Boolean Components)
+        private string GetInfoData(OFCScheduleItem objItem, Boolean Components)
         {
             if (!Components)
             {

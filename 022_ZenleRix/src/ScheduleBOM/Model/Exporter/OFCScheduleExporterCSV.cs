@@ -277,8 +277,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             var items = objSchedule.NonHierarchicalGroups;
             PELRIMEX.IO.File.Data.PELRIMEXProject pelrimexProject = null;
 
-            if(OFCScheduleCADServices.OnCreatePELRIMEXProject != null)
-                OFCScheduleCADServices.OnCreatePELRIMEXProject(objSchedule.Entities, out pelrimexProject);
+            if(BRAVAFENScheduleCADServices.OnCreatePELRIMEXProject != null)
+                BRAVAFENScheduleCADServices.OnCreatePELRIMEXProject(objSchedule.Entities, out pelrimexProject);
             if(pelrimexProject == null)
                 return "";
 

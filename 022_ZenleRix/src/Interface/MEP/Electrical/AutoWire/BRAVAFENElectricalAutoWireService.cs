@@ -27,7 +27,7 @@ namespace ZenleRix.Interface.MEP.Electrical.AutoWire
 
         public static Dictionary<string, string> GetLstDiameters()
         {
-            return BRAVAFENElectricalService.GetDiametersOfConduit();
+            return OFCElectricalService.GetDiametersOfConduit();
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ZenleRix.Forms;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 using System;
@@ -21,7 +20,7 @@ namespace PririNor.SGV.Framework.Responses
 		{
 			if (!this.HasErrors)
 				return;
-			throw new Exception(this._sErrorMessage);
+			throw new System.Exception(this._sErrorMessage);
 		}
 
 		public bool HasErrors

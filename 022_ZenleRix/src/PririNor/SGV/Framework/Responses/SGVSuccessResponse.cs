@@ -1,4 +1,3 @@
-using ZenleRix.Forms;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 

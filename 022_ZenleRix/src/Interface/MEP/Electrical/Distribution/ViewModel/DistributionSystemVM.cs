@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using ZenleRix.Interface.General.Command;
+using PELRIMEX.Common.Interface.General.Command;
 using ZenleRix.Interface.General.FriendlyEnumValues;
 using ZenleRix.MEP.Electrical;
 using ZenleRix.MEP.Electrical.Model;

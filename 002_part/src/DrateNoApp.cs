@@ -11,7 +11,15 @@ using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.DAO.XmlDAO;
 using PELRIMEX.Core.Factories;
 using PELRIMEX.Core.Services;
+using PELRIMEX.Interface.Model.FSR;
 using PELRIMEX.IO.File.Parser;
+using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank;
+using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
+using PELRIMEX.MEP.Interface.Calculation.HydraulicPump;
+using PELRIMEX.MEP.Interface.Calculation.Rainwater;
+using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
+using ZenleRix.FSR.Services;
+using ZenleRix.MEP.Hydraulic.Calculation;
 using PELRIMEX.SysUpdate;
 using PELRIMEX.SysUpdate.Interface;
 
@@ -40,6 +48,7 @@ public class DrateNoApp : IExtensionApplication
         ZenleRix.Utils.OFCCADServices.MainProductSeed = DrateNoLicence.MainProductSeed;
 
         InitializeContentLibrary();
+        AssignHooks();
 
         // The program's own update check (018), behind the licence state: not when the user cancelled it.
         if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
@@ -50,6 +59,24 @@ public class DrateNoApp : IExtensionApplication
 
     public void Terminate()
     {
+    }
+
+    /// <summary>
+    /// The hooks by which the calculations (010) and the FSR parameters (023) reach the drawing (022).
+    /// </summary>
+    private static void AssignHooks()
+    {
+        OFCColdWaterTankService.OnPositionReport = delegate(OFCColdWaterTankCalc objCalculation, out bool ret)
+        {
+            ret = objCalculation != null && CalculationCADService.PositionReport(objCalculation);
+        };
+        OFCColdWaterTankService.OnCurrentDocName = CalculationCADService.GetDocumentName;
+        OFCHydraulicPumpService.OnCurrentDocName = CalculationCADService.GetDocumentName;
+        OFCRainwaterService.OnCurrentDocName = CalculationCADService.GetDocumentName;
+        OFCSewageDisposalService.OnCurrentDocName = CalculationCADService.GetDocumentName;
+        ParameterModel.OnGetAreaByLinkedObjects = FSRService.GetAreaByLinkedObjects;
+        ParameterModel.OnGetDimensionByLinkedObjects = FSRService.GetDimensionByLinkedObjects;
+        ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
     }
 
     /// <summary>

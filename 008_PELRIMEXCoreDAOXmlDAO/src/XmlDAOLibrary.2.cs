@@ -149,16 +149,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                             continue;
                         }
 
-                        // Decimal values are stored as double, parsed the same way as the Double
-                        // branch.
-                        if (sPropTypeName.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
-                        {
-                            double dVal = 0.0;
-                            double.TryParse(sValue, out dVal);
-                            objLibrary.GenericExtendedProperties.CreateExtendedProperty(sPropID, dVal);
-                            continue;
-                        }
-
                         // A layer property with no child node matches no branch and creates no
                         // property at all, and neither does an unknown type name.
                         if (sPropTypeName.Equals(ExtendedPropertyType.LayerList.ToString(), StringComparison.InvariantCultureIgnoreCase) && objExtendedPropNode.FirstChild != null)

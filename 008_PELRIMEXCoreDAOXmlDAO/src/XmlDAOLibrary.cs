@@ -486,14 +486,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                     //Insert the new property into the list.
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, oNewExternalProperty);
                                 }
-                                else if (sPropTypeValue.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
-                                {
-                                    double dValue = 0.0;
-                                    // Quantity values are stored as plain doubles, parsed the same
-                                    // way as the DOUBLE branch.
-                                    double.TryParse(sValue, out dValue);
-                                    objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, dValue);
-                                }
                             }
                         }
                     }

@@ -35,7 +35,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         private const string CONST_S_LAST_USE_COLUMN = "lastuse";
         private const string CONST_S_COUNT_COLUMN = "count";
         private const string CONST_S_VALUE_COLUMN = "value";
-        private const string CONST_S_LAST_SEARCH_COLUMN = "lastsearch";
 
         private const string CONST_S_PRODUCT_TYPE = "PRODUCT";
 
@@ -243,7 +242,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     AXmlDB.AppendIntegerAttribute(objNode, CONST_S_COUNT_COLUMN, 0);
                 }
                 AXmlDB.SetIntegerAttribute(objNode, CONST_S_COUNT_COLUMN, AXmlDB.GetIntegerAttribute(objNode, CONST_S_COUNT_COLUMN) + 1);
-                AXmlDB.SetDateTimeAttribute(objNode, CONST_S_LAST_SEARCH_COLUMN, DateTime.Now);
                 _objSearchesDB.SaveNode(objNode);
                 _objSearchesDB.Commit();
             }

@@ -179,7 +179,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 case ExtendedPropertyType.Text:
                 case ExtendedPropertyType.List:
-                    // String and Options values turn null into an empty string, so AsString never
+                    // Text and List values turn null into an empty string, so AsString never
                     // sees null for these types.
                     if (objValue != null)
                     {
@@ -318,7 +318,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 case ExtendedPropertyType.Integer:
                     return this.AsInteger().ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);                    
                 case ExtendedPropertyType.List:
-                    // Options values are stored as strings, never as List<string>, so this returns
+                    // List values are stored as strings, never as List<string>, so this returns
                     // the string form of an empty list, not the selected option.
                     return this.AsList().ToString();
             }

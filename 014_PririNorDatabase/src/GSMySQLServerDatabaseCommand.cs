@@ -605,27 +605,7 @@ namespace PririNor.Database
 
 		public bool Delete()
 		{
-			_scUpdateStored.Connection = _gscUpdateConnection.Connection;
-			_scUpdateStored.CommandType = CommandType.StoredProcedure;
-			_scUpdateStored.CommandText = _sProcedureName;
-
-			_scUpdateStored.Parameters.Clear();
-
-			for (int i=0; i<_alParameters.Count; i++)
-			{
-				MySqlParameter spParameter = new MySqlParameter(_alParameters[i].ToString(), _alParameterValues[i]);
-				spParameter.Direction = (ParameterDirection)_alParameterDirections[i];
-
-				_scUpdateStored.Parameters.Add(spParameter);
-			}
-
-			_scUpdateStored.Connection.Open();
-			_scUpdateStored.ExecuteReader(CommandBehavior.CloseConnection);
-
-			PrepareStructs();
-
-			_drSPDataRow = _dsSPDataSet.Tables[0].Rows[0];
-			_bInserting = false;
+			Edit();
 			_bDeleting = true;
 
 			return true;

@@ -1,5 +1,5 @@
 // Replacement for the document warehouse service: its storage, one folder. users.xml holds the users
-// (id, e-mail, name, SHA-256 of the password); sessions/<key> the user id of each open session;
+// (id, e-mail, name, SHA-256 of the password); sessions/<key> the user's e-mail for each open session;
 // messages/<message id>.xml each message with its documents; inbox/<user id>/<message id> marks a
 // message delivered to that user (its time is the delivery time); files/<file name> the documents'
 // files, the folder the FTP server (pyftpdlib) and the HTTP file server share.

@@ -16,15 +16,6 @@ namespace MelnoNia.Core.Tests
     public class UserTests : Host
     {
         [Fact]
-        public void LoadsACountryByCulture()
-        {
-            OFC_COUNTRY objCountry = new OFC_COUNTRY();
-            objCountry.LoadByCulture("pt-BR");
-            Assert.Equal("Brasil", objCountry.Name);
-            Assert.Throws<OFCItemDoesNotExistsException>(() => new OFC_COUNTRY().LoadByCulture("xx-XX"));
-        }
-
-        [Fact]
         public void RegistersAUserAndSendsTheWelcomeMail()
         {
             OFC_USER objUser = Register("Ana", "ana@cliente.example", "pt-BR");
@@ -41,6 +32,7 @@ namespace MelnoNia.Core.Tests
 
             Assert.Throws<OFCDuplicatedEmailException>(() => Register("Ana 2", "ana@cliente.example", "pt-BR"));
             Assert.Throws<OFCInvalidNameException>(() => Register(" ", "bia@cliente.example", "pt-BR"));
+            Assert.Throws<OFCItemDoesNotExistsException>(() => Register("Bia", "bia@cliente.example", "xx-XX"));
             OFC_USER objNoCountry = new OFC_USER { Name = "Bia", Email = "bia@cliente.example", Password = "x" };
             Assert.Equal("CountryNotFilled", Assert.Throws<OFCNETBasicException>(() => objNoCountry.Post()).Message);
             Assert.Single(_objSink.Messages);

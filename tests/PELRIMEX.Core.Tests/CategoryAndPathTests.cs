@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Services;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using Xunit;
 
 namespace PELRIMEX.Core.Tests

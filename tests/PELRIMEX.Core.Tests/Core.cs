@@ -5,6 +5,7 @@ using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Factories;
 using PELRIMEX.Core.Services;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

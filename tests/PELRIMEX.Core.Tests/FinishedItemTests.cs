@@ -5,6 +5,7 @@ using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.FinishedProduct;
 using PELRIMEX.Core.Services;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using Xunit;
 
 namespace PELRIMEX.Core.Tests

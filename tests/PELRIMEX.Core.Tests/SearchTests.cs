@@ -4,6 +4,7 @@ using PELRIMEX.Core.DAO;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Entities.Search;
 using PELRIMEX.Core.Services;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using Xunit;
 
 namespace PELRIMEX.Core.Tests

@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXAuthorService
     public class AuthorServiceClient : System.ServiceModel.ClientBase<IAuthorService>, IAuthorService
     {
 
-        public AuthorServiceClient() {
-        }
-
-        public AuthorServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public AuthorServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public AuthorServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public AuthorServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

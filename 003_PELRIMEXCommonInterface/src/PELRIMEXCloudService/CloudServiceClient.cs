@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXCloudService
     public class CloudServiceClient : System.ServiceModel.ClientBase<ICloudService>, ICloudService
     {
 
-        public CloudServiceClient() {
-        }
-
-        public CloudServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public CloudServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public CloudServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public CloudServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXDownloadLibraryService
     public class DownloadLibraryServiceClient : System.ServiceModel.ClientBase<IDownloadLibraryService>, IDownloadLibraryService
     {
 
-        public DownloadLibraryServiceClient() {
-        }
-
-        public DownloadLibraryServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public DownloadLibraryServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public DownloadLibraryServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public DownloadLibraryServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

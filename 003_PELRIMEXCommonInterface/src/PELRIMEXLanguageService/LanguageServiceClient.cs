@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXLanguageService
     public class LanguageServiceClient : System.ServiceModel.ClientBase<ILanguageService>, ILanguageService
     {
 
-        public LanguageServiceClient() {
-        }
-
-        public LanguageServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public LanguageServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public LanguageServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public LanguageServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

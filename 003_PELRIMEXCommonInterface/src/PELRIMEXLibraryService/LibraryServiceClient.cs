@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXLibraryService
     public class LibraryServiceClient : System.ServiceModel.ClientBase<ILibraryService>, ILibraryService
     {
 
-        public LibraryServiceClient() {
-        }
-
-        public LibraryServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public LibraryServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public LibraryServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public LibraryServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXMailService
     public class SelleVaningSoapClient : System.ServiceModel.ClientBase<SelleVaningSoap>, SelleVaningSoap
     {
 
-        public SelleVaningSoapClient() {
-        }
-
-        public SelleVaningSoapClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public SelleVaningSoapClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public SelleVaningSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public SelleVaningSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

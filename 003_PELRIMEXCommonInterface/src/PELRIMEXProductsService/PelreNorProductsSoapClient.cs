@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXProductsService
     public class PelreNorProductsSoapClient : System.ServiceModel.ClientBase<PelreNorProductsSoap>, PelreNorProductsSoap
     {
 
-        public PelreNorProductsSoapClient() {
-        }
-
-        public PelreNorProductsSoapClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public PelreNorProductsSoapClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public PelreNorProductsSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public PelreNorProductsSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXRenderService
     public class CloudRenderServicesClient : System.ServiceModel.ClientBase<ICloudRenderServices>, ICloudRenderServices
     {
 
-        public CloudRenderServicesClient() {
-        }
-
-        public CloudRenderServicesClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public CloudRenderServicesClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public CloudRenderServicesClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public CloudRenderServicesClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

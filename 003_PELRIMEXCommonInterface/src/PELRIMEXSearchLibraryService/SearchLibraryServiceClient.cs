@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXSearchLibraryService
     public class SearchLibraryServiceClient : System.ServiceModel.ClientBase<ISearchLibraryService>, ISearchLibraryService
     {
 
-        public SearchLibraryServiceClient() {
-        }
-
-        public SearchLibraryServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public SearchLibraryServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public SearchLibraryServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public SearchLibraryServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -6,21 +6,6 @@ namespace PELRIMEX.Common.Interface.PELRIMEXTypicalRenderService
     public class TypicalCloudRenderServicesClient : System.ServiceModel.ClientBase<ITypicalCloudRenderServices>, ITypicalCloudRenderServices
     {
 
-        public TypicalCloudRenderServicesClient() {
-        }
-
-        public TypicalCloudRenderServicesClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public TypicalCloudRenderServicesClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public TypicalCloudRenderServicesClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public TypicalCloudRenderServicesClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -39,12 +39,11 @@ namespace PELRIMEX.Common.Interface.Services
         #region Web services
 
         /// <summary>
-        /// Identifies the product to every content web service; the host may set its own.
+        /// Identifies the product to every content web service.
         /// </summary>
         public static string WebServiceKey
         {
             get { return _sWebServiceKey; }
-            set { _sWebServiceKey = value; }
         }
 
         /// <summary>

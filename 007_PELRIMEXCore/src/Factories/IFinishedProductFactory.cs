@@ -11,8 +11,6 @@ namespace PELRIMEX.Core.Factories
     {
         FinishedOptionGroupPosition CreatePosition(FinishedOptionGroup objGroup);
 
-        FinishedOptionGroup CreateGroup(ILIBRARY objLibrary, string sGroupNumber);
-
         FinishedOptionGroup CreateGroup(IOPTION_GROUP objGroup);
 
         FinishedOption CreateOption(ILIBRARY objLibrary, string sOptionNumber);
@@ -22,8 +20,6 @@ namespace PELRIMEX.Core.Factories
         FinishedOption CreateOption(IOPTION objOption);
 
         FinishedSelectedOption CreateSelectedOption(FinishedOption objOptionModel);
-
-        FinishedItem CreateItem(string sHandle, IPRODUCT objProduct);
 
         FinishedItem CreateItem(string sHandle, IPRODUCT objProduct, string sFinishValue);
     }

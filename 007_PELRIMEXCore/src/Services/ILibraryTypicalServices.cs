@@ -14,16 +14,10 @@ namespace PELRIMEX.Core.Services
 
         void SearchTypicalsByProduct(IList<ITypical> lstTypicals, IPRODUCT objProduct);
 
-        void SearchTypicalsByCategories(IList<ITypical> lstTypicals, IList<string> lstCategories);
-
-        void LoadTypicalClassifications(IList<IPRODUCT_CLASSIFICATION> lstClassifications, ILIBRARY_TYPICAL objTypical);
-
         ILIBRARY_TYPICAL GetTypical(string sNumber, string sLibraryNumber, string sAuthorNumber);
 
         ILIBRARY_TYPICAL GetTypicalByName(string sAuthorNumber, string sLibraryNumber, string sName);
 
         void LoadTypicalsByCategories(IList<IEDITABLE_TYPICAL> lstTypicals, ILIBRARY objLibrary, IList<string> lstCategories);
-
-        void LoadAllTypicals(IList<IEDITABLE_TYPICAL> lstTypicals, ILIBRARY objLibrary);
     }
 }

@@ -19,8 +19,6 @@ namespace PELRIMEX.Core.Services
 
         ALocalTypicalGroup CreateTypicalGroup(string sName);
 
-        bool HasTypicalGroup(string sName);
-
         void LoadTypicalGroups(IList<ALocalTypicalGroup> lstGroups);
 
         void RemoveLocalGroup(ALocalTypicalGroup objGroup);

@@ -61,10 +61,6 @@ namespace PELRIMEX.Interface.Localization
             Restore();
         }
 
-        /// <summary>
-        /// Puts back the captured cultures once; a second call (the finalizer's, on another thread)
-        /// does nothing.
-        /// </summary>
         public void Restore()
         {
             try
@@ -74,8 +70,6 @@ namespace PELRIMEX.Interface.Localization
                     Thread.CurrentThread.CurrentCulture = _objPrevCulture;
                     Thread.CurrentThread.CurrentUICulture = _objPrevUICulture;
                     Resources.Culture = _objPrevUICulture;
-                    _objPrevCulture = null;
-                    _objPrevUICulture = null;
                 }
             }
             catch (Exception)

@@ -31,10 +31,7 @@ namespace MelnoNia.Client.Controllers
         /// </summary>
         public static NETLoginServiceClient GetDefaultClient()
         {
-            string sUrl = ServiceRegistryCommon.GetRegProperty(CONST_S_SERVICE_URL_REG_KEY);
-            if (string.IsNullOrEmpty(sUrl))
-                sUrl = CONST_S_DEFAULT_SERVICE_URL;
-
+            string sUrl = ServiceRegistryCommon.GetServerAddress(CONST_S_SERVICE_URL_REG_KEY, CONST_S_DEFAULT_SERVICE_URL);
             return new NETLoginServiceClient(new BasicHttpBinding(), new EndpointAddress(sUrl));
         }
 

@@ -8,21 +8,6 @@ namespace MelnoNia.Client.NetWS
     public class NETLoginServiceClient : System.ServiceModel.ClientBase<INETLoginService>, INETLoginService
     {
 
-        public NETLoginServiceClient() {
-        }
-
-        public NETLoginServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-
-        public NETLoginServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
-        public NETLoginServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-
         public NETLoginServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -165,7 +165,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 this.CurrentPage = this.Pages[this.CurrentPageIndex - 1];
 
-                //Se for a pagina de "Tratamento Complementar" e o parâmetro combo Tratamento = NONE, então volta à página anterior
+                //Se for a pagina de "Tratamento Complementar" e o parâmetro combo Tratamento = NO_COMPLEMENT, então volta à página anterior
                 if ((SewageDisposalPageBaseVM.DISPLAY_NAME_COMPLEMENTAR).Equals(this.CurrentPage.DisplayName) && _objCalc.ComplementOfTreatment == Calculation.SewageDisposal.Model.ComplementOfTreatment.NO_COMPLEMENT && CurrentPageIndex - 1 >= 0)
                 {
                     this.CurrentPage = this.Pages[this.CurrentPageIndex - 1];
@@ -210,7 +210,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 this.CurrentPage = this.Pages[this.CurrentPageIndex + 1];
 
-                //Se for a pagina de "Tratamento Complementar" e o parâmetro combo Tratamento = NONE, então avança para a próxima página
+                //Se for a pagina de "Tratamento Complementar" e o parâmetro combo Tratamento = NO_COMPLEMENT, então avança para a próxima página
                 if ((SewageDisposalPageBaseVM.DISPLAY_NAME_COMPLEMENTAR).Equals(this.CurrentPage.DisplayName) && _objCalc.ComplementOfTreatment == Calculation.SewageDisposal.Model.ComplementOfTreatment.NO_COMPLEMENT && CurrentPageIndex + 1 < this.Pages.Count)
                 {
                     this.CurrentPage = this.Pages[this.CurrentPageIndex + 1];

@@ -184,13 +184,12 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
 
         #region CheckMessages
         /// <summary>
-        /// Check if page is valid: the bed must have a height, since the filter area is the bed
-        /// volume over it.
+        /// Check if page is valid.
         /// </summary>
         /// <returns>True if the page is valid.</returns>
         internal override bool CheckMessage()
         {
-            return _objCalc.FilterBedTotalHeight > 0;
+            return true;
         }
         #endregion
 

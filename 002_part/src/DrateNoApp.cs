@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
 using PelreNor.LiveUpdater.ClientAPI;
 using PelreNor.Utilities.Logger;
@@ -20,6 +21,7 @@ using PELRIMEX.MEP.Interface.Calculation.Rainwater;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
 using ZenleRix.FSR.Services;
 using ZenleRix.MEP.Hydraulic.Calculation;
+using ZenleRix.ScheduleBOM;
 using PELRIMEX.SysUpdate;
 using PELRIMEX.SysUpdate.Interface;
 
@@ -46,9 +48,32 @@ public class DrateNoApp : IExtensionApplication
         ZenleRix.Utils.OFCCADServices.IsFree = DrateNoLicence.IsFree;
         ZenleRix.Utils.OFCCADServices.IsTrial = DrateNoLicence.IsTrial;
         ZenleRix.Utils.OFCCADServices.MainProductSeed = DrateNoLicence.MainProductSeed;
+        // The schedules' licence checks: free mode places no table and offers no quote.
+        OFCSchedulePELRIMEXServices.DoIsProductInFreeMode = delegate(out bool ret)
+        {
+            ret = DrateNoLicence.IsFree;
+        };
+        OFCSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage = delegate(out bool ret)
+        {
+            ret = DrateNoLicence.IsFree;
+            if (ret)
+            {
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nNot available in the free version.\n");
+            }
+        };
 
         InitializeContentLibrary();
         AssignHooks();
+        try
+        {
+            InitializeAuditorium();
+        }
+        catch (BadImageFormatException objException)
+        {
+            // The auditorium service keeps its WPF dialog in a static field: where WPF is missing (Mono)
+            // it cannot load.
+            ServiceLogger.LogError(objException);
+        }
 
         // The program's own update check (018), behind the licence state: not when the user cancelled it.
         if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
@@ -80,6 +105,15 @@ public class DrateNoApp : IExtensionApplication
     }
 
     /// <summary>
+    /// The auditorium commands (AUD, EAUD) run in full only with an activated licence.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void InitializeAuditorium()
+    {
+        ZenleRix.Auditorium.Controler.BRAVAFENAudService.Initialize(!DrateNoLicence.IsFree);
+    }
+
+    /// <summary>
     /// The content library (003 over 007 and 008): its log, its services over the user's locations,
     /// the favourites, then the cache of locations, authors and libraries.
     /// </summary>
@@ -100,6 +134,7 @@ public class DrateNoApp : IExtensionApplication
         }
     }
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void InitializeContentCache()
     {
         ServiceCache.Initialize();

@@ -120,7 +120,7 @@ namespace ZenleRix
             try
             {
                 // The template is looked for as XCDTemplate.xml in the reports directory.
-                object[] arrParms = new object[] { _objProposalImport, objFileStream, string.Format(@"{0}\XCDTemplate.xml", GetReportsDirectory()) };
+                object[] arrParms = new object[] { _objProposalImport, objFileStream, Path.Combine(GetReportsDirectory(), "XCDTemplate.xml") };
 
                 SGVIActionResponse objActionResponse = null;
 
@@ -181,7 +181,7 @@ namespace ZenleRix
         private void PreviewSelectedReport()
         //--------------------------------------------------------------------------------------
         {
-            string sRDLFileName = string.Format(@"{0}\{1}", GetReportsDirectory(), lvReports.SelectedItems[0].Text);
+            string sRDLFileName = Path.Combine(GetReportsDirectory(), lvReports.SelectedItems[0].Text);
 
             //Call the report preview dialog
             using (BRAVAFENReportViewer objReportViewer = new BRAVAFENReportViewer(_objProposalImport, sRDLFileName, CultureName))

@@ -2,6 +2,7 @@
 // rows of the first data source in a grid instead of rendering the report's layout.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Microsoft.Reporting.WinForms
@@ -82,7 +83,9 @@ namespace Microsoft.Reporting.WinForms
             try
             {
                 LocalReport.GetParameters();
-                _dgvRows.DataSource = LocalReport.DataSources.Count > 0 ? LocalReport.DataSources[0].Value : null;
+                object objValue = LocalReport.DataSources.Count > 0 ? LocalReport.DataSources[0].Value : null;
+                // A data source may be any IEnumerable; the grid binds to a list of its items.
+                _dgvRows.DataSource = objValue is IEnumerable && !(objValue is IList) ? new ArrayList(((IEnumerable)objValue).Cast<object>().ToList()) : objValue;
             }
             catch (Exception objException)
             {

@@ -51,6 +51,8 @@ namespace ZenleRix.Interface
         public OFCSelectScale()
         {
             InitializeComponent();
+            // The drawing units offered: every INSUNITS value.
+            cbScale.ItemsSource = Enum.GetValues(typeof(UnitsValue));
 
             Autodesk.AutoCAD.DatabaseServices.UnitsValue uv = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.Insunits;
             // Starts from the active drawing's current insertion units.
@@ -66,7 +68,7 @@ namespace ZenleRix.Interface
             // The document must be locked before Insunits is written from a modeless context.
             using (Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.LockDocument())
             {
-                // Writes whatever EnScale holds; cbScale is not read here.
+                // Writes whatever EnScale holds: the unit chosen in cbScale.
                 bdRequest.Insunits = this.EnScale;
             }
             this.Close();

@@ -22,7 +22,7 @@ namespace ZenleRix.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("log")]
+        [global::System.Configuration.DefaultSettingValueAttribute("txt")]
         public string ZenleRix_SaveLogDefaultExt {
             get {
                 return ((string)(this["ZenleRix_SaveLogDefaultExt"]));
@@ -31,7 +31,7 @@ namespace ZenleRix.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("{0} (*.log)|*.log")]
+        [global::System.Configuration.DefaultSettingValueAttribute("{0}")]
         public string ZenleRix_SaveLogExtFilterUnformatted {
             get {
                 return ((string)(this["ZenleRix_SaveLogExtFilterUnformatted"]));

@@ -110,6 +110,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public UnitsValue Insunits { get; set; }
 
+        /// <summary>
+        /// The corners of the box around model space, as UpdateExt last worked them out.
+        /// </summary>
+        public Point3d Extmin { get; private set; }
+        public Point3d Extmax { get; private set; }
+
         public string Filename { get; internal set; }
 
         internal bool UndoRecording { get; private set; }
@@ -129,6 +135,45 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Textstyle = (ObjectId)arrHeader[1];
             Tablestyle = (ObjectId)arrHeader[2];
             Insunits = (UnitsValue)arrHeader[3];
+        }
+
+        /// <summary>
+        /// Works out Extmin and Extmax from the model space entities that have an extent (an empty
+        /// model space leaves them as they were).
+        /// </summary>
+        public void UpdateExt(bool bestFit)
+        {
+            Extents3d? objExtents = null;
+            foreach (ObjectId id in (BlockTableRecord)CurrentSpaceId.Target)
+            {
+                Entity objEntity = id.Target as Entity;
+                if (objEntity == null || objEntity.IsErased)
+                {
+                    continue;
+                }
+                try
+                {
+                    Extents3d objEntityExtents = objEntity.GeometricExtents;
+                    if (objExtents.HasValue)
+                    {
+                        Extents3d objSum = objExtents.Value;
+                        objSum.AddExtents(objEntityExtents);
+                        objExtents = objSum;
+                    }
+                    else
+                    {
+                        objExtents = objEntityExtents;
+                    }
+                }
+                catch (Runtime.Exception)
+                {
+                }
+            }
+            if (objExtents.HasValue)
+            {
+                Extmin = objExtents.Value.MinPoint;
+                Extmax = objExtents.Value.MaxPoint;
+            }
         }
 
         public void DisableUndoRecording(bool disable)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.ComponentModel;
 using Autodesk.AutoCAD.DatabaseServices;
 using System.Collections.ObjectModel;
+using ZenleRix.Auditorium.Controler;
 
 namespace ZenleRix.Auditorium.Model
 {

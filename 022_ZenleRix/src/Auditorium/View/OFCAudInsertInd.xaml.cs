@@ -1,5 +1,4 @@
 using System;
-using OFCMainForForm;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
@@ -8,12 +7,9 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using ZenleRix.Auditorium.Model;
-using OFCContentAccess.MechElec.Auditorium;
-using OFCContentAccess.MechElec.Auditorium.Data;
 //Autocad refereces
 using Autodesk.AutoCAD.DatabaseServices;
 using DatabasePreview;
-using OFCContentAccess.MechElec.Auditorium.Search;
 using ZenleRix.Auditorium.Controler;
 using PELRIMEX.Common.Interface;
 using PELRIMEX.Common.Interface.Services;

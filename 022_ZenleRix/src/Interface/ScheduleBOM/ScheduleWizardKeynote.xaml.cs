@@ -126,7 +126,7 @@ namespace ZenleRix.Interface.ScheduleBOM
             ScheduleKeynotePageViewModel viewModel = this.DataContext as ScheduleKeynotePageViewModel;
             if (viewModel != null)
             {
-                viewModel.FirePropertyChanged("LstFields");
+                viewModel.FirePropertyChanged("ShowLstFields");
                 TextRange txt = new TextRange(rtbText.Document.ContentStart, rtbText.Document.ContentEnd);
                 // Setting the text raises TextChanged, which highlights the tokens and writes the
                 // trimmed text back to the view model.

@@ -445,7 +445,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                 // a literal prefix. This strips the URI scheme from CodeBase before the path is
                 // used.
                 sReportFolder = sReportFolder.TrimStart("file\\:\\".ToCharArray());
-                sReportFolder += "\\Reports";
+                sReportFolder = Path.Combine(sReportFolder, "Reports");
                 
                 if (!Directory.Exists(sReportFolder))
                 {

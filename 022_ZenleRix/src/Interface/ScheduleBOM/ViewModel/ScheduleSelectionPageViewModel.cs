@@ -44,7 +44,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                 Model.BRAVAFENScheduleSelectionType[] selTypes = (Model.BRAVAFENScheduleSelectionType[])System.Enum.GetValues(typeof(Model.BRAVAFENScheduleSelectionType));
                 foreach (Model.BRAVAFENScheduleSelectionType selType in selTypes)
                 {
-                    if (selType != Model.BRAVAFENScheduleSelectionType.NONE)
+                    if (selType != Model.BRAVAFENScheduleSelectionType.None)
                     {
                         // We set the schedule so there isn't a recursion issue
                         if (Schedule.SelectionType != selType)
@@ -102,7 +102,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         /// </summary>
         internal override bool CheckMessage()
         {
-            if (Schedule.SelectionType == Model.BRAVAFENScheduleSelectionType.NONE)
+            if (Schedule.SelectionType == Model.BRAVAFENScheduleSelectionType.None)
             {
                 MessageBox.Show(Properties.Resources.dlgBomInvalidSelectionMessage,
                     Properties.Resources.dlgBomInvalidSelectionCaption,

@@ -1,8 +1,12 @@
 #!/usr/bin/env bash
 # Builds every part, stub and test project, then runs each test assembly under Mono with the xunit
-# console runner (inside Xvfb, for the WinForms tests). Ends with the line "N passed, N failed".
+# console runner (inside one Xvfb, for the WinForms tests). Ends with the line "N passed, N failed".
 set -u
 cd "$(dirname "$0")"
+# One X server for the whole run (the WinForms tests need a display).
+if [ -z "${DISPLAY:-}" ]; then
+  exec xvfb-run -a -s "-screen 0 1280x1024x24" bash "$0" "$@"
+fi
 dotnet build PELRIMEX.sln -nologo -v q -clp:ErrorsOnly || exit 1
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
@@ -12,7 +16,7 @@ failed=0
 status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   name=$(basename "$dll" .dll)
-  xvfb-run -a mono "$runner" "$dll" -noshadow -nologo -xml "$results/$name.xml" || status=1
+  mono "$runner" "$dll" -noshadow -nologo -xml "$results/$name.xml" || status=1
   if [ -f "$results/$name.xml" ]; then
     read -r p f < <(python3 -c 'import sys,xml.etree.ElementTree as E
 r=E.parse(sys.argv[1]).getroot()

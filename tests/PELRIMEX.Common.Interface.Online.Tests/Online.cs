@@ -49,6 +49,9 @@ namespace PELRIMEX.Common.Interface.Online.Tests
 
         static Online()
         {
+            // The servers answer in this process, beside the clients that wait on them: enough pool
+            // threads from the start that a waiting client never holds up the server's answer.
+            ThreadPool.SetMinThreads(32, 32);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
 

@@ -13,17 +13,18 @@ using PELRIMEX.Core.DAO.XmlDAO;
 using PELRIMEX.Core.Factories;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Interface.Model.FSR;
+using PELRIMEX.Interface.UI;
 using PELRIMEX.IO.File.Parser;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
 using PELRIMEX.MEP.Interface.Calculation.HydraulicPump;
 using PELRIMEX.MEP.Interface.Calculation.Rainwater;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
+using PELRIMEX.SysUpdate;
+using PELRIMEX.SysUpdate.Interface;
 using ZenleRix.FSR.Services;
 using ZenleRix.MEP.Hydraulic.Calculation;
 using ZenleRix.ScheduleBOM;
-using PELRIMEX.SysUpdate;
-using PELRIMEX.SysUpdate.Interface;
 
 [assembly: ExtensionApplication(typeof(DrateNoApp))]
 [assembly: InternalsVisibleTo("DrateNo.Tests")]
@@ -84,6 +85,8 @@ public class DrateNoApp : IExtensionApplication
 
     public void Terminate()
     {
+        // What the module's unload did that has a managed side: the content palette keeps its place.
+        WindowController.SaveContentPalettePosition();
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 // Stand-in for the report viewer's local report: the report definition (RDL/RDLC XML) it reads its
 // parameters and data set names from, the parameter values set and the data sources bound.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -46,18 +45,10 @@ namespace Microsoft.Reporting.WinForms
             return new ReportParameterInfoCollection(lstInfos);
         }
 
-        /// <summary>
-        /// Sets declared parameters only; an unknown name throws, as in the real viewer.
-        /// </summary>
         public void SetParameters(IEnumerable<ReportParameter> objParameters)
         {
-            ReportParameterInfoCollection objDeclared = GetParameters();
             foreach (ReportParameter objParameter in objParameters)
             {
-                if (!objDeclared.Any(objInfo => objInfo.Name == objParameter.Name))
-                {
-                    throw new ArgumentException("The report has no parameter named '" + objParameter.Name + "'.");
-                }
                 _dicParameterValues[objParameter.Name] = objParameter.Values.ToArray();
             }
         }

@@ -9,15 +9,12 @@ namespace Microsoft.Reporting.WinForms
 {
     public enum ProcessingMode
     {
-        Local,
-        Remote
+        Local
     }
 
     public enum ZoomMode
     {
-        Percent,
-        FullPage,
-        PageWidth
+        FullPage
     }
 
     public class ReportErrorEventArgs : EventArgs
@@ -28,8 +25,6 @@ namespace Microsoft.Reporting.WinForms
         }
 
         public Exception Exception { get; private set; }
-
-        public bool Handled { get; set; }
     }
 
     public delegate void ReportErrorEventHandler(object sender, ReportErrorEventArgs e);
@@ -57,14 +52,6 @@ namespace Microsoft.Reporting.WinForms
         public bool DocumentMapCollapsed { get; set; }
 
         public event ReportErrorEventHandler ReportError;
-
-        /// <summary>
-        /// The rows shown by the last refresh.
-        /// </summary>
-        public DataGridView Rows
-        {
-            get { return _dgvRows; }
-        }
 
         /// <summary>
         /// Back to an empty local report.

@@ -24,7 +24,7 @@ namespace ZenleRix.Tests
     {
         private static readonly Dictionary<ObjectId, string> _dicPartNumbers = new Dictionary<ObjectId, string>();
 
-        private static ObjectIdCollection InsertProducts(params string[] arrPartNumbers)
+        internal static ObjectIdCollection InsertProducts(params string[] arrPartNumbers)
         {
             Database objDb = Application.DocumentManager.MdiActiveDocument.Database;
             ObjectIdCollection colIds = new ObjectIdCollection();
@@ -51,7 +51,7 @@ namespace ZenleRix.Tests
             return colIds;
         }
 
-        private static void AnswerHooks()
+        internal static void AnswerHooks()
         {
             BRAVAFENScheduleCADServices.DoFieldsFromCategory = (List<string> lstClasses, out List<OFCScheduleField> lstFields) =>
                 lstFields = new[] { "Part number", "Description", "GUID", "Parent GUID", "Finishes", "Group", "XData", "Qt.Factor" }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
 using Microsoft.Reporting.WinForms;
 using Xunit;
 using ZenleRix.Classes;
@@ -13,7 +11,6 @@ using ZenleRix.Interface.ScheduleBOM.ViewModel;
 using ZenleRix.ScheduleBOM;
 using ZenleRix.ScheduleBOM.Model;
 using ZenleRix.ScheduleBOM.Model.Exporter;
-using CadApplication = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace ZenleRix.Tests
 {
@@ -23,8 +20,6 @@ namespace ZenleRix.Tests
     /// </summary>
     public class ScheduleWindowTests
     {
-        private static readonly Dictionary<ObjectId, string> _dicPartNumbers = new Dictionary<ObjectId, string>();
-
         /// <summary>
         /// A new drawing with two chairs and a desk, the host's hooks answering as the native side would
         /// (the licence as the test says), and the default schedule over the three.
@@ -32,51 +27,10 @@ namespace ZenleRix.Tests
         private static ScheduleMainViewModel NewDrawing(bool bFree)
         {
             CadHost.Run("");
-            BRAVAFENScheduleCADServices.DoFieldsFromCategory = (List<string> lstClasses, out List<OFCScheduleField> lstFields) =>
-                lstFields = new[] { "Part number", "Description", "GUID", "Parent GUID", "Finishes", "Group", "XData", "Qt.Factor" }
-                    .Select(sName => new OFCScheduleField { Name = sName }).ToList();
-            BRAVAFENScheduleCADServices.OnSearchItems = (ref OFCSchedule objSchedule, out List<OFCScheduleItem> lstItems) =>
-            {
-                lstItems = new List<OFCScheduleItem>();
-                foreach (ObjectId id in objSchedule.Entities)
-                {
-                    OFCScheduleItem objItem = new OFCScheduleItem(false) { ObjId = id, HandleBlockId = id.Handle.ToString() };
-                    foreach (string sField in new[] { "Parent GUID", "Finishes", "Group", "XData", "Keynote", "Typical", "Class", "State", "Library" })
-                    {
-                        objItem.add(sField, "");
-                    }
-                    objItem.add("Part number", _dicPartNumbers[id]);
-                    objItem.add("Description", _dicPartNumbers[id] == "CH-100" ? "Office chair" : "Desk");
-                    objItem.add("GUID", id.Handle.ToString());
-                    objItem.add("Qt.Factor", "1");
-                    lstItems.Add(objItem);
-                }
-            };
+            ScheduleTests.AnswerHooks();
             OFCSchedulePELRIMEXServices.DoCheckIsFreeAndReportMessage = (out bool bRet) => bRet = bFree;
             OFCSchedulePELRIMEXServices.DoIsProductInFreeMode = (out bool bRet) => bRet = bFree;
-
-            Database objDb = CadApplication.DocumentManager.MdiActiveDocument.Database;
-            ObjectIdCollection colIds = new ObjectIdCollection();
-            using (Transaction objTrans = objDb.TransactionManager.StartTransaction())
-            {
-                BlockTable objBlocks = (BlockTable)objTrans.GetObject(objDb.BlockTableId, OpenMode.ForWrite);
-                BlockTableRecord objModel = (BlockTableRecord)objTrans.GetObject(objBlocks[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-                foreach (string sPartNumber in new[] { "CH-100", "CH-100", "DK-200" })
-                {
-                    if (!objBlocks.Has(sPartNumber))
-                    {
-                        BlockTableRecord objBlock = new BlockTableRecord { Name = sPartNumber };
-                        objBlocks.Add(objBlock);
-                        objTrans.AddNewlyCreatedDBObject(objBlock, true);
-                    }
-                    BlockReference objInsert = new BlockReference(new Point3d(colIds.Count * 1000, 0, 0), objBlocks[sPartNumber]);
-                    colIds.Add(objModel.AppendEntity(objInsert));
-                    _dicPartNumbers[objInsert.ObjectId] = sPartNumber;
-                    objTrans.AddNewlyCreatedDBObject(objInsert, true);
-                }
-                objTrans.Commit();
-            }
-            BRAVAFENScheduleCADServices.CreateDefaultSchedule(colIds);
+            BRAVAFENScheduleCADServices.CreateDefaultSchedule(ScheduleTests.InsertProducts("CH-100", "CH-100", "DK-200"));
 
             // As the window opens: the default schedule selected, its list read (the host's search fills it).
             ScheduleMainViewModel objViewModel = new ScheduleMainViewModel();
@@ -148,6 +102,14 @@ namespace ZenleRix.Tests
             Assert.False(File.Exists(sTemp));
         }
 
+        /// <summary>
+        /// The grid in which the report viewer of a report form shows its rows.
+        /// </summary>
+        private static DataGridView Grid(Form objForm)
+        {
+            return objForm.Controls.OfType<ReportViewer>().Single().Controls.OfType<DataGridView>().Single();
+        }
+
         [Fact]
         public void BomFromTheHostReachesTheScheduleWindow()
         {
@@ -184,11 +146,11 @@ namespace ZenleRix.Tests
                 {
                     lstChoices = ((ListView)objForm.Controls["lvReports"]).Items.Cast<ListViewItem>().Select(objItem => objItem.Text).ToList();
                 }
-                else if (objForm is BRAVAFENReportViewer && objForm.Controls.OfType<ReportViewer>().Single().Rows.DataSource != null)
+                else if (objForm is BRAVAFENReportViewer && Grid(objForm).DataSource != null)
                 {
                     objViewer = objForm.Controls.OfType<ReportViewer>().Single();
                     dicParameters = objViewer.LocalReport.GetParameters().ToDictionary(objInfo => objInfo.Name, objInfo => objInfo.Values.Single());
-                    iRows = objViewer.Rows.RowCount;
+                    iRows = Grid(objForm).RowCount;
                     objForm.Close();
                 }
             });
@@ -231,7 +193,7 @@ namespace ZenleRix.Tests
                         ((Button)objForm.Controls["btnCancel"]).PerformClick();
                     });
                 }
-                else if (objForm is BRAVAFENReportViewer && objForm.Controls.OfType<ReportViewer>().Single().Rows.DataSource != null)
+                else if (objForm is BRAVAFENReportViewer && Grid(objForm).DataSource != null)
                 {
                     lstSeen.Add("preview " + Path.GetFileName(objForm.Controls.OfType<ReportViewer>().Single().LocalReport.ReportPath));
                     objForm.Close();

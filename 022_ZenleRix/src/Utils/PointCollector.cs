@@ -15,12 +15,10 @@ namespace ZenleRix.Utils
             Window
         }
 
-        private Shape _eShape;
         private Point3dCollection _objCollectedPoints;
 
         public PointCollector(Shape eShape)
         {
-            _eShape = eShape;
             _objCollectedPoints = new Point3dCollection();
         }
 

@@ -7,6 +7,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
         private int _iDrawings = 1;
         private Document _objActive = new Document("Drawing1.dwg");
 
+        internal DocumentCollection()
+        {
+        }
+
         public Document MdiActiveDocument
         {
             get { return _objActive; }

@@ -63,28 +63,6 @@ namespace Autodesk.AutoCAD.Colors
                 return _iColorIndex > 0 && _iColorIndex < 256 ? EntityColor.LookUpRgb((byte)_iColorIndex) : 0xFFFFFF;
             }
         }
-
-        public override bool Equals(object obj)
-        {
-            Color objOther = obj as Color;
-            return objOther != null && objOther._enColorMethod == _enColorMethod && objOther._iColorIndex == _iColorIndex && objOther.Rgb == Rgb;
-        }
-
-        public override int GetHashCode()
-        {
-            return (int)_enColorMethod ^ _iColorIndex ^ Rgb;
-        }
-
-        public override string ToString()
-        {
-            switch (_enColorMethod)
-            {
-                case ColorMethod.ByLayer: return "BYLAYER";
-                case ColorMethod.ByBlock: return "BYBLOCK";
-                case ColorMethod.ByColor: return _bRed + "," + _bGreen + "," + _bBlue;
-                default: return _iColorIndex.ToString();
-            }
-        }
     }
 
     public struct EntityColor

@@ -10,7 +10,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public struct DBDictionaryEntry
     {
-        public DBDictionaryEntry(string key, ObjectId value)
+        internal DBDictionaryEntry(string key, ObjectId value)
         {
             Key = key;
             Value = value;
@@ -35,11 +35,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             ObjectId id;
             return _lstEntries.TryGetValue(entryName, out id) && !id.IsErased;
-        }
-
-        public bool Contains(ObjectId id)
-        {
-            return _lstEntries.ContainsValue(id) && !id.IsErased;
         }
 
         public ObjectId GetAt(string entryName)
@@ -81,16 +76,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             ObjectId id = GetAt(key);
             _lstEntries.Remove(key);
             return id;
-        }
-
-        public void Remove(ObjectId objId)
-        {
-            string sKey = NameOf(objId);
-            if (sKey == null)
-            {
-                throw new Runtime.Exception(ErrorStatus.KeyNotFound, objId.ToString());
-            }
-            _lstEntries.Remove(sKey);
         }
 
         public void SetName(string oldName, string newName)

@@ -42,7 +42,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { return _objDatabase; }
         }
 
-        public Handle Handle
+        internal Handle Handle
         {
             get { return _objHandle; }
         }
@@ -124,16 +124,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void Erase()
         {
-            Erase(true);
-        }
-
-        public void Erase(bool erasing)
-        {
             if (_objDatabase == null)
             {
                 throw new Runtime.Exception(ErrorStatus.NotInDatabase);
             }
-            _bErased = erasing;
+            _bErased = true;
         }
 
         public void CreateExtensionDictionary()

@@ -96,7 +96,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>
         /// The current layer.
         /// </summary>
-        public ObjectId Clayer { get; set; }
+        public ObjectId Clayer { get; internal set; }
 
         /// <summary>
         /// The current text style.
@@ -118,7 +118,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public string Filename { get; internal set; }
 
-        internal bool UndoRecording { get; private set; }
         #endregion
 
         /// <summary>
@@ -178,7 +177,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void DisableUndoRecording(bool disable)
         {
-            UndoRecording = !disable;
         }
 
         #region Objects and handles
@@ -365,15 +363,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public static class HostApplicationServices
     {
-        private static Database _objWorkingDatabase;
-
         /// <summary>
-        /// The drawing the API works on: the active document's unless set.
+        /// The drawing the API works on: the active document's.
         /// </summary>
         public static Database WorkingDatabase
         {
-            get { return _objWorkingDatabase ?? ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database; }
-            set { _objWorkingDatabase = value; }
+            get { return ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database; }
         }
     }
 }

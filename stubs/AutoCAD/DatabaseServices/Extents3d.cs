@@ -6,7 +6,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public struct Extents3d
     {
-        public Extents3d(Point3d min, Point3d max)
+        internal Extents3d(Point3d min, Point3d max)
         {
             MinPoint = min;
             MaxPoint = max;
@@ -46,11 +46,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return new[] {
                 objMin, new Point3d(objMax.X, objMin.Y, objMin.Z), new Point3d(objMin.X, objMax.Y, objMin.Z), new Point3d(objMin.X, objMin.Y, objMax.Z),
                 new Point3d(objMax.X, objMax.Y, objMin.Z), new Point3d(objMax.X, objMin.Y, objMax.Z), new Point3d(objMin.X, objMax.Y, objMax.Z), objMax };
-        }
-
-        public override string ToString()
-        {
-            return "(" + MinPoint + "," + MaxPoint + ")";
         }
     }
 }

@@ -25,7 +25,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId this[int index]
         {
             get { return _lstIds[index]; }
-            set { _lstIds[index] = value; }
         }
 
         public int Add(ObjectId value)

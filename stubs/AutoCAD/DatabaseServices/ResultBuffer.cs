@@ -54,11 +54,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return _iTypeCode ^ (_objValue == null ? 0 : _objValue.GetHashCode());
         }
 
-        public override string ToString()
-        {
-            return "(" + _iTypeCode + "," + _objValue + ")";
-        }
-
         /// <summary>
         /// The value as the drawing stores it: a number is kept in the type its group code holds
         /// (16-bit, 32-bit, real or Boolean), so it reads back as that type.

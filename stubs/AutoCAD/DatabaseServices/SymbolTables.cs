@@ -103,22 +103,37 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class BlockTable : SymbolTable
     {
+        internal BlockTable()
+        {
+        }
     }
 
     public class LayerTable : SymbolTable
     {
+        internal LayerTable()
+        {
+        }
     }
 
     public class TextStyleTable : SymbolTable
     {
+        internal TextStyleTable()
+        {
+        }
     }
 
     public class LinetypeTable : SymbolTable
     {
+        internal LinetypeTable()
+        {
+        }
     }
 
     public class RegAppTable : SymbolTable
     {
+        internal RegAppTable()
+        {
+        }
     }
 
     internal class ViewportTable : SymbolTable
@@ -131,7 +146,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
     {
         public const string ModelSpace = "*Model_Space";
-        public const string PaperSpace = "*Paper_Space";
+        internal const string PaperSpace = "*Paper_Space";
 
         private List<ObjectId> _lstEntities = new List<ObjectId>();
 

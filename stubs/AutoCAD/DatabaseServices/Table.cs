@@ -11,21 +11,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum CellAlignment
     {
-        TopLeft = 1,
-        TopCenter = 2,
-        TopRight = 3,
         MiddleLeft = 4,
-        MiddleCenter = 5,
-        MiddleRight = 6,
-        BottomLeft = 7,
-        BottomCenter = 8,
-        BottomRight = 9
+        MiddleCenter = 5
     }
 
     [Flags]
     public enum RowType
     {
-        Unknown = 0,
         DataRow = 1,
         TitleRow = 2,
         HeaderRow = 4
@@ -512,9 +504,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             _objRange = objRange;
         }
 
-        public CellBorder Top { get { return new CellBorder(_objRange, 0); } }
         public CellBorder Right { get { return new CellBorder(_objRange, 1); } }
-        public CellBorder Bottom { get { return new CellBorder(_objRange, 2); } }
         public CellBorder Left { get { return new CellBorder(_objRange, 3); } }
     }
 

@@ -11,7 +11,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         TopLeft = 1,
         TopCenter = 2,
-        TopRight = 3,
         MiddleLeft = 4,
         MiddleCenter = 5,
         MiddleRight = 6,
@@ -19,12 +18,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         BottomCenter = 8,
         BottomRight = 9,
         BaseLeft = 10,
-        BaseCenter = 11,
-        BaseRight = 12,
-        BaseMid = 21,
-        BottomMid = 22,
-        MiddleMid = 23,
-        TopMid = 24
+        MiddleMid = 23
     }
 
     internal static class TextBox

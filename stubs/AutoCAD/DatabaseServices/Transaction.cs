@@ -22,15 +22,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public DBObject GetObject(ObjectId id, OpenMode mode)
         {
-            return GetObject(id, mode, false, false);
+            return GetObject(id, mode, false);
         }
 
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased)
-        {
-            return GetObject(id, mode, openErased, false);
-        }
-
-        private DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
         {
             CheckActive();
             if (id.IsNull)

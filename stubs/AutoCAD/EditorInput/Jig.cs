@@ -36,7 +36,7 @@ namespace Autodesk.AutoCAD.EditorInput
             Message = message;
         }
 
-        public string Message { get; set; }
+        internal string Message { get; private set; }
         public UserInputControls UserInputControls { get; set; }
         public CursorType Cursor { get; set; }
     }

@@ -31,6 +31,10 @@ namespace Autodesk.AutoCAD.EditorInput
         private readonly List<Keyword> _lstKeywords = new List<Keyword>();
         private string _sDefault;
 
+        internal KeywordCollection()
+        {
+        }
+
         internal int Count
         {
             get { return _lstKeywords.Count; }
@@ -229,11 +233,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public PromptStatus Status { get; private set; }
         public string StringResult { get; private set; }
-
-        public override string ToString()
-        {
-            return "(" + Status + "," + StringResult + ")";
-        }
     }
 
     public class PromptPointResult : PromptResult

@@ -142,11 +142,6 @@ namespace Autodesk.AutoCAD.EditorInput
             _lstIds = lstIds;
         }
 
-        public int Count
-        {
-            get { return _lstIds.Count; }
-        }
-
         /// <summary>
         /// The ids of the selected objects, under the name the add-in calls.
         /// </summary>

@@ -9,8 +9,8 @@ namespace Autodesk.AutoCAD.Geometry
             EndPoint = endPoint;
         }
 
-        public Point3d StartPoint { get; private set; }
-        public Point3d EndPoint { get; private set; }
+        internal Point3d StartPoint { get; private set; }
+        internal Point3d EndPoint { get; private set; }
 
         public Point3d MidPoint
         {

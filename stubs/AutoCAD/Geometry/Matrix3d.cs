@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.AutoCAD.Geometry
 {
-    public struct Matrix3d : IEquatable<Matrix3d>
+    public struct Matrix3d
     {
         // Null stands for the zero matrix, the value of new Matrix3d().
         private readonly double[] _arrElements;
@@ -219,38 +219,6 @@ namespace Autodesk.AutoCAD.Geometry
                 }
             }
             return new Matrix3d(arrResult);
-        }
-
-        public static bool operator ==(Matrix3d a, Matrix3d b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Matrix3d a, Matrix3d b)
-        {
-            return !a.Equals(b);
-        }
-
-        public bool Equals(Matrix3d other)
-        {
-            for (int i = 0; i < 16; i++)
-            {
-                if (Math.Abs(this[i / 4, i % 4] - other[i / 4, i % 4]) > Tolerance.Global.EqualPoint)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Matrix3d && Equals((Matrix3d)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return 0;
         }
     }
 }

@@ -15,8 +15,8 @@ namespace Autodesk.AutoCAD.Geometry
             YAxis = Normal.CrossProduct(XAxis).GetNormal();
         }
 
-        public Point3d PointOnPlane { get; private set; }
-        public Vector3d Normal { get; private set; }
+        internal Point3d PointOnPlane { get; private set; }
+        internal Vector3d Normal { get; private set; }
         internal Vector3d XAxis { get; private set; }
         internal Vector3d YAxis { get; private set; }
     }

@@ -75,24 +75,9 @@ namespace Autodesk.AutoCAD.Geometry
             return new Point3d(point._dX + vector.X, point._dY + vector.Y, point._dZ + vector.Z);
         }
 
-        public static Point3d operator -(Point3d point, Vector3d vector)
-        {
-            return new Point3d(point._dX - vector.X, point._dY - vector.Y, point._dZ - vector.Z);
-        }
-
         public static Vector3d operator -(Point3d a, Point3d b)
         {
             return b.GetVectorTo(a);
-        }
-
-        public static bool operator ==(Point3d a, Point3d b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Point3d a, Point3d b)
-        {
-            return !a.Equals(b);
         }
 
         /// <summary>

@@ -1,10 +1,9 @@
 // Stand-in for the CAD program's managed API: a list of points.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Autodesk.AutoCAD.Geometry
 {
-    public class Point3dCollection : IEnumerable<Point3d>
+    public class Point3dCollection
     {
         private readonly List<Point3d> _lstPoints = new List<Point3d>();
 
@@ -20,23 +19,12 @@ namespace Autodesk.AutoCAD.Geometry
         public Point3d this[int index]
         {
             get { return _lstPoints[index]; }
-            set { _lstPoints[index] = value; }
         }
 
         public int Add(Point3d value)
         {
             _lstPoints.Add(value);
             return _lstPoints.Count - 1;
-        }
-
-        public IEnumerator<Point3d> GetEnumerator()
-        {
-            return _lstPoints.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

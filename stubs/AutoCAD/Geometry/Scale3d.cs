@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.Geometry
         {
         }
 
-        public Scale3d(double x, double y, double z)
+        internal Scale3d(double x, double y, double z)
         {
             X = x;
             Y = y;
@@ -16,7 +16,7 @@ namespace Autodesk.AutoCAD.Geometry
         }
 
         public double X { get; private set; }
-        public double Y { get; private set; }
-        public double Z { get; private set; }
+        internal double Y { get; private set; }
+        internal double Z { get; private set; }
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for the CAD program's managed API: a vector in 3D space.
 using System;
-using System.Globalization;
 
 namespace Autodesk.AutoCAD.Geometry
 {
-    public struct Vector3d : IEquatable<Vector3d>
+    public struct Vector3d
     {
         private readonly double _dX;
         private readonly double _dY;
@@ -21,11 +20,11 @@ namespace Autodesk.AutoCAD.Geometry
         public static Vector3d YAxis { get { return new Vector3d(0, 1, 0); } }
         public static Vector3d ZAxis { get { return new Vector3d(0, 0, 1); } }
 
-        public double X { get { return _dX; } }
-        public double Y { get { return _dY; } }
-        public double Z { get { return _dZ; } }
+        internal double X { get { return _dX; } }
+        internal double Y { get { return _dY; } }
+        internal double Z { get { return _dZ; } }
 
-        public double Length
+        internal double Length
         {
             get { return Math.Sqrt(_dX * _dX + _dY * _dY + _dZ * _dZ); }
         }
@@ -49,7 +48,7 @@ namespace Autodesk.AutoCAD.Geometry
         /// <summary>
         /// The angle between the vectors, 0 to pi.
         /// </summary>
-        public double GetAngleTo(Vector3d vector)
+        internal double GetAngleTo(Vector3d vector)
         {
             return Math.Atan2(CrossProduct(vector).Length, DotProduct(vector));
         }
@@ -88,19 +87,9 @@ namespace Autodesk.AutoCAD.Geometry
             return new Vector3d(a._dX - b._dX, a._dY - b._dY, a._dZ - b._dZ);
         }
 
-        public static Vector3d operator -(Vector3d a)
-        {
-            return new Vector3d(-a._dX, -a._dY, -a._dZ);
-        }
-
         public static Vector3d operator *(Vector3d a, double d)
         {
             return new Vector3d(a._dX * d, a._dY * d, a._dZ * d);
-        }
-
-        public static Vector3d operator *(double d, Vector3d a)
-        {
-            return a * d;
         }
 
         public static Vector3d operator /(Vector3d a, double d)
@@ -108,37 +97,27 @@ namespace Autodesk.AutoCAD.Geometry
             return new Vector3d(a._dX / d, a._dY / d, a._dZ / d);
         }
 
+        /// <summary>
+        /// Equal within the global tolerance, as the CAD program compares vectors.
+        /// </summary>
         public static bool operator ==(Vector3d a, Vector3d b)
         {
-            return a.Equals(b);
+            return a.IsEqualTo(b);
         }
 
         public static bool operator !=(Vector3d a, Vector3d b)
         {
-            return !a.Equals(b);
-        }
-
-        /// <summary>
-        /// Equal within the global tolerance, as the CAD program compares vectors.
-        /// </summary>
-        public bool Equals(Vector3d other)
-        {
-            return IsEqualTo(other);
+            return !a.IsEqualTo(b);
         }
 
         public override bool Equals(object obj)
         {
-            return obj is Vector3d && Equals((Vector3d)obj);
+            return obj is Vector3d && IsEqualTo((Vector3d)obj);
         }
 
         public override int GetHashCode()
         {
             return 0;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", _dX, _dY, _dZ);
         }
     }
 }

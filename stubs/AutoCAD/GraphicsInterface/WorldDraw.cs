@@ -1,5 +1,5 @@
 // Stand-in for the CAD program's managed API: what a jig draws with. The stand-in shows no
-// graphics: the geometry keeps count of what is drawn and of the model transforms pushed.
+// graphics: the geometry keeps the model transforms pushed.
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
 
@@ -28,11 +28,8 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     {
         private readonly Stack<Matrix3d> _stkTransforms = new Stack<Matrix3d>();
 
-        internal int DrawnCount { get; private set; }
-
         public bool Draw(Drawable value)
         {
-            DrawnCount++;
             return true;
         }
 
@@ -64,16 +61,10 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     {
         public FontDescriptor(string typeFace, bool bold, bool italic, int characterSet, int pitchAndFamily)
         {
-            TypeFace = typeFace;
-            Bold = bold;
-            Italic = italic;
             CharacterSet = characterSet;
             PitchAndFamily = pitchAndFamily;
         }
 
-        internal string TypeFace { get; private set; }
-        internal bool Bold { get; private set; }
-        internal bool Italic { get; private set; }
         public int CharacterSet { get; private set; }
         public int PitchAndFamily { get; private set; }
     }
@@ -87,9 +78,6 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     {
         public VisualStyle(VisualStyleType type)
         {
-            Type = type;
         }
-
-        internal VisualStyleType Type { get; private set; }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the CAD program's managed API: the graphics system (views on devices, rendering
-// models). The CAD program's renderer is not rebuilt: a view keeps what is added to it and its
-// snapshot is a blank picture of the device's size and background.
+// models). The CAD program's renderer is not rebuilt: a view's snapshot is a blank picture of the
+// requested size in the device's background.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -39,11 +39,8 @@ namespace Autodesk.AutoCAD.GraphicsSystem
 {
     public class KernelDescriptor : Runtime.DisposableWrapper
     {
-        private readonly List<UniqueString> _lstRequirements = new List<UniqueString>();
-
         public void addRequirement(UniqueString capability)
         {
-            _lstRequirements.Add(capability);
         }
     }
 
@@ -97,11 +94,9 @@ namespace Autodesk.AutoCAD.GraphicsSystem
         }
 
         public Color BackgroundColor { get; set; }
-        internal Size Size { get; private set; }
 
         public void OnSize(Size size)
         {
-            Size = size;
         }
 
         public bool Add(View view)
@@ -124,21 +119,17 @@ namespace Autodesk.AutoCAD.GraphicsSystem
 
     public class View : Runtime.DisposableWrapper
     {
-        private readonly List<Drawable> _lstDrawables = new List<Drawable>();
-
         internal Device Device { get; set; }
 
         public VisualStyle VisualStyle { get; set; }
 
         public bool Add(Drawable drawable, Model model)
         {
-            _lstDrawables.Add(drawable);
             return true;
         }
 
         public void EraseAll()
         {
-            _lstDrawables.Clear();
         }
 
         public void SetView(Geometry.Point3d position, Geometry.Point3d target, Geometry.Vector3d upVector, double fieldWidth, double fieldHeight)

@@ -1,10 +1,9 @@
 // Stand-in for the CAD program's managed API: the exception the CAD program throws, with its
-// error status.
+// error status in its message.
 namespace Autodesk.AutoCAD.Runtime
 {
-    public enum ErrorStatus
+    internal enum ErrorStatus
     {
-        OK = 0,
         NotImplementedYet = 1,
         NotApplicable = 2,
         InvalidInput = 3,
@@ -24,17 +23,14 @@ namespace Autodesk.AutoCAD.Runtime
 
     public class Exception : System.Exception
     {
-        public Exception(ErrorStatus errorStatus)
+        internal Exception(ErrorStatus errorStatus)
             : this(errorStatus, errorStatus.ToString())
         {
         }
 
-        public Exception(ErrorStatus errorStatus, string message)
+        internal Exception(ErrorStatus errorStatus, string message)
             : base("e" + errorStatus + (message == errorStatus.ToString() ? "" : ": " + message))
         {
-            ErrorStatus = errorStatus;
         }
-
-        public ErrorStatus ErrorStatus { get; private set; }
     }
 }

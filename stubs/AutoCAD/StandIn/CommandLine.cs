@@ -33,7 +33,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>
         /// The next entry: queued text first, then a line of the input; null at the end of the input.
         /// </summary>
-        public static string ReadLine()
+        internal static string ReadLine()
         {
             if (_objQueued.Count > 0)
             {
@@ -46,7 +46,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>
         /// Shows a prompt and reads its answer, echoed as the CAD program echoes a typed answer.
         /// </summary>
-        public static string Prompt(string sMessage)
+        internal static string Prompt(string sMessage)
         {
             Console.Out.Write(sMessage);
             string sAnswer = ReadLine();

@@ -24,16 +24,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
         }
 
-        public IList<IExtensionApplication> Applications
-        {
-            get { return _lstApplications; }
-        }
-
-        public ICollection<string> Commands
-        {
-            get { return _dicCommands.Keys; }
-        }
-
         private Assembly OnAssemblyResolve(object sender, ResolveEventArgs args)
         {
             string sFileName = new AssemblyName(args.Name).Name + ".dll";
@@ -60,9 +50,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public void Load(Assembly objAssembly)
         {
-            Type[] arrCommandClasses = objAssembly.GetCustomAttributes<CommandClassAttribute>().Select(objAttribute => objAttribute.Type).ToArray();
-            // Without [CommandClass] the CAD program looks for commands in every type of the assembly.
-            foreach (Type objType in arrCommandClasses.Length > 0 ? arrCommandClasses : LoadableTypes(objAssembly))
+            foreach (Type objType in LoadableTypes(objAssembly))
             {
                 foreach (MethodInfo objMethod in objType.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
                 {
@@ -133,7 +121,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>
         /// Runs one command by its name, as typed on the command line.
         /// </summary>
-        public void Execute(string sCommand)
+        private void Execute(string sCommand)
         {
             // "_" asks for the command's global name and "." for the built-in one: both name it here.
             string sName = sCommand.TrimStart('_', '.', '-');

@@ -5,8 +5,8 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
 {
     /// <summary>
     /// One subproblem of the branch and bound: the simplex with the upper cuts made so far, the
-    /// lower bounds of the variables (RestricoesObjetivo), the solution of its relaxation and the
-    /// cut it branches on next (IndiceVariavel &lt;= CorteInferior or &gt;= CorteSuperior).
+    /// lower bounds of the variables (a missing entry is zero), the solution of its relaxation and
+    /// the cut it branches on next (the variable at or below the lower cut, or at or above the upper).
     /// </summary>
     public class ConteudoNodoBranchAndBound : IConteudoNodo
     {
@@ -23,40 +23,6 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
         private Double[] _arrResultados;
 
         #region Encapsuladores
-        public
-        PrimalSimplex Simplex
-        {
-            get { return _oSimplex; }
-        }
-
-        public
-        Int32 CorteSuperior
-        {
-            get { return _iCorteSuperior; }
-        }
-
-        public
-        Int32 CorteInferior
-        {
-            get { return _iCorteInferior; }
-        }
-
-        /// <summary>
-        /// Lower bound of each variable of the objective; a missing entry is zero.
-        /// </summary>
-        public
-        Int32[] RestricoesObjetivo
-        {
-            get { return _arrRestricoesObjetivo; }
-        }
-
-        public
-        Int32 IndiceVariavel
-        {
-            get { return _iIndiceVariavel; }
-            set { _iIndiceVariavel = value; }
-        }
-
         /// <summary>
         /// Objective value of the relaxation, an upper limit for every integer solution below it.
         /// </summary>
@@ -64,12 +30,6 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
         Double Valor
         {
             get { return _dValor; }
-        }
-
-        public
-        Double[] Resultados
-        {
-            get { return _arrResultados; }
         }
         #endregion
         #endregion
@@ -135,7 +95,7 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
         }
 
         /// <summary>
-        /// The subproblem with IndiceVariavel &lt;= CorteInferior, or null when it has no solution.
+        /// The subproblem with the variable at or below the lower cut, or null when it has no solution.
         /// </summary>
         public ConteudoNodoBranchAndBound ramoInferior()
         {
@@ -148,7 +108,7 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
         }
 
         /// <summary>
-        /// The subproblem with IndiceVariavel &gt;= CorteSuperior, or null when it has no solution.
+        /// The subproblem with the variable at or above the upper cut, or null when it has no solution.
         /// </summary>
         public ConteudoNodoBranchAndBound ramoSuperior()
         {

@@ -69,17 +69,6 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
             }
         }
 
-        public override string ToString()
-        {
-            // For example 2, -1 gives "2x0 + -1x1".
-            List<String> lstTermos = new List<String>();
-            for (Int32 i = 0; i < _lstElementos.Count; i++)
-            {
-                lstTermos.Add(_lstElementos[i] + "x" + i);
-            }
-            return String.Join(" + ", lstTermos);
-        }
-
         #endregion
     }
 }

@@ -31,5 +31,15 @@ namespace ZenleRix.Tests
                 OFCPribelioService.OnCreateSpecialPELRIMEXProject = null;
             }
         }
+
+        [Fact]
+        public void TypfixFromTheHostAsksTheContentLibraryForItsAuthors()
+        {
+            string sOutput = CadHost.Run("TYPFIX\n");
+
+            // The authors come from 003's cache, whose models hold WPF images, which Mono lacks.
+            Assert.Contains("Unhandled exception in TYPFIX", sOutput);
+            Assert.Contains("ServiceCache", sOutput);
+        }
     }
 }

@@ -7,23 +7,21 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
 using PelreNor.LiveUpdater.ClientAPI;
 using PelreNor.Utilities.Logger;
+using PELRIMEX.Common.Interface.DataSources;
 using PELRIMEX.Common.Interface.Factories;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.DAO.XmlDAO;
 using PELRIMEX.Core.Factories;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Interface.Model.FSR;
-using PELRIMEX.Interface.UI;
 using PELRIMEX.IO.File.Parser;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank;
-using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
 using PELRIMEX.MEP.Interface.Calculation.HydraulicPump;
 using PELRIMEX.MEP.Interface.Calculation.Rainwater;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
 using PELRIMEX.SysUpdate;
 using PELRIMEX.SysUpdate.Interface;
 using ZenleRix.FSR.Services;
-using ZenleRix.MEP.Hydraulic.Calculation;
 using ZenleRix.ScheduleBOM;
 
 [assembly: ExtensionApplication(typeof(DrateNoApp))]
@@ -36,13 +34,13 @@ using ZenleRix.ScheduleBOM;
 public class DrateNoApp : IExtensionApplication
 {
     /// <summary>
-    /// The update check's outcome as 018 reports it: the request status, or the error that ended it.
+    /// The update check's outcome as 018 reports it; an error that ends it is logged.
     /// </summary>
     internal static OFCUpdateRequestStatus? LiveUpdateResult;
-    internal static System.Exception LiveUpdateError;
 
     public void Initialize()
     {
+        AppDomain.CurrentDomain.UnhandledException += Module1.OnUnhandledException;
         // The licence state (011), as the native loader set it.
         DrateNoLicence.Check();
         // 022's licence flags: BOM and PES show the ad to free and trial users.
@@ -64,6 +62,7 @@ public class DrateNoApp : IExtensionApplication
         };
 
         InitializeContentLibrary();
+        InitializeModule();
         AssignHooks();
         try
         {
@@ -83,28 +82,60 @@ public class DrateNoApp : IExtensionApplication
         }
     }
 
-    public void Terminate()
+    public unsafe void Terminate()
     {
-        // What the module's unload did that has a managed side: the content palette keeps its place.
-        WindowController.SaveContentPalettePosition();
+        // The module's unload: its native half, the hydraulic tab and the content palette's place.
+        Module1.OnUnloadApp(null, null);
     }
 
     /// <summary>
-    /// The hooks by which the calculations (010) and the FSR parameters (023) reach the drawing (022).
+    /// What the module's native loader did at start: its init stages, the typical insertion, the
+    /// ribbon tabs of the product type, the editor reactor, the current project for the content
+    /// palette and the ads for free users.
+    /// </summary>
+    private static unsafe void InitializeModule()
+    {
+        Module1.InitializeStageA();
+        Module1.InitializeStageB();
+        Module1.StartupServices();
+        Module1.UpdateWorkspaceTabs();
+        Module1.EnableEditorReactor((OFCEditorReactor*)Module1.CreateEditorReactor());
+        CurrentProjectListener.GetProjectFromUI += Module1.GetCurrentProject;
+        AdService.CheckForAdsUpdates();
+    }
+
+    /// <summary>
+    /// The hooks by which the calculations (010), the schedules and the FSR parameters (023) reach the
+    /// drawing and the content library (022).
     /// </summary>
     private static void AssignHooks()
     {
-        OFCColdWaterTankService.OnPositionReport = delegate(OFCColdWaterTankCalc objCalculation, out bool ret)
-        {
-            ret = objCalculation != null && CalculationCADService.PositionReport(objCalculation);
-        };
-        OFCColdWaterTankService.OnCurrentDocName = CalculationCADService.GetDocumentName;
-        OFCHydraulicPumpService.OnCurrentDocName = CalculationCADService.GetDocumentName;
-        OFCRainwaterService.OnCurrentDocName = CalculationCADService.GetDocumentName;
-        OFCSewageDisposalService.OnCurrentDocName = CalculationCADService.GetDocumentName;
+        OFCColdWaterTankService.OnPositionReport = Module1.TryPositionReport;
+        OFCColdWaterTankService.OnCurrentDocName = Module1.ResolveDocumentName;
+        OFCHydraulicPumpService.OnCurrentDocName = Module1.ResolveDocumentName;
+        OFCRainwaterService.OnCurrentDocName = Module1.ResolveDocumentName;
+        OFCSewageDisposalService.OnCurrentDocName = Module1.ResolveDocumentName;
+        OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier = Module1.GetCatalogCode;
+        OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier = Module1.GetManufacturerCode;
+        OFCSchedulePELRIMEXServices.DoGetTypicalDescription = Module1.GetTypicalDescription;
         ParameterModel.OnGetAreaByLinkedObjects = FSRService.GetAreaByLinkedObjects;
         ParameterModel.OnGetDimensionByLinkedObjects = FSRService.GetDimensionByLinkedObjects;
         ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
+        try
+        {
+            AssignPreferencesHooks();
+        }
+        catch (FileNotFoundException objException)
+        {
+            // The preference tabs are WPF pages: where WPF is missing (Mono) they cannot load.
+            ServiceLogger.LogError(objException);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void AssignPreferencesHooks()
+    {
+        ZenleRix.Interface.PreferencesSaveTab.OnChangeSaveProxy = Module1.SetSaveProxyFlag;
     }
 
     /// <summary>
@@ -168,7 +199,8 @@ public class DrateNoApp : IExtensionApplication
         }
         catch (System.Exception excError)
         {
-            LiveUpdateError = excError;
+            ServiceLogger.LogMessage("*** ERROR checking for updates. See details below.");
+            ServiceLogger.LogError(excError);
         }
     }
 }

@@ -21,6 +21,17 @@ namespace Autodesk.AutoCAD.Runtime
         internal Type Type { get; private set; }
     }
 
+    /// <summary>
+    /// Names the class that holds an assembly's commands (the stand-in host looks in every class).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class CommandClassAttribute : Attribute
+    {
+        public CommandClassAttribute(Type type)
+        {
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class CommandMethodAttribute : Attribute
     {

@@ -20,6 +20,7 @@ using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
 using ZenleRix.Interface.Visib;
 using ZenleRix.MEP.Hydraulic.Calculation;
 using ZenleRix.ScheduleBOM.Model;
+using static AcNative;
 
 internal partial class Module1
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Windows;
+using static AcNative;
 
 internal partial class Module1
 {
@@ -308,7 +309,7 @@ internal partial class Module1
         // When etr() reports false, the panel is set up again with eas(), etv() and daj(). The
         // width 250 and the left dock have to match the value passed to etq() in
         // ShowElectricalPanel.
-        if (!etr(OFCStringManager.ToNativeString(MgdResourceManager.GetString("uiMEPElectricalTabName")), 250, SyraRelAutoCADInterface.SyraRelDefaultDock.Left))
+        if (!etr(OFCStringManager.ToNativeString(MgdResourceManager.GetString("uiMEPElectricalTabName")), 250, SyraRelAutoCADInterface.SyraRelDefaultDock.ESyraRelDctLeft))
         {
             eas();
             etv(OFCStringManager.ToNativeString(MgdResourceManager.GetString("uiMEPElectricalTabName")));

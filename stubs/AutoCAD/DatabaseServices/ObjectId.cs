@@ -60,7 +60,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
-        internal Database Database
+        public Database Database
         {
             get
             {

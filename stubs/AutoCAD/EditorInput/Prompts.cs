@@ -1,6 +1,7 @@
 // Stand-in for the CAD program's managed API: prompt options and results, keywords.
 using System;
 using System.Collections.Generic;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.EditorInput
@@ -156,6 +157,14 @@ namespace Autodesk.AutoCAD.EditorInput
 
     }
 
+    public class PromptEntityOptions : PromptOptions
+    {
+        public PromptEntityOptions(string messageAndKeywords, string globalKeywords)
+            : base(messageAndKeywords, globalKeywords)
+        {
+        }
+    }
+
     public abstract class PromptNumericalOptions : PromptOptions
     {
         protected PromptNumericalOptions(string message)
@@ -244,6 +253,23 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         public Point3d Value { get; private set; }
+    }
+
+    public class PromptEntityResult : PromptResult
+    {
+        internal PromptEntityResult(PromptStatus enStatus, string sStringResult, ObjectId idValue, Point3d ptPicked)
+            : base(enStatus, sStringResult)
+        {
+            ObjectId = idValue;
+            PickedPoint = ptPicked;
+        }
+
+        public ObjectId ObjectId { get; private set; }
+
+        /// <summary>
+        /// The point of the pick, in world coordinates.
+        /// </summary>
+        public Point3d PickedPoint { get; private set; }
     }
 
     public class PromptDoubleResult : PromptResult

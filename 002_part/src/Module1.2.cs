@@ -328,7 +328,7 @@ internal partial class Module1
         }
         else
         {
-		    var typable = ServiceTypical.GetLibraryTypical(sTypicalID, sLibraryGUID, sAuthorGUID);
+		    PELRIMEX.Core.Entities.ITypical typable = ServiceTypical.GetLibraryTypical(sTypicalID, sLibraryGUID, sAuthorGUID);
 		    if(typable != null)
 			    typableDesc = typable.Description;
 		    else
@@ -449,7 +449,7 @@ internal partial class Module1
 		bool* bFoundNone)
 	{
 		var sum = 0;
-		var states = Enum.GetValues(typeof(OFCScheduleProductFilterView));
+		var states = Enum.GetValues(typeof(BRAVAFENScheduleProductFilterView));
 		for(var i = 0; i < states.Length; ++i)
 		{
 			var state = states.GetValue(i);
@@ -457,10 +457,10 @@ internal partial class Module1
 			// fires if None is non-zero.
 			if(((int)state & iState) != 0)
 			{
-				var type = (OFCScheduleProductFilter)Enum.Parse(typeof(OFCScheduleProductFilter), state.ToString());
+				var type = (BRAVAFENScheduleProductFilter)Enum.Parse(typeof(BRAVAFENScheduleProductFilter), state.ToString());
 				sum += (int)type;
 
-				if((int)state == (int)OFCScheduleProductFilterView.None)
+				if((int)state == (int)BRAVAFENScheduleProductFilterView.None)
 				{
 					*bFoundNone = true;
 				}

@@ -238,7 +238,7 @@ internal partial class Module1
 
     internal static unsafe void CreateDefaultSchedule(SyraRelWrapperObject* wrapper)
     {
-        ZenleRix.ScheduleBOM.OFCScheduleCADServices.CreateDefaultSchedule();
+        ZenleRix.ScheduleBOM.BRAVAFENScheduleCADServices.CreateDefaultSchedule();
     }
 
     internal static unsafe bool IsThreadable(SyraRelWrapperObject* wrapper)

@@ -1,6 +1,9 @@
 // Stand-in for the CAD program's ribbon API: the ribbon, its tabs, panels and items. The stand-in
-// host shows no ribbon; what the add-in builds stays in memory.
+// host shows no ribbon; what the add-in builds stays in memory. An item's images are System.Drawing
+// images where the CAD program takes WPF image sources: WPF does not load under Mono.
 using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Windows.Input;
 
 namespace Autodesk.Windows
 {
@@ -21,6 +24,21 @@ namespace Autodesk.Windows
         public Collection<RibbonTab> Tabs
         {
             get { return _colTabs; }
+        }
+
+        /// <summary>
+        /// The first tab with the id, null when there is none.
+        /// </summary>
+        public RibbonTab FindTab(string id)
+        {
+            foreach (RibbonTab objTab in _colTabs)
+            {
+                if (objTab.Id == id)
+                {
+                    return objTab;
+                }
+            }
+            return null;
         }
     }
 
@@ -55,8 +73,19 @@ namespace Autodesk.Windows
         }
     }
 
+    public enum RibbonItemSize
+    {
+        Standard = 0,
+        Large = 1
+    }
+
     public class RibbonItem
     {
+        public string Text { get; set; }
+        public string Description { get; set; }
+        public Image Image { get; set; }
+        public Image LargeImage { get; set; }
+        public RibbonItemSize Size { get; set; }
     }
 
     public class RibbonRowPanel : RibbonItem
@@ -74,10 +103,11 @@ namespace Autodesk.Windows
     }
 
     /// <summary>
-    /// A ribbon button whose parameter is its command macro.
+    /// A ribbon button: a click runs its command handler with the button as the parameter.
     /// </summary>
     public class RibbonButton : RibbonItem
     {
+        public ICommand CommandHandler { get; set; }
         public object CommandParameter { get; set; }
     }
 }

@@ -96,7 +96,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>
         /// The current layer.
         /// </summary>
-        public ObjectId Clayer { get; internal set; }
+        public ObjectId Clayer { get; set; }
 
         /// <summary>
         /// The current text style.
@@ -231,7 +231,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         #region Files and copies
         /// <summary>
-        /// The stand-in holds drawings in memory only: it reads no DWG file.
+        /// The stand-in cannot read the DWG format: an existing file reads as an empty drawing (a blank
+        /// placeholder of the file's art, with the tables and spaces every drawing has).
         /// </summary>
         public void ReadDwgFile(string fileName, FileShare shareMode, bool allowCPConversion, string password)
         {
@@ -239,7 +240,42 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 throw new Runtime.Exception(ErrorStatus.FileNotFound, fileName);
             }
-            throw new Runtime.Exception(ErrorStatus.NotImplementedYet, "the CAD stand-in reads no DWG files");
+            if (!Table<BlockTable>(BlockTableId).Has(BlockTableRecord.ModelSpace))
+            {
+                BuildDefaultDrawing();
+            }
+            Filename = Path.GetFullPath(fileName);
+        }
+
+        /// <summary>
+        /// Makes the model space of the source drawing a block definition of this one under the name
+        /// (a definition of that name is defined again), with the layers, text styles, linetypes and
+        /// blocks its entities use.
+        /// </summary>
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        {
+            BlockTable objBlocks = Table<BlockTable>(BlockTableId);
+            BlockTableRecord objBlock;
+            if (objBlocks.Has(blockName))
+            {
+                objBlock = (BlockTableRecord)objBlocks[blockName].Target;
+                objBlock.ClearEntities();
+            }
+            else
+            {
+                objBlock = new BlockTableRecord { Name = blockName };
+                objBlocks.Add(objBlock);
+            }
+            Dictionary<ObjectId, ObjectId> dicMap = new Dictionary<ObjectId, ObjectId>();
+            foreach (ObjectId id in (BlockTableRecord)dataBase.CurrentSpaceId.Target)
+            {
+                Entity objSource = id.Target as Entity;
+                if (objSource != null && !objSource.IsErased)
+                {
+                    dicMap[id] = CopyEntity(objSource, objBlock, dicMap);
+                }
+            }
+            return objBlock.ObjectId;
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         LayerName = 8,
         Int16 = 70,
         Bool = 290,
+        BinaryChunk = 310,
         SoftPointerId = 330,
         HardPointerId = 340,
         ExtendedDataRegAppName = 1001,

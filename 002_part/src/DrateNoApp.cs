@@ -135,7 +135,7 @@ public class DrateNoApp : IExtensionApplication
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AssignPreferencesHooks()
     {
-        ZenleRix.Interface.PreferencesSaveTab.OnChangeSaveProxy = Module1.SetSaveProxyFlag;
+        ZenleRix.Interface.PreferenceSaveTab.OnChangeSaveProxy = Module1.SetSaveProxyFlag;
     }
 
     /// <summary>

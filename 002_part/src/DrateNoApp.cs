@@ -14,6 +14,7 @@ using PELRIMEX.Core.DAO.XmlDAO;
 using PELRIMEX.Core.Factories;
 using PELRIMEX.Core.Services;
 using PELRIMEX.Interface.Model.FSR;
+using PELRIMEX.Interface.UI;
 using PELRIMEX.IO.File.Parser;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank;
 using PELRIMEX.MEP.Interface.Calculation.HydraulicPump;
@@ -90,17 +91,19 @@ public class DrateNoApp : IExtensionApplication
 
     /// <summary>
     /// What the module's native loader did at start: its init stages, the typical insertion, the
-    /// ribbon tabs of the product type, the editor reactor, the current project for the content
-    /// palette and the ads for free users.
+    /// ribbon tabs of the product type, the editor reactor, the current project and the insert
+    /// request of the content palette, and the ads for free users.
     /// </summary>
     private static unsafe void InitializeModule()
     {
         Module1.InitializeStageA();
         Module1.InitializeStageB();
         Module1.StartupServices();
-        Module1.UpdateWorkspaceTabs();
+        Module1.CreateRibbonTabs();
+        Module1.EnsureRibbonTabs();
         Module1.EnableEditorReactor((OFCEditorReactor*)Module1.CreateEditorReactor());
         CurrentProjectListener.GetProjectFromUI += Module1.GetCurrentProject;
+        WindowController.OnInsertRequested += Module1.cho;
         AdService.CheckForAdsUpdates();
     }
 
@@ -125,7 +128,7 @@ public class DrateNoApp : IExtensionApplication
         {
             AssignPreferencesHooks();
         }
-        catch (FileNotFoundException objException)
+        catch (MissingFieldException objException)
         {
             // The preference tabs are WPF pages: where WPF is missing (Mono) they cannot load.
             ServiceLogger.LogError(objException);
@@ -135,7 +138,8 @@ public class DrateNoApp : IExtensionApplication
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AssignPreferencesHooks()
     {
-        ZenleRix.Interface.PreferenceSaveTab.OnChangeSaveProxy = Module1.SetSaveProxyFlag;
+        // Created here, not cached with the start's other hooks, whose cache could not load without WPF.
+        ZenleRix.Interface.PreferenceSaveTab.OnChangeSaveProxy = new ZenleRix.Interface.PreferenceSaveTab.ChangeSaveProxy(Module1.SetSaveProxyFlag);
     }
 
     /// <summary>

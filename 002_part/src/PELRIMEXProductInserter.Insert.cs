@@ -38,7 +38,7 @@ partial class PELRIMEXProductInserter
     /// </summary>
     unsafe public void InsertProduct()
     {
-        AModelProductGraphic objSelectedInsertableProduct = ShowFullInsert(new IntPtr(Module1.adsw_acadMainWnd()));
+        AModelProductGraphic objSelectedInsertableProduct = ShowFullInsert(new IntPtr(AcNative.adsw_acadMainWnd()));
         if (objSelectedInsertableProduct != null)
         {
             DoInsertSelectedProduct(objSelectedInsertableProduct);

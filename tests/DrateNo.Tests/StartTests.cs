@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.Windows;
+using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.Services;
 using PELRIMEX.SysUpdate.Interface;
 using Xunit;
+using ZenleRix.ScheduleBOM;
 
 namespace DrateNo.Tests
 {
@@ -45,12 +50,102 @@ namespace DrateNo.Tests
         }
 
         /// <summary>
+        /// The module's commands open the MEP windows through 010's dialog controller (WPF: under Mono
+        /// the window itself cannot load, so the command stops there).
+        /// </summary>
+        [Fact]
+        public void MepWindowCommandsReachTheDialogController()
+        {
+            string sOutput = RunHost("SHOWHYDRAULICPUMPWINDOW\nSHOWSEWAGEDISPOSALWINDOW\n");
+
+            Assert.Contains("MEPDialogController.RunMEPHydraulicPumpWindow", sOutput);
+            Assert.Contains("MEPDialogController.RunMEPSewageDisposalWindow", sOutput);
+        }
+
+        private static List<string> Macros(string sTabId)
+        {
+            RibbonTab objTab = ComponentManager.Ribbon.Tabs.Last(objFound => objFound.Id == sTabId);
+            IEnumerable<RibbonItem> colItems = objTab.Panels.SelectMany(objPanel => objPanel.Source.Items);
+            colItems = colItems.SelectMany(objItem => objItem is RibbonRowPanel ? ((RibbonRowPanel)objItem).Items : (IEnumerable<RibbonItem>)new[] { objItem });
+            return colItems.OfType<RibbonButton>().Select(objButton => objButton.CommandParameter.ToString().Trim()).ToList();
+        }
+
+        /// <summary>
+        /// The start builds the ribbon of the product type: the mechanical product (the default) gets
+        /// the parametric tab, the architectural one the AEC tab; each button sends its macro.
+        /// </summary>
+        [Fact]
+        public void StartBuildsTheRibbonOfTheProductType()
+        {
+            Host objHost = LoadAddIn();
+            try
+            {
+                Assert.Equal(new[] { "PANEL", "EPANEL", "AUD", "EAUD", "FLOOR", "EFLOOR", "STORAGE", "ESTORAGE", "PSTORAGE" }, Macros("_PELRENORPARAMETRIC_"));
+                Module1.ceq = 1;
+                Module1.ResetRibbon();
+                Assert.Equal(new[] { "SITE", "FSR" }, Macros("_PELRENORAEC_"));
+            }
+            finally
+            {
+                Module1.ceq = 3;
+                objHost.Terminate();
+            }
+        }
+
+        /// <summary>
+        /// The start points the schedules' hooks at the module: the exporters ask it for the catalog,
+        /// manufacturer and typical description (a typical with no number has no description).
+        /// </summary>
+        [Fact]
+        public void StartAssignsTheSchedulesHooksToTheModule()
+        {
+            LoadAddIn().Terminate();
+            string sDescription;
+
+            OFCSchedulePELRIMEXServices.DoGetTypicalDescription(null, "A1", "L1", out sDescription);
+
+            Assert.Equal("", sDescription);
+            Assert.Equal(typeof(Module1), OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier.Method.DeclaringType);
+            Assert.Equal(typeof(Module1), OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier.Method.DeclaringType);
+        }
+
+        /// <summary>
+        /// An unhandled exception is written to the content library's log, whether or not it ends the
+        /// program.
+        /// </summary>
+        [Fact]
+        public void UnhandledExceptionIsLogged()
+        {
+            string sMarker = Guid.NewGuid().ToString();
+
+            Module1.OnUnhandledException(null, new UnhandledExceptionEventArgs(new InvalidOperationException(sMarker), true));
+
+            string sLog = File.ReadAllText(Path.Combine(ServiceMain.GetDefaultRoamingPath(), "PELRIMEX.Common.Interface.log"));
+            Assert.Contains("The system WILL SHUT DOWN", sLog);
+            Assert.Contains(sMarker, sLog);
+        }
+
+        /// <summary>
         /// The start runs the licence check with the serial number the installer left: the request code
         /// cannot be made from the redacted position lists, so the add-in starts free; the content
         /// library's services are up, and with no update service set no update check runs.
         /// </summary>
         [Fact]
         public void StartSetsTheLicenceStateFromTheLicenceCheck()
+        {
+            LoadAddIn().Terminate();
+
+            Assert.Equal(PELRIMEXActivatorResult.ErrorResult, DrateNoLicence.Result);
+            Assert.True(DrateNoLicence.IsFree);
+            Assert.NotNull(ServiceManager.Current.LocationServices);
+            Assert.Null(DrateNoApp.LiveUpdateResult);
+        }
+
+        /// <summary>
+        /// Loads the add-in in this process with the serial number the installer left, so that the
+        /// licence check ends without waiting in its activation wizard.
+        /// </summary>
+        private static Host LoadAddIn()
         {
             string sProductFolder = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor\\Products"),
                 DrateNoLicence.MainProductSeed.ToString());
@@ -60,12 +155,7 @@ namespace DrateNo.Tests
             {
                 Host objHost = new Host();
                 objHost.Load(typeof(DrateNoApp).Assembly);
-                objHost.Terminate();
-
-                Assert.Equal(PELRIMEXActivatorResult.ErrorResult, DrateNoLicence.Result);
-                Assert.True(DrateNoLicence.IsFree);
-                Assert.NotNull(ServiceManager.Current.LocationServices);
-                Assert.Null(DrateNoApp.LiveUpdateResult);
+                return objHost;
             }
             finally
             {

@@ -92,8 +92,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
             {
                 try
                 {
-                    // Setting the type up (as a cast check does) loads the types of its fields.
+                    // Setting the type up (as a cast check does) loads the types of its fields, and
+                    // listing its methods loads their signatures.
                     typeof(IExtensionApplication).IsAssignableFrom(objType);
+                    objType.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
                     lstTypes.Add(objType);
                 }
                 catch (System.Exception objException) when (objException is TypeLoadException || objException is FileNotFoundException)

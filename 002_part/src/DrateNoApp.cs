@@ -23,6 +23,7 @@ using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
 using PELRIMEX.SysUpdate;
 using PELRIMEX.SysUpdate.Interface;
 using ZenleRix.FSR.Services;
+using ZenleRix.MEP.Electrical;
 using ZenleRix.ScheduleBOM;
 
 [assembly: ExtensionApplication(typeof(DrateNoApp))]
@@ -124,6 +125,27 @@ public class DrateNoApp : IExtensionApplication
         ParameterModel.OnGetAreaByLinkedObjects = FSRService.GetAreaByLinkedObjects;
         ParameterModel.OnGetDimensionByLinkedObjects = FSRService.GetDimensionByLinkedObjects;
         ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
+        // 022's electrical panels: the kits' power from the drawing, the rest from the MEP engine.
+        OFCElectricalCADServices.OnRetrieveComponents = Module1.RetrieveComponents;
+        OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex = Module1.TotalApparentPowerCircuitByPelrimex;
+        OFCElectricalCADServices.OnTotalPowerAllKits = Module1.TotalPowerAllKits;
+        OFCElectricalCADServices.DoAddCircuit = SyraRelMEPElectricalSystem.AddCircuit;
+        OFCElectricalCADServices.DoMoveCircuit = SyraRelMEPElectricalSystem.MoveCircuit;
+        OFCElectricalCADServices.DoUnmanagedUpdateCircuit = SyraRelMEPElectricalSystem.UpdateUnmanagedCircuit;
+        OFCElectricalCADServices.DoDeleteCircuit = SyraRelMEPElectricalSystem.DeleteCircuit;
+        OFCElectricalCADServices.OnUpdatePanels = SyraRelMEPElectricalSystem.UpdatePanels;
+        OFCElectricalCADServices.OnUpdateUpdateGraphicsModifiedEnts = SyraRelMEPElectricalSystem.UpdateGraphicsModifiedEnts;
+        OFCElectricalCADServices.OnRemoveReferenceCircuitItems = SyraRelMEPElectricalSystem.RemoveReferenceCircuitItems;
+        OFCElectricalCADServices.OnRemoveExistOldReferencesCircuitSelection = SyraRelMEPElectricalSystem.RemoveExistOldReferencesCircuitSelection;
+        OFCElectricalCADServices.OnCircuitPanelIdToManagedPanel = SyraRelMEPElectricalSystem.CircuitPanelIdToManagedPanel;
+        OFCElectricalCADServices.DoSaveDistributionSystem = SyraRelMEPElectricalSystem.SaveDistributionSystem;
+        OFCElectricalCADServices.OnAddReferencesKits = SyraRelMEPElectricalSystem.AddReferencesKits;
+        OFCElectricalCADServices.OnFindGroupedCircuits = SyraRelMEPElectricalSystem.FindGroupedCircuits;
+        OFCElectricalCADServices.OnTotalPowerByCircuitType = SyraRelMEPElectricalSystem.TotalPowerByCircuitType;
+        OFCElectricalCADServices.GetDistributionSystem = SyraRelMEPElectricalSystem.GetDistributionSystem;
+        OFCElectricalCADServices.OnRemoveExistReferencesByCircuit = SyraRelMEPElectricalSystem.RemoveExistReferencesByCircuit;
+        OFCElectricalCADServices.DoGetNominalDiameter = SyraRelMEPElectricalSystem.GetNominalDiameter;
+        OFCElectricalCADServices.DoGetCircuitPanel = SyraRelMEPElectricalSystem.GetCircuitPanel;
         try
         {
             AssignPreferencesHooks();

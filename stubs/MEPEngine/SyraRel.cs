@@ -26,7 +26,7 @@ public static class SyraRelMEPSystem
     }
 }
 
-public static class SyraRelMEPElectricalSystem
+public static partial class SyraRelMEPElectricalSystem
 {
     /// <summary>
     /// Each value is the number 006's CategoryEnum gives the category, as Module1's Contains*

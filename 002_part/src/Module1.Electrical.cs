@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using PELRIMEX.IO.File.Data;
+using PELRIMEX.IO.File.Parser;
+using ZenleRix.MEP.Electrical.Model;
+
+/// <summary>
+/// The electrical hooks that follow from the drawing: a kit placed in it carries its product (as the
+/// insertion keeps it), whose apparent power (VA) and power factor 006's kit windows write as the
+/// properties KIT_POTENCY_DISPLAY and KIT_POTENCY_FACTOR.
+/// </summary>
+internal partial class Module1
+{
+    #region Electrical kits
+    /// <summary>
+    /// The kit's component: its product, with its description and apparent power, on the circuit
+    /// asked for; false when the entity carries no product.
+    /// </summary>
+    internal static void RetrieveComponents(ObjectId idKit, ref IList<OFCElectricalComponent> lstComponents, out bool bRet, ObjectId idCircuit)
+    {
+        using (Transaction objTransaction = idKit.Database.TransactionManager.StartTransaction())
+        {
+            PELRIMEXProduct objProduct = ReadKitProduct(objTransaction, idKit);
+            bRet = objProduct != null;
+            if (bRet)
+            {
+                lstComponents.Add(new OFCElectricalComponent(objProduct.Description, idKit, string.Empty, GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0), idCircuit));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The apparent and active power of the kits the circuit lists.
+    /// </summary>
+    internal static void TotalApparentPowerCircuitByPelrimex(OFCElectricalPanelCircuit pCircuit, ref double dTotalApparentPower, ref double dTotalPower)
+    {
+        using (Transaction objTransaction = Application.DocumentManager.MdiActiveDocument.TransactionManager.StartTransaction())
+        {
+            foreach (PELRIMEXProduct objProduct in pCircuit.Entities.Cast<ObjectId>().Select(idKit => ReadKitProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
+            {
+                dTotalApparentPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0);
+                dTotalPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The active power of every kit in the active drawing's model space.
+    /// </summary>
+    internal static void TotalPowerAllKits(out double dTotalPower)
+    {
+        dTotalPower = 0;
+        Database objDatabase = Application.DocumentManager.MdiActiveDocument.Database;
+        using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
+        {
+            BlockTable objBlocks = (BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead);
+            BlockTableRecord objModelSpace = (BlockTableRecord)objTransaction.GetObject(objBlocks[BlockTableRecord.ModelSpace], OpenMode.ForRead);
+            foreach (PELRIMEXProduct objProduct in objModelSpace.Cast<ObjectId>().Select(idKit => ReadKitProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
+            {
+                dTotalPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The product the entity carries; null when it carries none.
+    /// </summary>
+    private static PELRIMEXProduct ReadKitProduct(Transaction objTransaction, ObjectId idKit)
+    {
+        DBObject objKit = objTransaction.GetObject(idKit, OpenMode.ForRead);
+        if (objKit.ExtensionDictionary.IsNull)
+        {
+            return null;
+        }
+        DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objKit.ExtensionDictionary, OpenMode.ForRead);
+        if (!objExtension.Contains(PELRIMEXProductInserter.CONST_S_PRODUCT_RECORD))
+        {
+            return null;
+        }
+        Xrecord objRecord = (Xrecord)objTransaction.GetObject(objExtension.GetAt(PELRIMEXProductInserter.CONST_S_PRODUCT_RECORD), OpenMode.ForRead);
+        byte[] arrProject = objRecord.Data.AsArray().SelectMany(objValue => (byte[])objValue.Value).ToArray();
+        return PELRIMEXParser.Read(new MemoryStream(arrProject)).GetProducts()[0];
+    }
+
+    /// <summary>
+    /// The number a kit property holds, read as 006 writes it; the default when it holds none.
+    /// </summary>
+    private static double GetKitValue(PELRIMEXProduct objProduct, string sProperty, double dDefault)
+    {
+        PELRIMEXProductProperty objProperty = objProduct.GetProperty(sProperty);
+        double dValue;
+        return objProperty != null && double.TryParse(objProperty.Value, out dValue) ? dValue : dDefault;
+    }
+    #endregion
+}

@@ -108,13 +108,17 @@ public class DrateNoApp : IExtensionApplication
     }
 
     /// <summary>
-    /// The hooks by which the calculations (010), the schedules and the FSR parameters (023) reach the
-    /// drawing and the content library (022).
+    /// The hooks by which the calculations and the MEP report (010), the schedules, the visibilities and
+    /// the FSR parameters (023) reach the drawing and the content library (022).
     /// </summary>
     private static void AssignHooks()
     {
         OFCColdWaterTankService.OnPositionReport = Module1.TryPositionReport;
         OFCColdWaterTankService.OnCurrentDocName = Module1.ResolveDocumentName;
+        OFCColdWaterTankService.OnDisablePosition = Module1.DisablePositionReport;
+        PELRIMEX.MEP.Interface.ReportService.DoZoomBoundingBox = Module1.ZoomBoundingBox;
+        ZenleRix.Interface.Visib.OFCVisibCADServices.onCheckComponents += Module1.HasVisibComponent;
+        ZenleRix.Interface.Visib.ViewModel.VisibMainViewModel.onRemoveVisibOverride += Module1.ConfirmVisibRemoval;
         OFCHydraulicPumpService.OnCurrentDocName = Module1.ResolveDocumentName;
         OFCRainwaterService.OnCurrentDocName = Module1.ResolveDocumentName;
         OFCSewageDisposalService.OnCurrentDocName = Module1.ResolveDocumentName;
@@ -127,10 +131,12 @@ public class DrateNoApp : IExtensionApplication
         try
         {
             AssignPreferencesHooks();
+            AssignVisibWindowHooks();
         }
         catch (MissingFieldException objException)
         {
-            // The preference tabs are WPF pages: where WPF is missing (Mono) they cannot load.
+            // The preference tabs and the visibility window are WPF: where WPF is missing (Mono) they
+            // cannot load.
             ServiceLogger.LogError(objException);
         }
     }
@@ -140,6 +146,12 @@ public class DrateNoApp : IExtensionApplication
     {
         // Created here, not cached with the start's other hooks, whose cache could not load without WPF.
         ZenleRix.Interface.PreferenceSaveTab.OnChangeSaveProxy = new ZenleRix.Interface.PreferenceSaveTab.ChangeSaveProxy(Module1.SetSaveProxyFlag);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void AssignVisibWindowHooks()
+    {
+        ZenleRix.Interface.Visib.VisibMainWindow.OnCurrentClicked += new ZenleRix.Interface.Visib.VisibMainWindow.SelectOverride(Module1.SelectVisibOverride);
     }
 
     /// <summary>

@@ -145,7 +145,7 @@ namespace DrateNo.Tests
         /// Loads the add-in in this process with the serial number the installer left, so that the
         /// licence check ends without waiting in its activation wizard.
         /// </summary>
-        private static Host LoadAddIn()
+        internal static Host LoadAddIn()
         {
             string sProductFolder = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor\\Products"),
                 DrateNoLicence.MainProductSeed.ToString());

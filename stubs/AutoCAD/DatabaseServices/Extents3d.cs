@@ -21,7 +21,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             MaxPoint = new Point3d(Math.Max(MaxPoint.X, point.X), Math.Max(MaxPoint.Y, point.Y), Math.Max(MaxPoint.Z, point.Z));
         }
 
-        internal void AddExtents(Extents3d source)
+        public void AddExtents(Extents3d source)
         {
             AddPoint(source.MinPoint);
             AddPoint(source.MaxPoint);

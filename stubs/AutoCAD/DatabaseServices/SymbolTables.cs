@@ -1,6 +1,6 @@
 // Stand-in for the CAD program's managed API: the symbol tables of a drawing (blocks, layers, text
-// styles, linetypes, registered applications, viewports) and their records. Names are compared
-// without regard to case; erased records are left out.
+// styles, linetypes, registered applications, viewports) and their records, and a view. Names are
+// compared without regard to case; erased records are left out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -244,5 +244,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     internal class ViewportTableRecord : SymbolTableRecord
     {
+    }
+
+    /// <summary>
+    /// A view: the center of the window (plan x and y), its height and width in drawing units.
+    /// </summary>
+    public class ViewTableRecord : SymbolTableRecord
+    {
+        public Geometry.Point2d CenterPoint { get; set; }
+        public double Height { get; set; }
+        public double Width { get; set; }
     }
 }

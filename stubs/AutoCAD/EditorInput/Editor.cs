@@ -7,6 +7,7 @@
 // - objects as their handles (hexadecimal, separated by spaces or commas) or ALL, one or more
 //   lines, ended by an empty line (keywords may be typed between them);
 // - the end of the input cancels.
+// The view of the document's window is kept as its center, height and width (plan view).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +21,7 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly Document _objDocument;
         private bool _bForcedPick;
+        private ViewTableRecord _objView = new ViewTableRecord();
 
         internal Editor(Document objDocument)
         {
@@ -44,6 +46,18 @@ namespace Autodesk.AutoCAD.EditorInput
             Console.Out.Write(parameter.Length == 0 ? message : string.Format(message, parameter));
             Console.Out.Flush();
         }
+
+        #region View
+        public ViewTableRecord GetCurrentView()
+        {
+            return new ViewTableRecord { CenterPoint = _objView.CenterPoint, Height = _objView.Height, Width = _objView.Width };
+        }
+
+        public void SetCurrentView(ViewTableRecord value)
+        {
+            _objView = new ViewTableRecord { CenterPoint = value.CenterPoint, Height = value.Height, Width = value.Width };
+        }
+        #endregion
 
         #region Points
         /// <summary>

@@ -8,14 +8,14 @@ namespace Autodesk.AutoCAD.Geometry
         private readonly double _dX;
         private readonly double _dY;
 
-        internal Point2d(double x, double y)
+        public Point2d(double x, double y)
         {
             _dX = x;
             _dY = y;
         }
 
-        internal double X { get { return _dX; } }
-        internal double Y { get { return _dY; } }
+        public double X { get { return _dX; } }
+        public double Y { get { return _dY; } }
 
         public override string ToString()
         {

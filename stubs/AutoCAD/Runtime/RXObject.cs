@@ -19,12 +19,14 @@ namespace Autodesk.AutoCAD.Runtime
         private static readonly Dictionary<Type, RXClass> _dicByType = new Dictionary<Type, RXClass>();
         private static readonly Dictionary _objClassDictionary = new Dictionary();
 
-        private RXClass(string sDxfName, RXClass objParent)
+        private RXClass(string sName, string sDxfName, RXClass objParent)
         {
+            Name = sName;
             DxfName = sDxfName;
             MyParent = objParent;
         }
 
+        public string Name { get; private set; }
         public string DxfName { get; private set; }
         internal RXClass MyParent { get; private set; }
 
@@ -52,7 +54,7 @@ namespace Autodesk.AutoCAD.Runtime
         {
             lock (_dicByType)
             {
-                RXClass objClass = new RXClass(sDxfName, objType.BaseType == null ? null : Of(objType.BaseType));
+                RXClass objClass = new RXClass(sName, sDxfName, objType.BaseType == null ? null : Of(objType.BaseType));
                 _dicByType[objType] = objClass;
                 _objClassDictionary.Add(sName, objClass);
             }

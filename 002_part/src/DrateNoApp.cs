@@ -75,6 +75,10 @@ public class DrateNoApp : IExtensionApplication
             // it cannot load.
             ServiceLogger.LogError(objException);
         }
+        catch (MissingFieldException objException)
+        {
+            ServiceLogger.LogError(objException);
+        }
 
         // The program's own update check (018), behind the licence state: not when the user cancelled it.
         if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
@@ -121,6 +125,15 @@ public class DrateNoApp : IExtensionApplication
         OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier = Module1.GetCatalogCode;
         OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier = Module1.GetManufacturerCode;
         OFCSchedulePELRIMEXServices.DoGetTypicalDescription = Module1.GetTypicalDescription;
+        // The schedules and the special products read the drawing's products back (022).
+        BRAVAFENScheduleCADServices.OnSearchItems = Module1.SearchScheduleItems;
+        BRAVAFENScheduleCADServices.DoFieldsFromCategory = Module1.GetScheduleFields;
+        BRAVAFENScheduleCADServices.GetDirReport = Module1.GetReportsFolder;
+        BRAVAFENScheduleCADServices.GetGroupName = Module1.GetProductGroupName;
+        BRAVAFENScheduleCADServices.OnReadEntitiesAssocArray = Module1.ReadProductEntities;
+        BRAVAFENScheduleCADServices.OnCreatePELRIMEXProject = Module1.CreateProductsProject;
+        ZenleRix.Pribelio.OFCPribelioService.OnCreateSpecialPELRIMEXProject = Module1.CreateSpecialProductsProject;
+        ZenleRix.Pribelio.OFCPribelioService.OnApplyChangesInSpecialItems = Module1.ApplySpecialProductsChanges;
         ParameterModel.OnGetAreaByLinkedObjects = FSRService.GetAreaByLinkedObjects;
         ParameterModel.OnGetDimensionByLinkedObjects = FSRService.GetDimensionByLinkedObjects;
         ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
@@ -143,11 +156,13 @@ public class DrateNoApp : IExtensionApplication
     }
 
     /// <summary>
-    /// The auditorium commands (AUD, EAUD) run in full only with an activated licence.
+    /// The auditorium commands (AUD, EAUD) run in full only with an activated licence; their chairs
+    /// are placed as products are inserted.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void InitializeAuditorium()
     {
+        ZenleRix.Auditorium.Controler.BRAVAFENAudService.OnRumInsertion = new ZenleRix.Auditorium.Controler.BRAVAFENAudService.RumInsertion(Module1.InsertAuditoriumBlock);
         ZenleRix.Auditorium.Controler.BRAVAFENAudService.Initialize(!DrateNoLicence.IsFree);
     }
 

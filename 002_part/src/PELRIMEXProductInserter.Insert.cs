@@ -123,25 +123,55 @@ partial class PELRIMEXProductInserter
 
             objProduct.SetHandle(idBlockReference.Handle.ToString());
             objProduct.Transform = matTransform.ToArray();
-            PELRIMEXProject objProject = new PELRIMEXProject();
-            objProject.Name = objProduct.Id;
-            objProject.AddProduct(objProduct);
-            byte[] arrProject = PELRIMEXParser.ToByteArray(objProject);
-            ResultBuffer objData = new ResultBuffer();
-            for (int i = 0; i < arrProject.Length; i += CONST_I_CHUNK_SIZE)
-            {
-                objData.Add(new TypedValue((int)DxfCode.BinaryChunk, arrProject.Skip(i).Take(CONST_I_CHUNK_SIZE).ToArray()));
-            }
-            objBlockReference.CreateExtensionDictionary();
-            DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objBlockReference.ExtensionDictionary, OpenMode.ForWrite);
-            Xrecord objRecord = new Xrecord();
-            objRecord.Data = objData;
-            objExtension.SetAt(CONST_S_PRODUCT_RECORD, objRecord);
-            objTransaction.AddNewlyCreatedDBObject(objRecord, true);
+            WriteProduct(objTransaction, objBlockReference, objProduct);
 
             objTransaction.Commit();
             return idBlockReference;
         }
+    }
+
+    /// <summary>
+    /// Keeps the product with the entity (open for write), replacing the one it kept.
+    /// </summary>
+    internal static void WriteProduct(Transaction objTransaction, DBObject objEntity, PELRIMEXProduct objProduct)
+    {
+        PELRIMEXProject objProject = new PELRIMEXProject();
+        objProject.Name = objProduct.Id;
+        objProject.AddProduct(objProduct);
+        byte[] arrProject = PELRIMEXParser.ToByteArray(objProject);
+        ResultBuffer objData = new ResultBuffer();
+        for (int i = 0; i < arrProject.Length; i += CONST_I_CHUNK_SIZE)
+        {
+            objData.Add(new TypedValue((int)DxfCode.BinaryChunk, arrProject.Skip(i).Take(CONST_I_CHUNK_SIZE).ToArray()));
+        }
+        objEntity.CreateExtensionDictionary();
+        DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objEntity.ExtensionDictionary, OpenMode.ForWrite);
+        Xrecord objRecord = new Xrecord();
+        objRecord.Data = objData;
+        objExtension.SetAt(CONST_S_PRODUCT_RECORD, objRecord);
+        objTransaction.AddNewlyCreatedDBObject(objRecord, true);
+    }
+
+    /// <summary>
+    /// The product the entity keeps, its handle the entity's; null when it keeps none (or is erased).
+    /// </summary>
+    internal static PELRIMEXProduct ReadProduct(Transaction objTransaction, ObjectId idEntity)
+    {
+        DBObject objEntity = objTransaction.GetObject(idEntity, OpenMode.ForRead, true);
+        if (objEntity.IsErased || objEntity.ExtensionDictionary.IsNull)
+        {
+            return null;
+        }
+        DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objEntity.ExtensionDictionary, OpenMode.ForRead);
+        if (!objExtension.Contains(CONST_S_PRODUCT_RECORD))
+        {
+            return null;
+        }
+        Xrecord objRecord = (Xrecord)objTransaction.GetObject(objExtension.GetAt(CONST_S_PRODUCT_RECORD), OpenMode.ForRead);
+        byte[] arrProject = objRecord.Data.AsArray().SelectMany(objValue => (byte[])objValue.Value).ToArray();
+        PELRIMEXProduct objProduct = PELRIMEXParser.Read(new MemoryStream(arrProject)).GetProducts()[0];
+        objProduct.SetHandle(idEntity.Handle.ToString());
+        return objProduct;
     }
     #endregion
 

@@ -238,14 +238,6 @@ unsafe partial class Module1
     internal static void fillAisReport(std.NativeValidationList* pList)
     {
     }
-
-    /// <summary>
-    /// The current drawing's project: an empty one.
-    /// </summary>
-    internal static PELRIMEX.IO.File.Data.PELRIMEXProject dqf()
-    {
-        return new PELRIMEX.IO.File.Data.PELRIMEXProject();
-    }
     #endregion
 
     #region Commands

@@ -120,7 +120,13 @@ namespace DrateNo.Tests
 
             Module1.OnUnhandledException(null, new UnhandledExceptionEventArgs(new InvalidOperationException(sMarker), true));
 
-            string sLog = File.ReadAllText(Path.Combine(ServiceMain.GetDefaultRoamingPath(), "PELRIMEX.Common.Interface.log"));
+            // Read as the logger's own reader does, sharing the file with the writes still running (each on a
+            // thread of its own, which a file held unshared would end with an unhandled exception).
+            string sLog;
+            using (StreamReader objReader = new StreamReader(((PelreNor.Utilities.Logger.BRAVAFENTextFileLogger)ServiceLogger.Logger).GetLogFile()))
+            {
+                sLog = objReader.ReadToEnd();
+            }
             Assert.Contains("The system WILL SHUT DOWN", sLog);
             Assert.Contains(sMarker, sLog);
         }
@@ -145,7 +151,7 @@ namespace DrateNo.Tests
         /// Loads the add-in in this process with the serial number the installer left, so that the
         /// licence check ends without waiting in its activation wizard.
         /// </summary>
-        private static Host LoadAddIn()
+        internal static Host LoadAddIn()
         {
             string sProductFolder = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PelreNor\\Products"),
                 DrateNoLicence.MainProductSeed.ToString());

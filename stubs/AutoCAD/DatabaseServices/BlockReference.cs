@@ -25,7 +25,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Scale3d ScaleFactors { get; set; }
         internal Vector3d Normal { get; private set; }
 
-        internal ObjectId BlockTableRecord
+        public ObjectId BlockTableRecord
         {
             get { return _idBlockTableRecord; }
         }

@@ -121,7 +121,13 @@ namespace DrateNo.Tests
 
             Module1.OnUnhandledException(null, new UnhandledExceptionEventArgs(new InvalidOperationException(sMarker), true));
 
-            string sLog = File.ReadAllText(Path.Combine(ServiceMain.GetDefaultRoamingPath(), "PELRIMEX.Common.Interface.log"));
+            // Read as the logger's own reader does, sharing the file with the writes still running (each on a
+            // thread of its own, which a file held unshared would end with an unhandled exception).
+            string sLog;
+            using (StreamReader objReader = new StreamReader(((PelreNor.Utilities.Logger.BRAVAFENTextFileLogger)ServiceLogger.Logger).GetLogFile()))
+            {
+                sLog = objReader.ReadToEnd();
+            }
             Assert.Contains("The system WILL SHUT DOWN", sLog);
             Assert.Contains(sMarker, sLog);
         }

@@ -70,14 +70,10 @@ public class DrateNoApp : IExtensionApplication
         {
             InitializeAuditorium();
         }
-        catch (BadImageFormatException objException)
+        catch (System.Exception objException) when (objException is BadImageFormatException || objException is MissingFieldException)
         {
             // The auditorium service keeps its WPF dialog in a static field: where WPF is missing (Mono)
             // it cannot load.
-            ServiceLogger.LogError(objException);
-        }
-        catch (MissingFieldException objException)
-        {
             ServiceLogger.LogError(objException);
         }
 

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using PELRIMEX.IO.File.Data;
-using PELRIMEX.IO.File.Parser;
 using ZenleRix.MEP.Electrical.Model;
 
 /// <summary>
@@ -23,7 +21,7 @@ internal partial class Module1
     {
         using (Transaction objTransaction = idKit.Database.TransactionManager.StartTransaction())
         {
-            PELRIMEXProduct objProduct = ReadKitProduct(objTransaction, idKit);
+            PELRIMEXProduct objProduct = PELRIMEXProductInserter.ReadProduct(objTransaction, idKit);
             bRet = objProduct != null;
             if (bRet)
             {
@@ -39,7 +37,7 @@ internal partial class Module1
     {
         using (Transaction objTransaction = Application.DocumentManager.MdiActiveDocument.TransactionManager.StartTransaction())
         {
-            foreach (PELRIMEXProduct objProduct in pCircuit.Entities.Cast<ObjectId>().Select(idKit => ReadKitProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
+            foreach (PELRIMEXProduct objProduct in pCircuit.Entities.Cast<ObjectId>().Select(idKit => PELRIMEXProductInserter.ReadProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
             {
                 dTotalApparentPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0);
                 dTotalPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1);
@@ -58,31 +56,11 @@ internal partial class Module1
         {
             BlockTable objBlocks = (BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead);
             BlockTableRecord objModelSpace = (BlockTableRecord)objTransaction.GetObject(objBlocks[BlockTableRecord.ModelSpace], OpenMode.ForRead);
-            foreach (PELRIMEXProduct objProduct in objModelSpace.Cast<ObjectId>().Select(idKit => ReadKitProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
+            foreach (PELRIMEXProduct objProduct in objModelSpace.Cast<ObjectId>().Select(idKit => PELRIMEXProductInserter.ReadProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
             {
                 dTotalPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1);
             }
         }
-    }
-
-    /// <summary>
-    /// The product the entity carries; null when it carries none.
-    /// </summary>
-    private static PELRIMEXProduct ReadKitProduct(Transaction objTransaction, ObjectId idKit)
-    {
-        DBObject objKit = objTransaction.GetObject(idKit, OpenMode.ForRead);
-        if (objKit.ExtensionDictionary.IsNull)
-        {
-            return null;
-        }
-        DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objKit.ExtensionDictionary, OpenMode.ForRead);
-        if (!objExtension.Contains(PELRIMEXProductInserter.CONST_S_PRODUCT_RECORD))
-        {
-            return null;
-        }
-        Xrecord objRecord = (Xrecord)objTransaction.GetObject(objExtension.GetAt(PELRIMEXProductInserter.CONST_S_PRODUCT_RECORD), OpenMode.ForRead);
-        byte[] arrProject = objRecord.Data.AsArray().SelectMany(objValue => (byte[])objValue.Value).ToArray();
-        return PELRIMEXParser.Read(new MemoryStream(arrProject)).GetProducts()[0];
     }
 
     /// <summary>

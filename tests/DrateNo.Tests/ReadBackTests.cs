@@ -26,9 +26,6 @@ using ZenleRix.ScheduleBOM;
 using ZenleRix.ScheduleBOM.Model;
 using ZenleRix.ScheduleBOM.Model.Exporter;
 
-// The add-in loads into one host per process: its tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace DrateNo.Tests
 {
     /// <summary>

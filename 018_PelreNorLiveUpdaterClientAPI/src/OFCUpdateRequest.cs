@@ -407,18 +407,20 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
         private static void _objInstallWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            if (_objInstallWorker == null || _objInstallWorker.UpdateRequest == null)
+            // Read once: without a UI thread the completion, which clears the field, runs beside this.
+            OFCInstallerBackgroundWorker objInstallWorker = _objInstallWorker;
+            if (objInstallWorker == null || objInstallWorker.UpdateRequest == null)
             {
                 return;
             }
 
             if (e.UserState != null)
             {
-                _objInstallWorker.UpdateRequest.CallInstallProgressChanged((string)e.UserState, e.ProgressPercentage);
+                objInstallWorker.UpdateRequest.CallInstallProgressChanged((string)e.UserState, e.ProgressPercentage);
             }
             else
             {
-                _objInstallWorker.UpdateRequest.CallInstallProgressChanged(null, e.ProgressPercentage);
+                objInstallWorker.UpdateRequest.CallInstallProgressChanged(null, e.ProgressPercentage);
             }
         }
 

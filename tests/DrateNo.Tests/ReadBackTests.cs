@@ -130,6 +130,7 @@ namespace DrateNo.Tests
             {
                 // The chair of a content library, as AUD finds it. ModelProduct's constructors cannot run under
                 // Mono (they set its typical, whose type holds WPF fields): its product's fields are set as they set them.
+                ServiceManager.Dispose();
                 ServiceManager.Initialize(new DefaultEntityFactoriesFactory(new LocalTypicalFactory(), new LibraryTypicalFactory(), new SmartSearchFactory(), new SharedFolderFactory(),
                     new ModelFinishedItemFactory()), new XmlDAOFactory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml"), new PELRIMEXParser()));
                 ServiceManager.Current.LocationServices.SaveNewLocation("Main", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Library"), LocationAccess.Read);
@@ -164,6 +165,7 @@ namespace DrateNo.Tests
             }
             finally
             {
+                ServiceManager.Dispose();
                 objHost.Terminate();
             }
         }

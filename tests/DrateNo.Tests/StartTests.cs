@@ -17,6 +17,14 @@ namespace DrateNo.Tests
     public class StartTests
     {
         /// <summary>
+        /// The start's ad check asks this machine, where nothing answers: it fails at once, not while a host ends.
+        /// </summary>
+        static StartTests()
+        {
+            ServiceRegistryCommon.SetRegProperty(ServiceRegistryCommon.CONST_S_ADS_SERVER_REG_KEY, "http://127.0.0.1:9/");
+        }
+
+        /// <summary>
         /// Runs the CAD host stand-in as the README starts it, with the add-in and typed commands.
         /// </summary>
         internal static string RunHost(string sCommands)
@@ -122,11 +130,15 @@ namespace DrateNo.Tests
             Module1.OnUnhandledException(null, new UnhandledExceptionEventArgs(new InvalidOperationException(sMarker), true));
 
             // Read as the logger's own reader does, sharing the file with the writes still running (each on a
-            // thread of its own, which a file held unshared would end with an unhandled exception).
-            string sLog;
-            using (StreamReader objReader = new StreamReader(((PelreNor.Utilities.Logger.BRAVAFENTextFileLogger)ServiceLogger.Logger).GetLogFile()))
+            // thread of its own, which a file held unshared would end with an unhandled exception), until they land.
+            string sLog = "";
+            for (int i = 0; i < 100 && !sLog.Contains(sMarker); i++)
             {
-                sLog = objReader.ReadToEnd();
+                System.Threading.Thread.Sleep(100);
+                using (StreamReader objReader = new StreamReader(((PelreNor.Utilities.Logger.BRAVAFENTextFileLogger)ServiceLogger.Logger).GetLogFile()))
+                {
+                    sLog = objReader.ReadToEnd();
+                }
             }
             Assert.Contains("The system WILL SHUT DOWN", sLog);
             Assert.Contains(sMarker, sLog);

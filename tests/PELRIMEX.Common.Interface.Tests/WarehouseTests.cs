@@ -65,6 +65,8 @@ namespace PELRIMEX.Common.Interface.Tests
             Messages objMessages = new Messages();
             ServiceWarehouse.WarehouseClient.AddListener(objMessages);
             ServiceWarehouse.WarehouseClient.CheckNewMessages(ServiceMain.WebServiceKey, objMessages, false);
+            // The client tells its listeners on a worker of their own.
+            Assert.True(objMessages.Told.Wait(10000));
 
             Assert.Null(objRefused);
             Assert.Equal("Ana", objSession.User.Name);
@@ -78,11 +80,12 @@ namespace PELRIMEX.Common.Interface.Tests
         private class Messages : ILoginRequester, ICheckNewMessagesListener
         {
             public Message[] NewMessages;
+            public readonly System.Threading.ManualResetEventSlim Told = new System.Threading.ManualResetEventSlim();
 
             public LoginSession RequestLogin() { return ServiceWarehouse.WarehouseLoginFromSettings(); }
             public void GetNewMessagesStarted() { }
-            public void GetNewMessagesFailed() { }
-            public void GetNewMessagesFinished(Message[] arrNewMessages) { NewMessages = arrNewMessages; }
+            public void GetNewMessagesFailed() { Told.Set(); }
+            public void GetNewMessagesFinished(Message[] arrNewMessages) { NewMessages = arrNewMessages; Told.Set(); }
             public void DownloadMissingDocumentsFilesStarted() { }
             public void DownloadMissingDocumentsFilesFailed() { }
             public void DownloadMissingDocumentsFilesFinished() { }

@@ -46,20 +46,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The active power of every kit in the active drawing's model space.
+    /// The active power of every kit in the drawing.
     /// </summary>
     internal static void TotalPowerAllKits(out double dTotalPower)
     {
-        dTotalPower = 0;
-        Database objDatabase = Application.DocumentManager.MdiActiveDocument.Database;
-        using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
+        using (Transaction objTransaction = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
         {
-            BlockTable objBlocks = (BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead);
-            BlockTableRecord objModelSpace = (BlockTableRecord)objTransaction.GetObject(objBlocks[BlockTableRecord.ModelSpace], OpenMode.ForRead);
-            foreach (PELRIMEXProduct objProduct in objModelSpace.Cast<ObjectId>().Select(idKit => PELRIMEXProductInserter.ReadProduct(objTransaction, idKit)).Where(objProduct => objProduct != null))
-            {
-                dTotalPower += GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1);
-            }
+            dTotalPower = ReadDrawingProducts(objTransaction).Values.Sum(objProduct => GetKitValue(objProduct, "KIT_POTENCY_DISPLAY", 0) * GetKitValue(objProduct, "KIT_POTENCY_FACTOR", 1));
         }
     }
 

@@ -36,7 +36,7 @@ partial class PELRIMEXProductInserter
     /// The insert command: the full insert dialog over the CAD program's main window, then the chosen
     /// product or typical, if any, is inserted.
     /// </summary>
-    unsafe public void InsertProduct()
+    public unsafe void InsertProduct()
     {
         AModelProductGraphic objSelectedInsertableProduct = ShowFullInsert(new IntPtr(AcNative.adsw_acadMainWnd()));
         if (objSelectedInsertableProduct != null)

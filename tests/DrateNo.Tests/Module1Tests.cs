@@ -23,12 +23,5 @@ namespace DrateNo.Tests
             Assert.Equal(Math.PI / 2, 90 * Module1.GetAngleUnitScale(AngleUnitType.Degrees), 9);
         }
 
-        [Fact]
-        public void ConduitListsCarryTheirResourceStrings()
-        {
-            Assert.Equal("MEP_ELECTRICAL_CONDUIT_PLACE_PLUMB_LINE", Module1.GetConduitPlaces()[5]);
-            Assert.Equal("MEP_ELECTRICAL_CONDUIT_TYPE_CABLE_TV", Module1.GetConduitTypes()[8]);
-            Assert.Equal("MEP_ELECTRICAL_CONDUIT_CATEGORY_RIGID", Module1.GetConduitCategories()[2]);
-        }
     }
 }

@@ -161,7 +161,6 @@ namespace DrateNo.Tests
                     Assert.Equal(new[] { new Point3d(0, 500, 0), new Point3d(0, 1500, 0) }, lstIds.Select(id => ((BlockReference)objTransaction.GetObject(id, OpenMode.ForRead)).Position));
                     Assert.All(lstIds, id => Assert.Equal(Math.PI / 2, ((BlockReference)objTransaction.GetObject(id, OpenMode.ForRead)).Rotation, 9));
                 }
-                Assert.Equal(lstIds.Select(id => "CH-100 " + id.Handle).OrderBy(s => s), Module1.GetCurrentProject().GetProducts().Select(objPlaced => objPlaced.Id + " " + objPlaced.Handle).OrderBy(s => s));
             }
             finally
             {

@@ -58,19 +58,6 @@ namespace DrateNo.Tests
             Assert.Contains("Unknown command \"NOSUCHCOMMAND\".", sOutput);
         }
 
-        /// <summary>
-        /// The module's commands open the MEP windows through 010's dialog controller (WPF: under Mono
-        /// the window itself cannot load, so the command stops there).
-        /// </summary>
-        [Fact]
-        public void MepWindowCommandsReachTheDialogController()
-        {
-            string sOutput = RunHost("SHOWHYDRAULICPUMPWINDOW\nSHOWSEWAGEDISPOSALWINDOW\n");
-
-            Assert.Contains("MEPDialogController.RunMEPHydraulicPumpWindow", sOutput);
-            Assert.Contains("MEPDialogController.RunMEPSewageDisposalWindow", sOutput);
-        }
-
         private static List<string> Macros(string sTabId)
         {
             RibbonTab objTab = ComponentManager.Ribbon.Tabs.Last(objFound => objFound.Id == sTabId);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -27,6 +28,8 @@ namespace DrateNo.Tests
         {
             Dictionary<string, string> dicReached = new Dictionary<string, string>
             {
+                { "SHOWHYDRAULICPUMPWINDOW", "at PELRIMEX.MEP.Interface.MEPDialogController.RunMEPHydraulicPumpWindow" },
+                { "SHOWSEWAGEDISPOSALWINDOW", "at PELRIMEX.MEP.Interface.MEPDialogController.RunMEPSewageDisposalWindow" },
                 { "RUNMEPCOLDWATERTANKWINDOW", "at PELRIMEX.MEP.Interface.MEPDialogController.RunMEPColdWaterTankWindow" },
                 { "RUNMEPRAINWATERWINDOW", "at PELRIMEX.MEP.Interface.MEPDialogController.RunMEPRainWaterWindow" },
                 { "RUNMEPSTYLESWINDOW", "at PELRIMEX.Common.Interface.Services.ServiceCache..cctor" },
@@ -103,7 +106,8 @@ namespace DrateNo.Tests
                 Assert.True(OFCVisibCADServices.HasDictionary("Plan"));
 
                 // Each load of the add-in in this process added the hook once more: each asks.
-                CommandLine.Input = new StringReader(string.Concat(Enumerable.Repeat("Yes\n", 20)));
+                int iLoads = ((Delegate)typeof(VisibMainViewModel).GetField("RemoveVisibOverrideEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).GetInvocationList().Length;
+                CommandLine.Input = new StringReader(string.Concat(Enumerable.Repeat("Yes\n", iLoads)));
                 objViewModel.RemoveVisib.Execute(null);
                 Assert.False(OFCVisibCADServices.HasDictionary("Plan"));
                 Assert.Equal(new[] { "Default" }, objViewModel.Visibs.Select(objVisib => objVisib.Name));

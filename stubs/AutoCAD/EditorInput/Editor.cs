@@ -1,7 +1,6 @@
 // Stand-in for the CAD program's managed API: the command line of a document. Messages go to
 // stdout; each prompt reads its answer from the next line of the command input:
 // - a point as x,y or x,y,z (user coordinates);
-// - an entity as a point on it: the first curve of the current space within the pick box;
 // - a number, an integer, a string (up to the first space unless spaces are allowed);
 // - a keyword by its name or the start of it; Enter takes the default where there is one;
 // - objects as their handles (hexadecimal, separated by spaces or commas) or ALL, one or more
@@ -130,34 +129,6 @@ namespace Autodesk.AutoCAD.EditorInput
                     return new PromptPointResult(PromptStatus.OK, sAnswer, ptValue);
                 }
                 WriteMessage("\nPoint or option keyword required.\n");
-            }
-        }
-
-        public PromptEntityResult GetEntity(PromptEntityOptions options)
-        {
-            while (true)
-            {
-                string sAnswer = CommandLine.Prompt(options.Display(null));
-                if (sAnswer == null)
-                {
-                    return new PromptEntityResult(PromptStatus.Cancel, "", ObjectId.Null, new Point3d());
-                }
-                Keyword objKeyword = options.Keywords.Match(sAnswer);
-                if (objKeyword != null)
-                {
-                    return new PromptEntityResult(PromptStatus.Keyword, objKeyword.GlobalName, ObjectId.Null, new Point3d());
-                }
-                Point3d ptValue;
-                if (TryParsePoint(sAnswer, out ptValue))
-                {
-                    Point3d ptWorld = ptValue.TransformBy(CurrentUserCoordinateSystem);
-                    List<ObjectId> lstPicked = EntitiesAt(ptWorld);
-                    if (lstPicked.Count > 0)
-                    {
-                        return new PromptEntityResult(PromptStatus.OK, sAnswer, lstPicked[0], ptWorld);
-                    }
-                }
-                WriteMessage("\n*Invalid selection*\nExpects a point on a curve or a keyword\n");
             }
         }
         #endregion

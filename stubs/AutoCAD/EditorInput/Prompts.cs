@@ -157,14 +157,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
     }
 
-    public class PromptEntityOptions : PromptOptions
-    {
-        public PromptEntityOptions(string messageAndKeywords, string globalKeywords)
-            : base(messageAndKeywords, globalKeywords)
-        {
-        }
-    }
-
     public abstract class PromptNumericalOptions : PromptOptions
     {
         protected PromptNumericalOptions(string message)
@@ -253,23 +245,6 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         public Point3d Value { get; private set; }
-    }
-
-    public class PromptEntityResult : PromptResult
-    {
-        internal PromptEntityResult(PromptStatus enStatus, string sStringResult, ObjectId idValue, Point3d ptPicked)
-            : base(enStatus, sStringResult)
-        {
-            ObjectId = idValue;
-            PickedPoint = ptPicked;
-        }
-
-        public ObjectId ObjectId { get; private set; }
-
-        /// <summary>
-        /// The point of the pick, in world coordinates.
-        /// </summary>
-        public Point3d PickedPoint { get; private set; }
     }
 
     public class PromptDoubleResult : PromptResult

@@ -61,11 +61,6 @@ public struct AcDbObjectId
 {
     private readonly IntPtr _ptrId;
 
-    public AcDbObjectId(IntPtr oldId)
-    {
-        _ptrId = oldId;
-    }
-
     public IntPtr asOldId()
     {
         return _ptrId;
@@ -74,9 +69,6 @@ public struct AcDbObjectId
 
 public struct AcGePoint3d
 {
-    public double x;
-    public double y;
-    public double z;
 }
 
 public struct AcDbText

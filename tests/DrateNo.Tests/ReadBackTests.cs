@@ -88,6 +88,9 @@ namespace DrateNo.Tests
                     string sText = File.ReadAllText(sFile);
                     Assert.True(sText.Contains("CH-100") && sText.Contains("DK-200") && sText.Contains("Office chair"), objExporter.GetType().Name + ": " + sText);
                 }
+                // The chair placed twice: the CSV row's quantity (its first cell) and the FSL record's QT.
+                Assert.StartsWith("\"2\",", new OFCScheduleExporterCSV(objSchedule).Export("bom.csv").Split('\n').Single(sLine => sLine.Contains("CH-100")));
+                Assert.Contains("PN=CH-100" + Environment.NewLine + "QT=2", new BRAVAFENScheduleExporterFSL(objSchedule).Export("bom.fsl"));
             }
             finally
             {

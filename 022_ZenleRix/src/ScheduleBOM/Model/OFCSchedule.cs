@@ -846,9 +846,8 @@ namespace ZenleRix.ScheduleBOM.Model
         private void GroupFieldsAndValues(Hashtable groupFieldsAndValues, Hashtable itemFieldsAndValues)
         {
             string strQuantFieldName = OFCScheduleField.CreateQuantField().Name;
-            // The quantity starts as the string "1" and turns into an int after the first
-            // increment. Convert handles both forms, so three members give 3.
-            groupFieldsAndValues[strQuantFieldName] = Convert.ToInt32(groupFieldsAndValues[strQuantFieldName], CultureInfo.InvariantCulture) + 1;
+            // The quantity stays a string, as it starts ("1"), so three members give "3".
+            groupFieldsAndValues[strQuantFieldName] = (Convert.ToInt32(groupFieldsAndValues[strQuantFieldName], CultureInfo.InvariantCulture) + 1).ToString(CultureInfo.InvariantCulture);
 
             foreach (string sPropertys in itemFieldsAndValues.Keys)
             {

@@ -176,10 +176,12 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
             OFCScheduleField oPartNumberField = new OFCScheduleField();
             oPartNumberField.Name = PART_NUMBER_RALMETEC;
+            oPartNumberField.GroupBy = true;
 
             // Grouping by part number alone makes each NonHierarchicalGroups entry a single
             // part-number record.
             Schedule.GroupFields = new List<OFCScheduleField>() { oPartNumberField };
+            Schedule.DoGroupItems();
 
             WriteHeader(ref exportData);
 

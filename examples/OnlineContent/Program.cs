@@ -54,6 +54,8 @@ namespace OnlineContent
                 Console.WriteLine("sign-in dialog, a wrong password: \"{0}\"", frmLogin.Controls.OfType<Label>().Last().Text);
                 arrBoxes[1].Text = sPassword;
                 frmLogin.AcceptButton.PerformClick();
+                if (frmLogin.DialogResult != DialogResult.OK)
+                    frmLogin.CancelButton.PerformClick();
             };
             objTimer.Start();
             DialogResult enumResult = NETInterfaceController.DoLogin(null, ServiceLogger.Logger);

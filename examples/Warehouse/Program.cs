@@ -27,6 +27,11 @@ namespace Warehouse
             ServiceMain.UserSettings.Warehouse_WarehouseUser = asArgs[0];
             ServiceMain.UserSettings.Warehouse_WarehousePassword = asArgs[1];
             LoginSession objLogin = ServiceWarehouse.WarehouseLoginFromSettings();
+            if (objLogin == null)
+            {
+                Console.WriteLine("signed in from the settings: no session");
+                return 1;
+            }
             Console.WriteLine("signed in from the settings: {0} <{1}>, session {2}", objLogin.User.Name, objLogin.User.Email, objLogin.Key);
 
             ServiceWarehouse.Initialize();

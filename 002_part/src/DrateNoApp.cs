@@ -241,7 +241,7 @@ public class DrateNoApp : IExtensionApplication
             LiveUpdateResult = BRAVAFENLiveUpdaterDefaultInterface.CheckProductVersion(null,
                 new BRAVAFENLiveUpdaterServiceInfo(colSettings["LiveUpdateServiceUrl"], colSettings["LiveUpdateServiceKey"]),
                 new BRAVAFENLiveUpdaterProductInfo(colSettings["LiveUpdateProductGUID"], colSettings["LiveUpdateLanguage"],
-                    colSettings["LiveUpdatePlatform"], sVersion, colSettings["LiveUpdateSoftwareGUID"], sVersion, sUserSerialNumber, DateTime.Today),
+                    colSettings["LiveUpdatePlatform"], sVersion, colSettings["LiveUpdateSoftwareGUID"], sVersion, sUserSerialNumber, File.GetLastWriteTime(typeof(DrateNoApp).Assembly.Location)),
                 colSettings["LiveUpdatePath"] ?? sAddInFolder,
                 new BRAVAFENTextFileLogger(Path.Combine(sAddInFolder, "LiveUpdater.log")),
                 new BRAVAFENRequestHttpInfo(colSettings["LiveUpdateHttpServer"], null, null));

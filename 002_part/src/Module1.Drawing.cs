@@ -156,12 +156,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// A project named after the current drawing, of the products.
+    /// A project named after the current drawing, in its unit, of the products.
     /// </summary>
     private static PELRIMEXProject CreateDrawingProject(IEnumerable<PELRIMEXProduct> colProducts)
     {
         PELRIMEXProject objProject = new PELRIMEXProject();
         objProject.Name = Path.GetFileNameWithoutExtension(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name);
+        objProject.LengthUnit.Type = (PELRIMEX.Core.Entities.ScaleUnitType)(int)Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database.Insunits;
         objProject.AddProducts(colProducts.ToList());
         return objProject;
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -57,13 +58,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The number a kit property holds, read as 006 writes it; the default when it holds none.
+    /// The number a kit property holds, read invariant as 003 writes it; the default when it holds none.
     /// </summary>
     private static double GetKitValue(PELRIMEXProduct objProduct, string sProperty, double dDefault)
     {
         PELRIMEXProductProperty objProperty = objProduct.GetProperty(sProperty);
         double dValue;
-        return objProperty != null && double.TryParse(objProperty.Value, out dValue) ? dValue : dDefault;
+        return objProperty != null && double.TryParse(objProperty.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) ? dValue : dDefault;
     }
     #endregion
 }

@@ -11,9 +11,9 @@ using PELRIMEX.IO.File.Parser;
 using AcadApplication = Autodesk.AutoCAD.ApplicationServices.Application;
 
 /// <summary>
-/// The insertion half: a product's DWG graphic becomes a block definition named after the graphic's
-/// file, and a reference to it is placed on the current layer, at the point and angle the user gives,
-/// keeping the product's data in its extension dictionary.
+/// The insertion half: a product's DWG graphic becomes a block definition named after its author,
+/// library and file, and a reference to it is placed on the current layer, at the point and angle
+/// the user gives, keeping the product's data in its extension dictionary.
 /// </summary>
 partial class PELRIMEXProductInserter
 {
@@ -76,7 +76,7 @@ partial class PELRIMEXProductInserter
     internal static ObjectId InsertBlockReference(Database objDatabase, string sGraphicFilename, PELRIMEXProduct objProduct, double dScale)
     {
         Editor objEditor = AcadApplication.DocumentManager.MdiActiveDocument.Editor;
-        _objGhostBlockReference = new BlockReference(Point3d.Origin, GetBlockDefinition(objDatabase, sGraphicFilename));
+        _objGhostBlockReference = new BlockReference(Point3d.Origin, GetBlockDefinition(objDatabase, sGraphicFilename, objProduct));
         _objGhostBlockReference.ScaleFactors = new Scale3d(dScale);
         _objBasePoint = Point3d.Origin;
         _bAskingForAngle = false;
@@ -111,7 +111,7 @@ partial class PELRIMEXProductInserter
     /// </summary>
     internal static ObjectId PlaceBlockReference(Database objDatabase, string sGraphicFilename, PELRIMEXProduct objProduct, Matrix3d matTransform)
     {
-        ObjectId idBlock = GetBlockDefinition(objDatabase, sGraphicFilename);
+        ObjectId idBlock = GetBlockDefinition(objDatabase, sGraphicFilename, objProduct);
         using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
         {
             BlockTableRecord objSpace = (BlockTableRecord)objTransaction.GetObject(objDatabase.CurrentSpaceId, OpenMode.ForWrite);
@@ -177,12 +177,13 @@ partial class PELRIMEXProductInserter
 
     #region Methods - Private
     /// <summary>
-    /// The block definition named after the graphic's file: the drawing's own when it has one, else
-    /// the graphic's DWG read into the drawing under that name.
+    /// The block definition named after the product's author and library and the graphic's file (two
+    /// libraries' graphics may share a file name): the drawing's own when it has one, else the
+    /// graphic's DWG read into the drawing under that name.
     /// </summary>
-    private static ObjectId GetBlockDefinition(Database objDatabase, string sGraphicFilename)
+    private static ObjectId GetBlockDefinition(Database objDatabase, string sGraphicFilename, PELRIMEXProduct objProduct)
     {
-        string sBlockName = Path.GetFileNameWithoutExtension(sGraphicFilename);
+        string sBlockName = objProduct.AuthorId + "_" + objProduct.LibraryId + "_" + Path.GetFileNameWithoutExtension(sGraphicFilename);
         using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
         {
             BlockTable objBlockTable = (BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -28,8 +30,9 @@ namespace DrateNo.Tests
         /// <summary>
         /// Through the hooks the start assigns, a kit placed in the drawing gives its component with the
         /// apparent power its product carries, and the drawing's kits their active power (apparent power
-        /// times power factor). The panel and circuit models can't be built under Mono (their protection
-        /// lists name a WPF converter), so 022's panel manager is followed through the code.
+        /// times power factor), read as written (invariant) under a culture with a decimal comma. The panel
+        /// and circuit models can't be built under Mono (their protection lists name a WPF converter), so
+        /// 022's panel manager is followed through the code.
         /// </summary>
         [Fact]
         public void PlacedKitsGiveTheirComponentsAndPower()
@@ -47,7 +50,16 @@ namespace DrateNo.Tests
             IList<OFCElectricalComponent> lstComponents = new List<OFCElectricalComponent>();
             bool bRet;
             OFCElectricalCADServices.OnRetrieveComponents(idKit, ref lstComponents, out bRet, ObjectId.Null);
-            OFCElectricalCADServices.OnTotalPowerAllKits(out dAfter);
+            CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+            try
+            {
+                OFCElectricalCADServices.OnTotalPowerAllKits(out dAfter);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = objCulture;
+            }
 
             Assert.True(bRet);
             OFCElectricalComponent objComponent = Assert.Single(lstComponents);

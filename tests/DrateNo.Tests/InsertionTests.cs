@@ -14,9 +14,10 @@ namespace DrateNo.Tests
     {
         /// <summary>
         /// A product's DWG graphic inserted at a typed point and angle: a reference to the block named
-        /// after the graphic, at that point and rotation, on the current layer, carrying the product as
-        /// 009 writes it. Under Mono no ModelProductGraphicDWG can be made (its product model touches
-        /// WPF types), so the insertion runs from the graphic's file and the product it gives.
+        /// after its author, library and file (another library's graphic of that file name has a block of
+        /// its own), at that point and rotation, on the current layer, carrying the product as 009 writes it.
+        /// Under Mono no ModelProductGraphicDWG can be made (its product model touches WPF types), so the
+        /// insertion runs from the graphic's file and the product it gives.
         /// </summary>
         [Fact]
         public void GraphicInsertedAtTypedPointAndAngleIsABlockReferenceCarryingTheProduct()
@@ -36,6 +37,10 @@ namespace DrateNo.Tests
             CommandLine.Input = new StringReader("10,20\n90\n");
 
             ObjectId id = PELRIMEXProductInserter.InsertBlockReference(objDatabase, sGraphic, objProduct, 1);
+            string sOtherGraphic = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "P100_2D.dwg");
+            Directory.CreateDirectory(Path.GetDirectoryName(sOtherGraphic));
+            File.WriteAllText(sOtherGraphic, "");
+            ObjectId idOther = PELRIMEXProductInserter.PlaceBlockReference(objDatabase, sOtherGraphic, new PELRIMEXProduct("TB-2", null, "L2", "A1"), Matrix3d.Scaling(1, Point3d.Origin));
 
             using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
             {
@@ -43,7 +48,8 @@ namespace DrateNo.Tests
                 Assert.Equal(new Point3d(10, 20, 0), objReference.Position);
                 Assert.Equal(Math.PI / 2, objReference.Rotation, 9);
                 Assert.Equal(objDatabase.Clayer, objReference.LayerId);
-                Assert.True(((BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead)).Has("P100_2D"));
+                Assert.True(((BlockTable)objTransaction.GetObject(objDatabase.BlockTableId, OpenMode.ForRead)).Has("A1_L1_P100_2D"));
+                Assert.NotEqual(objReference.BlockTableRecord, ((BlockReference)objTransaction.GetObject(idOther, OpenMode.ForRead)).BlockTableRecord);
                 DBDictionary objExtension = (DBDictionary)objTransaction.GetObject(objReference.ExtensionDictionary, OpenMode.ForRead);
                 Xrecord objRecord = (Xrecord)objTransaction.GetObject(objExtension.GetAt("PELRIMEXProduct"), OpenMode.ForRead);
                 byte[] arrProject = objRecord.Data.AsArray().SelectMany(objValue => (byte[])objValue.Value).ToArray();

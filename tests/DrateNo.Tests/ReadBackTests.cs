@@ -162,6 +162,8 @@ namespace DrateNo.Tests
                     Assert.All(lstIds, id => Assert.Equal(Math.PI / 2, ((BlockReference)objTransaction.GetObject(id, OpenMode.ForRead)).Rotation, 9));
                 }
                 Assert.Equal(lstIds.Select(id => "CH-100 " + id.Handle).OrderBy(s => s), Module1.GetCurrentProject().GetProducts().Select(objPlaced => objPlaced.Id + " " + objPlaced.Handle).OrderBy(s => s));
+                // The project is in the drawing's unit (millimetres), as the placed products' transforms are.
+                Assert.Equal(ScaleUnitType.Millimeters, Module1.GetCurrentProject().LengthUnit.Type);
             }
             finally
             {

@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Windows;
+using PelreNor.Windows.Proxy;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Core.Services;
 using PELRIMEX.SysUpdate.Interface;
@@ -158,6 +162,51 @@ namespace DrateNo.Tests
             Assert.True(DrateNoLicence.IsFree);
             Assert.NotNull(ServiceManager.Current.LocationServices);
             Assert.Null(DrateNoApp.LiveUpdateResult);
+        }
+
+        /// <summary>
+        /// With an update service in the host's settings, the start's check sends the add-in's own date
+        /// (its file's) as the local version's.
+        /// </summary>
+        [Fact]
+        public void UpdateCheckSendsTheAddInsOwnDate()
+        {
+            TcpListener objPort = new TcpListener(IPAddress.Loopback, 0);
+            objPort.Start();
+            string sUrl = "http://127.0.0.1:" + ((IPEndPoint)objPort.LocalEndpoint).Port + "/";
+            objPort.Stop();
+            HttpListener objListener = new HttpListener();
+            objListener.Prefixes.Add(sUrl);
+            objListener.Start();
+            // The connection check's request, then the version query: each answered with an error.
+            Task<string> objQuery = Task.Run(() =>
+            {
+                string sBody = "";
+                while (!sBody.Contains("dtProductLocalVersion"))
+                {
+                    HttpListenerContext objContext = objListener.GetContext();
+                    sBody = new StreamReader(objContext.Request.InputStream).ReadToEnd();
+                    objContext.Response.StatusCode = 500;
+                    objContext.Response.Close();
+                }
+                return sBody;
+            });
+            OFCInternetConnectionManager.SaveInternetConnectionSettings(new OFCInternetConnectionSettings { ProxyType = OFCProxyType.None, TestAddress = sUrl });
+            string sConfig = Path.Combine(Path.GetDirectoryName(typeof(StartTests).Assembly.Location), "AutoCADHost.exe.config");
+            string sHostConfig = File.ReadAllText(sConfig);
+            File.WriteAllText(sConfig, sHostConfig.Replace("</configuration>", "<appSettings><add key=\"LiveUpdateServiceUrl\" value=\"" + sUrl + "LiveUpdater.asmx\" /></appSettings></configuration>"));
+            try
+            {
+                RunHost("");
+                Assert.True(objQuery.Wait(10000));
+                Assert.Contains("<dtProductLocalVersion>" + File.GetLastWriteTime(typeof(DrateNoApp).Assembly.Location).ToString("s"), objQuery.Result);
+            }
+            finally
+            {
+                File.WriteAllText(sConfig, sHostConfig);
+                File.Delete(OFCInternetConnectionManager.GetSettingsFilePath());
+                objListener.Close();
+            }
         }
 
         /// <summary>

@@ -164,6 +164,8 @@ namespace DrateNo.Tests
                     Assert.Equal(new[] { new Point3d(0, 500, 0), new Point3d(0, 1500, 0) }, lstIds.Select(id => ((BlockReference)objTransaction.GetObject(id, OpenMode.ForRead)).Position));
                     Assert.All(lstIds, id => Assert.Equal(Math.PI / 2, ((BlockReference)objTransaction.GetObject(id, OpenMode.ForRead)).Rotation, 9));
                 }
+                // The drawing's project is in the drawing's unit (millimetres), as the placed products' transforms are.
+                Assert.Equal(ScaleUnitType.Millimeters, Module1.GetCurrentProject().LengthUnit.Type);
             }
             finally
             {

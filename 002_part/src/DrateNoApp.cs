@@ -104,6 +104,8 @@ public class DrateNoApp : IExtensionApplication
         Module1.EnsureRibbonTabs();
         Module1.EnableEditorReactor((OFCEditorReactor*)Module1.CreateEditorReactor());
         CurrentProjectListener.GetProjectFromUI += Module1.GetCurrentProject;
+        Application.DocumentManager.DocumentBecameCurrent += Module1.OnDocumentBecameCurrent;
+        Application.DocumentManager.MdiActiveDocument.Database.ObjectErased += Module1.OnObjectErased;
         WindowController.OnInsertRequested += Module1.cho;
         AdService.CheckForAdsUpdates();
     }

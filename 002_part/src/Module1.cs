@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Windows;
+using PELRIMEX.Common.Interface.DataSources;
+using PELRIMEX.IO.File.Data;
 using static AcNative;
 
 internal partial class Module1
@@ -59,6 +62,33 @@ internal partial class Module1
     internal static PELRIMEX.IO.File.Data.PELRIMEXProject GetCurrentProject()
     {
         return dqf();
+    }
+
+    /// <summary>
+    /// A drawing that became current: the content palette's current project becomes its products,
+    /// and its erasures are followed.
+    /// </summary>
+    internal static void OnDocumentBecameCurrent(object sender, Autodesk.AutoCAD.ApplicationServices.DocumentCollectionEventArgs e)
+    {
+        e.Document.Database.ObjectErased -= OnObjectErased;
+        e.Document.Database.ObjectErased += OnObjectErased;
+        CurrentProjectListener.ChangeCurrentProject(GetCurrentProject());
+    }
+
+    /// <summary>
+    /// An entity erased: the current project's products (by author, library and part number) that no
+    /// entity of the drawing keeps any more leave it.
+    /// </summary>
+    internal static void OnObjectErased(object sender, Autodesk.AutoCAD.DatabaseServices.ObjectErasedEventArgs e)
+    {
+        if (e.DBObject is Autodesk.AutoCAD.DatabaseServices.Entity)
+        {
+            List<string> lstKeys = GetCurrentProject().GetProducts().Select(objPlaced => objPlaced.AuthorNumber + objPlaced.LibraryNumber + objPlaced.ProductPartNumber).ToList();
+            foreach (PELRIMEXProduct objProduct in CurrentProjectListener.UniqueProducts.Where(objUnique => !lstKeys.Contains(objUnique.AuthorNumber + objUnique.LibraryNumber + objUnique.ProductPartNumber)).ToList())
+            {
+                CurrentProjectListener.ItemRemoved(objProduct);
+            }
+        }
     }
 
     internal static unsafe void InsertProductCommand()

@@ -126,6 +126,7 @@ partial class PELRIMEXProductInserter
             WriteProduct(objTransaction, objBlockReference, objProduct);
 
             objTransaction.Commit();
+            PELRIMEX.Common.Interface.DataSources.CurrentProjectListener.ItemAdded(objProduct);
             return idBlockReference;
         }
     }

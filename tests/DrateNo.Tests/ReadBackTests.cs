@@ -170,15 +170,33 @@ namespace DrateNo.Tests
             }
         }
 
+        /// <summary>
+        /// The content palette's current project follows the drawing: the products placed, those whose last
+        /// entity is erased leave it, a new drawing has none.
+        /// </summary>
         [Fact]
-        public void ContentPalettesCurrentProjectListsTheDrawingsProducts()
+        public void ContentPalettesCurrentProjectFollowsTheDrawingsProducts()
         {
-            Host objHost = NewDrawingWith(Product("CH-100", "Office chair"), Product("DK-200", "Desk"), Product("CH-100", "Office chair"));
+            Host objHost = NewDrawingWith(Product("LP-100", "Lamp"), Product("LP-100", "Lamp"), Product("CH-100", "Office chair"));
             try
             {
-                CurrentProjectListener.ReloadUniqueProducts();
+                Assert.Equal(new[] { "CH-100", "LP-100" }, CurrentProjectListener.UniqueProducts.Select(objProduct => objProduct.Id).OrderBy(s => s));
+                Database objDatabase = Application.DocumentManager.MdiActiveDocument.Database;
+                foreach (string sPartNumber in new[] { "LP-100", "CH-100" })
+                {
+                    using (Transaction objTransaction = objDatabase.TransactionManager.StartTransaction())
+                    {
+                        PELRIMEXProduct objPlaced = Module1.GetCurrentProject().GetProducts().First(objProduct => objProduct.Id == sPartNumber);
+                        objTransaction.GetObject(objDatabase.GetObjectId(false, new Handle(Convert.ToInt64(objPlaced.Handle, 16)), 0), OpenMode.ForWrite).Erase();
+                        objTransaction.Commit();
+                    }
+                    Assert.Equal(sPartNumber == "LP-100" ? 2 : 1, CurrentProjectListener.UniqueProductsCount);
+                }
+                Assert.Equal("LP-100", CurrentProjectListener.UniqueProducts.Single().Id);
 
-                Assert.Equal(new[] { "CH-100", "DK-200" }, CurrentProjectListener.UniqueProducts.Select(objProduct => objProduct.Id).OrderBy(s => s));
+                objHost.Run(new StringReader("NEW\n"));
+
+                Assert.Equal(0, CurrentProjectListener.UniqueProductsCount);
             }
             finally
             {

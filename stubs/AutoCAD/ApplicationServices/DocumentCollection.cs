@@ -17,12 +17,33 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         /// <summary>
-        /// Replaces the drawing by a new, empty one.
+        /// Raised when a document becomes the current one (a new drawing does).
+        /// </summary>
+        public event DocumentCollectionEventHandler DocumentBecameCurrent;
+
+        /// <summary>
+        /// Replaces the drawing by a new, empty one, which becomes current.
         /// </summary>
         internal Document NewDrawing()
         {
             _objActive = new Document("Drawing" + (++_iDrawings) + ".dwg");
+            if (DocumentBecameCurrent != null)
+            {
+                DocumentBecameCurrent(this, new DocumentCollectionEventArgs(_objActive));
+            }
             return _objActive;
         }
     }
+
+    public class DocumentCollectionEventArgs : System.EventArgs
+    {
+        internal DocumentCollectionEventArgs(Document objDocument)
+        {
+            Document = objDocument;
+        }
+
+        public Document Document { get; private set; }
+    }
+
+    public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
 }

@@ -129,6 +129,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 throw new Runtime.Exception(ErrorStatus.NotInDatabase);
             }
             _bErased = true;
+            _objDatabase.OnObjectErased(this);
         }
 
         public void CreateExtensionDictionary()

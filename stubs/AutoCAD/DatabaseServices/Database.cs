@@ -181,6 +181,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         #region Objects and handles
         /// <summary>
+        /// Raised for each object of this drawing that is erased.
+        /// </summary>
+        public event ObjectErasedEventHandler ObjectErased;
+
+        internal void OnObjectErased(DBObject objTarget)
+        {
+            if (ObjectErased != null)
+            {
+                ObjectErased(this, new ObjectErasedEventArgs(objTarget, true));
+            }
+        }
+
+        /// <summary>
         /// Makes an object part of this drawing: it gets its id and handle.
         /// </summary>
         internal ObjectId AddObject(DBObject objTarget, ObjectId idOwner)
@@ -396,6 +409,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         #endregion
     }
+
+    public class ObjectErasedEventArgs : EventArgs
+    {
+        internal ObjectErasedEventArgs(DBObject objTarget, bool bErased)
+        {
+            DBObject = objTarget;
+            Erased = bErased;
+        }
+
+        public DBObject DBObject { get; private set; }
+
+        public bool Erased { get; private set; }
+    }
+
+    public delegate void ObjectErasedEventHandler(object sender, ObjectErasedEventArgs e);
 
     public static class HostApplicationServices
     {

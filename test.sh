@@ -16,11 +16,12 @@ failed=0
 status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   name=$(basename "$dll" .dll)
-  # Mono may hang unloading the test domain (a timer thread aborted mid-sort): then run it again.
+  # Mono may hang unloading the test domain (a timer thread aborted mid-sort), or crash (SIGSEGV) as the
+  # runner ends: then run it again.
   for attempt in 1 2; do
     timeout -k 10 300 mono "$runner" "$dll" -noshadow -nologo -xml "$results/$name.xml"
     rc=$?
-    [ "$rc" -eq 124 ] || [ "$rc" -eq 137 ] || break
+    [ "$rc" -eq 124 ] || [ "$rc" -eq 137 ] || [ "$rc" -eq 139 ] || break
   done
   [ "$rc" -eq 0 ] || status=1
   if [ -f "$results/$name.xml" ]; then

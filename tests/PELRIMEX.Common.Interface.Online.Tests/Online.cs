@@ -147,9 +147,6 @@ namespace PELRIMEX.Common.Interface.Online.Tests
         /// </summary>
         public static DialogResult LogIn(string sEmail, string sPassword, List<string> lstMessages)
         {
-            // The dialog puts WinForms' context on this thread, where the workers a test then waits for would
-            // post their completion to a loop nobody runs: the thread's own context comes back after it.
-            SynchronizationContext objContext = SynchronizationContext.Current;
             bool bAnswered = false;
             using (System.Windows.Forms.Timer objTimer = new System.Windows.Forms.Timer { Interval = 100 })
             {
@@ -175,14 +172,7 @@ namespace PELRIMEX.Common.Interface.Online.Tests
                     }
                 };
                 objTimer.Start();
-                try
-                {
-                    return NETInterfaceController.DoLogin(null, null);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(objContext);
-                }
+                return NETInterfaceController.DoLogin(null, null);
             }
         }
 

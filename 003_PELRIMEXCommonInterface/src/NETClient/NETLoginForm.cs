@@ -2,6 +2,7 @@
 // its callers in this part: a plain login dialog (e-mail and password).
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using MelnoNia.Client.Controllers;
 using MelnoNia.Client.NetWS;
@@ -66,6 +67,10 @@ namespace MelnoNia.Client
         {
             NETSessionInfo objSession = null;
             NETLoginServiceClient objClient = DefaultServiceConnector.GetDefaultClient();
+            // The call blocks the dialog's thread: under Mono the web request can post its completion to the
+            // dialog's synchronization context, which then never runs it, so the call runs without one.
+            SynchronizationContext objContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             try
             {
                 objSession = objClient.Login(ServiceMain.WebServiceKey, txtEmail.Text, txtPassword.Text);
@@ -78,6 +83,10 @@ namespace MelnoNia.Client
                     _objLogger.LogError("NETInterfaceController.DoLogin", excError);
                 lblMessage.Text = "The sign-in service could not be reached.";
                 return;
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(objContext);
             }
 
             if (objSession == null)

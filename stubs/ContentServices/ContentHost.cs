@@ -24,7 +24,6 @@ namespace ContentServices
             ServiceDebugBehavior objDebug = _objHost.Description.Behaviors.Find<ServiceDebugBehavior>();
             objDebug.HttpHelpPageEnabled = false;
             objDebug.IncludeExceptionDetailInFaults = true;
-            _objHost.Description.Behaviors.Add(new ClosedConnections());
 
             _objHost.AddServiceEndpoint(typeof(ISignIn), Binding(), "MelnoNia/NETLoginService.svc");
             _objHost.AddServiceEndpoint(typeof(ILibraries), Binding(), "ContentCommunity.WCF/LibraryService.svc");
@@ -40,7 +39,6 @@ namespace ContentServices
             // The handlers answer every other path, from a host of their own.
             _objHandlersHost = new ServiceHost(_objService, new Uri(sPrefix));
             _objHandlersHost.Description.Behaviors.Find<ServiceDebugBehavior>().HttpHelpPageEnabled = false;
-            _objHandlersHost.Description.Behaviors.Add(new ClosedConnections());
             _objHandlersHost.AddServiceEndpoint(typeof(IHandlers), new WebHttpBinding(), "").Behaviors.Add(new WebHttpBehavior());
             _objFiles = new FileServer(sFilesPrefix, _objStore.FilesFolder);
         }

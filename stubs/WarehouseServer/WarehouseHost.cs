@@ -23,7 +23,6 @@ namespace WarehouseServer
             objBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             objBinding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             _objHost = new ServiceHost(new WarehouseService(_objStore, lMaxStreamUpload), new Uri(sPrefix));
-            _objHost.Description.Behaviors.Add(new ContentServices.ClosedConnections());
             _objHost.AddServiceEndpoint(typeof(IWarehouse), objBinding, "Warehouse.svc");
             _objHost.AddServiceEndpoint(typeof(INETLoginService), new BasicHttpBinding(), "NETLoginService.svc");
             _objFiles = new FileServer(sFilesPrefix + "warehousefiles/", _objStore.FilesFolder);

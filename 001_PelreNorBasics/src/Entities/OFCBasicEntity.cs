@@ -33,9 +33,9 @@ namespace PelreNor.Basics.Entities
 		[NonSerialized]
 		private OFCIEntityDataStrategy _objDataStrategy = OFCEntityDataStrategyFactory.ChangedStrategy;
 		/// <summary>
-		/// Cache of required fields per type, keyed by Type.Name. Two types with the same short
-		/// name in different namespaces share one entry. It starts null and is created on first use
-		/// in GetRequiredFields.
+		/// Cache of required fields per type, keyed by the Type itself, so types with the same
+		/// short name in different namespaces get separate entries. It starts null and is created
+		/// on first use in GetRequiredFields.
 		/// </summary>
 		private static Hashtable _mapFieldsByClass;
 
@@ -67,17 +67,17 @@ namespace PelreNor.Basics.Entities
 			{
 				// On the very first call _mapFieldsByClass is null, and the catch below creates
 				// it.
-				if(!_mapFieldsByClass.ContainsKey(objType.Name))
+				if(!_mapFieldsByClass.ContainsKey(objType))
 				{
 					LoadTypeFieldInfo(objType);
 				}
-				return (ArrayList) (_mapFieldsByClass[objType.Name]);
+				return (ArrayList) (_mapFieldsByClass[objType]);
 			}
 			catch(NullReferenceException)
 			{
 				_mapFieldsByClass = new Hashtable();
 				LoadTypeFieldInfo(objType);
-				return (ArrayList) (_mapFieldsByClass[objType.Name]);
+				return (ArrayList) (_mapFieldsByClass[objType]);
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace PelreNor.Basics.Entities
 			// ArgumentException, which is ignored because the first list is equivalent.
 			try
 			{
-				_mapFieldsByClass.Add(objType.Name, arListFields);
+				_mapFieldsByClass.Add(objType, arListFields);
 			}
 			catch(ArgumentException)
 			{}
@@ -1040,7 +1040,8 @@ namespace PelreNor.Basics.Entities
 						{
 							MethodInfo objGet;
 							objGet = objProperty.GetGetMethod();
-							sValue = objGet.Invoke(this, null).ToString();
+							object objValue = objGet.Invoke(this, null);
+							sValue = objValue == null ? "" : objValue.ToString();
 							break;
 						}
 						else

@@ -39,7 +39,7 @@ namespace PELRIMEX.Common.Interface
 		{
 			// Setting UriSource triggers OnUriSourceChanged, which loads the picture; the default
 			// is null, so nothing loads until it is set.
-			UriSourceProperty = DependencyProperty.Register("UriSourceProperty", typeof(Uri), typeof(AnimatedImage),
+			UriSourceProperty = DependencyProperty.Register("UriSource", typeof(Uri), typeof(AnimatedImage),
 																	new FrameworkPropertyMetadata(null, OnUriSourceChanged));
 
 			AnimatedBitmapChangedEvent = EventManager.RegisterRoutedEvent("AnimatedBitmapChanged", RoutingStrategy.Bubble,
@@ -54,9 +54,20 @@ namespace PELRIMEX.Common.Interface
 
 		public AnimatedImage()
 		{
-			// On unload the control releases its cache reference; the handler removes itself so
-			// this runs once.
+			// On unload the control releases its cache reference; the handler removes itself and
+			// Loaded adds it back and reloads the picture.
 			Unloaded += AnimatedImage_Unloaded;
+			Loaded += AnimatedImage_Loaded;
+		}
+
+		void AnimatedImage_Loaded(object sender, RoutedEventArgs e)
+		{
+			Unloaded -= AnimatedImage_Unloaded;
+			Unloaded += AnimatedImage_Unloaded;
+			if (UriSource != null)
+			{
+				LoadAnimatedImage(UriSource);
+			}
 		}
 
 		void AnimatedImage_Unloaded(object sender, RoutedEventArgs e)
@@ -206,6 +217,7 @@ namespace PELRIMEX.Common.Interface
                 // This releases one reference; the shared bitmaps are freed only when the count
                 // reaches zero.
                 AnimatedImageCache.ClearAnimatedCache(_objUriSource);
+                _objUriSource = null;
                 this.Source = null;
             }
             catch { }
@@ -248,12 +260,18 @@ namespace PELRIMEX.Common.Interface
 
 		private static void OnUriSourceChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
 		{
-			if (args.NewValue.Equals(args.OldValue))
+			if (object.Equals(args.NewValue, args.OldValue))
 			{
 				return;
 			}
 			Uri uriNew = args.NewValue as Uri;
             AnimatedImage objImage = obj as AnimatedImage;
+            // A null URI releases the current picture and loads nothing.
+            if (uriNew == null)
+            {
+                objImage.Dispose();
+                return;
+            }
             objImage.LoadAnimatedImage(uriNew);
 		}
         

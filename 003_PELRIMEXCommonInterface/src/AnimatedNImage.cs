@@ -39,8 +39,8 @@ namespace PELRIMEX.Common.Interface
 
         public AnimatedNImage()
         {
-            // The timer is not started here; the Visibility coercion starts it when the value
-            // becomes Visible.
+            // The timer is not started here; the Visibility coercion, also run on Loaded, starts
+            // it when the value is Visible.
             _objTimer = new DispatcherTimer();
             _objTimer.Tick += new EventHandler(ImageSource_Change);
             // 170 ms per picture, about 5.9 pictures per second.
@@ -48,6 +48,19 @@ namespace PELRIMEX.Common.Interface
             _mapImageCache = new Dictionary<string, AnimatedImageCache>();
 
             Unloaded += new RoutedEventHandler(AnimatedImage_Unloaded);
+            Loaded += new RoutedEventHandler(AnimatedImage_Loaded);
+        }
+        void AnimatedImage_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (_objTimer == null)
+            {
+                _objTimer = new DispatcherTimer();
+                _objTimer.Tick += new EventHandler(ImageSource_Change);
+                _objTimer.Interval = new TimeSpan(0, 0, 0, 0, 170);
+                _mapImageCache.Clear();
+                Unloaded += new RoutedEventHandler(AnimatedImage_Unloaded);
+            }
+            CoerceValue(UIElement.VisibilityProperty);
         }
         void AnimatedImage_Unloaded(object sender, RoutedEventArgs e)
         {

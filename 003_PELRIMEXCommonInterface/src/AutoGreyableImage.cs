@@ -30,6 +30,8 @@ namespace PELRIMEX.Common.Interface
                     // The bitmap is rebuilt from the URI text of Source, so the image must come
                     // from a URI. Gray32Float drops colour and has no alpha, so the original image
                     // is used as the opacity mask to keep transparent areas transparent.
+                    if (AutoGreyableImage.Source == null)
+                        return;
                     BitmapImage objOriginalBitmap = new BitmapImage(new System.Uri(AutoGreyableImage.Source.ToString()));
                     //Apply a greyscale
                     AutoGreyableImage.Source = new FormatConvertedBitmap(
@@ -46,7 +48,9 @@ namespace PELRIMEX.Common.Interface
                 {
                     // Restores the bitmap that was wrapped when the image was disabled, and
                     // removes the mask.
-                    AutoGreyableImage.Source = ((FormatConvertedBitmap)AutoGreyableImage.Source).Source;
+                    FormatConvertedBitmap objConvertedBitmap = AutoGreyableImage.Source as FormatConvertedBitmap;
+                    if (objConvertedBitmap != null)
+                        AutoGreyableImage.Source = objConvertedBitmap.Source;
                     AutoGreyableImage.OpacityMask = null;
                 }
             }

@@ -94,7 +94,7 @@ namespace PELRIMEX.Common.Interface.Classes.UIHelpers
         {
             Point objCurrentPoint;
 
-            if (_bDragging)
+            if (_bDragging && e.LeftButton == MouseButtonState.Pressed)
             {
                 // Get the current mouse position
                 objCurrentPoint = e.GetPosition(_lstItems);

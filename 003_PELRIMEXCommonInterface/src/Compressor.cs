@@ -51,7 +51,7 @@ namespace PELRIMEX.Common.Interface
         {
             // populate the tarball entries, get a count
             long lngTotalFileSize = 0;
-            using (FileStream tarball = File.Open(sInputTarFilePath, FileMode.Open))
+            using (FileStream tarball = File.Open(sInputTarFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 using (Stream gzipStream = new GZipInputStream(tarball))
                 {
@@ -72,7 +72,7 @@ namespace PELRIMEX.Common.Interface
             }
 
             // open & decompress
-            using (FileStream tarball = File.Open(sInputTarFilePath, FileMode.Open))
+            using (FileStream tarball = File.Open(sInputTarFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 using (Stream gzipStream = new GZipInputStream(tarball))
                 {

@@ -146,7 +146,7 @@ namespace PELRIMEX.Common.Interface.Controls
                 // If the file is missing or cannot be read, the error is only written to the
                 // console and the list stays as it was.
                 List<string> lstStrings = ZlpIOHelper.SafeReadAllLines(sFilename);
-                foreach (string sString in lstStrings)
+                foreach (string sString in Enumerable.Reverse(lstStrings))
                 {
                     AddItem(sString);
                 }

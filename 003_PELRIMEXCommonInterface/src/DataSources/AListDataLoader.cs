@@ -64,7 +64,16 @@ namespace PELRIMEX.Common.Interface.DataSources
                 // Success and error callbacks are called from inside DoWork, so they run on the
                 // background thread. Callers must marshal any UI updates themselves.
                 var objWorker = sender as BackgroundWorker;
-                LoadItems(lstItems, iPageSize);
+                try
+                {
+                    LoadItems(lstItems, iPageSize);
+                }
+                catch (Exception ex)
+                {
+                    objWorker.DoWork -= objDoWorkHandler;
+                    evError(ex);
+                    return;
+                }
                 // Cancellation is checked only after LoadItems returns. It does not interrupt the
                 // load; it only swaps the success callback for evError(null).
                 if (_bCancelWork)

@@ -57,7 +57,11 @@ namespace PELRIMEX.Common.Interface.DataSources
             this._objLoader = objLoader;
             this._bFirstItemsLoaded = false;            
             if (this.FullItems != null)
+            {
+                this.FullItems.IsLoading = false;
+                this.Items.IsLoading = false;
                 LoadNextAsync();
+            }
         }
         public void LoadNextAsync()
         {
@@ -279,9 +283,8 @@ namespace PELRIMEX.Common.Interface.DataSources
                     {
                         this.FullItems.Add(objNewItem);
                     }
-                    // Every new item is also added to Items, so after later pages Items grows past
-                    // FirstPageSize.
-                    if (!Items.Contains(objNewItem))
+                    // New items are added to Items only while it holds fewer than FirstPageSize.
+                    if (Items.Count < FirstPageSize && !Items.Contains(objNewItem))
                     {
                         Items.Add(objNewItem);
                     }

@@ -25,6 +25,11 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
         private IGraphicTypeFilter _iGraphicTypeFilter;
 
         /// <summary>
+        /// Offset each location reached at the end of the previous page.
+        /// </summary>
+        private readonly Dictionary<string, int> _mapNextLocationOffsets = new Dictionary<string, int>();
+
+        /// <summary>
         /// iPage here receives the per-location page size, not a page number.
         /// </summary>
         protected abstract void DoLoadOriginalItems(
@@ -125,9 +130,13 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
 
         protected override void LoadNextItems(ICollection<IMetroItem> lstItems, int iPage, int iPageSize)
         {
-            // Every location starts from the same offset, the page offset, which treats each
-            // location as holding its own share of items at that position.
+            // Each location resumes where it stopped on the previous page; a location not seen
+            // before starts from the page offset.
             int iOffset = (iPage - 1) * iPageSize;
+            if (iPage <= 1)
+            {
+                _mapNextLocationOffsets.Clear();
+            }
             int iRemainingItems = iPageSize;
 
             IList<ModelLocation> lstLocations = new List<ModelLocation>();
@@ -137,7 +146,9 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
                 if (objViewLocation.IsAvailable)
                 {
                     lstLocations.Add(objViewLocation.Location);
-                    mapLocationOffsets[objViewLocation.Number] = iOffset;
+                    int iStoredOffset;
+                    mapLocationOffsets[objViewLocation.Number] =
+                        _mapNextLocationOffsets.TryGetValue(objViewLocation.Number, out iStoredOffset) ? iStoredOffset : iOffset;
                 }
             }
             if (lstLocations.Count == 0)
@@ -177,13 +188,14 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
                     }
                     iRemainingItems -= iLoadedItemsBeforeExtraValidations;
                 }
-                // A location that added something goes back in the queue and its offset moves by
-                // the raw count read, including items dropped as null or duplicate; a location
-                // that added nothing is left out for the rest of this page.
+                // The offset moves by the raw count read, including items dropped as null or
+                // duplicate, so the next page does not read them again. A location that added
+                // something goes back in the queue; one that added nothing is left out for the
+                // rest of this page.
+                mapLocationOffsets[objNextLocation.Number] += lstLocalItems.Count;
                 if (iLoadedItemsBeforeExtraValidations > 0)
                 {
                     queueLocations.Enqueue(objNextLocation);
-                    mapLocationOffsets[objNextLocation.Number] += lstLocalItems.Count;
                 }
                 else if (queueLocations.Count > 0)
                 {
@@ -191,6 +203,10 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
                     // still fill when one location runs out.
                     iMaxPageSizePerLocation = Math.Max(iRemainingItems/queueLocations.Count, 1);
                 }
+            }
+            foreach (var objEntry in mapLocationOffsets)
+            {
+                _mapNextLocationOffsets[objEntry.Key] = objEntry.Value;
             }
         }
     }

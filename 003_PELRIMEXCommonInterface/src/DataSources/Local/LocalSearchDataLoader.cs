@@ -50,6 +50,11 @@ namespace PELRIMEX.Common.Interface.DataSources.Local
                     return;
                 }
 
+                if (objSearchServices == null)
+                {
+                    return;
+                }
+
                 ISearch objSearch = objSearchServices.SearchAllConditions(
                         lstConditions, _objGraphicType);
                 foreach (ISearchResult objSearchResult in objSearch.Results)

@@ -44,6 +44,8 @@ namespace PELRIMEX.Common.Interface.DataSources.LocalCategory
                     //If the search services return null, it is skipped because there are not avaiable search services for the current loaded location
                     return;
                 }
+                if (searchServices == null)
+                    return;
 
                 ISearch objSearch = searchServices.SearchAllConditions(
                         conditions, _objGraphicType);

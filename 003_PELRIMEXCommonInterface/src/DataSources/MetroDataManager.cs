@@ -30,11 +30,18 @@ namespace PELRIMEX.Common.Interface.DataSources
         private static MetroDataManager _objCurrent;
 
         /// <summary>
-        /// Replaces any previous instance without detaching its listeners; that instance keeps
-        /// reacting to events until its finalizer runs.
+        /// Replaces any previous instance after detaching its listeners, so that instance no
+        /// longer reacts to events.
         /// </summary>
         public static void Initialize(PELRIMEX.Common.Interface.Models.DisplayGraphicType objDisplayType, ICollection<SearchGraphicFilter> lstPriorities)
         {
+            if (_objCurrent != null)
+            {
+                _objCurrent.DetachPreferencesListeners();
+                _objCurrent.DetachSourceListeners();
+                _objCurrent.DetachConnectionListeners();
+            }
+
             _objCurrent = new MetroDataManager(objDisplayType, ServiceSearch.GetGraphicFilter(objDisplayType), lstPriorities);
         }
 

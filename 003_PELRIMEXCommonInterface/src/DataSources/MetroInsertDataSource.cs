@@ -26,6 +26,8 @@ namespace PELRIMEX.Common.Interface.DataSources
         private DoubleSource _lstFavoritesItems;
         //the source carries top for you items
         private DoubleSource _lstTopForYouItems;
+        //handler registered on the shared manager; it holds this instance only weakly
+        private MetroDataManager.MetroItemInserted _weakInsertedHandler;
         #endregion
 
         #region Constructor
@@ -53,14 +55,31 @@ namespace PELRIMEX.Common.Interface.DataSources
                 this.FavoritesItems.LoadNextAsync();
 
             //Register to listen for "MetroItemInserted"
-            PELRIMEX.Common.Interface.DataSources.MetroDataManager.Current.OnMetroItemInserted += new MetroDataManager.MetroItemInserted(Current_OnMetroItemInserted);
+            this._weakInsertedHandler = CreateWeakInsertedHandler(this);
+            PELRIMEX.Common.Interface.DataSources.MetroDataManager.Current.OnMetroItemInserted += this._weakInsertedHandler;
         }
 
         //destructor
         ~MetroInsertDataSource()
         {
             //remove event listener
-            MetroDataManager.Current.OnMetroItemInserted -= new MetroDataManager.MetroItemInserted(Current_OnMetroItemInserted);
+            MetroDataManager.Current.OnMetroItemInserted -= this._weakInsertedHandler;
+        }
+
+        //builds a handler that forwards to the target while it is alive and removes itself afterwards
+        private static MetroDataManager.MetroItemInserted CreateWeakInsertedHandler(MetroInsertDataSource objTarget)
+        {
+            WeakReference objWeakTarget = new WeakReference(objTarget);
+            MetroDataManager.MetroItemInserted handler = null;
+            handler = delegate(Interface.Models.Metro.IMetroItem objItem)
+            {
+                MetroInsertDataSource objSource = objWeakTarget.Target as MetroInsertDataSource;
+                if (objSource != null)
+                    objSource.Current_OnMetroItemInserted(objItem);
+                else
+                    MetroDataManager.Current.OnMetroItemInserted -= handler;
+            };
+            return handler;
         }
         #endregion
 

@@ -311,6 +311,8 @@ namespace PELRIMEX.Common.Interface
                         }
                     }
 
+					 SetCurrentValue(IsEditingProperty, false);
+
 					 // After either key, the read-only look is chosen by whether the pointer is
 					 // over the control.
 					 if (IsMouseOver)
@@ -351,6 +353,8 @@ namespace PELRIMEX.Common.Interface
                 args.Handled = false;
                 RaiseEvent(args);
 
+                SetCurrentValue(IsEditingProperty, false);
+
                 if (IsMouseOver)
                 {
                     // Need to check if the mouse is hovering
@@ -376,8 +380,8 @@ namespace PELRIMEX.Common.Interface
 		{
 			EditableTextBlock objEditBlock = d as EditableTextBlock;
 
-			// IsEditing only pushes into IsReadOnly; ending an edit with keys or focus loss does
-			// not write IsEditing back.
+			// IsEditing pushes into IsReadOnly; ending an edit with keys or focus loss resets
+			// IsEditing to false.
 			objEditBlock.IsReadOnly = !(bool)e.NewValue;
 
 			// With IsReadOnly false, CheckState calls SetAsEditable, which records OriginalText.

@@ -83,7 +83,7 @@ namespace PELRIMEX.Common.Interface.General.FriendlyEnumValues
                 foreach (string sSingleName in sBreakDown)
                 {
                     //do the same we did in the code above
-                    FieldInfo fieldInfo = targetType.GetField(sSingleName);
+                    FieldInfo fieldInfo = value.GetType().GetField(sSingleName);
 
                     //get Friendly name attribute
                     if (fieldInfo != null)

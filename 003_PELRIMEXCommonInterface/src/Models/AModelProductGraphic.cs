@@ -122,6 +122,7 @@ namespace PELRIMEX.Common.Interface.Models
         private string _sGraphicDownloadStatus = null;
         protected ProductDownloader.Phase _enumGraphicDownloadPhase = ProductDownloader.Phase.None;
         private ProductThumbDownloader _objDownloader = null;
+        private IPRODUCT_GRAPHIC _objDownloaderGraphic = null;
 
         #endregion Members
 
@@ -512,6 +513,7 @@ namespace PELRIMEX.Common.Interface.Models
                     }
 
                     _objDownloader = null;
+                    _objDownloaderGraphic = objGraphic;
 
                     // We need to lock so we don't create two downloaders for the same thumbnail at the same time, which leads to a crash!!
                     bool bIsDownloaderCreator = false;
@@ -529,15 +531,15 @@ namespace PELRIMEX.Common.Interface.Models
                             UpdateProductThumbDownloader(_objProductOwner, objGraphic, _objDownloader);
                             bIsDownloaderCreator = true;
                         }
-                    }
 
-                    // Every worker waiting on this downloader subscribes, so each one gets
-                    // progress and the finish event.
-                    _objDownloader.OnDownloadProgressChanged += new ProgressChangedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDownloadProgressChanged);
-                    _objDownloader.OnDownloadFailed += new ProgressFailedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDownloadFailed);
-                    _objDownloader.OnDecompressProgressChanged += new ProgressChangedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressProgressChanged);
-                    _objDownloader.OnDecompressFailed += new ProgressFailedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressFailed);
-                    _objDownloader.OnDecompressFinished += new ProgressFinishedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressFinished);
+                        // Every worker waiting on this downloader subscribes, so each one gets
+                        // progress and the finish event.
+                        _objDownloader.OnDownloadProgressChanged += new ProgressChangedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDownloadProgressChanged);
+                        _objDownloader.OnDownloadFailed += new ProgressFailedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDownloadFailed);
+                        _objDownloader.OnDecompressProgressChanged += new ProgressChangedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressProgressChanged);
+                        _objDownloader.OnDecompressFailed += new ProgressFailedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressFailed);
+                        _objDownloader.OnDecompressFinished += new ProgressFinishedHandler<IPRODUCT_GRAPHIC>(objDownloader_OnDecompressFinished);
+                    }
                     
                     // Only the creator starts the download; the others poll until a finish or
                     // failure handler clears _objDownloader.
@@ -552,6 +554,20 @@ namespace PELRIMEX.Common.Interface.Models
                             // Keeps DoWork alive so the finally block below sees the bytes set by
                             // the finish handler.
                             System.Threading.Thread.Sleep(10);
+                            // A finish raised just before this worker subscribed is not heard; the
+                            // creator's handler then removes the shared entry, which ends the wait
+                            // as well, and the bytes are read from the downloaded file below.
+                            lock (_objDownloadLocker)
+                            {
+                                if (!HasProductThumbDownloader(_objProductOwner, objGraphic))
+                                {
+                                    break;
+                                }
+                            }
+                        }
+                        if (_arrThumbnail == null || _arrThumbnail.Length == 0)
+                        {
+                            _arrThumbnail = ReadAllBytes(_objProductOwner.Location.Manager.ProductServices.GetGraphicThumbFullPath(objGraphic));
                         }
                     }
                 }
@@ -599,7 +615,7 @@ namespace PELRIMEX.Common.Interface.Models
             _objDownloader = null;
             lock (_objDownloadLocker)
             {
-                ClearProductThumbDownloader(_objProductOwner, GetAssociatedGraphic());
+                ClearProductThumbDownloader(_objProductOwner, _objDownloaderGraphic);
             }
         }
 

@@ -105,12 +105,12 @@ namespace PELRIMEX.Common.Interface.Models.Metro
 
         #region Private methods
         /// <summary>
-        /// Plain concatenation with no separator, so "1"+"23"+"4" and "12"+"3"+"4" both give "1234"
-        /// and share one cache slot.
+        /// The author and library parts are prefixed by their lengths, so distinct part combinations
+        /// never produce the same key.
         /// </summary>
         private static string GetKey(string sAuthor, string sLibrary, string sPartNumber)
         {
-            return sAuthor + sLibrary + sPartNumber;
+            return (sAuthor ?? "").Length + ":" + sAuthor + "|" + (sLibrary ?? "").Length + ":" + sLibrary + "|" + sPartNumber;
         }
 
         /// <summary>

@@ -153,8 +153,8 @@ namespace PELRIMEX.Common.Interface.Models
                 ViewModelAuthor objParent = _objLocation.GetAuthorViewModel(Number);
                 ModelLibrary objModelLibrary = new ModelLibrary(this, _objLocation.Manager.LibraryServices.GetLibrary(objInstalledLibrary.Number, _objAuthor));
                 objViewModelLibrary = new ViewModelLibrary(objParent, objModelLibrary);
-                Libraries.Add(objModelLibrary);
                 LibrariesViewModel.Add(objViewModelLibrary);
+                Libraries.Add(objModelLibrary);
 
                 // ViewModelAuthor listens for "LibrariesViewModel" and rebuilds its children,
                 // which puts the new item into the tree.
@@ -258,7 +258,11 @@ namespace PELRIMEX.Common.Interface.Models
                 if (objLibrary.Library.GenericExtendedProperties.Contains(sPropertyId))
                 {
                     objProperty = objLibrary.Library.GenericExtendedProperties.GetMapExtendedPropertyValues()[sPropertyId];
-                    break;
+                    bool bParsed;
+                    if (Boolean.TryParse(objProperty.Value.ToString(), out bParsed) && bParsed)
+                    {
+                        break;
+                    }
                 }
             }
             if (objProperty == null)

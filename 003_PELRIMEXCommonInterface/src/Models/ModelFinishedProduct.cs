@@ -111,7 +111,18 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private void InitializeAttributes()
         {
-            _evProductPropertyChanged = new PropertyChangedEventHandler(objProduct_PropertyChanged);
+            WeakReference objWeakThis = new WeakReference(this);
+            ModelProduct objProduct = _objProduct;
+            PropertyChangedEventHandler evHandler = null;
+            evHandler = (sender, e) =>
+            {
+                ModelFinishedProduct objTarget = objWeakThis.Target as ModelFinishedProduct;
+                if (objTarget != null)
+                    objTarget.objProduct_PropertyChanged(sender, e);
+                else
+                    objProduct.PropertyChanged -= evHandler;
+            };
+            _evProductPropertyChanged = evHandler;
             _objProduct.PropertyChanged += _evProductPropertyChanged;
         }
 

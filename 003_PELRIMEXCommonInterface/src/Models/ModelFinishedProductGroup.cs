@@ -33,8 +33,8 @@ namespace PELRIMEX.Common.Interface.Models
 
         /// <summary>
         /// Shared by all instances and keyed by the product's string identifier, so groups with the
-        /// same configuration reuse the same thumbnails. This dictionary has no locking, yet it is
-        /// written from background workers.
+        /// same configuration reuse the same thumbnails. Access locks on this dictionary, since it
+        /// is written from background workers.
         /// </summary>
         private static Dictionary<string, List<byte[]>> _mapRenderCacheResults = new Dictionary<string, List<byte[]>>(StringComparer.InvariantCultureIgnoreCase);
         /// <summary>
@@ -50,22 +50,28 @@ namespace PELRIMEX.Common.Interface.Models
 
         private static List<byte[]> GetRenderCacheResult(string sSKU)
         {
-            if (_mapRenderCacheResults.ContainsKey(sSKU))
+            lock (_mapRenderCacheResults)
             {
-                return _mapRenderCacheResults[sSKU];
+                if (_mapRenderCacheResults.ContainsKey(sSKU))
+                {
+                    return _mapRenderCacheResults[sSKU];
+                }
+                return null;
             }
-            return null;
         }
 
         private static void SetRenderCacheResult(string sSKU, List<byte[]> lstThumbnails)
         {
-            if (_mapRenderCacheResults.ContainsKey(sSKU))
+            lock (_mapRenderCacheResults)
             {
-                _mapRenderCacheResults[sSKU] = lstThumbnails;
-            }
-            else
-            {
-                _mapRenderCacheResults.Add(sSKU, lstThumbnails);
+                if (_mapRenderCacheResults.ContainsKey(sSKU))
+                {
+                    _mapRenderCacheResults[sSKU] = lstThumbnails;
+                }
+                else
+                {
+                    _mapRenderCacheResults.Add(sSKU, lstThumbnails);
+                }
             }
         }
 
@@ -149,6 +155,12 @@ namespace PELRIMEX.Common.Interface.Models
             BackgroundWorker objWorker = sender as BackgroundWorker;
             objWorker.DoWork -= new DoWorkEventHandler(objStartRender_DoWork);
             objWorker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(objStartRender_RunWorkerCompleted);
+            if (e.Error != null)
+            {
+                ServiceLogger.LogError(e.Error);
+                _enumProductRenderStatus = ProductRenderStatusType.RenderFailed;
+                FirePropertyChanged("ProductRenderStatus");
+            }
         }
 
         /// <summary>
@@ -189,7 +201,7 @@ namespace PELRIMEX.Common.Interface.Models
             objWorker.DoWork -= new DoWorkEventHandler(objRenderWorker_DoWork);
             objWorker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(objRenderWorker_RunWorkerCompleted);
 
-            RequestResult objResult = e.Result as RequestResult;
+            RequestResult objResult = e.Error == null ? e.Result as RequestResult : null;
 
             if (e.Error != null || objResult == null)
             {
@@ -476,9 +488,9 @@ namespace PELRIMEX.Common.Interface.Models
             }
 
             List<byte[]> lstRenders = new List<byte[]>();
-            // Downloads indexes 0 to count-2, so the last index is not fetched; with a count of 3,
-            // images 0 and 1 are downloaded. A failed download adds null to the list.
-            for (int i = 0; i < iImageCount - 1; i++)
+            // Downloads every index from 0 to count-1; with a count of 3, images 0, 1 and 2 are
+            // downloaded. A failed download adds null to the list.
+            for (int i = 0; i < iImageCount; i++)
             {
                 string sResultUrl = ServiceWeb.GetRenderResultUrl(sNumber, i);
                 lstRenders.Add(GetImageSourceFromURI(sResultUrl));

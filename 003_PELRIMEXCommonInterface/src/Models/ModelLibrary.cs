@@ -24,11 +24,15 @@ namespace PELRIMEX.Common.Interface.Models
         private ObservableCollection<ViewModelProductClassification> _lstProductClassificationViewModel = null;
 
         /// <summary>
-        /// Product cache shared by every ModelLibrary instance, keyed by library number without
-        /// regard to case. Two libraries with the same number share one entry, whatever their
-        /// author.
+        /// Product cache shared by every ModelLibrary instance, keyed by library path (author folder
+        /// and library number) without regard to case.
         /// </summary>
         private static Dictionary<string, List<IPRODUCT>> _mapAllProductsByLibrary = new Dictionary<string, List<IPRODUCT>>(StringComparer.InvariantCultureIgnoreCase);
+
+        private static string GetCacheKey(ModelLibrary objLibrary)
+        {
+            return objLibrary.Path;
+        }
 
         #endregion
 
@@ -40,9 +44,9 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private static List<IPRODUCT> GetAllProducts(ModelLibrary objLibrary)
         {
-            if (_mapAllProductsByLibrary.ContainsKey(objLibrary.Number))
+            if (_mapAllProductsByLibrary.ContainsKey(GetCacheKey(objLibrary)))
             {
-                return _mapAllProductsByLibrary[objLibrary.Number];
+                return _mapAllProductsByLibrary[GetCacheKey(objLibrary)];
             }
 
             List<IPRODUCT> lstProducts = new List<IPRODUCT>();
@@ -51,7 +55,7 @@ namespace PELRIMEX.Common.Interface.Models
 
             // The list is cached even when the load leaves it empty, so an empty library is not
             // reloaded until ClearProducts drops its entry.
-            _mapAllProductsByLibrary[objLibrary.Number] = lstProducts;
+            _mapAllProductsByLibrary[GetCacheKey(objLibrary)] = lstProducts;
 
             return lstProducts;
         }
@@ -62,9 +66,9 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private static void ClearProducts(ModelLibrary objLibrary)
         {
-            if (_mapAllProductsByLibrary.ContainsKey(objLibrary.Number))
+            if (_mapAllProductsByLibrary.ContainsKey(GetCacheKey(objLibrary)))
             {
-                _mapAllProductsByLibrary.Remove(objLibrary.Number);
+                _mapAllProductsByLibrary.Remove(GetCacheKey(objLibrary));
             }
         }
 
@@ -74,12 +78,12 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private static void AddProduct(ModelLibrary objLibrary, IPRODUCT objProduct)
         {
-            if (!_mapAllProductsByLibrary.ContainsKey(objLibrary.Number))
+            if (!_mapAllProductsByLibrary.ContainsKey(GetCacheKey(objLibrary)))
             {
                 return;
             }
 
-            List<IPRODUCT> lstProducts = _mapAllProductsByLibrary[objLibrary.Number];
+            List<IPRODUCT> lstProducts = _mapAllProductsByLibrary[GetCacheKey(objLibrary)];
 
             // Skips a part number that is already present (compared without regard to case), so
             // adding the same product twice keeps one entry.
@@ -130,7 +134,7 @@ namespace PELRIMEX.Common.Interface.Models
 
         /// <summary>
         /// Nulling both lists makes the lazy getters rebuild them on next access, and the product
-        /// cache for this library number is dropped as well.
+        /// cache for this library is dropped as well.
         /// </summary>
         public void Clear()
         {

@@ -91,13 +91,12 @@ namespace PELRIMEX.Common.Interface.Models
 
 
         /// <summary>
-        /// Lazily fills every attribute on first use; a non-empty number marks the work as done, so
-        /// a typical whose number is null or empty is re-read on every property access and its
-        /// graphics and extended properties are rebuilt each time.
+        /// Lazily fills every attribute on first use; the created graphics manager marks the work
+        /// as done, so attributes are read only once whatever the typical's number is.
         /// </summary>
         private void FirstTimeInitializeAttributes()
         {
-            if (!String.IsNullOrEmpty(_sNumber))
+            if (_objGraphics != null)
                 return;
             // The location manager is resolved here rather than in the constructors, so Manager
             // stays null until some lazy property has been read.
@@ -404,9 +403,9 @@ namespace PELRIMEX.Common.Interface.Models
             }
             set
             {
-                // Throws if the name has never been initialised, because the setter does not
-                // trigger lazy loading and _sName is still null then.
-                if (_sName.Equals(value, StringComparison.InvariantCulture))
+                // Lazy loading runs first so a later read does not overwrite the new name.
+                FirstTimeInitializeAttributes();
+                if (String.Equals(_sName, value, StringComparison.InvariantCulture))
                     return;
                 _sName = value;
                 FirePropertyChanged("Name");
@@ -432,8 +431,9 @@ namespace PELRIMEX.Common.Interface.Models
             set
             {
                 // Compared ignoring case, so a change in capitalisation alone is not stored or
-                // announced, unlike Name.
-                if (_sDescription.Equals(value, StringComparison.InvariantCultureIgnoreCase))
+                // announced, unlike Name. Lazy loading runs first, as for Name.
+                FirstTimeInitializeAttributes();
+                if (String.Equals(_sDescription, value, StringComparison.InvariantCultureIgnoreCase))
                     return;
                 _sDescription = value;
                 FirePropertyChanged("Description");
@@ -450,9 +450,10 @@ namespace PELRIMEX.Common.Interface.Models
             set
             {
                 // Any thumbnail that is not a ModelTypicalThumbnail is stored as null.
+                FirstTimeInitializeAttributes();
                 _objThumbnail = value as ModelTypicalThumbnail;
-                // The getter is used here, so lazy initialisation can run and the preview is
-                // rebuilt from the stored value.
+                // Lazy initialisation has already run above, so the preview is rebuilt from the
+                // stored value.
                 _objPreviewImage = ServiceTypical.GetThumbnail(Thumbnail);
                 FirePropertyChanged("Thumbnail");
                 FirePropertyChanged("PreviewImage");
@@ -480,6 +481,7 @@ namespace PELRIMEX.Common.Interface.Models
             }
             set
             {
+                FirstTimeInitializeAttributes();
                 _objProject = value as PELRIMEXProject;
                 FirePropertyChanged("Project");
             }

@@ -115,6 +115,7 @@ namespace PELRIMEX.Common.Interface.Models
             this.Filename = objGraphic.Filename;
             this.FileSize = objGraphic.FileSize;
             this.FileDateUTC = objGraphic.FileDateUTC;
+            this.Type = objGraphic.Type;
         }
 
         #endregion

@@ -130,8 +130,8 @@ namespace PELRIMEX.Common.Interface.Models
             }
             set
             {
-                // Assumes a current group exists; a null base Group makes this comparison throw.
-                if (null == value || Group.Number.Equals(value.Number, StringComparison.InvariantCultureIgnoreCase))
+                // With no current group, any non-null group is applied.
+                if (null == value || (null != Group && Group.Number.Equals(value.Number, StringComparison.InvariantCultureIgnoreCase)))
                 {
                     return;
                 }

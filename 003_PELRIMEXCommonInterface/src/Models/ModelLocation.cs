@@ -135,9 +135,9 @@ namespace PELRIMEX.Common.Interface.Models
                 _lstAuthorsModel.Add(objAuthor);
 
                 ViewModelLocation objLocation = ServiceCache.GetLocationViewModel(Number);
-                // Reading the _lstAuthorsViewModel field directly bypasses the lazy load. The call
-                // therefore depends on AuthorsViewModel having been read at least once before.
-                _lstAuthorsViewModel.Add(new ViewModelAuthor(objLocation, objAuthor));
+                // Reading the _lstAuthorsViewModel field directly bypasses the lazy load. If it was
+                // never loaded, the later lazy load picks up the new author from the model list.
+                if (_lstAuthorsViewModel != null) _lstAuthorsViewModel.Add(new ViewModelAuthor(objLocation, objAuthor));
             }
         }
 

@@ -162,7 +162,7 @@ namespace PELRIMEX.Common.Interface.Models
 
             // Created before the shared-install lookup so WaitForInstall also blocks while this
             // instance only mirrors another install. It is released and cleared when the install
-            // completes, or when the mirrored one reaches Installed.
+            // completes, or when the mirrored one reaches Installed or falls back to AvailableToInstall.
             _objInstallRunning = new Semaphore( 0, 1 );
             _objAlreadyInstalling = GetLibraryAlreadyInstalling( Number );
 
@@ -173,8 +173,8 @@ namespace PELRIMEX.Common.Interface.Models
             {
                 if ( !ReferenceEquals( this, _objAlreadyInstalling ) )
                 {
-                    // A mirrored install that ends without success never reaches Installed, so
-                    // this handler stays attached and the semaphore stays set.
+                    // This handler is removed and the semaphore released once the mirrored install
+                    // reaches Installed or falls back to AvailableToInstall.
                     _objAlreadyInstalling.PropertyChanged += _evtAlreadyInstallingPropertyChanged;
                 }
 
@@ -331,6 +331,15 @@ namespace PELRIMEX.Common.Interface.Models
                 _objAlreadyInstalling.PropertyChanged -= _evtAlreadyInstallingPropertyChanged;
                 _objAlreadyInstalling = null;
                 JustInstalled = true;
+                _objInstallRunning.Release();
+                _objInstallRunning = null;
+            }
+            else if ( _objAlreadyInstalling.CurrentLibraryStatus == LibraryStatus.AvailableToInstall )
+            {
+                _objAlreadyInstalling.PropertyChanged -= _evtAlreadyInstallingPropertyChanged;
+                _objAlreadyInstalling = null;
+                LibraryInstallProgress = 0;
+                CurrentStatus = string.Empty;
                 _objInstallRunning.Release();
                 _objInstallRunning = null;
             }

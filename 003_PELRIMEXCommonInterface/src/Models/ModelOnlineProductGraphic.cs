@@ -439,13 +439,16 @@ namespace PELRIMEX.Common.Interface.Models
         }
 
         /// <summary>
-        /// Relies on the insert-from fields, which are only filled by GetModelGraphic; before that
-        /// call they are null when the product is searched.
+        /// Relies on the insert-from fields; when GetModelGraphic has not filled them yet they are
+        /// filled here through CheckLibrary before the product is searched.
         /// </summary>
         private void SetIsFavorite(bool bValue)
         {
             if (!IsProduct)
                 return;
+
+            if (_sLibraryToInsertFrom == null)
+                CheckLibrary();
 
             var modelProductTypical = ServiceCache.SearchProduct(_sLocationToInsertFrom, _sAuthorToInsertFrom, _sLibraryToInsertFrom, PartNumber);
             var item = MetroDataManager.Current.CreateItem(modelProductTypical);

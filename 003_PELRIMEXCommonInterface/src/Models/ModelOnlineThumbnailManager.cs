@@ -80,7 +80,10 @@ namespace PELRIMEX.Common.Interface.Models
             if (_objMainWorker != null && IsActive())
             {
                 _objMainWorker.CancelAsync();
-                _lstSubWorkers.Clear();
+                lock (_lstSubWorkers)
+                {
+                    _lstSubWorkers.Clear();
+                }
                 _objMainWorker.DoWork -= DownloadWorker_DoWork;
                 _objMainWorker.RunWorkerCompleted -= _objMainWorker_RunWorkerCompleted;
                 _objMainWorker = null;
@@ -121,7 +124,7 @@ namespace PELRIMEX.Common.Interface.Models
         private void DownloadSubWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Frees a slot so the dispatch loop can start the next download.
-            _iProcessingQuantity--;
+            Interlocked.Decrement(ref _iProcessingQuantity);
             var objWorker = (BackgroundWorker) sender;
             if (objWorker != null)
             {
@@ -138,12 +141,20 @@ namespace PELRIMEX.Common.Interface.Models
         {
             var objWorker = sender as BackgroundWorker;
 
-            foreach (var objItem in _lstModelThumbnailAncestor)
+            lock (_lstSubWorkers)
             {
-                if (!objItem.Thumbnail.IsValid()) _lstSubWorkers.Enqueue(objItem);
+                if (objWorker.CancellationPending)
+                {
+                    return;
+                }
+
+                foreach (var objItem in _lstModelThumbnailAncestor)
+                {
+                    if (!objItem.Thumbnail.IsValid()) _lstSubWorkers.Enqueue(objItem);
+                }
             }
 
-            // Cancellation is checked only after the whole list has been queued.
+            // Cancellation is checked before queuing and again after the whole list has been queued.
             if (objWorker.CancellationPending)
             {
                 return;
@@ -153,9 +164,17 @@ namespace PELRIMEX.Common.Interface.Models
             {
                 if (_iProcessingQuantity < CONST_I_MAX_PROCESSOR)
                 {
-                    _iProcessingQuantity++;
-                    
-                    var objItem = _lstSubWorkers.Dequeue();
+                    IModelThumbnailAncestor objItem;
+                    lock (_lstSubWorkers)
+                    {
+                        if (objWorker.CancellationPending || _lstSubWorkers.Count == 0)
+                        {
+                            return;
+                        }
+                        objItem = _lstSubWorkers.Dequeue();
+                    }
+
+                    Interlocked.Increment(ref _iProcessingQuantity);
                     
                     var objSubWorker = new BackgroundWorker();
                     objSubWorker.WorkerSupportsCancellation = true;

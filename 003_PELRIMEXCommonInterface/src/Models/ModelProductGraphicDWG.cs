@@ -28,6 +28,11 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private String _sFullFilename;
 
+        /// <summary>
+        /// The cached filename loaded by the existence check.
+        /// </summary>
+        private String _sLoadedFilename;
+
         #endregion
 
         #region Constructors
@@ -43,9 +48,10 @@ namespace PELRIMEX.Common.Interface.Models
             :
             base(objProductOwner)
         {
-            // All three path getters and the existence check share one cached filename field.
+            // The checked path getter and the existence check each keep their own cached filename.
             _objGraphicDWG = objGraphicDWG;
             _sFullFilename = null;
+            _sLoadedFilename = null;
         }
         #endregion
 
@@ -57,14 +63,9 @@ namespace PELRIMEX.Common.Interface.Models
         /// <returns></returns>
         public string GetFullFilename()
         {
-            if (_sFullFilename == null)
-            {
-                // Returns the cache location even when the file is not there yet, as the summary
-                // says.
-                _sFullFilename = ServiceCache.GetFullFilenameForGraphic(this);
-            }
-
-            return _sFullFilename;
+            // Returns the cache location even when the file is not there yet, as the summary
+            // says.
+            return ServiceCache.GetFullFilenameForGraphic(this);
         }
 
         /// <summary>
@@ -74,8 +75,7 @@ namespace PELRIMEX.Common.Interface.Models
         /// <returns></returns>
         public string GetFullPathFilename()
         {
-            // Whichever getter runs first fixes the cached value; later calls of any getter return
-            // it, ignoring their own lookup rule.
+            // The first call fixes the cached value; later calls of this getter return it.
             if (_sFullFilename == null)
             {
                 String sLocationsGraphicsPath = ServiceManager.GetCurrentLocationLibraryGraphicsPath(Library);
@@ -99,15 +99,10 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         public string GetFullPathFilenameOnly()
         {
-            if (_sFullFilename == null)
-            {
-                String sLocationsGraphicsPath = ServiceManager.GetCurrentLocationLibraryGraphicsPath(Library);
-                String sFilePath = Path.Combine(sLocationsGraphicsPath, _objGraphicDWG.Filename);
+            String sLocationsGraphicsPath = ServiceManager.GetCurrentLocationLibraryGraphicsPath(Library);
+            String sFilePath = Path.Combine(sLocationsGraphicsPath, _objGraphicDWG.Filename);
 
-                _sFullFilename = sFilePath;
-            }
-
-            return _sFullFilename;
+            return sFilePath;
         }
         #endregion
 
@@ -119,13 +114,13 @@ namespace PELRIMEX.Common.Interface.Models
         /// <returns></returns>
         protected override bool DoCheckGraphicFilename()
         {
-            if (_sFullFilename == null)
+            if (_sLoadedFilename == null)
             {
                 // A null result leaves the field null, so the next check loads again.
-                _sFullFilename = LoadFullFilenameForGraphic(_objGraphicDWG);
+                _sLoadedFilename = LoadFullFilenameForGraphic(_objGraphicDWG);
             }
 
-            return (_sFullFilename != null);
+            return (_sLoadedFilename != null);
         }
 
         /// <summary>

@@ -329,7 +329,7 @@ namespace PELRIMEX.Common.Interface.Models
 			{
 				strSymbol += objThumbnail.SymbolType;
 			}
-			ModelProduct objProduct = ServiceCache.SearchProduct(objThumbnail.Number.LibraryNumber, strSymbol);
+			ModelProduct objProduct = ServiceCache.SearchProduct(objThumbnail.Number.LibraryNumber, objThumbnail.Number.Number);
 			if (objProduct == null)
 			{
 				return false;

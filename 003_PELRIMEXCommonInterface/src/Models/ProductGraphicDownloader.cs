@@ -95,10 +95,13 @@ namespace PELRIMEX.Common.Interface.Models
         {
             lock (_objDownloadLocker)
             {
-                // The map is recreated on every call, so a call made while a batch is still
-                // running replaces the map the worker is writing to. Keys ignore case, so
+                // The map is recreated only when no batch is running, so a call made while a batch
+                // is still running adds to the map the worker is writing to. Keys ignore case, so
                 // filenames that differ only in case share one entry.
-                _mapGraphicFilenames = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+                if (_objDownloadWorker == null)
+                {
+                    _mapGraphicFilenames = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+                }
                 for (int i = 0; i < lstGraphics.Count; i++)
                 {
                     _lstItemsToDownload.Enqueue(lstGraphics[i]);
@@ -110,6 +113,10 @@ namespace PELRIMEX.Common.Interface.Models
                 if (_objDownloadWorker == null && _lstItemsToDownload.Count > 0)
                 {
                     StartWorker(_lstItemsToDownload.Dequeue());
+                }
+                else if (_objDownloadWorker == null)
+                {
+                    _lstGraphicFilenames = new List<string>();
                 }
             }
         }
@@ -212,10 +219,11 @@ namespace PELRIMEX.Common.Interface.Models
                     _mapGraphicFilenames[objItemToDownload.Filename] = strGraphicFile;
                 }
                 ControlHelper.DoEvents();
-                // Reports the item at 100% before the finished count goes up. Reporting after the
+                // Counts the item as finished and then reports it through the worker at 0%, which
+                // equals the item at 100% at the previous count. Reporting 100 after the
                 // increment would count the item twice in the overall progress.
-                UpdateProgress(100);
                 _iTotalRequestsFinished++;
+                _objDownloadWorker.ReportProgress(0);
 
                 objItemToDownload = null;
                 lock (_objDownloadLocker)
@@ -223,6 +231,10 @@ namespace PELRIMEX.Common.Interface.Models
                     if (_lstItemsToDownload.Count > 0)
                     {
                         objItemToDownload = _lstItemsToDownload.Dequeue();
+                        if (objItemToDownload != null && !_mapGraphicFilenames.ContainsKey(objItemToDownload.Filename))
+                        {
+                            _mapGraphicFilenames.Add(objItemToDownload.Filename, string.Empty);
+                        }
                     }
                 }
             }
@@ -282,14 +294,14 @@ namespace PELRIMEX.Common.Interface.Models
             // Downloading fills the first half of the item's weight in the overall progress (0 to
             // 50), and decompressing fills the second half (50 to 100). The per-item event still
             // gets the raw 0 to 100 value.
-            UpdateProgress(iPctRead / 2);
+            _objDownloadWorker.ReportProgress(iPctRead / 2);
             UpdateInnerDownloadProgress(objItem, iPctRead);
             ControlHelper.DoEvents();
         }
 
         private void objDownloader_OnDecompressProgressChanged(IGRAPHIC_ANCESTOR objItem, int iPctRead)
         {
-            UpdateProgress(50 + (iPctRead / 2));
+            _objDownloadWorker.ReportProgress(50 + (iPctRead / 2));
             UpdateInnerDecompressProgress(objItem, iPctRead);
             ControlHelper.DoEvents();
         }

@@ -71,8 +71,18 @@ namespace PELRIMEX.Common.Interface
             String sModuleFileName = ServiceWeb.GetModuleFileName(sAuthorNumber, sMajorMinor, _iPlatformID);
             // A skipped module still raises the finished events so that listeners counting the
             // extra step from GetAditionalSteps see it complete.
-            if (String.IsNullOrEmpty(sServerVersion) || String.IsNullOrEmpty(sModuleFileName) ||
-                IsAlreadyDownloading(sAuthorNumber, sMajorMinor, _iPlatformID))
+            Boolean bSkip;
+            lock (_mapModulesBeingDownloaded)
+            {
+                bSkip = String.IsNullOrEmpty(sServerVersion) || String.IsNullOrEmpty(sModuleFileName) ||
+                    IsAlreadyDownloading(sAuthorNumber, sMajorMinor, _iPlatformID);
+                if (!bSkip)
+                {
+                    // Lock/add
+                    AddDownload(sAuthorNumber, sMajorMinor, _iPlatformID);
+                }
+            }
+            if (bSkip)
             {
                 // If no file is available or the file is already being downloaded...
                 objDownloader_OnDownloadFinished(objInfo);
@@ -81,9 +91,6 @@ namespace PELRIMEX.Common.Interface
                 return DownloadStatus.Skiped;
             }
         
-            // Lock/add
-            AddDownload(sAuthorNumber, sMajorMinor, _iPlatformID);
-
             // Check if the file is already here
 
             // Determine the module path
@@ -114,6 +121,9 @@ namespace PELRIMEX.Common.Interface
             {
                 // Unlock/remove
                 RemoveDownload(sAuthorNumber, sMajorMinor, _iPlatformID);
+
+                // Raises both the download and the decompress finished events
+                objDownloader_OnDownloadFinished(objInfo);
 
                 // If not, no need to go any forward
                 return DownloadStatus.Skiped;
@@ -179,9 +189,12 @@ namespace PELRIMEX.Common.Interface
             String sKey = GetModuleKey(sAuthorNumber, sMajorMinorBase, iPlatformID);
             // The check makes removing an absent key harmless, for example on a second
             // RemoveDownload.
-            if (_mapModulesBeingDownloaded.ContainsKey(sKey))
+            lock (_mapModulesBeingDownloaded)
             {
-                _mapModulesBeingDownloaded.Remove(sKey);
+                if (_mapModulesBeingDownloaded.ContainsKey(sKey))
+                {
+                    _mapModulesBeingDownloaded.Remove(sKey);
+                }
             }
         }
 

@@ -19,14 +19,14 @@ namespace PELRIMEX.Common.Interface
 
     public class SmallPackageProgressStrategy : ProgressStrategy
     {
-        private long _lStepQuantity;
         private long _lLastPosition;
+        private long _lTotal;
         private IReportProgress _objReporter;
 
         public SmallPackageProgressStrategy(IReportProgress objReporter, long lTotal)
         {
             _lLastPosition = 0;
-            _lStepQuantity = (long)Math.Floor(100.0 / lTotal);
+            _lTotal = lTotal;
             _objReporter = objReporter;
         }
 
@@ -34,7 +34,7 @@ namespace PELRIMEX.Common.Interface
         {
             if (lTotalRead > _lLastPosition)
             {
-                _objReporter.ReportProgress((int)(lTotalRead * _lStepQuantity));
+                _objReporter.ReportProgress(_lTotal > 0 ? (int)(lTotalRead * 100 / _lTotal) : 100);
                 _lLastPosition = lTotalRead;
             }
         }
@@ -42,20 +42,20 @@ namespace PELRIMEX.Common.Interface
 
     public class LargePackageProgressStrategy : ProgressStrategy
     {
-        private long _lStepQuantity;
+        private long _lTotal;
         private int _iLastPositionPct;
         private IReportProgress _objReporter;
 
         public LargePackageProgressStrategy(IReportProgress objReporter, long lTotal)
         {
-            _lStepQuantity = (long)Math.Ceiling((double)lTotal / 100);
+            _lTotal = lTotal;
             _iLastPositionPct = 0;
             _objReporter = objReporter;
         }
 
         public void DoReportProgress(long lTotalRead)
         {
-            int iPercentage = (int)(lTotalRead / _lStepQuantity);
+            int iPercentage = (int)(lTotalRead * 100 / _lTotal);
             if (iPercentage > _iLastPositionPct)
             {
                 _objReporter.ReportProgress(iPercentage);

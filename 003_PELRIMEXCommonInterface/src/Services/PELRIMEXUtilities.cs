@@ -162,7 +162,7 @@ namespace PELRIMEX.Common.Interface.Services
                 SmtpClient objGmailMessage = new SmtpClient()
                 {
                     Host = "smtp.gmail.com",
-                    Credentials = new NetworkCredential("support@helpdesk.example", "<SMTP_PASSWORD>"),
+                    Credentials = new NetworkCredential(Environment.GetEnvironmentVariable("PELRIMEX_SMTP_USER") ?? "support@helpdesk.example", Environment.GetEnvironmentVariable("PELRIMEX_SMTP_PASSWORD") ?? "<SMTP_PASSWORD>"),
                     EnableSsl = true
                 };
                 objGmailMessage.Send(objMailMessage);

@@ -100,6 +100,11 @@ namespace PELRIMEX.Common.Interface.Services
         /// </summary>
         private static Dictionary<string, ModelOfflineSearchResult> _mapOfflineSearchResultHelper = null;
 
+        /// <summary>
+        /// This field holds the lock that keeps one offline search at a time building the results.
+        /// </summary>
+        private static readonly object _objOfflineSearchLock = new object();
+
         #endregion
 
         #endregion
@@ -609,47 +614,64 @@ namespace PELRIMEX.Common.Interface.Services
                                        _lstOfflineSearchResults.Clear();
                                    });
 
-            // The search object is replaced on every advanced search and exposed through the
-            // Search property, even when the search is later cancelled.
-            _objSearch = objLocation.Location.Manager.SearchServices.SearchAllConditions(lstConditions, enumGraphicFilter);
+            // The search object is replaced on every advanced search that is not cancelled before
+            // grouping starts, and exposed through the Search property.
+            ISearch objSearch = objLocation.Location.Manager.SearchServices.SearchAllConditions(lstConditions, enumGraphicFilter);
 
-            //Loop the search result.
-            List<ISearchResult> lstItemsFoundOffline = null;
-            if (_objSearch != null)
+            lock (_objOfflineSearchLock)
             {
-                lstItemsFoundOffline = new List<ISearchResult>(_objSearch.Results);
-            }            
-            // This is a new case-insensitive map for each search. Its keys come from GetKey, so
-            // all hits from one library and of one kind are merged into one entry.
-            _mapOfflineSearchResultHelper = new Dictionary<string, ModelOfflineSearchResult>(StringComparer.InvariantCultureIgnoreCase);
-            if (lstItemsFoundOffline != null)
-            {
-                foreach (ISearchResult objItemFound in lstItemsFoundOffline)
+                if (objCurrentWorker.CancellationPending)
                 {
-                    SetupOfflineSearchResult(objLocation, objItemFound, enumGraphicFilter);
+                    return;
                 }
-            }
-            // Cancellation is checked only after every hit has been grouped. A cancel leaves the
-            // result list empty because it was cleared above.
-            if (objCurrentWorker.CancellationPending)
-            {
-                return;
-            }
-            objCurrentWorker.ReportProgress(0);
+                _objSearch = objSearch;
 
-            //Update the collection of items.
-            ServiceMain.Invoke(() =>
-                                   {
-                                       // The flat list follows the map's enumeration order, with
-                                       // each library's graphics kept together.
-                                       foreach (ModelOfflineSearchResult objResult in _mapOfflineSearchResultHelper.Values)
+                //Loop the search result.
+                List<ISearchResult> lstItemsFoundOffline = null;
+                if (_objSearch != null)
+                {
+                    lstItemsFoundOffline = new List<ISearchResult>(_objSearch.Results);
+                }            
+                // This is a new case-insensitive map for each search. Its keys come from GetKey, so
+                // all hits from one library and of one kind are merged into one entry.
+                _mapOfflineSearchResultHelper = new Dictionary<string, ModelOfflineSearchResult>(StringComparer.InvariantCultureIgnoreCase);
+                if (lstItemsFoundOffline != null)
+                {
+                    foreach (ISearchResult objItemFound in lstItemsFoundOffline)
+                    {
+                        if (objCurrentWorker.CancellationPending)
+                        {
+                            return;
+                        }
+                        SetupOfflineSearchResult(objLocation, objItemFound, enumGraphicFilter);
+                    }
+                }
+                // Cancellation is checked for each hit and again after grouping. A cancel leaves
+                // the result list empty because it was cleared above.
+                if (objCurrentWorker.CancellationPending)
+                {
+                    return;
+                }
+                objCurrentWorker.ReportProgress(0);
+
+                //Update the collection of items.
+                ServiceMain.Invoke(() =>
                                        {
-                                           objResult.Graphics.ForEach(objProductGraphic =>
-                                                                          {
-                                                                              _lstOfflineSearchResults.Add(objProductGraphic);
-                                                                          });
-                                       }
-                                   });
+                                           if (objCurrentWorker.CancellationPending)
+                                           {
+                                               return;
+                                           }
+                                           // The flat list follows the map's enumeration order, with
+                                           // each library's graphics kept together.
+                                           foreach (ModelOfflineSearchResult objResult in _mapOfflineSearchResultHelper.Values)
+                                           {
+                                               objResult.Graphics.ForEach(objProductGraphic =>
+                                                                              {
+                                                                                  _lstOfflineSearchResults.Add(objProductGraphic);
+                                                                              });
+                                           }
+                                       });
+            }
         }
 
         /// <summary>

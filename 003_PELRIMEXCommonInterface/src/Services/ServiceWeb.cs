@@ -401,7 +401,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -427,7 +427,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -457,7 +457,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -484,7 +484,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -516,7 +516,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -542,7 +542,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -570,7 +570,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
             return objResult;
         }
@@ -594,7 +594,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -629,7 +629,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 			
             return objRes.Success;
@@ -659,7 +659,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
             return objRes.Success;
@@ -690,7 +690,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -720,7 +720,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
             return sResult;
         }
@@ -744,7 +744,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
             return sResult;
         }
@@ -769,7 +769,7 @@ namespace PELRIMEX.Common.Interface.Services
 			}
 			finally
 			{
-				binding.Close();
+				CloseBinding(binding);
 			}
 
 
@@ -815,7 +815,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -865,7 +865,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
 
@@ -897,7 +897,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
         }
 
@@ -1006,7 +1006,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
             // Add the request to the cache list for further re-use
@@ -1036,7 +1036,7 @@ namespace PELRIMEX.Common.Interface.Services
 			}
 			finally
 			{
-				binding.Close();
+				CloseBinding(binding);
             }
 		}
 
@@ -1061,7 +1061,7 @@ namespace PELRIMEX.Common.Interface.Services
 			}
 			finally
 			{
-				binding.Close();
+				CloseBinding(binding);
             }
         }
         
@@ -1085,7 +1085,7 @@ namespace PELRIMEX.Common.Interface.Services
 			}
 			finally
 			{
-				binding.Close();
+				CloseBinding(binding);
 			}
 		}
 
@@ -1109,7 +1109,7 @@ namespace PELRIMEX.Common.Interface.Services
 			}
 			finally
 			{
-				binding.Close();
+				CloseBinding(binding);
             }
         }
         
@@ -1132,7 +1132,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
         }
 
@@ -1158,7 +1158,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
         }
 
@@ -1189,7 +1189,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
             return null;
@@ -1222,7 +1222,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                binding.Close();
+                CloseBinding(binding);
             }
 
             return -1;
@@ -1244,7 +1244,7 @@ namespace PELRIMEX.Common.Interface.Services
             }
             finally
             {
-                client.Close();
+                CloseBinding(client);
             }
 
             return null;
@@ -1297,6 +1297,18 @@ namespace PELRIMEX.Common.Interface.Services
         {
             HandleError(excError);
             throw excError;
+        }
+
+        /// <summary>
+        /// Closes the client, or aborts it when the call left its channel faulted: Close throws on
+        /// a faulted channel, which would replace the error already handled.
+        /// </summary>
+        private static void CloseBinding(ICommunicationObject objBinding)
+        {
+            if (objBinding.State == CommunicationState.Faulted)
+                objBinding.Abort();
+            else
+                objBinding.Close();
         }
         
         #endregion Helper Methods

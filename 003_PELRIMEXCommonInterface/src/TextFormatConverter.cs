@@ -9,8 +9,8 @@ namespace PELRIMEX.Common.Interface
         public object Convert(object value, Type targetType, object parameter,
             CultureInfo culture)
         {
-            // Ignores targetType, parameter and culture. A null value throws here.
-            return value.ToString();
+            // Ignores targetType, parameter and culture. A null value yields null.
+            return value == null ? null : value.ToString();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter,

@@ -80,7 +80,7 @@ namespace PELRIMEX.Common.Interface
             try
             {
                 // A null Author, Image or path throws here and is handled by the catch below,
-                // which falls back to the web URL.
+                // which falls back to the web URL, or gives no image without an Author.
                 sFilename = System.IO.Path.Combine(ServiceManager.GetCurrentLocationAuthorTexturesGraphicsPath(objTexture.Author), objTexture.Image.FileName);
 
                 // A file missing from local storage also falls back to the web URL, built with the
@@ -92,6 +92,7 @@ namespace PELRIMEX.Common.Interface
             }
             catch (NullReferenceException)
             {
+                if (objTexture.Author == null) return null;
                 sFilename = ServiceWeb.GetTextureUrl(objTexture.Author.Number, objTexture.Number, string.Empty, string.Empty, TargetWidth, TargetHeight);
             }
             

@@ -145,6 +145,7 @@ namespace PELRIMEX.Common.Interface
                 throw new UnauthorizedAccessException("Wrong downloader, you should create a new one for each library");
             }
             _sDownloadTargetAuhtorTexturesMetadataPath = sTargetAuthorTexturesMetadataPath;
+            _excError = null;
             try
             {
                 // Download the file in the temp directory, then uncompress it to the target path.

@@ -152,7 +152,7 @@ namespace PELRIMEX.Common.Interface.UserControls.Metro
             // 3 children the margin must be -1600, since 1600 + 800 = 2400 = 3 * 800.
             var dWidth = ActualWidth; //View Content width
             var dOldLash = Math.Abs(pnlContent.Margin.Left) + dWidth;
-            if (dOldLash == (pnlContent.Children.Count * dWidth))
+            if (dWidth == 0 ? dOldLash == 0 : Math.Round(dOldLash / dWidth) == pnlContent.Children.Count)
             {
                 DoAddPage(sKey, objElement);
             }
@@ -160,6 +160,11 @@ namespace PELRIMEX.Common.Interface.UserControls.Metro
 
         public void AddPageAndNavigate(string sKey, FrameworkElement objElement)
         {
+            if (!AreAllAnimationsCompleted())
+            {
+                return;
+            }
+
             DoAddPage(sKey, objElement);
             NavigateForward();
         }

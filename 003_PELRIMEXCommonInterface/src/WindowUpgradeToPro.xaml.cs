@@ -253,6 +253,10 @@ namespace PELRIMEX.Common.Interface
             objWorker.DoWork -= new DoWorkEventHandler(objWorker_DoWork);
             objWorker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(objWorker_RunWorkerCompleted);
 
+            //window already unloaded, browser released
+            if (this._webBrowser == null)
+                return;
+
             //hide progress bar
             pbLoading.Visibility = Visibility.Hidden;
 

@@ -135,7 +135,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            return _sOptionNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sOptionNumber);
         }
 
         public override String ToString()

@@ -144,7 +144,10 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (_iOptionLimiterRulePositionOrder * 397) ^ _iAllowedOptionRulePositionOrder;
+            }
         }
     }
 }

@@ -95,12 +95,19 @@
             }
 
             /// <summary>
-            /// Hash stays per-instance, so objects equal under Equals can still hash differently in
+            /// Hash combines option, group and zone, so objects equal under Equals hash alike in
             /// dictionaries and hash sets.
             /// </summary>
             public override int GetHashCode()
             {
-                return base.GetHashCode();
+                unchecked
+                {
+                    int iHash = 17;
+                    iHash = iHash * 31 + (this.Option == null ? 0 : this.Option.GetHashCode());
+                    iHash = iHash * 31 + (this.Group == null ? 0 : this.Group.GetHashCode());
+                    iHash = iHash * 31 + (this.PriceZone == null ? 0 : this.PriceZone.GetHashCode());
+                    return iHash;
+                }
             }
         }
     }

@@ -159,7 +159,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
     }
 }

@@ -69,11 +69,11 @@
             }
 
             /// <summary>
-            /// Per-instance hash, so zones equal under Equals may land in different hash buckets.
+            /// Hash of the number ignoring case, so zones equal under Equals share a hash bucket.
             /// </summary>
             public override int GetHashCode()
             {
-                return base.GetHashCode();
+                return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
             }
         }
     }

@@ -831,9 +831,9 @@ namespace PELRIMEX.Controller.Core.Entities
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Uses reference hashing while Equals compares part numbers, so two equal products can
-            // hash differently in a Dictionary or HashSet.
-            return base.GetHashCode();
+            // Hashes the part number with the same case-insensitive comparison as Equals, so equal
+            // products hash alike in a Dictionary or HashSet.
+            return _sPartNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sPartNumber);
         }
         #endregion
     }

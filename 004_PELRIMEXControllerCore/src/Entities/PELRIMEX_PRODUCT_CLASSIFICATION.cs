@@ -300,9 +300,12 @@ namespace PELRIMEX.Controller.Core.Entities
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Reference hashing, while Equals compares Number. The same Dictionary and HashSet
-            // caveat applies as for products.
-            return base.GetHashCode();
+            // Hashes Number the same way Equals compares it, ignoring case.
+            if (_sNumber == null)
+            {
+                return 0;
+            }
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
         #endregion
     }

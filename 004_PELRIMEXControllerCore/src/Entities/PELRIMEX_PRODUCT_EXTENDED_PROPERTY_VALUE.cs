@@ -30,7 +30,7 @@ namespace PELRIMEX.Controller.Core.Entities
         {
             _objExtendedProperty = objExtendedProperty;
             // Seeds the value from the property's default. For the numeric, date and flag types a
-            // null default throws NullReferenceException inside SetValue.
+            // null default leaves the value unset.
             SetValue(objExtendedProperty.DefaultValue);
         }
 
@@ -69,8 +69,8 @@ namespace PELRIMEX.Controller.Core.Entities
                     {
                         int iValue = 0;
                         // Parses ToString() with the current culture, e.g. "12" gives 12 while
-                        // "12.5" fails and keeps the old value. A null objValue throws here.
-                        if (int.TryParse(objValue.ToString(), out iValue))
+                        // "12.5" fails and keeps the old value. A null objValue keeps it too.
+                        if (objValue != null && int.TryParse(objValue.ToString(), out iValue))
                         {
                             _objValue = iValue;
                         }
@@ -81,7 +81,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         double dValue = 0;
                         // Uses the current culture, so "1,5" is 1.5 on a comma-decimal system and
                         // 15 on an English one.
-                        if (double.TryParse(objValue.ToString(), out dValue))
+                        if (objValue != null && double.TryParse(objValue.ToString(), out dValue))
                         {
                             _objValue = dValue;
                         }
@@ -92,7 +92,7 @@ namespace PELRIMEX.Controller.Core.Entities
                         DateTime dtValue = DateTime.MinValue;
                         // Also culture-dependent, and the parsed date usually has Kind
                         // Unspecified.
-                        if (DateTime.TryParse(objValue.ToString(), out dtValue))
+                        if (objValue != null && DateTime.TryParse(objValue.ToString(), out dtValue))
                         {
                             _objValue = dtValue;
                         }
@@ -101,7 +101,7 @@ namespace PELRIMEX.Controller.Core.Entities
                 case ExtendedPropertyType.Boolean:
                     {
                         bool bValue = false;
-                        if (bool.TryParse(objValue.ToString(), out bValue))
+                        if (objValue != null && bool.TryParse(objValue.ToString(), out bValue))
                         {
                             _objValue = bValue;
                         }

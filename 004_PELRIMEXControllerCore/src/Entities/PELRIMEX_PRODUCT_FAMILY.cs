@@ -92,7 +92,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (null == _sGUID) ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sGUID);
         }
 
         # endregion

@@ -106,7 +106,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            return _sLayerNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sLayerNumber);
         }
 
         public IAUTHOR Author

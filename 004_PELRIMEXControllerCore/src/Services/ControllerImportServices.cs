@@ -237,7 +237,7 @@ namespace PELRIMEX.Controller.Core.Services
                             if (objActualClassification.Products.FirstOrDefault(objAuxProduct =>
                                 {
                                     return objAuxProduct.PartNumber.ToLower() == objProduct.PartNumber.ToLower();
-                                }) == null)
+                                }) != null)
                             {
                                 objActualClassification.Products.Remove(objProduct);
                                 productServices.Post(objActualClassification);
@@ -306,8 +306,13 @@ namespace PELRIMEX.Controller.Core.Services
                     //the only case the RVT should overwite the RFA is when the user selects to do so.
                     if (objOptions.ConfirmRFARemoval(objInfo) == ConfirmResult.Overwrite)
                     {
+                        var objPreviousRFA = objProduct.RFA;
                         objProduct.RFA = null;//overwrite the RFA
                         ConfirmAndSave(objInfo, objGraphicInfo, objOptions, productServices, objProduct);
+                        if (objProduct.RVT == null)
+                        {
+                            objProduct.RFA = objPreviousRFA;
+                        }
                     }
                 }  
                 else

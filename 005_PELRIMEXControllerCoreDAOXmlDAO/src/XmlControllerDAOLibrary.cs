@@ -1067,9 +1067,9 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
             node.RemoveAll();
             AXmlDB.AppendStringAttribute(node, "pn", objProduct.PartNumber);
-            // Needs a category type on the product, unlike DoPost for products, which falls back
-            // to the default.
-            AXmlDB.AppendStringAttribute(node, "categorytype", objProduct.CategoryType.Identifier);
+            // A product with no category type is stored as the default category, as DoPost for
+            // products does.
+            AXmlDB.AppendStringAttribute(node, "categorytype", (objProduct.CategoryType == null ? Category.Default.Identifier : objProduct.CategoryType.Identifier));
 
             foreach (IEXTENDED_PROPERTY_VALUE objExtendedPropertyValue in objExtendedProperties.Values)
             {
@@ -1168,6 +1168,8 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                 return;
             SplittedSingleDepthXmlDB objDB = new SplittedSingleDepthXmlDB(sExtendedPropertiesFolder, "PEP_{0}.xml", 2 /* Hardcoded */, "items", "item", "pn");
             XmlNode node = objDB.GetNode(objProduct.PartNumber);
+            if (node == null)
+                return;
 
             List<XmlNode> lstAttributes = new List<XmlNode>(node.ChildNodes.Cast<XmlNode>());
             foreach (XmlNode attribute in lstAttributes)

@@ -30,6 +30,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
         
         private PELRIMEX_PRODUCT _objItem;
         private PELRIMEX_PRODUCT _objOldItem;
+        private string _sOldPartNumber;
         private ModelLibrary _objLibrary;
         private Category _objCategoryBase;
         private bool _bEditMode;
@@ -136,6 +137,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
             _objItem.Description = objProduct.Description;
             _objItem.CategoryType = objProduct.Product.CategoryType;
             _objOldItem = new PELRIMEX_PRODUCT(objProduct.PartNumber, _objLibrary.Library);
+            _sOldPartNumber = objProduct.PartNumber;
             _objOldItem.Description = objProduct.Description;
             _objOldItem.CategoryType = objProduct.Product.CategoryType;
             cmbCategory.ItemsSource = ElectricalTypePack.GetParentCategories();
@@ -196,9 +198,9 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
 
             // Search model library for this item again
             ModelProduct objModelProduct = ServiceCache.SearchProduct(_objLibrary.Author.Number, _objLibrary.Number, txtCodigo.Text);
-            // The duplicate prompt appears only when adding. In edit mode a match is expected,
-            // since the item finds itself, so no confirmation is asked.
-            if (objModelProduct != null && EditMode == false)
+            // The duplicate prompt appears when adding, or in edit mode when the match is a
+            // different item. An edited item that finds itself asks no confirmation.
+            if (objModelProduct != null && (EditMode == false || objModelProduct.PartNumber != _sOldPartNumber))
             {
                 string sMessage = string.Format(CONST_S_PN_ALREADY_EXISTS, txtCodigo.Text);
                 if (MessageBox.Show(sMessage, CONST_S_PN_ALREADY_EXISTS_TITLE, 

@@ -506,7 +506,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                 {
                     FillDefaultHeight();
 
-                    return _dDefaultHeight.Value;
+                    return _dDefaultHeight.GetValueOrDefault();
                 }
                 set
                 {
@@ -788,11 +788,16 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
 
             private void SetPotencyDisplay(double dValue)
             {
-                // Only products that already carry the property are updated; products without it
-                // keep no value, while the displayed value still changes.
+                // Products that do not carry the property yet receive it, so every product stores
+                // the displayed value.
                 foreach (IO.File.Data.PELRIMEXProduct objProduct in _lstProducts)
                 {
                     var objProperty = objProduct.GetProperty("KIT_POTENCY_DISPLAY");
+                    if (objProperty == null)
+                    {
+                        objProperty = new IO.File.Data.PELRIMEXProductProperty("KIT_POTENCY_DISPLAY");
+                        objProduct.AddProperty(objProperty);
+                    }
                     if (objProperty != null)
                     {
                         // Written with the invariant culture so GetPropertyValue can read it back.
@@ -808,6 +813,11 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                 foreach (IO.File.Data.PELRIMEXProduct objProduct in _lstProducts)
                 {
                     var objProperty = objProduct.GetProperty("KIT_POTENCY_FACTOR");
+                    if (objProperty == null)
+                    {
+                        objProperty = new IO.File.Data.PELRIMEXProductProperty("KIT_POTENCY_FACTOR");
+                        objProduct.AddProperty(objProperty);
+                    }
                     if (objProperty != null)
                     {
                         objProperty.Value = dValue.ToString(NumberFormatInfo.InvariantInfo);

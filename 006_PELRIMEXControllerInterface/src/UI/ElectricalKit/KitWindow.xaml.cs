@@ -285,11 +285,9 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
             List<ModelProduct> lstToRemove = new List<ModelProduct>();
             foreach (ModelProduct objProduct in lvwSelectedItems.SelectedItems)
             {
-                // Kit entries are clones, so the list view's objects are matched by part number,
-                // library number and author number instead of by reference.
-                ModelProduct objResult = _lstSelectedItems.FirstOrDefault(objItem => objItem.PartNumber.Equals(objProduct.PartNumber)
-                                                                                  && objItem.Library.Number.Equals(objProduct.Library.Number)
-                                                                                  && objItem.Author.Number.Equals(objProduct.Author.Number));
+                // The list view shows the kit entries themselves, so each is matched by reference,
+                // keeping clones of the same product apart.
+                ModelProduct objResult = _lstSelectedItems.FirstOrDefault(objItem => ReferenceEquals(objItem, objProduct));
                 if (objResult != null)
                 {
                     lstToRemove.Add(objResult);
@@ -308,7 +306,8 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                 txtCodigo.Focus();
                 return false;
             }
-            if (string.IsNullOrEmpty(txtAlturaPadrao.Text))
+            double dHeight;
+            if (string.IsNullOrEmpty(txtAlturaPadrao.Text) || !double.TryParse(txtAlturaPadrao.Text, out dHeight))
             {
                 MessageBox.Show(CONST_S_FILL_DEFAULT_HEIGHT, CONST_S_FILL_DEFAULT_HEIGHT_TITLE, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 txtAlturaPadrao.Focus();
@@ -436,9 +435,9 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
         private void txtAlturaPadrao_LostFocus(object sender, RoutedEventArgs e)
         {
             double dResult = 0;
-            // Input is read with invariant culture, so "2.5" becomes 2.5. Anything that does not
-            // parse, such as "abc", is replaced by zero shown with one decimal.
-            if (double.TryParse(txtAlturaPadrao.Text, NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out dResult))
+            // Input is read with the current culture, the same one used to format it. Anything that
+            // does not parse, such as "abc", is replaced by zero shown with one decimal.
+            if (double.TryParse(txtAlturaPadrao.Text, NumberStyles.Any, CultureInfo.CurrentCulture.NumberFormat, out dResult))
             {
                 txtAlturaPadrao.Text = string.Format(CONST_S_DEFAULT_HEIGHT_FORMAT, dResult);
                 return;
@@ -508,6 +507,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
             foreach (ModelProduct objProduct in lstToDelete)
             {
                 _lstAvailableItems.Remove(objProduct);
+                _lstOriginalItems.Remove(objProduct);
                 // This deletes the product from the library itself, not just from this dialog.
                 ServiceMEP.RemoveElectricalItem(_objLibrary, objProduct.Product as IEDITABLE_PRODUCT);
             }
@@ -656,7 +656,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                 }
                 // Every kit entry from the edited product is collected so each can be replaced in
                 // place, keeping its position in the kit.
-                List<ModelProduct> lstToUpdate = _lstSelectedItems.ToList().FindAll(x => x.PartNumber.Equals(objSelProduct.PartNumber) && x.Library.Number.Equals(selectedProd.Library.Number) && x.Library.Author.Number.Equals(selectedProd.Author.Number));
+                List<ModelProduct> lstToUpdate = _lstSelectedItems.ToList().FindAll(x => x.PartNumber.Equals(selectedProd.PartNumber) && x.Library.Number.Equals(selectedProd.Library.Number) && x.Library.Author.Number.Equals(selectedProd.Author.Number));
                 if (objResult != null)
                 {
                     foreach (ModelProduct objResultResult in lstToUpdate)

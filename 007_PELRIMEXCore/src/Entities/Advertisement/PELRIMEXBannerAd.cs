@@ -187,7 +187,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
 
         /// <summary>
         /// Appends the tracking parameters that the raw URL does not already contain, joined with
-        /// "&amp;amp;".
+        /// "&amp;".
         /// </summary>
         private string ParseURL(string rawUrl, PELRIMEXProductAd productAd)
         {
@@ -239,9 +239,9 @@ namespace PELRIMEX.Core.Entities.Advertisement
                     text = text + "&amp;utm_campaign=" + productAd.Name;
                 }
             }
-            // Every "&" is escaped again, including those already written as "&amp;", which become
-            // "&amp;amp;". Spaces become %20.
-            return text.Replace("&", "&amp;").Replace(" ", "%20");
+            // Every "&amp;" separator is written back as a plain "&", and raw ampersands are kept
+            // as they are. Spaces become %20.
+            return text.Replace("&amp;", "&").Replace(" ", "%20");
         }
 
         #region attributes

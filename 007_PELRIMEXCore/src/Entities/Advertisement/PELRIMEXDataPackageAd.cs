@@ -208,9 +208,9 @@ namespace PELRIMEX.Core.Entities.Advertisement
         }
 
         /// <summary>
-        /// Builds one entry per product, keyed by its seed. Dictionary.Add throws ArgumentException
-        /// when two products share a seed, for example when the same product appears in two parsed
-        /// files. The matrix is replaced wholesale, so it only reflects the data present at the
+        /// Builds one entry per product, keyed by its seed. When two products share a seed, for
+        /// example when the same product appears in two parsed files, only the first adds an
+        /// entry. The matrix is replaced wholesale, so it only reflects the data present at the
         /// moment of the call.
         /// </summary>
         private void BuildAdMatrix()
@@ -218,7 +218,10 @@ namespace PELRIMEX.Core.Entities.Advertisement
             this.adMatrix = new Dictionary<int, IList<PELRIMEXAd>>();
             foreach (PELRIMEXProductAd product in this.products)
             {
-                this.adMatrix.Add(product.Seed, this.BuildAdList(product.Seed));
+                if (!this.adMatrix.ContainsKey(product.Seed))
+                {
+                    this.adMatrix.Add(product.Seed, this.BuildAdList(product.Seed));
+                }
             }
         }
 
@@ -241,9 +244,13 @@ namespace PELRIMEX.Core.Entities.Advertisement
                     if (product != null)
                     {
                         // The ad is looked up by the session's key against this.Ads. When no ad
-                        // has that id, FirstOrDefault yields null and that null is what gets added
-                        // to the list.
-                        matrixAds.Add(this.Ads.FirstOrDefault(x => x.Id == currentPair.Key));
+                        // has that id, FirstOrDefault yields null and nothing is added to the
+                        // list.
+                        PELRIMEXAd matrixAd = this.Ads.FirstOrDefault(x => x.Id == currentPair.Key);
+                        if (matrixAd != null)
+                        {
+                            matrixAds.Add(matrixAd);
+                        }
                     }
                 }
             }

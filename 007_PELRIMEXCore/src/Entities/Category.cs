@@ -144,7 +144,7 @@ namespace PELRIMEX.Core.Entities
                     // Their constructors register them in _mapCategories, which is why the
                     // registry is checked again after the loop. The walk stops here, so any
                     // segments after a field name are ignored.
-                    objCurType.TypeInitializer.Invoke(null, null);
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(objCurType.TypeHandle);
                     break;
                 }
 

@@ -86,9 +86,12 @@ namespace PELRIMEX.Core.Entities
         }
         public override int GetHashCode()
         {
-            // Hash stays reference based, so two properties that Equals calls equal can still land
-            // in different hash buckets.
-            return base.GetHashCode();
+            // Hash is built from ID and DefaultValue, the same members Equals compares.
+            unchecked
+            {
+                int iHash = ID == null ? 0 : ID.GetHashCode();
+                return iHash * 31 + (DefaultValue == null ? 0 : DefaultValue.GetHashCode());
+            }
         }
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace PELRIMEX.Core.Entities
 
 		public override int GetHashCode ()
 		{
-			return Number.GetHashCode ();
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode (Number);
 		}
 
 		public bool IsEqual (string sNumber)

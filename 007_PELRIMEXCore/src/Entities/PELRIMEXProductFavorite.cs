@@ -48,12 +48,14 @@ namespace PELRIMEX.Core.Entities
 			ILOCATION objLocation = ServiceManager.Current.LocationServices.GetLocation (sLocationNumber);
 			LocationManager objLocationManager = ServiceManager.Current.GetManager (objLocation);
 			IAUTHOR objAuthor = objLocationManager.AuthorServices.GetAuthor (sAuthorNumber);
-			// A missing author or library throws. A missing product is not checked, so _objProduct
-			// may end up null and Name would then fail.
+			// A missing author, library or product throws.
 			if (objAuthor != null) {
 				ILIBRARY objLibrary = objLocationManager.LibraryServices.GetLibrary (sLibraryNumber, objAuthor);
 				if (objLibrary != null) {
 					_objProduct = objLocationManager.ProductServices.GetProduct (sProductNumber, objLibrary);
+					if (_objProduct == null) {
+						throw new Exception (string.Format ("PELRIMEXProductFavorite: Invalid product number: {0}. Library: {1}", sProductNumber, sLibraryNumber));
+					}
 				} else {
 					throw new Exception (string.Format("PELRIMEXProductFavorite: Invalid library number: {0}. Author: {1} ({2})", sLibraryNumber, objAuthor.Name, objAuthor.Number));
 				}

@@ -101,6 +101,7 @@ namespace PELRIMEX.Core.Entities.Search
         /// <param name="objLocation">Location to use for the search.</param>
         public void RefreshResults(ILOCATION objLocation)
         {
+            _lstResults.Clear();
             // Author conditions are applied first because libraries are loaded only for authors
             // that passed; with no author conditions every author passes.
             IList<SearchCondition> lstAuthorConditions = GetAuthorConditions(_lstConditions);
@@ -153,8 +154,7 @@ namespace PELRIMEX.Core.Entities.Search
             //For all matched libraries.
             foreach (ILIBRARY objLibraryItem in lstMatchedLibraries)
             {
-                // Results are appended without clearing the list first, so repeated refreshes add
-                // to earlier results.
+                // Results are appended to the list, which was cleared at the start of this refresh.
                 objField.Search(objLocation, objLibraryItem, objSearchTerm, objCriteria, _objFilterStrategy, objAdapter);
             }
         }

@@ -18,17 +18,22 @@ namespace PELRIMEX.Core.Entities.Search.Criterias
         /// </summary>
         public override object FormatTerm(object objTerm)
         {
-            string sSearchTerm = objTerm as string;
+            string sSearchTerm = objTerm as string ?? Convert.ToString(objTerm);
             string sBegin = string.Empty;
             string sEnd = string.Empty;
 
             // Matches any single character that is not a letter, digit or underscore.
             string sRegEx = @"[^\w]";
 
+            // An empty term has no characters to match, so an empty pattern is returned.
+            if (sSearchTerm.Length == 0)
+            {
+                return sBegin + sEnd;
+            }
+
             //Check for special characters in the beginning
             int iBeginText = 0;
-            // Throws on a null or empty term, since the first character is read before any length
-            // check.
+            // The term is known to be non-empty here, so the first character can be read.
             System.Text.RegularExpressions.Match objFoundMatchForSpecialChar = System.Text.RegularExpressions.Regex.Match(sSearchTerm[iBeginText].ToString(), sRegEx);
             while (objFoundMatchForSpecialChar.Success)
             {

@@ -85,6 +85,10 @@ namespace PELRIMEX.Core.FinishedProduct
             {
                 return;
             }
+            if (_lstSubOptions == null)
+            {
+                LoadSubOptionProxies();
+            }
             // The selected proxy is captured before filtering because filtering rebuilds the list
             // and shifts positions.
             FinishedOption objCurrentlySelectedOption = null;
@@ -189,7 +193,7 @@ namespace PELRIMEX.Core.FinishedProduct
                 }
                 if (_bRequiresLimiting && _lstLimitations != null && _lstLimitations.Count > 0)
                 {
-                    DoFilterLimitations();
+                    FilterLimitations();
                 }
                 return _lstReadOnlySubOptions;
             }

@@ -24,10 +24,13 @@ namespace PELRIMEX.Core.Services
 		public static string FindLibraryName(string sAuthorNumber, string sLibraryNumber)
 		{
 			string sKey = String.Format("{0}_{1}", sAuthorNumber, sLibraryNumber);
-			// This read happens outside the lock, while writes happen inside it.
-			if ( _mapLibraryByNumber.ContainsKey(sKey) )
+			// This read happens inside the same lock as the writes.
+			lock ( _objLocker )
 			{
-				return _mapLibraryByNumber[sKey].Name;
+				if ( _mapLibraryByNumber.ContainsKey(sKey) )
+				{
+					return _mapLibraryByNumber[sKey].Name;
+				}
 			}
 			IList<ILOCATION> lstAllLocations = new List<ILOCATION>();
 			ServiceManager.Current.LocationServices.LoadLocations(lstAllLocations);

@@ -124,6 +124,7 @@ namespace PELRIMEX.Core.Services
             // the primary opportunity to set default state for the locations.
             List<ILOCATION> lstLocationsFromDAO = new List<ILOCATION>();
             _objDAO.LoadLocations(lstLocationsFromDAO);
+            _objMainLocation = null;
             foreach (ILOCATION objLocation in lstLocationsFromDAO)
             {
                 bool bIsAvailable = false;

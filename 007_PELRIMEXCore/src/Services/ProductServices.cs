@@ -322,6 +322,10 @@ namespace PELRIMEX.Core.Services
                 catch (Exception)
                 {
                 }
+                finally
+                {
+                    objBitmap.Dispose();
+                }
             }
         }
 

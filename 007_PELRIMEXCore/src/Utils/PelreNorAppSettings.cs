@@ -291,7 +291,7 @@ namespace PELRIMEX.Core.Utils
                         // Only the first child node of the document is treated as the root. Each
                         // child element's name becomes a key, and it overwrites any default or
                         // earlier value with the same name.
-                        _mapProperties[xnItem.Name.ToLower()] = xnItem.InnerText;
+                        _mapProperties[XmlConvert.DecodeName(xnItem.Name).ToLower()] = xnItem.InnerText;
                     }
                 }
                 catch (Exception exc)
@@ -329,7 +329,7 @@ namespace PELRIMEX.Core.Utils
                     foreach (string sKey in _mapProperties.Keys)
                     {
                         // Create element
-                        XmlNode xnItem = xd.CreateElement(sKey);
+                        XmlNode xnItem = xd.CreateElement(XmlConvert.EncodeLocalName(sKey));
                         
                         // Assign value to element
                         xnItem.InnerText = _mapProperties[sKey];

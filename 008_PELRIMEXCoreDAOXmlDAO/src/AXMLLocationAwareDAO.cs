@@ -161,7 +161,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             lock (_objLocker)
             {
                 string sFilePath = GetCurrentLocationLibraryFile(objLibrary);
-                if (File.Exists(sFilePath))
+                if (ZlpIOHelper.FileExists(sFilePath))
                 {
                     objRet = File.GetLastWriteTimeUtc(sFilePath);
                 }
@@ -181,7 +181,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             lock (_objLocker)
             {
                 string sFilePath = GetCurrentLocationLibraryFile(objLibrary);
-                if (File.Exists(sFilePath))
+                if (ZlpIOHelper.FileExists(sFilePath))
                 {
                     objRet = File.GetCreationTimeUtc(sFilePath);
                 }

@@ -19,10 +19,11 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         private const string CONST_S_DATETIME_FORMAT = "yyyyMMddHHmmss";
         /// <summary>
         /// One shared document acts as the factory for every node and attribute created here, so
-        /// nodes from different calls can be appended to one another. It is static and is used
-        /// without a lock.
+        /// nodes from different calls can be appended to one another. It is static, and all
+        /// access goes through _objDocumentLocker.
         /// </summary>
         private static XmlDocument _objDocument = new XmlDocument();
+        private static readonly object _objDocumentLocker = new object();
 
         private static readonly object _objStreamLocker = new object();
         /// <summary>
@@ -86,7 +87,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public static XmlNode ReadNode(XmlReader objReader)
         {
-            return _objDocument.ReadNode(objReader);
+            lock (_objDocumentLocker)
+            {
+                return _objDocument.ReadNode(objReader);
+            }
         }
 
         /// <summary>
@@ -100,7 +104,11 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             for (var i = 0; i < objReader.AttributeCount; i++)
             {
                 objReader.MoveToAttribute(i);
-                XmlAttribute objAttribute = _objDocument.CreateAttribute(objReader.Name);
+                XmlAttribute objAttribute;
+                lock (_objDocumentLocker)
+                {
+                    objAttribute = _objDocument.CreateAttribute(objReader.Name);
+                }
                 objAttribute.Value = objReader.Value;
                 objNode.Attributes.Append(objAttribute);
             }
@@ -120,19 +128,30 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public static XmlElement CreateNewEmptyElement(string sName)
         {
-            return _objDocument.CreateElement(sName);
+            lock (_objDocumentLocker)
+            {
+                return _objDocument.CreateElement(sName);
+            }
         }
 
         public static XmlElement CreateNewEmptyElement(string sName, XmlNode objParentNode)
         {
-            XmlElement objNewNode = _objDocument.CreateElement(sName);
+            XmlElement objNewNode;
+            lock (_objDocumentLocker)
+            {
+                objNewNode = _objDocument.CreateElement(sName);
+            }
             objParentNode.AppendChild(objNewNode);
             return objNewNode;
         }
 
         private static XmlAttribute CreateAttribute(string sName, string sValue)
         {
-            XmlAttribute objAttribute = _objDocument.CreateAttribute(sName);
+            XmlAttribute objAttribute;
+            lock (_objDocumentLocker)
+            {
+                objAttribute = _objDocument.CreateAttribute(sName);
+            }
             objAttribute.Value = sValue;
             return objAttribute;
         }
@@ -503,8 +522,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     lstParentReaders.Add(objAttReader);
                     // The same list instance is passed down, so entries added at one level stay
-                    // visible to later calls.
+                    // visible to deeper calls until the item is finished.
                     DoExecuteOnSubtreeAndChildren(objItemReader, sItemTag, evToExecute, lstParentReaders);
+                    lstParentReaders.RemoveAt(lstParentReaders.Count - 1);
                 }
                 objItemReader.Close();
 
@@ -570,6 +590,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     lstParentReaders.Add(objAttReader);
                     DoExecuteOnSubtreeAndChildren(objItemReader, sItemTag, evToExecute, lstParentReaders);
+                    lstParentReaders.RemoveAt(lstParentReaders.Count - 1);
                 }
                 objItemReader.Close();
 
@@ -655,6 +676,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     {
                         lstParentReaders.Add(objAttReader);
                         DoExecuteOnSubtreeAndChildren(objItemReader, sItemTag, arrAttributes, arrSearchValues, evToExecute, lstParentReaders);
+                        lstParentReaders.RemoveAt(lstParentReaders.Count - 1);
                     }
                     objItemReader.Close();
                     
@@ -728,6 +750,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         {
                             lstParentReaders.Add(objAttReader);
                             DoExecuteOnSubtreeAndChildren(objItemReader, sItemTag, arrAttributes, arrSearchValues, evToExecute, lstParentReaders);
+                            lstParentReaders.RemoveAt(lstParentReaders.Count - 1);
                         }
                         objItemReader.Close();
                         break;
@@ -985,7 +1008,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     // ReadNode consumes the whole matched element from the subtree reader before
                     // it is closed.
-                    objNext = _objDocument.ReadNode(objSubtreeReader);
+                    objNext = ReadNode(objSubtreeReader);
                     break;
                 }
 
@@ -1051,7 +1074,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 XmlReader objItemReader = objSubtreeReader.ReadSubtree();
                 objItemReader.Read();
-                objNext = _objDocument.ReadNode(objItemReader);
+                objNext = ReadNode(objItemReader);
                 return objNext;
             }
 
@@ -1094,7 +1117,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                             // element.
                             XmlReader objItemReader = objSubtreeReader.ReadSubtree();
                             objItemReader.Read();
-                            objNext = _objDocument.ReadNode(objItemReader);
+                            objNext = ReadNode(objItemReader);
 
                             // Links the found node under the recorded ancestors, from its depth up
                             // to the root.

@@ -202,18 +202,21 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
             public T3 GetItem(T2 objKey)
             {
-                if (!_mapCacheItems.ContainsKey(objKey))
+                lock (_objLocker)
                 {
-                    return default(T3);
-                }
-                else
-                {
-                    CacheItem<DateTime, T3> objPair = _mapCacheItems[objKey];
-                    // A read also refreshes the entry's time stamp, so recently read items are
-                    // kept longer than untouched ones.
-                    this.DoUpdatePairHistory(objKey, objPair);
+                    if (!_mapCacheItems.ContainsKey(objKey))
+                    {
+                        return default(T3);
+                    }
+                    else
+                    {
+                        CacheItem<DateTime, T3> objPair = _mapCacheItems[objKey];
+                        // A read also refreshes the entry's time stamp, so recently read items are
+                        // kept longer than untouched ones.
+                        this.DoUpdatePairHistory(objKey, objPair);
 
-                    return objPair.Value;
+                        return objPair.Value;
+                    }
                 }
             }
 
@@ -244,16 +247,16 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
             public void Remove(T2 objKey)
             {
-                //If doesn't found Key...
-                if (!_mapCacheItems.ContainsKey(objKey))
-                {
-                    return;
-                }
-
-                CacheItem<DateTime, T3> objPair = _mapCacheItems[objKey];
-
                 lock (_objLocker)
                 {
+                    //If doesn't found Key...
+                    if (!_mapCacheItems.ContainsKey(objKey))
+                    {
+                        return;
+                    }
+
+                    CacheItem<DateTime, T3> objPair = _mapCacheItems[objKey];
+
                     // The entry's stored time is its key in the sorted list, so both collections
                     // stay in step.
                     _lstCurrentItems.Remove(objPair.Key);

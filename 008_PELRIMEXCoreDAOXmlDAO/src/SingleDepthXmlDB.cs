@@ -97,6 +97,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // Changes are written to a temp file first and copied over the database file only
             // after the writer is closed, so a failure while writing leaves the existing file
             // untouched.
+            Dictionary<String, String> mapRemoveSnapshot = new Dictionary<String, String>(_mapItemsToRemove, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<String, XmlNode> mapSaveSnapshot = new Dictionary<String, XmlNode>(_mapItemsToSave, StringComparer.InvariantCultureIgnoreCase);
             String sTempFile = Path.GetTempFileName();
             XmlTextWriter objWriter = new XmlTextWriter(sTempFile, Encoding.Default);
             try
@@ -124,20 +126,28 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 objWriter.Close();
             }
-            // The maps are cleared before the file is replaced, so if DoCommit throws, the pending
-            // changes are lost and the written result stays only in the temp file.
-            _mapItemsToRemove.Clear();
-            _mapItemsToSave.Clear();
-
+            // The maps are cleared only after the file is replaced; if DoCommit throws, the pending
+            // changes are restored so a later commit writes them again.
             try
             {
-                DoCommit(sTempFile);
+                try
+                {
+                    DoCommit(sTempFile);
+                }
+                catch (ArgumentException)
+                {
+                    CheckPath();
+                    DoCommit(sTempFile);
+                }
             }
-            catch (ArgumentException)
+            catch
             {
-                CheckPath();
-                DoCommit(sTempFile);
+                _mapItemsToRemove = mapRemoveSnapshot;
+                _mapItemsToSave = mapSaveSnapshot;
+                throw;
             }
+            _mapItemsToRemove.Clear();
+            _mapItemsToSave.Clear();
         }
 
         private void DoCommit(string sTempFile)

@@ -230,6 +230,17 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 return;
             }
 
+            // The merge takes written items out of the maps and lists, so they are copied first; if
+            // the file cannot be replaced, the copies are put back for a later commit.
+            Dictionary<string, string> mapRemoveSnapshot = new Dictionary<string, string>(_mapItemsToRemove, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, XmlNode> mapSaveSnapshot = new Dictionary<string, XmlNode>(_mapItemsToSave, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, XmlNode> mapSaveParentsSnapshot = new Dictionary<string, XmlNode>(_mapItemsToSaveParents, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, List<string>> mapChangedChildrenSnapshot = new Dictionary<string, List<string>>(StringComparer.InvariantCultureIgnoreCase);
+            foreach (KeyValuePair<string, List<string>> objPair in _mapChangedChildrenListByParent)
+            {
+                mapChangedChildrenSnapshot[objPair.Key] = new List<string>(objPair.Value);
+            }
+
             string sTempFile = Path.GetTempFileName();
             using (XmlTextWriter objWriter = new XmlTextWriter(sTempFile, Encoding.Default))
             {
@@ -280,10 +291,21 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
             // when execution reachs here... successfull write!
 
+            try
+            {
+                DoCommit(sTempFile);
+            }
+            catch
+            {
+                _mapItemsToRemove = mapRemoveSnapshot;
+                _mapItemsToSave = mapSaveSnapshot;
+                _mapItemsToSaveParents = mapSaveParentsSnapshot;
+                _mapChangedChildrenListByParent = mapChangedChildrenSnapshot;
+                throw;
+            }
+
             _mapItemsToRemove.Clear();
             _mapItemsToSave.Clear();
-
-            DoCommit(sTempFile);
         }
 
         private void DoCommit(string sTempFile)
@@ -424,11 +446,27 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                  (objChildrenReader.IsStartElement()) &&
                                  (objChildrenReader.Depth == iDeeper + 1));
 
-            // The loop stops at the first child whose tag is not the item tag. Anything after that
-            // child at this level is not merged.
+            // Children of another tag do not end the loop. At the root level they are copied as
+            // they are, and below an item they are written from its node after the merge.
             while ((bReadRead) &&
-                        (_objTreeItemTagType.TagName.Equals(objChildrenReader.LocalName, StringComparison.InvariantCultureIgnoreCase)))
+                        ((_objTreeItemTagType.TagName.Equals(objChildrenReader.LocalName, StringComparison.InvariantCultureIgnoreCase)) ||
+                         (objChildrenReader.IsStartElement())))
             {
+                if (!(_objTreeItemTagType.TagName.Equals(objChildrenReader.LocalName, StringComparison.InvariantCultureIgnoreCase)))
+                {
+                    if (sParentMapIdentifier == null)
+                    {
+                        objWriter.WriteNode(objChildrenReader, true);
+                        bReadRead = !objChildrenReader.EOF;
+                    }
+                    else
+                    {
+                        bReadRead = ReadNextSibling(objChildrenReader);
+                    }
+
+                    continue;
+                }
+
                 iTotalCreated = iTotalCreated + 1;
 
                 string sCurMapIdentifier = GetMapIdentifier(objChildrenReader, _objTreeItemTagType);
@@ -557,13 +595,19 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         }
 
         /// <summary>
-        /// Copies a detached node's descendants, with only element names and attributes, to any
-        /// depth.
+        /// Copies a detached node's descendants to any depth: elements with their names and
+        /// attributes, and other nodes as they are.
         /// </summary>
         private void WriteLeafChildren(XmlNode objChangedNode, XmlTextWriter objWriter)
         {
             foreach (XmlNode objChildrenNode in objChangedNode.ChildNodes)
             {
+                if (objChildrenNode.NodeType != XmlNodeType.Element)
+                {
+                    objChildrenNode.WriteTo(objWriter);
+                    continue;
+                }
+
                 WriteStartElement(objChildrenNode, objWriter);
 
                 WriteLeafChildren(objChildrenNode, objWriter);
@@ -580,6 +624,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             foreach (XmlNode objChildrenNode in objChangedNode.ChildNodes)
             {
+                if (objChildrenNode.NodeType != XmlNodeType.Element)
+                {
+                    objChildrenNode.WriteTo(objWriter);
+                    continue;
+                }
+
                 if (!(objChildrenNode.Name.Equals(objChangedNode.Name, StringComparison.InvariantCultureIgnoreCase)))
                 {
                     WriteStartElement(objChildrenNode, objWriter);
@@ -656,7 +706,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     lstResult.Add(_mapItemsToSave[sChangedChild]);
                 }
-                else
+                else if (_mapItemsToSaveParents.ContainsKey(sChangedChild))
                 {
                     lstResult.Add(_mapItemsToSaveParents[sChangedChild]);
                 }
@@ -888,7 +938,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             }
 
             // adding to parent children changed list
-            AddParentToChangedList(GetNode(objTagType, sIdentifier));
+            XmlNode objNode = GetNode(objTagType, sIdentifier);
+
+            if (objNode != null)
+            {
+                AddParentToChangedList(objNode);
+            }
         }
 
         public override void RemoveNode(XmlTagType objTagType, string[] arrIdentifiers)

@@ -58,9 +58,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			// directory search pattern, so "items_{0}.xml" searches for "items_*.xml".
 			this._sFileSearchPattern = string.Format(sFileFormat, "*");
 			// The same format with a named regex group in place of the prefix, up to the prefix
-			// length. With a length of 3, "items_{0}.xml" becomes "items_(?<prefix>.{1,3}).xml".
+			// length. With a length of 3, "items_{0}.xml" becomes "items_(?<prefix>.{0,3}).xml".
 			// The rest of the format is used as a regex, so its dots match any character.
-			this._sPrefixFinderRegex = string.Format(sFileFormat, "(?<prefix>.{1," + this._iPrefixLength + "})");
+			this._sPrefixFinderRegex = string.Format(sFileFormat, "(?<prefix>.{0," + this._iPrefixLength + "})");
 			this._sRootTag = sRootTag;
 			this._objItemTagType = new XmlTagType(sItemTag, arrIdentifierAttributeTag);
 		}
@@ -80,7 +80,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			this._sFileSearchPattern = string.Format(sFileFormat, "*");
 			// The prefix length sets both how many key characters choose a file and how long a
 			// prefix the loader accepts from a file name, so the two always agree.
-			this._sPrefixFinderRegex = string.Format(sFileFormat, "(?<prefix>.{1," + this._iPrefixLength + "})");
+			this._sPrefixFinderRegex = string.Format(sFileFormat, "(?<prefix>.{0," + this._iPrefixLength + "})");
 			this._sRootTag = sRootTag;
 			this._objItemTagType = new XmlTagType(sItemTag, sIdentifierAttributeTag);
 		}

@@ -158,10 +158,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             }
         }
 
-        // This isn't used but Equals is overridden so GetHashCode needs to be overridden as well
+        // Equals is overridden so GetHashCode follows it: hashed on Number, case insensitive
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (_sNumber == null) ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
         #endregion
 

@@ -224,10 +224,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             }
         }
 
-        // This isn't used but Equals is overridden so GetHashCode needs to be overridden as well
+        // Hash matches Equals: based on the number, compared case insensitively
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
         #endregion
     }

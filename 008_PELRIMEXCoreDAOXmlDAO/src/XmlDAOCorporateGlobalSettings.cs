@@ -79,6 +79,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     objDoc.Load(objFileStream);
                 }
 
+                _mapProperties.Clear();
+
                 // If there is no settings element, Item(0) returns null and the loop throws. The
                 // catch then returns the defaults.
                 foreach (XmlNode objChild in objDoc.GetElementsByTagName(CONST_S_ROOT_SETTINGS_TAG).Item(0).ChildNodes)

@@ -29,7 +29,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         private IFavoriteDAO _objFavoriteDAO = null;
         private XmlDAOLocalTypical _objLocalTypicalDAO = null;
         private PELRIMEX.Core.Entities.IProjectManager _objProjectManager = null;
-        private bool _bCacheDisabled = false;
+        private volatile bool _bCacheDisabled = false;
 
 		/// <summary>
 		/// Each kind of reader has its own lock and map, so creating a library reader never waits
@@ -205,31 +205,46 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         /// <summary>
         /// The flag is set first so readers created from now on start with caching off. Only
-        /// library, option, search, texture and pricing readers already created are switched. The
-        /// maps are read without their locks.
+        /// library, option, search, texture and pricing readers already created are switched. Each
+        /// map is read under its own lock, taken one at a time.
         /// </summary>
         public void DisableAllCaching()
         {
             _bCacheDisabled = true;
-            foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
+            lock (_objLibraryLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                }
             }
-            foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
+            lock (_objOptionLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                }
             }
-            foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
+            lock (_objSearchLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                }
             }
-            foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
+            lock (_objTextureLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                }
             }
-            foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
+            lock (_objPricingLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                }
             }
         }
         /// <summary>
@@ -238,25 +253,40 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         public void EnableAllCaching()
         {
             _bCacheDisabled = false;
-            foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
+            lock (_objLibraryLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                }
             }
-            foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
+            lock (_objOptionLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                }
             }
-            foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
+            lock (_objSearchLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                }
             }
-            foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
+            lock (_objTextureLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                }
             }
-            foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
+            lock (_objPricingLocker)
             {
-                ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
+                {
+                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                }
             }
         }
 

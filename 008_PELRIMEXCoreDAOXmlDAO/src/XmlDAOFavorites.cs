@@ -632,8 +632,13 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		private void DoSaveProjectFavorite(PELRIMEXProjectFavorite objFavorite, IDSIProject objProject, byte[] arrImageBytes)
 		{
 			XmlNode objNode = this.DoGenerateFavoriteNode(objFavorite);
-			// Library children are appended to the favorite node before it is saved, so every save
-			// with a project adds one library element per used library to that node.
+			// Library children are replaced on the favorite node before it is saved, so the node
+			// holds one library element per used library of the saved project.
+			while (objNode.HasChildNodes)
+			{
+				objNode.RemoveChild(objNode.FirstChild);
+			}
+
 			this.DoLoadProjectFavoriteChildren(objProject, objNode);
 
 			// The index is committed before the project and preview files are written, so if
@@ -762,9 +767,17 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		{
 			this.RemoveNode(this._objFavoriteTag, objFavorite.Number);
 
-			// Runs after the node is removed and uses the cache, which still holds this favorite
-			// until the lines below, so files go away only if the cache shows no favorite with
-			// this object number in any group.
+			// The cache entry is removed right after the index node, matching favorites by
+			// number without regard to case.
+			int iFavoriteIndex = this.IndexOf(objFavorite, objFavorite.Group);
+
+			if (iFavoriteIndex > -1)
+			{
+				objFavorite.Group.Favorites.RemoveAt(iFavoriteIndex);
+			}
+
+			// Runs after the node and cache entry are removed, so files go away only if the cache
+			// shows no other favorite with this object number in any group.
 			if (objFavorite is PELRIMEXProjectFavorite && this.IsObjectLinkedToAnyGroup(objFavorite.ObjectNumber) == false)
 			{
 				//No more groups reference this project favorite
@@ -773,15 +786,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
 				//Delete preview file
 				this.RemovePreviewImage((PELRIMEXProjectFavorite)objFavorite);
-			}
-
-			// The cache entry is removed last, after the index and files, matching favorites by
-			// number without regard to case.
-			int iFavoriteIndex = this.IndexOf(objFavorite, objFavorite.Group);
-
-			if (iFavoriteIndex > -1)
-			{
-				objFavorite.Group.Favorites.RemoveAt(iFavoriteIndex);
 			}
 		}
 
@@ -868,9 +872,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			//Save favorites:
 			foreach (IIDSFavorite objFavorite in objGroup.Favorites)
 			{
-				// The favorite node is taken from the open index and detached from its parent
-				// before being moved under the exported group node.
-				XmlNode objFavoriteNode = this.DoGenerateFavoriteNode(objFavorite);
+				// A copy of the favorite node is taken from the open index and detached from its
+				// parent before being moved under the exported group node.
+				XmlNode objFavoriteNode = this.DoGenerateFavoriteNode(objFavorite).CloneNode(true);
 
 				if (objFavoriteNode.ParentNode != null)
 				{

@@ -327,6 +327,11 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // attribute. The part number selects the node.
             SplittedSingleDepthXmlDB objSplitDB = new SplittedSingleDepthXmlDB(sComputedFolderPath, CONST_S_PRODUCTS_EP_FILENAME_FORMAT, 2, CONST_S_ROOT_TAG_PRODUCT_EP, CONST_S_TAG_PRODUCT_EP, "pn");
             XmlNode objNode = objSplitDB.GetNode(objProduct.PartNumber);
+
+            // we need to preload the "Descriptors"
+            if (objProduct.Library.ExtendedProperties[objProduct.CategoryType] == null)
+                DoReadExtendedPropertiesManager(objProduct.Library as IEDITABLE_LIBRARY, objProduct.CategoryType);
+
             // A product with no stored node gets one empty value per library definition for its
             // category, and nothing is read from disk.
             if (objNode == null)
@@ -334,10 +339,6 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 CreateDefaultExtendedProperties(objProduct);
                 return;
             }
-
-            // we need to preload the "Descriptors"
-            if (objProduct.Library.ExtendedProperties[objProduct.CategoryType] == null)
-                DoReadExtendedPropertiesManager(objProduct.Library as IEDITABLE_LIBRARY, objProduct.CategoryType);
 
             DoReadExtendedProperties(objProduct, objNode);
         }
@@ -486,10 +487,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 if (objNodeAux != null)
                 {
                     string sFilePath = Path.Combine(sLibraryGraphicsPath, objNodeAux.Attributes["file"].Value);
-                    // A file counts only if the combined path passes the absolute-URI check and
-                    // exists on disk. Otherwise the else branch writes size "0" and the date
-                    // "9999/12/31 23:59:59" and logs a warning.
-                    if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                    // A file counts only if the combined path exists on disk. Otherwise the else
+                    // branch writes size "0" and the date "9999/12/31 23:59:59" and logs a warning.
+                    if (File.Exists(sFilePath))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePath);
 
@@ -517,7 +517,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 if (objNodeAux != null)
                 {
                     string sFilePath = Path.Combine(sLibraryGraphicsPath, objNodeAux.Attributes["file"].Value);
-                    if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                    if (File.Exists(sFilePath))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePath);
 
@@ -539,7 +539,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 if (objNodeAux != null)
                 {
                     string sFilePath = Path.Combine(sLibraryGraphicsPath, objNodeAux.Attributes["file"].Value);
-                    if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                    if (File.Exists(sFilePath))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePath);
 
@@ -561,7 +561,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 if (objNodeAux != null)
                 {
                     string sFilePath = Path.Combine(sLibraryGraphicsPath, objNodeAux.Attributes["file"].Value);
-                    if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                    if (File.Exists(sFilePath))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePath);
 
@@ -587,7 +587,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     // The Text and CSV children are checked only when the RFA file itself is
                     // found. If the RFA is missing, only the RFA element is reset and its children
                     // keep their old values.
-                    if (Uri.IsWellFormedUriString(sFilePathRFA, UriKind.Absolute) && File.Exists(sFilePathRFA))
+                    if (File.Exists(sFilePathRFA))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePathRFA);
                         objNodeAux.Attributes["size"].Value = objFileInfo.Length.ToString();
@@ -599,7 +599,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         if (objTextNode != null)
                         {
                             string sFilePath = Path.Combine(sLibraryGraphicsPath, objTextNode.Attributes["file"].Value);
-                            if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                            if (File.Exists(sFilePath))
                             {
                                 FileInfo objTextFileInfo = new FileInfo(sFilePath);
 
@@ -625,7 +625,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         if (objCSVNode != null)
                         {
                             string sFilePath = Path.Combine(sLibraryGraphicsPath, objCSVNode.Attributes["file"].Value);
-                            if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                            if (File.Exists(sFilePath))
                             {
                                 FileInfo objCSVFileInfo = new FileInfo(sFilePath);
 
@@ -656,7 +656,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 if (objNodeAux != null)
                 {
                     string sFilePath = Path.Combine(sLibraryGraphicsPath, objNodeAux.Attributes["file"].Value);
-                    if (Uri.IsWellFormedUriString(sFilePath, UriKind.Absolute) && File.Exists(sFilePath))
+                    if (File.Exists(sFilePath))
                     {
                         FileInfo objFileInfo = new FileInfo(sFilePath);
 

@@ -736,7 +736,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     FileComparer objFileComparer = new FileComparer();
                     // Only the top level of each graphics folder is listed; files in subfolders
                     // are not compared.
-                    objFileComparer.Compare(Directory.GetFiles(sLibraryGraphicsLocation), Directory.GetFiles(sCurrLibraryGraphicsLocation));
+                    objFileComparer.Compare(Directory.GetFiles(sLibraryGraphicsLocation), ZlpIOHelper.DirectoryExists(sCurrLibraryGraphicsLocation) ? Directory.GetFiles(sCurrLibraryGraphicsLocation) : new string[] { });
 
                     List<string> lstChangedFilePaths = FileComparer.GetChangedFilePaths(objFileComparer.ExistentFiles);
                     IList<string> lstNewResourceFiles = FileComparer.GetFilenames(objFileComparer.NewFiles.Values.ToArray());

@@ -459,7 +459,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     // manage it here
                     foreach (var objItem in objProject.GetItems())
                     {
-                        if (objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) && objItem.LibraryNumber.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
+                        if (objItem.ProductPartNumber != null && objItem.LibraryNumber != null && objProduct.Library != null &&
+                            objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) && objItem.LibraryNumber.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                         {
                             var objTypical = GetProjectTypical(objLibrary, sProjectFilePath, objProject);
                             lstTypicals2.Add(objTypical);

@@ -471,10 +471,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // Only the file length is compared, so a new image with the same byte count as the
             // stored one counts as unchanged and is not written.
             string sFullFilePath = Path.Combine(sBasePath, string.Format(CONST_S_TYPICALS_PREVIEW_FILENAME_FORMAT, objTypical.Number));
-            if (!File.Exists(sFullFilePath))
+            if (objStream == null || !File.Exists(sFullFilePath))
                 return true;
-            // When objStream is null, reading its Length throws NullReferenceException, so
-            // SaveTypicalInfo fails for a typical without an image once a preview file exists.
+            // A null stream counts as changed; SaveTypicalThumbnail then skips it and leaves the
+            // stored preview as it is.
             using (FileStream fsThumbnailSaved = File.OpenRead(sFullFilePath))
             {
                 if (fsThumbnailSaved.Length != objStream.Length)
@@ -692,8 +692,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // "C:\lib_T100"; the dictionary ignores case, so "t100" hits the same entry.
             string sMapKey = GetKey(sPath, sTypicalNumber);
             // A cached typical is returned as it was first built, including the group it was
-            // created with, so a later call with another group does not change it.
-            if (_mapTypicalByFilepath.ContainsKey(sMapKey))
+            // created with; only one cached without a group is rebuilt when a group is given.
+            if (_mapTypicalByFilepath.ContainsKey(sMapKey) && (objGroup == null || _mapTypicalByFilepath[sMapKey].Group != null))
             {
                 return _mapTypicalByFilepath[sMapKey];
             }
@@ -786,8 +786,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The cache key string</returns>
         private string GetKey(IPRODUCT objProduct)
         {
-            // The key is the part number alone; the library number takes no part in it.
-            string sKey = string.Format(@"{0}", objProduct.PartNumber);
+            // The key joins part number and library number, as both decide a match.
+            string sKey = string.Format(@"{0}|{1}", objProduct.PartNumber, objProduct.Library == null ? null : objProduct.Library.Number);
             return sKey;
         }
 
@@ -1062,9 +1062,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // Checking typicals in memory
             //
             string sKey = GetKey(objProduct);
-            // Served from memory when this part number was scanned before; the key holds only the
-            // part number, so two products with the same part number in different libraries share
-            // one entry.
+            // Served from memory when this part number and library were scanned before.
             if (_mapTypicalsByMainPartNumber.ContainsKey(sKey))
             {
                 // Cached typicals are appended to the caller's list, which is not cleared first.
@@ -1189,7 +1187,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         // this catch is not caught and leaves the method.
                         foreach (IProjectItem objItem in objProject.GetItems())
                         {
-                            if (objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) &&
+                            if (objItem.ProductPartNumber != null && objItem.LibraryNumber != null &&
+                                objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) &&
                                 objItem.LibraryNumber.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 string sFilenameExtention = Path.GetFileName(filePath) as string;

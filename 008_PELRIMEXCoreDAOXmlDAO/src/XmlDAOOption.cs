@@ -1349,9 +1349,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
             private static string GetCacheIdentifier(ILIBRARY objLibrary, string sNumber)
             {
-                // For example, library "L2" and number "A7" give "L2|A7". The author is not part
-                // of the key.
-                return objLibrary.Number + CACHE_LIBRARY_NUMBER_SEPARATOR + sNumber;
+                // For example, author "A1", library "L2" and number "A7" give "A1|L2|A7". The
+                // author is part of the key.
+                return objLibrary.Author.Number + CACHE_LIBRARY_NUMBER_SEPARATOR + objLibrary.Number + CACHE_LIBRARY_NUMBER_SEPARATOR + sNumber;
             }
 
             public void DisableCaching()

@@ -384,10 +384,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         public void LoadProductPrices(ICollection<IEDITABLE_PRODUCT_PRICE> lstPrices, ILIBRARY objLibrary, IPRODUCT objProduct)
         {
             string[] arrSearchAttributes = new string[] { CONST_S_PRODUCT_COLUMN };
-            // The part number is used as an unanchored, case-insensitive regular expression. It
-            // therefore matches any "p" attribute that contains it, for example "AB1" inside
-            // "XAB12", and any regex characters in it take effect.
-            Regex[] arrSearchRegexes = new Regex[] { new Regex(objProduct.PartNumber, RegexOptions.IgnoreCase) };
+            // The part number is escaped and anchored, ignoring case. It therefore matches only a
+            // "p" attribute equal to it, and regex characters in it are taken literally.
+            Regex[] arrSearchRegexes = new Regex[] { new Regex("^" + Regex.Escape(objProduct.PartNumber) + "$", RegexOptions.IgnoreCase) };
             GetManager(objLibrary).ProductPricesDB.ExecuteOnAllNodes(arrSearchAttributes, arrSearchRegexes, delegate(XmlNode objNode, IList<XmlReader> lstParentReaders)
             {
                 string sPriceZone = AXmlDB.GetStringAttribute(objNode, CONST_S_PRICE_ZONE_COLUMN);
@@ -431,9 +430,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             string[] arrSearchAttributes = new string[] { CONST_S_GROUP_COLUMN, CONST_S_OPTION_COLUMN };
             // Both expressions must be satisfied: group on "g" and option on "o". Each one matches
-            // by containment, ignoring case, like the product search.
-            Regex[] arrSearchRegexes = new Regex[] { new Regex(objGroup.Number, RegexOptions.IgnoreCase), 
-                new Regex(objOption.Number, RegexOptions.IgnoreCase) };
+            // the whole value, ignoring case, like the product search.
+            Regex[] arrSearchRegexes = new Regex[] { new Regex("^" + Regex.Escape(objGroup.Number) + "$", RegexOptions.IgnoreCase), 
+                new Regex("^" + Regex.Escape(objOption.Number) + "$", RegexOptions.IgnoreCase) };
             GetManager(objLibrary).OptionPricesDB.ExecuteOnAllNodes(arrSearchAttributes, arrSearchRegexes, delegate(XmlNode objNode, IList<XmlReader> lstParentReaders)
             {
                 string sPriceZone = AXmlDB.GetStringAttribute(objNode, CONST_S_PRICE_ZONE_COLUMN);

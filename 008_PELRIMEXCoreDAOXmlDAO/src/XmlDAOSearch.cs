@@ -299,7 +299,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                   String[] arrTypicalInfo = sWeightAndPartnumberLine.Split( CONST_C_INDEX_INFO_SEPARATOR );
                   String sTypicalNumber = arrTypicalInfo[0];
                   IEDITABLE_TYPICAL objTypical = _objLibraryTypicalDAO.GetTypical( objLibrary, sTypicalNumber );
-                  lstResults.Add( new TypicalSearchResult( objTypical, iWeight ) );
+                  if ( objTypical != null )
+                     lstResults.Add( new TypicalSearchResult( objTypical, iWeight ) );
                }
                else
                {
@@ -327,7 +328,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
       /// </summary>
       void DoSearchCachedCriteria( String sTerm, String[] arrIndexFiles, ICollection<ISearchResult> lstResults, ISearchCriteria objCriteria, IFilterStrategy objFilter, BuildFullSearchedStringHandler evBuildString )
       {
-         GetSearchedTermRegex( sTerm );  
+         try { GetSearchedTermRegex( sTerm ); }
+         catch (ArgumentException) { /* Regex not used by criteria search. */ }
          foreach (String sIndexFile in arrIndexFiles)
          {
             var fileInfo = new FileInfo( sIndexFile );

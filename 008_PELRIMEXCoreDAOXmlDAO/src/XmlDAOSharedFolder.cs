@@ -91,8 +91,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
             XmlTagType objFoldersTag = new XmlTagType(CONST_S_SHARED_FOLDER_ITEM_TAG, CONST_S_NUMBER_COLUMN);
 
-            // The cache starts enabled here, and LoadReferecingFolders toggles it around its walk.
-            this._objSharedFoldersCache = new SharedFolderCacheManager(false);
+            // The cache starts disabled here, and LoadReferecingFolders toggles it around its walk.
+            this._objSharedFoldersCache = new SharedFolderCacheManager(true);
 
             this._objUserSharedDB = new SingleDepthXmlDB(sUserSharedPath, CONST_S_SHARED_FOLDER_ROOT_TAG, CONST_S_SHARED_FOLDER_ITEM_TAG, CONST_S_NUMBER_COLUMN);
 
@@ -520,10 +520,14 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     if (objChildNode.LocalName.Equals(CONST_S_SMART_SEARCH_CHILD_TAG, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        // GetItemDB returns null when no file is loaded for this number. The
-                        // foreach below then dereferences null.
+                        // GetItemDB returns null when no file is loaded for this number, and that
+                        // reference is skipped.
                         string sSearchNumber = AXmlDB.GetStringAttribute(objChildNode, CONST_S_NUMBER_COLUMN); //query this to know if still exists
                         SingleDepthXmlDB objTempDB = this._objSharedSmartSearchDB.GetItemDB(sSearchNumber);
+                        if (objTempDB == null)
+                        {
+                            continue;
+                        }
                         foreach (XmlNode objSmartSearchNode in objTempDB.GetAllNodes())
                         {
                             List<SearchCondition> lstTempConditions = new List<SearchCondition>();

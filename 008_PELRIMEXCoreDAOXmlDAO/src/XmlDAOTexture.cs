@@ -84,12 +84,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			}
 			catch (Exception) { return; }
 
-			// This listing also returns textures_info.xml. It is read as a texture, and whatever
-			// DoGetTexture returns for it is added to the results.
+			// This listing also returns textures_info.xml, which is skipped.
 			string[] arrTextureFiles = Directory.GetFiles(sAuthorPath, "*." + CONST_S_TEXTURE_FILE_EXTENSION);
 			IEDITABLE_TEXTURE objTexture;
 			foreach (string sFile in arrTextureFiles)
 			{
+				if (string.Equals(Path.GetFileName(sFile), CONST_S_TEXTURES_INFO_FILENAME, StringComparison.OrdinalIgnoreCase)) { continue; }
 				objTexture = DoGetTexture(Path.GetFileNameWithoutExtension(sFile), objAuthor, sAuthorPath);
 				if (objTexture != null)
 				{
@@ -164,6 +164,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			XmlTexture objTexture;
 			foreach (string sFile in arrTextureFiles)
 			{
+				if (string.Equals(Path.GetFileName(sFile), CONST_S_TEXTURES_INFO_FILENAME, StringComparison.OrdinalIgnoreCase)) { continue; }
 				// Each texture read here comes from the cache, so cached instances are changed in
 				// place before being saved again.
 				objTexture = DoGetTexture(Path.GetFileNameWithoutExtension(sFile), objAuthor, sAuthorPath);
@@ -379,15 +380,18 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 			{
 				string sTextureDBPath = Path.Combine(sTextureSupplierPath, Path.ChangeExtension(objTextureToSave.Number, CONST_S_TEXTURE_FILE_EXTENSION));
 
+				XmlDocument objTextureDocument = XmlConverter.ConvertToDocument(objTextureToSave);
+				string sTempPath = sTextureDBPath + ".tmp";
+				objTextureDocument.Save(sTempPath);
+
 				if (File.Exists(sTextureDBPath))
 				{
-					// The old file is deleted before saving. If serialization then fails, the
-					// texture has no file and the method returns false.
+					// The old file is deleted only after the new content has been written to a
+					// temporary file, which then takes its place.
 					File.Delete(sTextureDBPath);
 				}
 
-				XmlDocument objTextureDocument = XmlConverter.ConvertToDocument(objTextureToSave);
-				objTextureDocument.Save(sTextureDBPath);
+				File.Move(sTempPath, sTextureDBPath);
 				return true;
 			}
 			catch (Exception)

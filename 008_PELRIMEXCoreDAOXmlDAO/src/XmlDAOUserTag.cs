@@ -477,12 +477,13 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         }
 
         /// <summary>
-        /// The filter compares only the library number, not the author. A library with the same
-        /// number under another author also matches.
+        /// The filter compares both the library number and the author number. A library with the
+        /// same number under another author does not match.
         /// </summary>
         public void SearchTerm(string sTerm, ILIBRARY objLibrary, IList<ISearchResult> lstResults, ISearchCriteria objCriteria, IFilterStrategy objFilter, IUserTagLibraryItemLoader objLoader)
         {
             string sIndexLibrary = objLibrary.Number;
+            string sIndexAuthor = objLibrary.Author.Number;
             _objUserTagsDB.ExecuteOnAllNodes(
                 delegate(XmlNode objTagNode, IList<XmlReader> lstParentReaders)
                 {
@@ -493,10 +494,11 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         foreach (XmlNode objItemNode in objTagNode.ChildNodes)
                         {
                             string sLibrary = AXmlDB.GetStringAttribute(objItemNode, CONST_S_LIBRARY_COLUMN);
-                            if (sLibrary.Equals(sIndexLibrary, StringComparison.InvariantCultureIgnoreCase))
+                            string sAuthor = AXmlDB.GetStringAttribute(objItemNode, CONST_S_AUTHOR_COLUMN);
+                            if (sLibrary.Equals(sIndexLibrary, StringComparison.InvariantCultureIgnoreCase)
+                                && sIndexAuthor.Equals(sAuthor, StringComparison.InvariantCultureIgnoreCase))
                             {
 
-                                string sAuthor = AXmlDB.GetStringAttribute(objItemNode, CONST_S_AUTHOR_COLUMN);
                                 if (objItemNode.LocalName.Equals(CONST_S_PRODUCTS_ITEM_TAG, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     string sIdentifier = AXmlDB.GetStringAttribute(objItemNode, CONST_S_PART_NUMBER_COLUMN);

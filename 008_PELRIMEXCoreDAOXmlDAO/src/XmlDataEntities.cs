@@ -873,9 +873,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
     /// <inheritdoc />
     public override int GetHashCode()
     {
-      // The hash comes from object identity while equality comes from the layer number, so two
-      // layers that compare equal can hash differently in a dictionary or set.
-      return (base.GetHashCode());
+      // The hash comes from the layer number under the same comparison that equality uses.
+      if (_sLayerNumber == null)
+      {
+        return (0);
+      }
+      return (StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sLayerNumber));
     }
     #endregion
   }

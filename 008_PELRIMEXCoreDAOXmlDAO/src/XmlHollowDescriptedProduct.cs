@@ -322,8 +322,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public override int GetHashCode()
         {
-            // The hash comes from object identity, not from the part number used by Equals.
-            return base.GetHashCode();
+            // The hash comes from the part number used by Equals, ignoring case in the same way.
+            return PartNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(PartNumber);
         }
 
         /// <summary>

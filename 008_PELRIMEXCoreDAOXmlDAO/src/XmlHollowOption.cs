@@ -257,9 +257,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object rather than from the number, so a placeholder
-            // and its loaded option do not share a hash code.
-            return base.GetHashCode();
+            // The hash comes from the number, ignoring case as Equals does, so a placeholder
+            // and its loaded option share a hash code.
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
 
         /// <summary>

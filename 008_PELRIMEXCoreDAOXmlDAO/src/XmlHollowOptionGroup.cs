@@ -156,9 +156,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object, so it differs from the hash of the group this
-            // placeholder stands for.
-            return base.GetHashCode();
+            // The hash comes from the number, matching the case-insensitive comparison in Equals.
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
         #endregion
 

@@ -138,8 +138,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object, so it differs from the hash of the loaded rule.
-            return base.GetHashCode();
+            // The hash comes from the rule number, compared the same way as in Equals.
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		/// <see cref="IIDSEntity.GetHashCode"/>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
 		}
 
 		#region Private Methods

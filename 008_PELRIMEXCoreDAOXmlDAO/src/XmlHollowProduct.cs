@@ -560,9 +560,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public override int GetHashCode()
         {
-            // This is the reference-based hash from object, so it does not follow the part-number
+            // This hashes the part number without regard to case, so it follows the part-number
             // equality.
-            return base.GetHashCode();
+            return _sPartNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sPartNumber);
         }
 
         // First access: realize the real object via callback, then switch to the direct accessor

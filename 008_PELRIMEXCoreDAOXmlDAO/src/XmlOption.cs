@@ -177,9 +177,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object rather than from Number, so two instances that
-            // Equals treats as equal do not share a hash code.
-            return base.GetHashCode();
+            // The hash comes from Number, ignoring case, so two instances that Equals treats as
+            // equal share a hash code.
+            return _sOptionNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sOptionNumber);
         }
 
         /// <summary>

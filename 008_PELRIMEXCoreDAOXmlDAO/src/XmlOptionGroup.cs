@@ -209,9 +209,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object, so groups that Equals treats as equal can have
-            // different hash codes.
-            return base.GetHashCode();
+            // The hash comes from the Number, ignoring case, so groups that Equals treats as equal
+            // have the same hash code.
+            return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
         }
         #endregion
     }

@@ -182,9 +182,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object, so limitations that Equals treats as equal can
-            // have different hash codes.
-            return base.GetHashCode();
+            // The hash comes from the two positions, which Equals compares directly, so limitations
+            // that Equals treats as equal have the same hash code.
+            return unchecked(OptionLimiterRulePositionOrder * 31 + AllowedOptionRulePositionOrder);
         }
     }
 }

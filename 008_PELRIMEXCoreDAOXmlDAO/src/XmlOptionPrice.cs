@@ -82,9 +82,15 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		/// <see cref="IIDSEntity.GetHashCode"/>
 		public override int GetHashCode()
 		{
-			// The hash is reference based, so prices that are Equals may not match as dictionary
-			// keys.
-			return base.GetHashCode();
+			// The hash is built from option, group and zone, the same attributes used by Equals.
+			unchecked
+			{
+				int iHash = 17;
+				iHash = iHash * 31 + (Option != null ? Option.GetHashCode() : 0);
+				iHash = iHash * 31 + (Group != null ? Group.GetHashCode() : 0);
+				iHash = iHash * 31 + (PriceZone != null ? PriceZone.GetHashCode() : 0);
+				return iHash;
+			}
 		}
 	}
 }

@@ -177,9 +177,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// <returns>The object hash code</returns>
         public override int GetHashCode()
         {
-            // The hash comes from the base object, so rules that Equals treats as equal can have
-            // different hash codes.
-            return base.GetHashCode();
+            // The hash comes from the Number, ignoring case, so rules that Equals treats as equal
+            // share a hash code.
+            return _sNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
     }
 }

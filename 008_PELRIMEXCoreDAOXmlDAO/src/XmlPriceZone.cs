@@ -66,8 +66,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		/// <see cref="IIDSEntity.GetHashCode"/>
 		public override int GetHashCode()
 		{
-			// The hash is reference based, so zones that are Equals may hash differently.
-			return base.GetHashCode();
+			// The hash follows Number with case ignored, so zones that are Equals hash alike.
+			return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
 		}
 	}
 }

@@ -610,9 +610,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         }
         public override int GetHashCode()
         {
-            // This is the reference-based hash from object. It does not follow the part-number
-            // equality above.
-            return base.GetHashCode();
+            // The hash follows the part-number equality above, ignoring case with the invariant
+            // culture.
+            return _sPartNumber == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sPartNumber);
         }
     }
 }

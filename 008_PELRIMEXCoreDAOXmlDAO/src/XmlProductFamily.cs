@@ -60,7 +60,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _sGUID == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sGUID);
         }
 
         public void SetProductValue(string sPartNumber, string sParamName, string sParamValue)

@@ -19,8 +19,8 @@ namespace PELRIMEX.IO.File.Data.Drawing {
 				return null;
 			}
 			return new PELRIMEXDrawing {
-				_objShapes = objDrawing._objShapes,
-				_objOperations = objDrawing._objOperations
+				_objShapes = new HashSet<IDSIShape>(objDrawing._objShapes, objDrawing._objShapes.Comparer),
+				_objOperations = new List<IDSIOperation>(objDrawing._objOperations)
 			};
 		}
 		public PELRIMEXDrawing() {

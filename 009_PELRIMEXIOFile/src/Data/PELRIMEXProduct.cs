@@ -56,7 +56,7 @@ namespace PELRIMEX.IO.File.Data {
 				_sView = objProduct._sView,
 				_sRoom = objProduct._sRoom,
 				_bIs3D = objProduct._bIs3D,
-				_arrTransform = objProduct._arrTransform,
+				_arrTransform = (objProduct._arrTransform != null) ? (double[])objProduct._arrTransform.Clone() : null,
 				_objCategory = objProduct._objCategory
 			};
 			// Each copied property is re-owned by AddProperty, so its Product points at the clone

@@ -334,10 +334,8 @@ namespace PELRIMEX.IO.File.Parser
             objWriter.WriteStartDocument();
  
             objWriter.WriteStartElement(CONST_S_NODE_PELRIMEX);
-            // The version is written with the current culture, so on a machine using a comma
-            // decimal separator it comes out as "1,1"; Read parses it with a period and falls back
-            // to 0.0.
-            WriteXmlAttribute(CONST_S_ATTR_PELRIMEX_VERSION, G_D_PELRIMEX_VERSION.ToString(), true, objWriter, CONST_S_NODE_PELRIMEX);
+            // The version is written with a period, as Read parses it.
+            WriteXmlAttribute(CONST_S_ATTR_PELRIMEX_VERSION, ToString(G_D_PELRIMEX_VERSION), true, objWriter, CONST_S_NODE_PELRIMEX);
             WriteProject(objProject, objWriter);
             objWriter.WriteEndElement();
 
@@ -354,7 +352,7 @@ namespace PELRIMEX.IO.File.Parser
             objWriter.WriteStartDocument();
 
             objWriter.WriteStartElement(CONST_S_NODE_PELRIMEX);
-            WriteXmlAttribute(CONST_S_ATTR_PELRIMEX_VERSION, G_D_PELRIMEX_VERSION.ToString(), true, objWriter, CONST_S_NODE_PELRIMEX);
+            WriteXmlAttribute(CONST_S_ATTR_PELRIMEX_VERSION, ToString(G_D_PELRIMEX_VERSION), true, objWriter, CONST_S_NODE_PELRIMEX);
             WriteProject(objProject, objWriter);
             objWriter.WriteEndElement();
  
@@ -1000,8 +998,8 @@ namespace PELRIMEX.IO.File.Parser
         {
             PELRIMEXProjectView objView = new PELRIMEXProjectView(ReadXmlAttribute(CONST_S_ATTR_PROJECT_VIEW_NAME, true, objReader));
             objView.Description = ReadXmlAttribute(CONST_S_ATTR_PROJECT_VIEW_DESCRIPTION, false, objReader);
-            // Elevation defaults to 0 when absent. It is written with the current culture but
-            // parsed with the invariant format, so a value like 2,5 fails to read.
+            // Elevation defaults to 0 when absent. It is written and parsed with the invariant
+            // format.
             objView.Elevation = ToDouble(ReadXmlAttribute(CONST_S_ATTR_VIEW_ELEVATION, false, objReader), 0.0d);
 
             if (!objReader.IsEmptyElement)
@@ -1027,7 +1025,7 @@ namespace PELRIMEX.IO.File.Parser
             objWriter.WriteStartElement(CONST_S_NODE_PROJECT_VIEW);
             WriteXmlAttribute(CONST_S_ATTR_PROJECT_VIEW_NAME, objView.Name, true, objWriter, CONST_S_NODE_PROJECT_VIEW);
             WriteXmlAttribute(CONST_S_ATTR_PROJECT_VIEW_DESCRIPTION, objView.Description, false, objWriter, CONST_S_NODE_PROJECT_VIEW);
-            WriteXmlAttribute(CONST_S_ATTR_VIEW_ELEVATION, objView.Elevation.ToString(), false, objWriter, CONST_S_NODE_PROJECT_VIEW);
+            WriteXmlAttribute(CONST_S_ATTR_VIEW_ELEVATION, ToString(objView.Elevation), false, objWriter, CONST_S_NODE_PROJECT_VIEW);
             objWriter.WriteEndElement();
         }
 
@@ -1271,12 +1269,14 @@ namespace PELRIMEX.IO.File.Parser
         }
 
         /// <summary>
-        /// Unlike the other readers there is no IsEmptyElement check. A self-closing properties
-        /// element would let this loop read past it into following elements until a properties end
-        /// tag or end of file.
+        /// A self-closing properties element has no end tag, so nothing is read for it.
         /// </summary>
         private static void ReadProjectProperties(IProjectProperties objProjectProperties, XmlReader objReader)
         {
+            if (objReader.IsEmptyElement)
+            {
+                return;
+            }
             while (objReader.Read())
             {
                 if ((objReader.NodeType == XmlNodeType.EndElement) && (objReader.Name.Equals(CONST_S_NODE_PROJECT_PROPERTIES, StringComparison.InvariantCultureIgnoreCase)))
@@ -1333,7 +1333,7 @@ namespace PELRIMEX.IO.File.Parser
         }
 
         /// <summary>
-        /// As with the properties, a self-closing graphics element is not detected. The title is
+        /// A self-closing graphics element is not detected. The title is
         /// read before ReadProjectGraphic because both take attributes from the same element.
         /// </summary>
         private static void ReadProjectGraphics(IProjectGraphics objProjectGraphics, XmlReader objReader)
@@ -1889,9 +1889,10 @@ namespace PELRIMEX.IO.File.Parser
         private static double[] ReadDrawingSplineKnots(ref double dTolerance, XmlReader objReader)
         {
             dTolerance = ToDouble(ReadXmlAttribute(CONST_S_ATTR_DRAWING_SPLINE_KNOTS_TOLERANCE, true, objReader), 0.0d);
-            // Knots are a comma list of any length. An empty knots element gives one empty token,
-            // which double.Parse rejects.
-            double[] arrKnot = ToDoubleArray(objReader.ReadString(), -1, true, 0.0d);
+            // Knots are a comma list of any length. An empty knots element, as written for a
+            // spline without knots, gives no knots.
+            string sKnots = objReader.ReadString();
+            double[] arrKnot = (sKnots.Length == 0) ? new double[0] : ToDoubleArray(sKnots, -1, true, 0.0d);
 
             return arrKnot;
         }
@@ -2322,7 +2323,7 @@ namespace PELRIMEX.IO.File.Parser
         private static string ToString(double[] arrValue)
         {
             string sValue = "";
-            if (arrValue != null)
+            if ((arrValue != null) && (arrValue.Length > 0))
             {
                 int iLastIndex = arrValue.Length - 1;
                 for (int i = 0; i < iLastIndex; i++)

@@ -170,7 +170,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model.Data
         {
             if (xElement.Attribute("factor") != null)
             {
-                siteNature.Factor = Convert.ToDouble(xElement.Attribute("factor").Value);
+                siteNature.Factor = Convert.ToDouble(xElement.Attribute("factor").Value, System.Globalization.CultureInfo.InvariantCulture);
             }
             if (xElement.Attribute("is_factor_reverse") != null)
             {

@@ -44,7 +44,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.HydraulicPump.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.Name);
         }
     }
 }

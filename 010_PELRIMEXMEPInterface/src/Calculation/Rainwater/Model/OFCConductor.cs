@@ -468,9 +468,8 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
         /// </summary>
         private double GetAliveTable()
         {
-            // Starts at 75.0 instead of 0.0, so when no row matches the result is 75, unlike the
-            // funnel table.
-            double dDiameter = 75.0;
+            // Starts at 0.0, so when no row matches the result is 0.0, like the funnel table.
+            double dDiameter = 0.0;
 
             // The rows are ordered by diameter, 75, 88, 100 and then 150, and within each diameter
             // by rising throughput, H and length.

@@ -26,7 +26,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model
             objOutputClone.Name = objOutput.Name;
             // The surface is copied through its reflection-based Clone, so the clone's dimensions
             // can change without affecting the source.
-            objOutputClone.Surface = (OFCOutputSurface) objOutput.Surface.Clone();
+            objOutputClone.Surface = objOutput.Surface == null ? null : (OFCOutputSurface) objOutput.Surface.Clone();
             objOutputClone.RunoffCoefficient = OFCRunoffCoefficient.Clone(objOutput.RunoffCoefficient);
             objOutputClone.Gutter = OFCGutter.Clone(objOutput.Gutter);
             // The conductor is cloned against the new output, not the source, so it points at its

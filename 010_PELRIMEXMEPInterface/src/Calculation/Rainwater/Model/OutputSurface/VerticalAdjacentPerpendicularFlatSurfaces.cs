@@ -73,7 +73,8 @@ namespace PELRIMEX.MEP.Interface.Calculation.Rainwater.Model.OutputSurface
             lstStrings.Add("A1 = a*b");
             lstStrings.Add(string.Format("A1 = {0}*{1}", a, b));
             lstStrings.Add(string.Format("A1 = {0} m2", A1()));
-            lstStrings.Add(string.Format("A2 = ({0}*{1})/2", c, d));
+            lstStrings.Add("A2 = c*d");
+            lstStrings.Add(string.Format("A2 = {0}*{1}", c, d));
             lstStrings.Add(string.Format("A2 = {0} m2", A2()));
             // The combined formula text uses ^ for power and ^0.5 for the square root, matching
             // Math.Pow and Math.Sqrt in Area.

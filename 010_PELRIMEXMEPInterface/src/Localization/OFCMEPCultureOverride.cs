@@ -104,9 +104,10 @@ namespace PELRIMEX.MEP.Interface.Localization
             }
             finally
             {
-                // The finally block restores the culture even when the dialog throws. Restore is
-                // not made idempotent, so the finalizer will apply it a second time later.
+                // The finally block restores the culture even when the dialog throws. The
+                // finalizer is suppressed so it does not apply it a second time later.
                 culture.Restore();
+                GC.SuppressFinalize(culture);
             }
         }
     }

@@ -36,9 +36,9 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel
         /// <param name="eMode">Modo de atualização da janela.</param>
         public ColdWaterTankDailyUsePageVM(OFCColdWaterTankCalc objCalc, ColdWaterTankCalcRunMode eMode) : base(objCalc, eMode)
         {
-            // Created up front because the DailyUseCalcMode setter hands this instance to the
-            // calculation when MANUAL is chosen.
-            _oManualCalcCache = new ManualCalc();
+            // Set up front because the DailyUseCalcMode setter hands this instance to the
+            // calculation when MANUAL is chosen; an existing manual object is reused.
+            _oManualCalcCache = (ColdWaterTankCalc.DailyUse as ManualCalc) ?? new ManualCalc();
         }
 
         #region Propriedades para Associação com a View..
@@ -192,10 +192,14 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel
         {
             get
             {
-                // In manual mode nothing is cast or raised, and the empty type string hides the
-                // site-nature panels.
+                // In manual mode nothing is cast, only the manual fields are raised, and the empty
+                // type string hides the site-nature panels.
                 if (ColdWaterTankCalc.DailyUse.DailyUseCalcMode == DailyUseCalcMode.MANUAL)
                 {
+                    OnPropertyChanged("AskQ");
+                    OnPropertyChanged("ManualCalc_P");
+                    OnPropertyChanged("ManualCalc_Q");
+                    OnPropertyChanged("Capacity");
                     return string.Empty;
                 }
 

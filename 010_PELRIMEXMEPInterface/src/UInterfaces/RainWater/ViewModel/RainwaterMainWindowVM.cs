@@ -172,8 +172,8 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel
                 string result = Resources.txtRWNone;
                 if (_objOFCDRainwaterCalc.ReferenceCity != null)
                 {
-                    List<OFCCity> _Cities = _dicCities[ReturnTime];
-                    OFCCity _temp = _Cities.Find(x => x.Name == _objOFCDRainwaterCalc.ReferenceCity.Name);
+                    List<OFCCity> _Cities = IsSpecial ? null : _dicCities[ReturnTime];
+                    OFCCity _temp = _Cities == null ? null : _Cities.Find(x => x.Name == _objOFCDRainwaterCalc.ReferenceCity.Name);
 
                     if (_temp != null)
                     {

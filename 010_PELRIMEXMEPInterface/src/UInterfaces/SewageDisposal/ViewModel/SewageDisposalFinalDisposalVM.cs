@@ -205,10 +205,9 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
                 // Text that cannot be parsed leaves the stored value unchanged. The notification
                 // below then puts the last valid value back into the box.
                 double dVal = 0;
-                // TryParse with no culture argument reads the current culture, but the getter
-                // formats with the UI culture. If the two cultures differ, a value shown in the
-                // box may not parse back in.
-                if (System.Double.TryParse(value, out dVal))
+                // TryParse reads the UI culture, the same culture the getter formats with, so a
+                // value shown in the box parses back in.
+                if (System.Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     _objCalc.TrenchBottomLength = dVal;
                 }
@@ -237,7 +236,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (System.Double.TryParse(value, out dVal))
+                if (System.Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     _objCalc.TrenchLateralAngle = dVal;
                 }
@@ -338,7 +337,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (System.Double.TryParse(value, out dVal))
+                if (System.Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     _objCalc.SinkDiameter = dVal;
                 }

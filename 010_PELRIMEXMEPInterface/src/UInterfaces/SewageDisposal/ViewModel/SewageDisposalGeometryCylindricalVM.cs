@@ -76,7 +76,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (double.TryParse(value, out dVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     SepticTankCylindricalGeom.Diameter = dVal;
                 }
@@ -179,7 +179,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (double.TryParse(value, out dVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     SepticTankCylindricalGeom.MeasureA = dVal;
                 }
@@ -234,7 +234,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (double.TryParse(value, out dVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     SepticTankCylindricalGeom.MeasureB = dVal;
                 }
@@ -292,7 +292,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dVal = 0;
-                if (double.TryParse(value, out dVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     SepticTankCylindricalGeom.IntakeTube = dVal;
                 }

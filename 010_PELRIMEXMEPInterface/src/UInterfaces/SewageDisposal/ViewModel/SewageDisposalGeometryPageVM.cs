@@ -31,9 +31,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             : base(objCalc)
         {
             // Setting this in the constructor installs the cylindrical geometry in the
-            // calculation. If the calculation already holds cylindrical geometry, the setter does
-            // nothing.
-            GeometryType = GeometryType.CYLINDRICAL;
+            // calculation when it holds no geometry yet. A stored geometry is kept as it is.
+            if (_objCalc.GeometrySewage == null)
+            {
+                GeometryType = GeometryType.CYLINDRICAL;
+            }
         }
         #endregion
 

@@ -59,10 +59,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 double outVal = 0;
                 string valueString = value;
-                // TryParse uses the current culture, so the decimal separator must match it. Text
+                // TryParse uses the current UI culture, the same one used for display, so the
+                // decimal separator must match it. Text
                 // that does not parse leaves the stored value unchanged, and the change
                 // notification still fires so the box shows the last good value again.
-                if (double.TryParse(valueString, out outVal))
+                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.WorkingHeight = outVal;
                 }
@@ -140,7 +141,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 double outVal = 0;
                 string valueString = value;
-                if (double.TryParse(valueString, out outVal))
+                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.Width = outVal;
                 }
@@ -253,7 +254,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 double outVal = 0;
                 string valueString = value;
-                if (double.TryParse(valueString, out outVal))
+                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.MeasureA = outVal;
                 }
@@ -308,7 +309,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 double outVal = 0;
                 string valueString = value;
-                if (double.TryParse(valueString, out outVal))
+                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.MeasureB = outVal;
                 }
@@ -366,7 +367,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             {
                 double outVal = 0;
                 string valueString = value;
-                if (double.TryParse(valueString, out outVal))
+                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.IntakeTube = outVal;
                 }

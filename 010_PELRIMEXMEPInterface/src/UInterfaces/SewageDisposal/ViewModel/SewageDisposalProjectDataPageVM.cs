@@ -144,8 +144,8 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
         {
             get
             {
-                // Shown with two decimals in the UI culture, while the setter parses with the
-                // current culture; these two can differ.
+                // Shown with two decimals in the UI culture, the same culture the setter parses
+                // with.
                 return this.ConsumptionEvictionsContribution.CleanWaterConsumption.ToString("F2", System.Globalization.CultureInfo.CurrentUICulture);
             }
             set
@@ -155,7 +155,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
 
                 // Text that does not parse leaves the stored value as it was, but the notices
                 // still fire, so the box shows the old value again.
-                if (Double.TryParse(strValue, out dValue))
+                if (Double.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dValue))
                 {
                     this.ConsumptionEvictionsContribution.CleanWaterConsumption = dValue;
                 }

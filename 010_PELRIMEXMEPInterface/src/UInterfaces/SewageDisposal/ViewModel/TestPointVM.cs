@@ -72,7 +72,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
                 // Text that cannot be parsed keeps the previous value. The parent is still
                 // resynced, and the box then shows the kept value again.
                 double dVal = 0.0;
-                if (System.Double.TryParse(value, out dVal))
+                if (System.Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dVal))
                 {
                     _dVal = dVal;
                 }

@@ -1,7 +1,7 @@
 namespace PELRIMEX.SysUpdate.Services {
     /// <summary>
-    /// Switches the current thread and the resource culture to the user's default locale. Restore,
-    /// or finalisation, puts the previous cultures back.
+    /// Switches the current thread and the resource culture to the user's default locale. Restore
+    /// puts the previous cultures back.
     /// </summary>
     public class ResourceOverride {
 
@@ -44,6 +44,7 @@ namespace PELRIMEX.SysUpdate.Services {
         private System.Globalization.CultureInfo _objPrevCulture;
         private System.Globalization.CultureInfo _objPrevUICulture;
         private System.Globalization.CultureInfo _objCultureOverride = System.Threading.Thread.CurrentThread.CurrentCulture;
+        private System.Threading.Thread _objOwnerThread = System.Threading.Thread.CurrentThread;
 
         #endregion
 
@@ -67,7 +68,10 @@ namespace PELRIMEX.SysUpdate.Services {
         #region Destructors
 
         ~ResourceOverride() {
-            Restore();
+            // Cultures belong to the creating thread; the finalizer thread must not change them.
+            if (System.Threading.Thread.CurrentThread == _objOwnerThread) {
+                Restore();
+            }
         }
 
         /// <summary>

@@ -163,6 +163,7 @@ namespace PELRIMEX.Warehouse.Client
             {
                 DoDownload((DownloaderBackgroundWorker)sender,
                     (DownloadInfo)e.Argument);
+                e.Cancel = ((DownloaderBackgroundWorker)sender).CancellationPending;
             }
             private void _objDownloader_ProgressChanged(object sender, ProgressChangedEventArgs e)
             {
@@ -416,6 +417,7 @@ namespace PELRIMEX.Warehouse.Client
             {
                 DoDownload((DownloaderBackgroundWorker)sender,
                     (DownloadInfo)e.Argument);
+                e.Cancel = ((DownloaderBackgroundWorker)sender).CancellationPending;
             }
             private void objDownloader_ProgressChanged(object sender, ProgressChangedEventArgs e)
             {
@@ -511,6 +513,13 @@ namespace PELRIMEX.Warehouse.Client
                         }
 
                         HttpWebResponse objResponse = (HttpWebResponse)objHTTPrequest.GetResponse();
+                        if (iInitialOffset > 0 && objResponse.StatusCode != HttpStatusCode.PartialContent)
+                        {
+                            //the server sent the whole file, so the local copy is rewritten from the start
+                            objWriteStream.Close();
+                            objWriteStream = new FileStream(objDownloadInfo._objDocumentInfo.DocumentFile, FileMode.Create, FileAccess.Write);
+                            iInitialOffset = 0;
+                        }
                         Stream objReadStream = objResponse.GetResponseStream();
 
                         // The buffer never exceeds the bytes still missing. Example: size 5000
@@ -544,9 +553,12 @@ namespace PELRIMEX.Warehouse.Client
                             objReadStream.Close(); //close read stream
                             objResponse.Close();
                             objWriteStream.Close();
-                            // This retries with no attempt limit. The loop only leaves through the
-                            // completeness break, cancellation or an exception thrown outside this
-                            // inner try.
+                            // This retries only while the last pass made the file on disk grow;
+                            // otherwise the exception is passed on to the caller.
+                            if (new FileInfo(objDownloadInfo._objDocumentInfo.DocumentFile).Length <= (objFileToDownloadInfo.Exists ? objFileToDownloadInfo.Length : 0))
+                            {
+                                throw;
+                            }
                             continue;
                         }
                         

@@ -656,7 +656,8 @@ namespace PELRIMEX.Warehouse.Client
                     // -1 leaves the connection lease without a time limit.
                     request.ServicePoint.ConnectionLeaseTimeout = -1;
 
-                    // Configure request with file size
+                    // Configure request with login and file size
+                    request.Credentials = new NetworkCredential(_sUser, _sPassword);
                     request.ContentLength = iSize;
 
                     // Initialize buffer for upload

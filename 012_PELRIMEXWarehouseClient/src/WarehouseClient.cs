@@ -159,6 +159,7 @@ namespace PELRIMEX.Warehouse.Client
             DateTime dtLastCheckDate = GetLastCheckDate(objLoginSession.User);
 
             WarnGetNewMessagesStarted();
+            DateTime dtCheckStart = DateTime.Now;
             try
             {
                 Message[] arrMessages = _objConnection.GetNewMessages(sServiceKey, sSenderSessionKey, dtLastCheckDate);
@@ -169,7 +170,7 @@ namespace PELRIMEX.Warehouse.Client
                 // The last-check date moves forward only after the messages are saved. If fetching
                 // or saving throws, the old date stays and the next check asks for the same range
                 // again.
-                UpdateLastCheck(objLoginSession.User);
+                UpdateLastCheck(objLoginSession.User, dtCheckStart);
                 // Listeners receive the full server result, including messages that were filtered
                 // out as already in the inbox.
                 WarnGetNewMessagesFinished(arrMessages);
@@ -229,8 +230,16 @@ namespace PELRIMEX.Warehouse.Client
         {
             try
             {
-                _objInbox.MoveProjectFileToInbox(objInfo.Document, objInfo.DocumentFile);
-                WarnDownloadProjectFinished(objInfo.Document);
+                try
+                {
+                    _objInbox.MoveProjectFileToInbox(objInfo.Document, objInfo.DocumentFile);
+                    WarnDownloadProjectFinished(objInfo.Document);
+                }
+                catch (Exception exMove)
+                {
+                    DownloadFailed(objInfo, exMove);
+                    return;
+                }
                 if (!objInfo.LeaveMessagesOnServer)
                     RemoveMessageFromServer(objInfo.ServiceKey, objInfo.SessionKey, objInfo.Document.MessageID);
 
@@ -691,8 +700,13 @@ namespace PELRIMEX.Warehouse.Client
 
         private void UpdateLastCheck(WarehouseUser objUser)
         {
+            UpdateLastCheck(objUser, DateTime.Now);
+        }
+
+        private void UpdateLastCheck(WarehouseUser objUser, DateTime dtCheckDate)
+        {
             // The local clock is used, not a server time, and the value is saved immediately.
-            _objUserSettings.SetProperty(CONST_S_USER_LAST_CHECK_DATE_PREFIX_KEY + objUser.UserID.ToString(), DateTime.Now.ToString());
+            _objUserSettings.SetProperty(CONST_S_USER_LAST_CHECK_DATE_PREFIX_KEY + objUser.UserID.ToString(), dtCheckDate.ToString());
             _objUserSettings.Save();
         }
 

@@ -40,7 +40,15 @@ namespace PELRIMEX.Warehouse.Client
             }
             catch (CommunicationException)
             {
-                return _objSoapWS.CheckServerAvailability();
+                try
+                {
+                    return _objSoapWS.CheckServerAvailability();
+                }
+                catch (Exception excError)
+                {
+                    _objClient.LogError(excError);
+                    return excError.Message;
+                }
             }
             catch (Exception excError)
             {

@@ -45,6 +45,7 @@ namespace PririNor.Database
 		public void Start(string Command,GSCommandType objCommandType)
 		{
 			this.Clear();
+			_objCommandType = objCommandType;
 			if(objCommandType == GSCommandType.UniqueCommand)
 			{
 				_sTable = Command;
@@ -145,9 +146,11 @@ namespace PririNor.Database
 				_objConnection.Open();
 				this.LoadParameters();
 				OleDbCommand sqlCommand = new OleDbCommand(_sQuery,_objConnection);
+				if(_objCommandType == GSCommandType.UniqueCommand)
+					this.AddParameterValues(sqlCommand);
 				if((_objCommandType == GSCommandType.Query) && !this.IsSelectQuery(_sQuery))
 				{
-					this.ExecuteNonQuery(_sQuery);
+					this.ExecuteNonQuery(_sQuery, false);
 				}
 				else
 				{
@@ -172,7 +175,10 @@ namespace PririNor.Database
 			if(_sQuery == null || _objParams == null)
 				return;
 			if(_objCommandType == GSCommandType.UniqueCommand)
+			{
 				_sQuery += this.AddParametersClause();
+				return;
+			}
 			for(int i = 0; i < _objParams.Count; i++)
 			{
 				GSBaseItem param = (GSBaseItem)_objParams[i];
@@ -282,7 +288,7 @@ namespace PririNor.Database
 			sFields += ")";
 
 			sQuery += sFields + sValues;
-			bSuccess = this.ExecuteNonQuery(sQuery);
+			bSuccess = this.ExecuteNonQuery(sQuery, false);
 			return bSuccess;
 		}
 		/// <summary>
@@ -307,20 +313,25 @@ namespace PririNor.Database
 				}
 			}
 			sQuery += " " + this.AddParametersClause();
-			bSuccess = this.ExecuteNonQuery(sQuery);
+			bSuccess = this.ExecuteNonQuery(sQuery, true);
 			return bSuccess;
 		}
 		/// <summary>
 		/// Exécute la requête sans lecture des enregistrements.
 		/// </summary>
 		/// <param name="sSql">Requête.</param>
+		/// <param name="bWithParameters">True si la requête contient la clause des paramètres.</param>
 		/// <returns></returns>
-		private bool ExecuteNonQuery(string sSql)
+		private bool ExecuteNonQuery(string sSql, bool bWithParameters)
 		{
-			OleDbConnection objConnection = new OleDbConnection(_sConnectionString);
-			objConnection.Open();
-			OleDbCommand objCommand = new OleDbCommand(sSql,objConnection);
-			objCommand.ExecuteNonQuery();
+			using(OleDbConnection objConnection = new OleDbConnection(_sConnectionString))
+			{
+				objConnection.Open();
+				OleDbCommand objCommand = new OleDbCommand(sSql,objConnection);
+				if(bWithParameters)
+					this.AddParameterValues(objCommand);
+				objCommand.ExecuteNonQuery();
+			}
 			return true;
 		}
 		/// <summary>
@@ -369,13 +380,25 @@ namespace PririNor.Database
 			return "";
 		}
 		/// <summary>
+		/// Lie les valeurs des paramètres de la clause, dans leur ordre.
+		/// </summary>
+		/// <param name="objCommand">Commande.</param>
+		private void AddParameterValues(OleDbCommand objCommand)
+		{
+			for(int i = 0; i < _objParams.Count; i++)
+			{
+				GSBaseItem param = (GSBaseItem)_objParams[i];
+				objCommand.Parameters.AddWithValue("@" + param.Key.ToString(), param.Content);
+			}
+		}
+		/// <summary>
 		/// Ajoute un paramètre.
 		/// </summary>
 		/// <param name="Name">Nom du paramètre.</param>
 		/// <param name="Value">Valeur du paramètre.</param>
 		public void AddParameter(string Name, object Value)
 		{
-			GSBaseItem gsParam = new GSBaseItem(Name,Value.ToString());
+			GSBaseItem gsParam = new GSBaseItem(Name,Value);
 			_objParams.Add(gsParam);
 		}
 		/// <summary>
@@ -532,7 +555,7 @@ namespace PririNor.Database
 			}
 			get
 			{
-				return Convert.ToDouble(this._sValue);
+				return Convert.ToDouble(this._sValue == null ? this._sValue : this._sValue.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		public override bool AsBoolean
@@ -546,7 +569,7 @@ namespace PririNor.Database
 			}
 			get
 			{
-				if(_sValue == "1")
+				if(_sValue == "1" || string.Compare(_sValue, "True", true) == 0)
 					return true;
 				else
 					return false;
@@ -561,6 +584,8 @@ namespace PririNor.Database
 			get
 			{
 				DateTime AsDateTime = new DateTime();
+				if((_sValue != null) && (_sValue.Length > 2) && !_sValue.StartsWith("#"))
+					return Convert.ToDateTime(_sValue);
 				if((_sValue != null) && (_sValue.Length > 2))
 				{
 					string sDateTimeOnly = _sValue.Substring(1,_sValue.Length - 2);

@@ -185,6 +185,7 @@ namespace PririNor.Database
 			get{return this._scConnection; }
 			set
 			{
+				this._scConnection = value;
 				this._sServer = GetServer(value.ConnectionString);
 				this._sDatabase = GetDatabase(value.ConnectionString);
 				this._sUserID = GetUserID(value.ConnectionString);

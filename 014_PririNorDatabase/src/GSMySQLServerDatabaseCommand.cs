@@ -283,8 +283,21 @@ namespace PririNor.Database
 			{
 				DateTime dtValue = (DateTime)objValue;
 				AddParameter(sName, dtValue);
+				return;
 			}
 			catch {}
+
+			int iIndex = _alParameters.IndexOf(sName);
+			if (iIndex == -1)
+			{
+				_alParameters.Add(sName);
+				_alParameterValues.Add(objValue);
+				_alParameterDirections.Add(System.Data.ParameterDirection.Input);
+			}
+			else
+			{
+				_alParameterValues[iIndex] = objValue;
+			}
 		}
 
 		/// <summary>
@@ -434,7 +447,7 @@ namespace PririNor.Database
 				sQuery = LoadParameters(sQuery);
 
 				_scSelectStored.CommandType = CommandType.Text;
-				_scSelectStored.CommandText = _sProcedureName;
+				_scSelectStored.CommandText = sQuery;
 				_scSelectStored.Connection.Open();
 
 				if (IsSelectQuery(sQuery))

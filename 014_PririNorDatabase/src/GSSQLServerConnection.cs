@@ -232,6 +232,7 @@ namespace PririNor.Database
 
 				_sUserID = GetUserID(value);
 				_sPassword = GetPassword(value);
+				ResetConnection();
 			}
 		}
 
@@ -244,6 +245,7 @@ namespace PririNor.Database
 			set
 			{
 				_sServer = value;
+				ResetConnection();
 			}
 		}
 
@@ -256,6 +258,7 @@ namespace PririNor.Database
 			set
 			{
 				_sDatabase = value;
+				ResetConnection();
 			}
 		}
 
@@ -268,6 +271,7 @@ namespace PririNor.Database
 			set
 			{
 				_bTrustedConnection = value;
+				ResetConnection();
 			}
 		}
 
@@ -280,6 +284,7 @@ namespace PririNor.Database
 			set
 			{
 				_bMultipleResults = value;
+				ResetConnection();
 			}
 		}
 
@@ -292,6 +297,7 @@ namespace PririNor.Database
 			set
 			{
 				_sUserID = value;
+				ResetConnection();
 			}
 		}
 
@@ -304,6 +310,7 @@ namespace PririNor.Database
 			set
 			{
 				_sPassword = value;
+				ResetConnection();
 			}
 		}	
 	}

@@ -108,6 +108,8 @@ namespace PririNor.Database
       {
         get
         {
+          if (_objFieldValue == null)
+            return "";
           return _objFieldValue.ToString();
         }
         set
@@ -354,7 +356,7 @@ namespace PririNor.Database
         string sCommand = _sProcedureName;
         sCommand = LoadParameters(sCommand);
         _scSelectStored.CommandType = CommandType.Text;    
-        _scSelectStored.CommandText = _sProcedureName;
+        _scSelectStored.CommandText = sCommand;
 
         if (IsSelectQuery(sCommand))
         {
@@ -363,6 +365,7 @@ namespace PririNor.Database
         }
         else
         { 
+          CloseDataReaders();
           _scSelectStored.ExecuteNonQuery();     
         }
       }

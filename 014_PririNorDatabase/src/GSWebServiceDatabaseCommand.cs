@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using PririNor.WebService;
 
 namespace PririNor.Database
@@ -146,7 +147,7 @@ namespace PririNor.Database
 
 			public override double AsDouble
 			{
-				get{return Convert.ToDouble(_sValue);}
+				get{return Convert.ToDouble(_sValue == null ? _sValue : _sValue.Replace(",", "."), CultureInfo.InvariantCulture);}
 				set
 				{
 					string strValue = value.ToString();

@@ -44,12 +44,21 @@ namespace PelreNor.Utilities.Logger
 		}
 
 		/// <summary>
-		/// One new thread per entry; exceptions thrown while writing are not caught here, so they
-		/// end on that worker thread rather than reaching the caller.
+		/// One new thread per entry; exceptions thrown while writing are caught and dropped on that
+		/// worker thread, so they never reach the caller.
 		/// </summary>
 		private void ExecuteThread(LoggerInnerThread objInnerThread)
 		{
-			ThreadStart objInnerStart = new ThreadStart(objInnerThread.WriteLog);
+			ThreadStart objInnerStart = new ThreadStart(delegate
+			{
+				try
+				{
+					objInnerThread.WriteLog();
+				}
+				catch (Exception)
+				{
+				}
+			});
 			Thread objInnerWorker = new Thread(objInnerStart);
 
 			objInnerWorker.Start();

@@ -145,7 +145,7 @@ namespace PelreNor.Utilities.Math
                     iFractionNumerator = (int)((double) iFractionDenominator * dFraction + 0.5d);
 
                     // Fraction normalize
-                    while (iFractionNumerator % 2 != 0)
+                    while (iFractionNumerator > 0 && iFractionNumerator % 2 == 0)
                     {
                         iFractionNumerator /= 2;
                         iFractionDenominator /= 2;
@@ -155,13 +155,19 @@ namespace PelreNor.Utilities.Math
                     double dNewFraction = (double) iFractionNumerator / (double) iFractionDenominator;
 
                     // Verifies fraction representation
-                    if (dFraction > dNewFraction)
+                    if (dFraction - dNewFraction > 0.5d / CONST_ARR_POSSIBLE_DENOMINATORS[CONST_ARR_POSSIBLE_DENOMINATORS.Length-1])
                     {
                         iFractionNumerator++;
                     }
-                    else if (dFraction < dNewFraction)
+                    else if (dNewFraction - dFraction > 0.5d / CONST_ARR_POSSIBLE_DENOMINATORS[CONST_ARR_POSSIBLE_DENOMINATORS.Length-1])
                     {
                         iFractionNumerator--;
+                    }
+
+                    // A fraction rounded up to 1/1 is carried into a whole inch
+                    if (iFractionNumerator == iFractionDenominator)
+                    {
+                        return GetImperialRepresentation(iFeets * CONST_I_INCHES_BY_FEET + iIntegerPart + 1, 0, 0);
                     }
                 }
             }

@@ -64,7 +64,7 @@ namespace PelreNor.Utilities.Windows
 						}
 						case 10:
 						{
-							if (objOS.Version.Revision.ToString() == "2222A")
+							if (objOS.Version.Build == 2222)
 							{
 								return "Windows 98 Second Edition";
 							}

@@ -40,6 +40,7 @@ namespace PririNor.Utilities.Drawing
 
 			AddWaterMarkText(objGraphic, sWaterMarkText, iXWidth, iYHeight); 
 
+			objImage.Dispose();
 			objImage = objBitmap; 
 
 			objGraphic.Dispose(); 

@@ -464,6 +464,8 @@ namespace PririNor.Utilities
 				intCountParams ++;			
 			}//End foreach
 
+			objGSCommand.Open();
+
 			return Save(objEntity, objGSCommand, sXmlNamespace, XmlAssembly);
 		}
 

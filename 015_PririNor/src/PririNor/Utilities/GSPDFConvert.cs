@@ -93,17 +93,23 @@ namespace PririNor.Utilities
             argArrayHandle = GCHandle.Alloc(argPtrs, GCHandleType.Pinned);
             argArrayPtr = argArrayHandle.AddrOfPinnedObject();
             //Calling the DLL
-            gsapi_new_instance(out instancePtr, _objHandle);
+            int newCode = gsapi_new_instance(out instancePtr, _objHandle);
             nullPtr = IntPtr.Zero;
-            gsapi_init_with_args(instancePtr, nargs, argArrayPtr);
+            int code = newCode < 0 ? newCode : gsapi_init_with_args(instancePtr, nargs, argArrayPtr);
 
             for (i = 0; i < nargs; i++)
             {
                 argHandles[i].Free();
             }
             argArrayHandle.Free();
-            gsapi_exit(instancePtr);
-            gsapi_delete_instance(instancePtr);
+            if (newCode >= 0)
+            {
+                gsapi_exit(instancePtr);
+                gsapi_delete_instance(instancePtr);
+            }
+            // -101 is the normal quit code returned when the run ends
+            if (code < 0 && code != -101)
+                throw new ApplicationException("Ghostscript conversion failed with code " + code);
         }
         //Generates an array containing the needed parameters
         private string[] GetGeneratedArgs ()

@@ -200,7 +200,7 @@ namespace PririNor.Utilities.WebForm {
                 cboControlID.Items.Add(GetListItem(iCountDay.ToString(),iCountDay.ToString()));
                 iCountDay++;
             }
-            cboControlID.SelectedValue = DateTime.Now.Day.ToString();
+            cboControlID.SelectedValue = Math.Min(DateTime.Now.Day, iTotalDays).ToString();
         }
         public static void Day(int iYear, int iMonth, CheckBoxList chklControlID, bool bAllDays) {
             int iTotalDays = System.DateTime.DaysInMonth(iYear,iMonth);
@@ -212,7 +212,7 @@ namespace PririNor.Utilities.WebForm {
                 chklControlID.Items.Add(GetListItem(iCountDay.ToString(),iCountDay.ToString()));
                 iCountDay++;
             }
-            chklControlID.SelectedValue = DateTime.Now.Day.ToString();
+            chklControlID.SelectedValue = Math.Min(DateTime.Now.Day, iTotalDays).ToString();
         }
         public static void Day(int iYear, int iMonth, RadioButtonList rblControlID, bool bAllDays){
             int iTotalDays = System.DateTime.DaysInMonth(iYear,iMonth);
@@ -224,7 +224,7 @@ namespace PririNor.Utilities.WebForm {
                 rblControlID.Items.Add(GetListItem(iCountDay.ToString(),iCountDay.ToString()));
                 iCountDay++;
             }
-            rblControlID.SelectedValue = DateTime.Now.Day.ToString();
+            rblControlID.SelectedValue = Math.Min(DateTime.Now.Day, iTotalDays).ToString();
         }
         
         private static ListItem GetListItem(string sText, string sValue) {

@@ -34,7 +34,7 @@ namespace PririNor.Utilities.WebForm {
                 sClientName = System.IO.Path.GetFileName(sClientName);
 
                 string sExtensao = sClientName;
-                sExtensao = sExtensao.Substring(sExtensao.LastIndexOf("."));
+                sExtensao = sExtensao.LastIndexOf(".") >= 0 ? sExtensao.Substring(sExtensao.LastIndexOf(".")) : "";
 
                 string sName = sClientName;
                 sName = sName.Substring(0, sName.Length - sExtensao.Length);
@@ -53,7 +53,7 @@ namespace PririNor.Utilities.WebForm {
                     }
                 }
                 try {
-                    _objInputFile.PostedFile.SaveAs(sName + sExtensao);
+                    _objInputFile.PostedFile.SaveAs(System.IO.Path.Combine(_sPath + _sFolderName, sName + sExtensao));
                     return true;
                 } catch (Exception objException) {
                     _sError = objException.Message;

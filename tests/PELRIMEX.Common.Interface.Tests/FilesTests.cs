@@ -36,6 +36,26 @@ namespace PELRIMEX.Common.Interface.Tests
         }
 
         [Fact]
+        public void ArchiveOpenInAnotherReaderIsUnpacked()
+        {
+            string sSource = Content.Copy("Library"), sTarget = Content.NewFolder();
+            string sArchive = Path.Combine(Content.NewFolder(), "Common.tar.gz");
+            Compressor objCompressor = new Compressor();
+            List<string> lstEvents = new List<string>();
+            objCompressor.ProgressFinished += objSender => lstEvents.Add("finished");
+            objCompressor.ProgressFailed += (objSender, excError) => lstEvents.Add("failed");
+            objCompressor.CompressFolder(sArchive, Path.Combine(sSource, "A1"), null);
+
+            using (File.OpenRead(sArchive))
+            {
+                objCompressor.DecompressFile(sArchive, sTarget);
+            }
+
+            Assert.Equal(new[] { "finished", "finished" }, lstEvents);
+            Assert.Equal(File.ReadAllText(Path.Combine(sSource, "A1", "author.xml")), File.ReadAllText(Path.Combine(sTarget, "author.xml")));
+        }
+
+        [Fact]
         public void ArchiveEntryOutsideTheTargetFolderStopsTheUnpacking()
         {
             string sFolder = Content.NewFolder(), sTarget = Path.Combine(sFolder, "out");

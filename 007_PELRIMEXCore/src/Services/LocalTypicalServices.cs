@@ -242,12 +242,15 @@ namespace PELRIMEX.Core.Services
 
         public void ChangeGroupFromTypical(ALocalTypical objLocalTypical, ALocalTypicalGroup objNewGroup)
         {
-            // The old group is saved without the typical before the new group is saved with it.
-            // Observers are not notified of this move.
+            // The old group, if any, is saved without the typical before the new group is saved
+            // with it. Observers are not notified of this move.
             ALocalTypicalGroup objOldGroup = objLocalTypical.Group;
 
-            objOldGroup.RemoveTypical(objLocalTypical);
-            _objTypicalDAO.SaveGroup(objOldGroup);
+            if (objOldGroup != null)
+            {
+                objOldGroup.RemoveTypical(objLocalTypical);
+                _objTypicalDAO.SaveGroup(objOldGroup);
+            }
 
             objLocalTypical.Group = objNewGroup;
             objNewGroup.AddTypical(objLocalTypical);

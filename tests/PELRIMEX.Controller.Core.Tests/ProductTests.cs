@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PELRIMEX.Controller.Core.Entities;
+using PELRIMEX.Controller.Core.Importers;
 using PELRIMEX.Controller.Core.Services;
+using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.Core.Services;
 using Xunit;
@@ -138,6 +140,102 @@ namespace PELRIMEX.Controller.Core.Tests
 
             Assert.Throws<SavingInvalidRevitGraphicsException>(() => Controller.Manager.ProductServices.Post(objProduct));
             Assert.Null(Controller.Manager.ProductServices.GetProduct(objLibrary, "CH-1"));
+        }
+
+        [Fact]
+        public void NumberPropertyWithNoDefaultTakesAValueAndKeepsItWhenGivenNull()
+        {
+            PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();
+            PELRIMEX_LIBRARY_EXTENDED_PROPERTY objWeight = new PELRIMEX_LIBRARY_EXTENDED_PROPERTY(Category.Default, "weight") { Type = ExtendedPropertyType.Float };
+            Assert.True(((IEDITABLE_LIBRARY)objLibrary).ExtendedProperties.AddExtendedProperty(objWeight));
+            PELRIMEX_PRODUCT objProduct = new PELRIMEX_PRODUCT("CH-1", objLibrary);
+            IEDITABLE_PRODUCT_EXTENDED_PROPERTIES_MANAGER objValues = ((IEDITABLE_PRODUCT)objProduct).ExtendedProperties;
+
+            Assert.True(objValues.CreateExtendedProperty("weight", 2.5));
+            objValues["weight"].Value = null;
+            Assert.Equal(2.5, objValues["weight"].AsDouble());
+        }
+
+        [Fact]
+        public void ExtendedPropertiesOfAProductWithNoCategoryTypeAreSavedAndAProductWithoutThemLosesNone()
+        {
+            PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();
+            PELRIMEX_PRODUCT objProduct = new PELRIMEX_PRODUCT("CH-1", objLibrary) { Description = "Chair" };
+            PELRIMEX_PRODUCT objOther = new PELRIMEX_PRODUCT("CH-2", objLibrary) { Description = "Stool" };
+            IEDITABLE_PRODUCT_EXTENDED_PROPERTIES_MANAGER objValues = ((IEDITABLE_PRODUCT)objProduct).ExtendedProperties;
+            Assert.True(objValues.CreateExtendedProperty("finish", "Oak"));
+            objProduct.CategoryType = null;
+            Controller.Manager.ProductServices.Post(objProduct);
+            Controller.Manager.ProductServices.Post(objOther);
+            Controller.Manager.ProductServices.Post(((IEDITABLE_LIBRARY)objLibrary).ExtendedProperties);
+            Controller.Manager.ProductServices.Post(objValues);
+            Controller.Manager.LibraryServices.Delete(objOther, objValues["finish"]);
+
+            IAUTHOR objAuthor = Controller.Reader.AuthorServices.GetAuthor(objLibrary.Author.Number);
+            ILIBRARY objRead = Controller.Reader.LibraryServices.GetLibrary(objLibrary.Number, objAuthor);
+            IPRODUCT objReadProduct = Controller.Reader.ProductServices.GetProduct("CH-1", objRead);
+            Controller.Reader.LibraryServices.LoadProductExtendedProperties(objReadProduct);
+            Assert.Equal("Oak", objReadProduct.ExtendedProperties.Values.Single().Value);
+        }
+
+        [Fact]
+        public void RevitImportKeepsTheRFAWhenTheUserDeclinesTheRVT()
+        {
+            PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();
+            Directory.CreateDirectory(ServiceManager.GetCurrentLocationLibraryGraphicsPath(objLibrary));
+            PELRIMEX_PRODUCT_CLASSIFICATION objSeating = new PELRIMEX_PRODUCT_CLASSIFICATION(objLibrary, "C1") { Name = "Seating" };
+            PELRIMEX_PRODUCT_CLASSIFICATION objOffice = new PELRIMEX_PRODUCT_CLASSIFICATION(objLibrary, "C2") { Name = "Office" };
+            PELRIMEX_PRODUCT objProduct = new PELRIMEX_PRODUCT("CH-1", objLibrary) { Description = "Chair" };
+            objProduct.RFA = new PELRIMEX_PRODUCT_GRAPHIC_RFA(objProduct, "ch.rfa", 1, System.DateTime.UtcNow, "Chair");
+            objProduct.Classifications.Add(objSeating);
+            objSeating.Products.Add(objProduct);
+            Controller.Manager.ProductServices.Post(objSeating);
+            Controller.Manager.ProductServices.Post(objOffice);
+            Controller.Manager.ProductServices.Post(objProduct);
+            string sRVT = Path.Combine(Controller.Root, "chairs.rvt");
+            File.WriteAllBytes(sRVT, new byte[1]);
+            IRVTItemInfo objItem = Fake.Of<IRVTItemInfo>("PartNumber", "CH-1", "Description", "Chair", "UniqueID", "u1");
+            IRVTReader objReader = Fake.Of<IRVTReader>("GetFilePath", sRVT, "GetItems", new[] { objItem });
+            // The RFA may go, the RVT is declined, and the product joins the second classification.
+            System.Func<object[], object> objConfirm = arrArgs => arrArgs.Length == 2 ? ConfirmResult.Merge : ConfirmResult.KeepExistent;
+            IImportOptionSelector objOptions = Fake.Of<IImportOptionSelector>("ConfirmRFARemoval", ConfirmResult.Overwrite, "Confirm", objConfirm);
+
+            Controller.Manager.ImportServices.ImportRVT(objOffice, objReader, objOptions);
+
+            IAUTHOR objAuthor = Controller.Reader.AuthorServices.GetAuthor(objLibrary.Author.Number);
+            ILIBRARY objRead = Controller.Reader.LibraryServices.GetLibrary(objLibrary.Number, objAuthor);
+            IPRODUCT objReadProduct = Controller.Reader.ProductServices.GetProduct("CH-1", objRead);
+            Assert.Equal("ch.rfa", objReadProduct.RFA.Filename);
+            Assert.Null(objReadProduct.RVT);
+            Assert.Equal(new[] { "C1", "C2" }, objReadProduct.Classifications.Select(objClass => objClass.Number).OrderBy(sNumber => sNumber));
+        }
+
+        [Fact]
+        public void RevitImportThatOverwritesMovesTheProductOutOfItsClassification()
+        {
+            PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();
+            Directory.CreateDirectory(ServiceManager.GetCurrentLocationLibraryGraphicsPath(objLibrary));
+            PELRIMEX_PRODUCT_CLASSIFICATION objSeating = new PELRIMEX_PRODUCT_CLASSIFICATION(objLibrary, "C1") { Name = "Seating" };
+            PELRIMEX_PRODUCT_CLASSIFICATION objOffice = new PELRIMEX_PRODUCT_CLASSIFICATION(objLibrary, "C2") { Name = "Office" };
+            PELRIMEX_PRODUCT objProduct = new PELRIMEX_PRODUCT("CH-1", objLibrary) { Description = "Chair" };
+            objProduct.Classifications.Add(objSeating);
+            objSeating.Products.Add(objProduct);
+            Controller.Manager.ProductServices.Post(objSeating);
+            Controller.Manager.ProductServices.Post(objOffice);
+            Controller.Manager.ProductServices.Post(objProduct);
+            string sRVT = Path.Combine(Controller.Root, "tables.rvt");
+            File.WriteAllBytes(sRVT, new byte[1]);
+            IRVTItemInfo objItem = Fake.Of<IRVTItemInfo>("PartNumber", "CH-1", "Description", "Chair", "UniqueID", "u1");
+            IRVTReader objReader = Fake.Of<IRVTReader>("GetFilePath", sRVT, "GetItems", new[] { objItem });
+            // Every answer is Overwrite, the default of the enumeration.
+            IImportOptionSelector objOptions = Fake.Of<IImportOptionSelector>();
+
+            Controller.Manager.ImportServices.ImportRVT(objOffice, objReader, objOptions);
+
+            IAUTHOR objAuthor = Controller.Reader.AuthorServices.GetAuthor(objLibrary.Author.Number);
+            ILIBRARY objRead = Controller.Reader.LibraryServices.GetLibrary(objLibrary.Number, objAuthor);
+            Assert.Empty(Controller.Reader.ProductServices.GetClassification("C1", objRead).Products);
+            Assert.Equal("C2", Controller.Reader.ProductServices.GetProduct("CH-1", objRead).Classifications.Single().Number);
         }
     }
 }

@@ -93,11 +93,17 @@
             }
 
             /// <summary>
-            /// Per-instance hash, so prices equal under Equals may hash differently.
+            /// Hash combines zone and product, so prices equal under Equals hash alike.
             /// </summary>
             public override int GetHashCode()
             {
-                return base.GetHashCode();
+                unchecked
+                {
+                    int iHash = 17;
+                    iHash = iHash * 31 + (this.PriceZone == null ? 0 : this.PriceZone.GetHashCode());
+                    iHash = iHash * 31 + (this.Product == null ? 0 : this.Product.GetHashCode());
+                    return iHash;
+                }
             }
         }
     }

@@ -85,7 +85,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (null == this.Name) ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.Name);
         }
 
         public ILIBRARY Library 

@@ -210,7 +210,7 @@ namespace PELRIMEX.Controller.Core.Entities
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (null == _sNumber) ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_sNumber);
         }
 
         # endregion

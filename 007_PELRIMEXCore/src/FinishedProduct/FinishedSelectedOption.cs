@@ -57,12 +57,12 @@ namespace PELRIMEX.Core.FinishedProduct
         }
 
         /// <summary>
-        /// The hash comes from the object reference, so chains that are Equals by value can hash
-        /// differently in hashed collections.
+        /// The hash comes from the option number, ignoring case, so chains that are Equals by value
+        /// hash alike in hashed collections.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (_objOptionModel == null || _objOptionModel.Number == null) ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_objOptionModel.Number);
         }
 
         public override string ToString()

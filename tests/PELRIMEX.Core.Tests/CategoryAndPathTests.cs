@@ -22,6 +22,16 @@ namespace PELRIMEX.Core.Tests
         }
 
         [Fact]
+        public void IdentifierWithExtraSegmentsKeepsTheCategoryInstances()
+        {
+            Category objFloor = Category.MEP.Electrical.Outlets.FLOOR;
+
+            Assert.Same(Category.Default, Category.FromIdentifier("Category.MEP.Electrical.Outlets.FLOOR.Extra"));
+            Assert.Same(objFloor, Category.MEP.Electrical.Outlets.FLOOR);
+            Assert.Same(objFloor, Category.FromIdentifier("Category.MEP.Electrical.Outlets.FLOOR"));
+        }
+
+        [Fact]
         public void EveryCategoryIsListedOnceAndShowsItsName()
         {
             var lstCategories = Category.GetAllCategories();

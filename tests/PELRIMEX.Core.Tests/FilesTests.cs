@@ -85,6 +85,18 @@ namespace PELRIMEX.Core.Tests
             Assert.Contains("<theme>dark</theme>", File.ReadAllText(sFile));
         }
 
+        [Fact]
+        public void AppSettingsKeepNamesThatAreNoXmlNames()
+        {
+            string sFile = Path.Combine(Core.NewFolder(), "app.config.xml");
+            PelreNorAppSettings objSettings = new PelreNorAppSettings(sFile, new Dictionary<string, object> { { "Last Folder", "/tmp" }, { "3D View", "on" } });
+            objSettings.Save();
+
+            PelreNorAppSettings objRead = new PelreNorAppSettings(sFile, new Dictionary<string, object>());
+            Assert.Equal("/tmp", objRead.GetProperty("Last Folder"));
+            Assert.Equal("on", objRead.GetProperty("3d view"));
+        }
+
         private const string CONST_S_PACKAGE =
             "<?xml version=\"1.0\" encoding=\"Windows-1252\"?>" +
             "<dataPackage id=\"pkg\" released=\"03/15/2024 14:05:00\">" +
@@ -132,6 +144,28 @@ namespace PELRIMEX.Core.Tests
             Assert.Single(objV11.SelectNodes("/ads/ofcad[seeds/seed='12']/banners/banner"));
             Assert.Empty(objV11.SelectNodes("/ads/ofcad[seeds/seed='14']/banners/banner"));
             Assert.StartsWith("http://ads.example/go?", objV10.SelectSingleNode("//banner/@destinationURL").Value);
+        }
+
+        [Fact]
+        public void AdsFolderWithARepeatedProductAndAnUnknownAdIsRead()
+        {
+            string sFolder = Core.NewFolder();
+            File.WriteAllText(Path.Combine(sFolder, "pkg.xml"), CONST_S_PACKAGE);
+            File.WriteAllText(Path.Combine(sFolder, "pkg_evening.xml"), "<dataPackage id=\"pkg\" released=\"03/15/2024 14:05:00\">" +
+                "<products><product seed=\"12\" name=\"Chair\" term=\"chair\"/></products>" +
+                "<sessions break=\"4\" id=\"9\"><session id=\"2\" name=\"Evening\"><ad id=\"8\"><product seed=\"12\"/></ad></session></sessions></dataPackage>");
+
+            PELRIMEXDataPackageAd objPackage = new PELRIMEXDataPackageAd(sFolder);
+            Assert.Equal(new[] { 12, 14 }, objPackage.AdMatrix.Keys.OrderBy(iSeed => iSeed));
+            Assert.Equal(new[] { "Promo" }, objPackage.AdMatrix[12].Select(objAd => objAd.Name));
+
+            string sOut = Core.NewFolder();
+            objPackage.ToXML(PELRIMEXDataPackageAd.CONST_S_ADS_1_1_VERSION, sOut);
+            XmlDocument objV11 = new XmlDocument();
+            objV11.Load(Path.Combine(sOut, "pkg_1.1.xml"));
+            const string CONST_S_URL = "http://ads.example/go?utm_source=app&utm_medium=banner&utm_term=chair&utm_campaign=Chair";
+            Assert.Equal(CONST_S_URL, objPackage.GetAdFromId("5").Banners.Single().GetCompleteDestinationURL(12));
+            Assert.Equal(CONST_S_URL, objV11.SelectSingleNode("/ads/ofcad[seeds/seed='12']/banners/banner/@destinationURL").Value);
         }
 
         [Fact]

@@ -117,6 +117,26 @@ namespace PELRIMEX.Core.Tests
             Assert.Same(_objWood, mapRed["L1"]);
         }
 
+        [Fact]
+        public void LimitedOptionsKeepTheSelectedOption()
+        {
+            IOPTION_GROUP objG1 = _objProduct.Rule.Groups[0];
+            IOPTION_LIMITATION objRed = Fake.Of<IOPTION_LIMITATION>("AllowedOption", objG1.Options[0]), objBlue = Fake.Of<IOPTION_LIMITATION>("AllowedOption", objG1.Options[1]);
+
+            // Limitations filtered before the options were ever read.
+            FinishedOptionGroup objUnread = new FinishedOptionGroup(objG1);
+            objUnread.ClearAndAddRange(new List<IOPTION_LIMITATION> { objBlue });
+            objUnread.FilterLimitations();
+            Assert.Equal(new[] { "OB" }, objUnread.SubOptions.Select(objItem => objItem.Number));
+
+            // Blue stays selected when new limitations put it first.
+            FinishedOptionGroup objGroup = new FinishedOptionGroup(objG1);
+            Assert.Equal(new[] { "OR", "OB" }, objGroup.SubOptions.Select(objItem => objItem.Number));
+            objGroup.SelectedOptionIndex = 1;
+            objGroup.ClearAndAddRange(new List<IOPTION_LIMITATION> { objBlue, objRed });
+            Assert.Equal("OB", objGroup.SubOptions[objGroup.SelectedOptionIndex].Number);
+        }
+
         private static Dictionary<string, ITEXTURE> Applied(TextureApplyingResult objResult)
         {
             return objResult.GetAllTextures().ToDictionary(objItem => objItem.LayerNumber, objItem => objItem.AppliedTexture);

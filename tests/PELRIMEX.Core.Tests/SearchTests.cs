@@ -20,6 +20,7 @@ namespace PELRIMEX.Core.Tests
         private readonly IEDITABLE_PRODUCT _objDWG = Product("DWG", true, false), _objRFA = Product("RFA", false, true), _objBoth = Product("BOTH", true, true), _objOther = Product("OTHER", true, false);
         private readonly IEDITABLE_TYPICAL _objTypical = Fake.Of<IEDITABLE_TYPICAL>("Number", "T1");
         private readonly SearchServices _objSearchServices;
+        private readonly ILOCATION _objLocation;
 
         public SearchTests()
         {
@@ -37,8 +38,8 @@ namespace PELRIMEX.Core.Tests
                 }
                 return null;
             }));
-            ILOCATION objLocation = Core.NewLocation("Library", objLibraryDAO, "LibraryTypical", objTypicalDAO);
-            _objSearchServices = ServiceManager.Current.GetManager(objLocation).SearchServices;
+            _objLocation = Core.NewLocation("Library", objLibraryDAO, "LibraryTypical", objTypicalDAO);
+            _objSearchServices = ServiceManager.Current.GetManager(_objLocation).SearchServices;
         }
 
         private static IEDITABLE_PRODUCT Product(string sPartNumber, bool bDWG2D, bool bRFA)
@@ -75,6 +76,16 @@ namespace PELRIMEX.Core.Tests
 
             Assert.Equal(new object[] { _objOther }, arrResults.Select(objItem => (object)objItem.Item));
             Assert.NotNull(((IProductSearchResult)arrResults[0]).DWG2DGraphic);
+        }
+
+        [Fact]
+        public void RefreshedSearchHoldsOnlyTheNewResults()
+        {
+            SearchCondition objCondition = SearchServices.CreateNewCondition(_objA2, SearchServices.AuthorField, SearchServices.AuthorField.CriteriaType.AvaliableCriterias[0]);
+            ISearch objSearch = _objSearchServices.SearchAllConditions(new List<SearchCondition> { objCondition }, SearchGraphicFilter.Any);
+            objSearch.RefreshResults(_objLocation);
+
+            Assert.Equal(new object[] { _objOther }, objSearch.Results.Select(objItem => (object)objItem.Item));
         }
     }
 }

@@ -34,15 +34,14 @@ namespace PELRIMEX.Core.Entities
 			if (objOther == null) {
 				return false;
 			}
-			// Numbers are compared ignoring case, but GetHashCode uses the case-sensitive hash, so
-			// "AB" and "ab" are equal yet may hash differently.
+			// Numbers are compared ignoring case, and GetHashCode hashes them ignoring case too.
 			return GetType().Equals(objOther.GetType()) 
 				&& Number.Equals (objOther.Number, System.StringComparison.InvariantCultureIgnoreCase);
 		}
 
 		public override int GetHashCode ()
 		{
-			return Number.GetHashCode();
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode (Number);
 		}
 	}
 }

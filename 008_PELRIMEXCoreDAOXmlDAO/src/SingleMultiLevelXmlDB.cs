@@ -69,6 +69,17 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 return;
             }
 
+            // The merge takes written items out of the maps and lists, so they are copied first; if
+            // the file cannot be replaced, the copies are put back for a later commit.
+            Dictionary<string, string> mapRemoveSnapshot = new Dictionary<string, string>(_mapItemsToRemove, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, XmlNode> mapSaveSnapshot = new Dictionary<string, XmlNode>(_mapItemsToSave, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, XmlNode> mapSaveParentsSnapshot = new Dictionary<string, XmlNode>(_mapItemsToSaveParents, StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<string, List<string>> mapChangedChildrenSnapshot = new Dictionary<string, List<string>>(StringComparer.InvariantCultureIgnoreCase);
+            foreach (KeyValuePair<string, List<string>> objPair in _mapChangedChildrenListByParent)
+            {
+                mapChangedChildrenSnapshot[objPair.Key] = new List<string>(objPair.Value);
+            }
+
             string sTempFile = Path.GetTempFileName();
             // The output is encoded with the machine's default code page, not UTF-8.
             XmlTextWriter objWriter = new XmlTextWriter(sTempFile, System.Text.Encoding.Default);
@@ -103,15 +114,26 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 objWriter.Close();
             }
 
-            // The save and remove maps are cleared before the file is swapped in. If the copy then
-            // fails, the pending changes are lost while the temp file remains on disk.
-            // _mapChangedChildrenListByParent is not cleared here.
-            _mapItemsToRemove.Clear();
-            _mapItemsToSave.Clear();
-
             // The merge above runs without the lock. Only the final copy over the original is
             // serialized, so two concurrent commits can each merge from the same old file.
-            DoCommit(sTempFile, bBackupFirst);
+            try
+            {
+                DoCommit(sTempFile, bBackupFirst);
+            }
+            catch
+            {
+                _mapItemsToRemove = mapRemoveSnapshot;
+                _mapItemsToSave = mapSaveSnapshot;
+                _mapItemsToSaveParents = mapSaveParentsSnapshot;
+                _mapChangedChildrenListByParent = mapChangedChildrenSnapshot;
+                throw;
+            }
+
+            // The save and remove maps are cleared only after the file is swapped in; if the copy
+            // fails, the pending changes are restored above. _mapChangedChildrenListByParent is
+            // not cleared here.
+            _mapItemsToRemove.Clear();
+            _mapItemsToSave.Clear();
         }
 
         private void DoCommit(string sTempFile, bool bBackupFirst)
@@ -305,10 +327,15 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         private void WriteLeafChildren(XmlNode objChangedNode, XmlTextWriter objWriter)
         {
-            // Attributes and elements are copied recursively, but text, CDATA and comment nodes
-            // are not written. Leaf values must therefore live in attributes.
+            // Attributes and elements are copied recursively; text, CDATA and comment nodes are
+            // written as they are.
             foreach (XmlNode objLeafChild in objChangedNode.ChildNodes)
             {
+                if (objLeafChild.NodeType != XmlNodeType.Element)
+                {
+                    objLeafChild.WriteTo(objWriter);
+                    continue;
+                }
                 WriteStartElement(objLeafChild, objWriter);
                 WriteLeafChildren(objLeafChild, objWriter);
                 WriteEndElement(objWriter);
@@ -366,7 +393,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 {
                     lstParsedChildNodes.Add(_mapItemsToSave[sCurChild]);
                 }
-                else
+                else if (_mapItemsToSaveParents.ContainsKey(sCurChild))
                 {
                     lstParsedChildNodes.Add(_mapItemsToSaveParents[sCurChild]);
                 }
@@ -537,9 +564,13 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 _mapItemsToRemove.Add(sCurIdentifier, sCurIdentifier);
             }
             // Loads the node to register its ancestors. Since the save map was just cleared for
-            // this key, the node comes from the file, and it is null for a key that does not
-            // exist, which makes AddParentToChangedList throw.
-            AddParentToChangedList(GetNode(objTagType, sIdentifier));
+            // this key, the node comes from the file; a key that does not exist there has no
+            // ancestors to register.
+            XmlNode objNode = GetNode(objTagType, sIdentifier);
+            if (objNode != null)
+            {
+                AddParentToChangedList(objNode);
+            }
         }
 
         public override void RemoveNode(XmlTagType objTagType, String[] arrIdentifiers)

@@ -62,5 +62,16 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             Assert.Null(objManager.LibraryServices.GetLibrary("L2", objAuthor));
             Assert.Null(objManager.LibraryServices.GetLibrary("L9", objAuthor));
         }
+
+        [Fact]
+        public void LibraryWithoutGraphicsIsComparedWithANewVersion()
+        {
+            // The installed library L2 has no graphics folder, so every new graphic is added.
+            ILIBRARY objTables = Library.Manager.LibraryServices.GetLibrary("L2", Library.Author);
+            ILibraryCompareResult objResult = Library.Manager.LibraryServices.CompareLibrary(objTables, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Update"));
+
+            Assert.Equal(new[] { "ch100.dwg", "ch300.dwg" }, objResult.AddedGraphics.OrderBy(s => s));
+            Assert.Empty(objResult.RemovedGraphics);
+        }
     }
 }

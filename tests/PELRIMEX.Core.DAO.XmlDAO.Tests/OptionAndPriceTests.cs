@@ -43,5 +43,20 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             Assert.True(objItem.IsAllFilled());
             Assert.Equal(dPrice, Library.Manager.PricingServices.GetProductPrice(objItem.Product, Zone(), objItem.SelectedOptions));
         }
+
+        [Fact]
+        public void PricesAreFoundByTheWholePartNumberAndEqualItemsHashAlike()
+        {
+            // "CH-1" is part of "CH-100" but names another product, which has no price.
+            IPRODUCT objOther = Fake.Of<IPRODUCT>("PartNumber", "CH-1", "Library", Library.Chairs);
+            List<IEDITABLE_PRODUCT_PRICE> lstOther = new List<IEDITABLE_PRODUCT_PRICE>(), lstAll = new List<IEDITABLE_PRODUCT_PRICE>();
+            Library.Manager.PricingServices.LoadProductPrices(lstOther, Library.Chairs, objOther);
+            Library.Manager.PricingServices.LoadAllProductPrices(lstAll, Library.Chairs);
+
+            Assert.Empty(lstOther);
+            // The price list builds its own product and zone instances, equal to the loaded ones.
+            Assert.True(new HashSet<IPRODUCT>(lstAll.Select(objPrice => objPrice.Product)).Contains(Library.Product("CH-100")));
+            Assert.True(new HashSet<IPRICE_ZONE>(lstAll.Select(objPrice => objPrice.PriceZone)).Contains(Zone()));
+        }
     }
 }

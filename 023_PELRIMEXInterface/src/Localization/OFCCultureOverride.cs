@@ -75,6 +75,8 @@ namespace PELRIMEX.Interface.Localization
             catch (Exception)
             {
             }
+            // Restored once: the finalizer must not set the shared resource culture back later.
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

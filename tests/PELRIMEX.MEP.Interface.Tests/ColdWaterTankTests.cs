@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank;
 using PELRIMEX.MEP.Interface.Calculation.ColdWaterTank.Model;
 using PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel;
@@ -65,6 +66,34 @@ namespace PELRIMEX.MEP.Interface.Tests
             SiteNaturePage(objCalc, "Hospital").SimpleInteger_P = 4;
             objCalc.ReserveDays = 0.5;
             Assert.Equal(1000, objCalc.Volume);
+        }
+
+        [Fact]
+        public void ManualFiguresSurviveASiteNatureRoundTrip()
+        {
+            var objCalc = new OFCColdWaterTankCalc();
+            var objPage = new ColdWaterTankDailyUsePageVM(objCalc, ColdWaterTankCalcRunMode.ADD);
+            objPage.ManualCalc_P = 10;
+            objPage.ManualCalc_Q = 150;
+            objPage.DailyUseCalcModeStr = "Natureza do Local";
+            Assert.Equal(0, objPage.ManualCalc_P);
+
+            // The view re-reads SiteNatureTypeString when it is raised, and then each field that
+            // getter raises.
+            var lstChanged = new List<string>();
+            objPage.PropertyChanged += (s, e) =>
+            {
+                lstChanged.Add(e.PropertyName);
+                if (e.PropertyName == "SiteNatureTypeString")
+                {
+                    Assert.Equal(string.Empty, objPage.SiteNatureTypeString);
+                }
+            };
+            objPage.DailyUseCalcModeStr = "Manual";
+            Assert.Equal(10, objPage.ManualCalc_P);
+            Assert.Equal(1500, objPage.Capacity);
+            Assert.Contains("Capacity", lstChanged);
+            Assert.Contains("ManualCalc_P", lstChanged);
         }
 
         [Fact]

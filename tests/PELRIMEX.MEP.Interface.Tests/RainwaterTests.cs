@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using PELRIMEX.MEP.Interface.Calculation.Rainwater.Model;
+using PELRIMEX.MEP.Interface.Calculation.Rainwater.Model.OutputSurface;
 using PELRIMEX.MEP.Interface.Calculation.Rainwater.Model.data;
 using PELRIMEX.MEP.Interface.Properties;
 using PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel;
@@ -47,6 +50,32 @@ namespace PELRIMEX.MEP.Interface.Tests
             Assert.Equal(287, objGutter.HorizontalConductorThroughput);
             Assert.Equal(75, objGutter.VerticalConductorDiameter);
             Assert.Same(objWizard.RainwaterOutput.Surface, objArea.RainwaterOutput.Surface);
+        }
+
+        [Fact]
+        public void AliveEdgeWithoutATableRowGivesNoDiameter()
+        {
+            var objOutput = new OFCRainwaterOutput(new OFCRainwaterCalc { Intensity = 122 });
+            objOutput.Surface = new FlatHorizontalSurface { a = 10, b = 12 };
+            objOutput.RunoffCoefficient = OFCRainwaterDataParser.ParseRunoffCoefficients()[OFCSurfaceType.ROOF];
+            objOutput.Gutter.Type = OFCGutterType.SEMICIRCULAR;
+            objOutput.Gutter.Diameter = OFCSemicircularGutterDiameter.V_150;
+            objOutput.Conductor.VerticalEdgeModel = OFCConductorVerticalEdgeModel.ALIVE;
+            // The alive-edge table starts at 0.30 m, like the funnel table.
+            objOutput.Conductor.VerticalLength = 0.2;
+            Assert.Equal(0, objOutput.Conductor.VerticalDiameter);
+            objOutput.Conductor.VerticalEdgeModel = OFCConductorVerticalEdgeModel.FUNNEL;
+            Assert.Equal(0, objOutput.Conductor.VerticalDiameter);
+        }
+
+        [Fact]
+        public void TwoAdjacentWallsShowTheAreasTheyAdd()
+        {
+            var objSurface = new VerticalAdjacentPerpendicularFlatSurfaces { a = 3, b = 10, c = 4, d = 10 };
+            var lstLines = new List<string>();
+            objSurface.FormattedArea(ref lstLines);
+            Assert.Equal(new[] { "A2 = c*d", "A2 = 4*10", "A2 = 40 m2" }, lstLines.GetRange(3, 3));
+            Assert.Equal("A = 25 m2", lstLines.Last());
         }
 
         [Fact]

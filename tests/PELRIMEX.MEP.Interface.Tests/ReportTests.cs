@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Runtime.CompilerServices;
 using PELRIMEX.MEP.Interface.Service.Exporter;
 using Xunit;
 
@@ -7,7 +10,8 @@ namespace PELRIMEX.MEP.Interface.Tests
 {
     /// <summary>
     /// The MEP report: the messages the report window lists and the cold-water results exported
-    /// as CSV through the factory the report window's Export uses.
+    /// as CSV through the factory the report window's Export uses; the culture override the MEP
+    /// dialogs run under.
     /// </summary>
     public class ReportTests
     {
@@ -26,6 +30,29 @@ namespace PELRIMEX.MEP.Interface.Tests
             ReportService.ClearReports();
             Assert.Empty(ReportService.CurrentReportView.Reports);
             Assert.Empty(ReportService.UHCEquipment);
+        }
+
+        [Fact]
+        public void ACollectedCultureOverrideLeavesTheResourceCultureAlone()
+        {
+            try
+            {
+                UseCultureOverride();
+                Properties.Resources.Culture = new CultureInfo("fr-FR");
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Equal("fr-FR", Properties.Resources.Culture.Name);
+            }
+            finally
+            {
+                Properties.Resources.Culture = null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void UseCultureOverride()
+        {
+            Localization.OFCMEPCultureOverride.Use(() => { });
         }
 
         [Fact]

@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model;
 using PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel;
@@ -79,6 +81,46 @@ namespace PELRIMEX.MEP.Interface.Tests
             {
                 File.Delete(sConfig);
             }
+        }
+
+        [Fact]
+        public void ValuesAreReadInTheCultureTheyAreShownIn()
+        {
+            CultureInfo objCulture = Thread.CurrentThread.CurrentCulture, objUICulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                // The boxes show numbers in the UI culture, here with a decimal comma, while the
+                // formatting culture reads a comma as a thousands separator.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-BR");
+                var objCalc = new SewageDisposalCalc();
+                var objPage = new SewageDisposalProjectDataPageVM(objCalc);
+                objPage.ContributionModel = EvictionsContributionModel.DAILY_CONSUMPTION;
+                objPage.CleanWaterConsumption = "0,80";
+                Assert.Equal("0,80", objPage.CleanWaterConsumption);
+
+                var objDisposal = new SewageDisposalFinalDisposalVM(objCalc);
+                objDisposal.TrenchBottomLength = "0,50";
+                Assert.Equal(0.5, objCalc.TrenchBottomLength);
+                objDisposal.icmdAddTest.Execute(null);
+                objDisposal.LstTest.Last().ValAsString = "2,5";
+                Assert.Equal(new[] { 2.5 }, objCalc.LstTests);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = objCulture;
+                Thread.CurrentThread.CurrentUICulture = objUICulture;
+            }
+        }
+
+        [Fact]
+        public void StoredPrismaticTankIsKept()
+        {
+            var objCalc = new SewageDisposalCalc();
+            var objGeometry = new SepticTankPrismaticGeometry(objCalc);
+            objCalc.GeometrySewage = objGeometry;
+            new SewageDisposalGeometryPageVM(objCalc);
+            Assert.Same(objGeometry, objCalc.GeometrySewage);
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using PELRIMEX.Core.DAO.XmlDAO.Tests;
 using PELRIMEX.Core.Entities;
 using PELRIMEX.IO.File.Data;
@@ -42,6 +44,42 @@ namespace PELRIMEX.IO.File.Tests
             Assert.Equal(new[] { "1A", "3C" }, objRead.GetProducts().Select(objProduct => objProduct.Handle).OrderBy(s => s));
             Assert.Equal("3D", objRead.FindByHandle("3C").GetSubProducts().Single().Handle);
             Assert.Equal(PELRIMEXParser.ToByteArray(objProject), PELRIMEXParser.ToByteArray(objRead));
+        }
+
+        [Fact]
+        public void GraphicsElevationAndAKnotlessSplineSurviveASaveInACommaCulture()
+        {
+            PELRIMEXProject objProject = PELRIMEXParser.Read(_sOffice);
+            objProject.Graphics.AddDWG2D(new PELRIMEXTypicalGraphic { Filename = "chair.dwg", FileSize = 10 }, "Plan");
+            PELRIMEXProjectView objView = new PELRIMEXProjectView("Level 1");
+            objView.Elevation = 2.5;
+            objProject.AddView(objView);
+            PELRIMEXProduct objChair = objProject.FindByHandle("1A");
+            objChair.Drawing.AddShape(new PELRIMEXSpline());
+            PELRIMEXProduct objClone = PELRIMEXProduct.Clone(objChair);
+            objClone.Transform[12] = 0;
+            objClone.Drawing.ClearShapes();
+            Assert.Equal(1500, objChair.Transform[12]);
+            Assert.Equal(2, objChair.Drawing.GetShapes().Length);
+
+            string sFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pelrimex");
+            CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
+            PELRIMEXProject objRead;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+                PELRIMEXParser.Write(objProject, sFile);
+                objRead = PELRIMEXParser.Read(sFile);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = objCulture;
+                System.IO.File.Delete(sFile);
+            }
+
+            Assert.Equal("chair.dwg", objRead.Graphics.GetDWG2D("Plan").Filename);
+            Assert.Equal(2.5, objRead.GetView("Level 1").Elevation);
+            Assert.Empty(objRead.FindByHandle("1A").Drawing.GetShapes().OfType<PELRIMEXSpline>().Single().GetKnots());
         }
 
         [Fact]

@@ -105,6 +105,12 @@ namespace PelreNor.Basics.Tests
         }
 
         [Fact]
+        public void WritesANullStringPropertyAsAnEmptyColumn()
+        {
+            Assert.Equal("", new OFC_CONTACT { Name = null }.WriteToXML().GetElementsByTagName("NM_CONTACT")[0].InnerText);
+        }
+
+        [Fact]
         public void SettingsAreStoredAndReadByKey()
         {
             OFCSettingsManager.InitializeDatabase(Database);

@@ -81,5 +81,31 @@ namespace PririNor.Database.Tests
             Assert.Throws<GSDatabaseInvalidFieldName>(() => objCommand.FieldByName("NO_FIELD"));
             objCommand.Close();
         }
+
+        [Fact]
+        public void PassesALongParameterAndFillsTheParametersOfATextQuery()
+        {
+            InsertClient("Bia", 20);
+            InsertClient("Caio", 40);
+
+            GSIDatabase objDatabase = GSDatabaseFactory.GetInstance(GSDatabaseType.MySQL, PririNor.Tests.MariaDb.CONNECTION);
+            GSIDatabaseCommand objCommand = objDatabase.GetCommand();
+            objCommand.StartCommand("GSSP_CLIENT_BY_MIN_AGE");
+            objCommand.AddParameter("@iMinAge", 30L);
+            objCommand.Open();
+            Assert.True(objCommand.Read());
+            Assert.Equal("Caio", objCommand.FieldByName("DS_NAME").AsString);
+            Assert.False(objCommand.Read());
+            objCommand.Close();
+
+            objCommand = objDatabase.GetCommand();
+            objCommand.StartCommand("SELECT DS_NAME FROM GS_CLIENT WHERE NR_AGE < @iMaxAge");
+            objCommand.AddParameter("@iMaxAge", 30);
+            objCommand.Open();
+            Assert.True(objCommand.Read());
+            Assert.Equal("Bia", objCommand.FieldByName("DS_NAME").AsString);
+            Assert.False(objCommand.Read());
+            objCommand.Close();
+        }
     }
 }

@@ -75,6 +75,18 @@ namespace PririNor.Tests
                 GSDatabaseManager.Load(new GSContact { ID = objSaved.ID }, _objDatabase, CONST_S_XML_NAMESPACE, typeof(GSContact).Assembly));
         }
 
+        [Fact]
+        public void SaveDataInsertsThroughTheNamedCommand()
+        {
+            GSContact objContact = new GSContact { Name = "Eva", Age = 22 };
+            Assert.True(GSDatabaseManager.SaveData(objContact, _objDatabase, "GSSP_CONTACT_BY_ID", new[] { "@iID" }, new object[] { 0 }, CONST_S_XML_NAMESPACE, typeof(GSContact).Assembly));
+
+            GSContactList objList = new GSContactList();
+            LoadAll(objList);
+            Assert.Equal("Eva", ((GSContact)objList[0]).Name);
+            Assert.Equal(22, ((GSContact)objList[0]).Age);
+        }
+
         private void LoadAll(GSContactList objList)
         {
             GSIDatabaseCommand objCommand = _objDatabase.GetCommand();

@@ -213,8 +213,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public override int GetHashCode()
         {
-            // The hash comes from identity, not from Number.
-            return base.GetHashCode();
+            // The hash comes from Number, ignoring case, as Equals compares it.
+            return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
         }
     }
 
@@ -393,7 +393,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Number == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Number);
         }
 
         public bool TryLoad()

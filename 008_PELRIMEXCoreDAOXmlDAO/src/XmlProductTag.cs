@@ -50,10 +50,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                 return false;
             }
         }
-        // This isn't used but Equals is overridden so GetHashCode needs to be overridden as well
+        // Equals is overridden so GetHashCode is too: from the name, ignoring case, as Equals compares it
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Name);
         }
 
         #region Attributes

@@ -70,9 +70,14 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 		/// <see cref="IIDSEntity.GetHashCode"/>
 		public override int GetHashCode()
 		{
-			// The hash is reference based, so two prices that are Equals can hash differently.
-			// They do not behave as the same key in hashed collections.
-			return base.GetHashCode();
+			// The hash is built from zone and product, the attributes Equals compares.
+			unchecked
+			{
+				int iHash = 17;
+				iHash = iHash * 31 + (PriceZone != null ? PriceZone.GetHashCode() : 0);
+				iHash = iHash * 31 + (Product != null ? Product.GetHashCode() : 0);
+				return iHash;
+			}
 		}
 	}
 }

@@ -46,8 +46,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.HydraulicPump.Model
 
         public override int GetHashCode()
         {
-            // The hash is taken from the base, which is not case-insensitive like Equals is.
-            return base.GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.Name);
         }
         
     }

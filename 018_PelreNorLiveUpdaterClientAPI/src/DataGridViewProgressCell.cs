@@ -117,8 +117,9 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
                 _imgCurrentCachedImage = null;
 
-                // Replaced images are recorded rather than disposed here, so WasDisposed can later
+                // Replaced images are disposed here and recorded, so WasDisposed can later
                 // report them; the list is static and only grows.
+                objImageToDispose.Dispose();
                 _lstDisposedImages.Add(objImageToDispose);
             }
         }

@@ -30,16 +30,16 @@ namespace PelreNor.Entities.Mail
         /// <summary>
         /// regular expresion for image searches
         /// </summary>
-        private const string CONST_S_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><img.*src=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
+        private const string CONST_S_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><img[^>]*src=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
 
-        private const string CONST_S_TD_BACKGROUND_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><td.*background=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
+        private const string CONST_S_TD_BACKGROUND_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><td[^>]*background=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
 
-        private const string CONST_S_VFILL_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><v:fill.*src=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
+        private const string CONST_S_VFILL_IMAGE_REGEX_DOUBLE_QUOTE = "(?<prefix><v:fill[^>]*src=\")(?<url>[^\"]*)(?<sufix>\"[^>]*>)";
 
         /// <summary>
         /// regular expresion for image searches
         /// </summary>
-        private const string CONST_S_IMAGE_REGEX_SINGLE_QUOTE = "(?<prefix><img.*src=')(?<url>[^']*)'(?<sufix>[^>]*>)";
+        private const string CONST_S_IMAGE_REGEX_SINGLE_QUOTE = "(?<prefix><img[^>]*src=')(?<url>[^']*)(?<sufix>'[^>]*>)";
 
         private const string CONST_S_IMAGE_REGEX_PREFIX = "prefix";
 
@@ -93,7 +93,7 @@ namespace PelreNor.Entities.Mail
         {
             _sFullPath = GetRealPath(sMailContentFileName);
             _sBody = GetFileContents(_sFullPath);
-            _objFullPathUri = new Uri(_sFullPath);
+            _objFullPathUri = new Uri(Path.GetFullPath(_sFullPath));
             _objParentPathUri = new Uri(_objFullPathUri.AbsoluteUri.Remove(_objFullPathUri.AbsoluteUri.Length - _objFullPathUri.Segments.Last().Length));
             // Relative image sources then resolve against the body file's location and not against
             // the working directory.
@@ -609,7 +609,7 @@ namespace PelreNor.Entities.Mail
                 }
 
                 sFixedBody = objRegex1.Replace(sFixedBody, new MatchEvaluator(meReplaceMatchEvaluator));
-                sFixedBody = objRegex1.Replace(sFixedBody, new MatchEvaluator(meReplaceMatchEvaluator));
+                sFixedBody = objRegex2.Replace(sFixedBody, new MatchEvaluator(meReplaceMatchEvaluator));
                 sFixedBody = objRegex3.Replace(sFixedBody, new MatchEvaluator(meReplaceMatchEvaluator));
                 sFixedBody = objRegex4.Replace(sFixedBody, new MatchEvaluator(meReplaceMatchEvaluator));
 
@@ -765,6 +765,8 @@ namespace PelreNor.Entities.Mail
                 {
                 }
             }
+
+            _mapTempImages.Clear();
         }
 
         /// <summary>
@@ -779,7 +781,7 @@ namespace PelreNor.Entities.Mail
             // always "image/png".
             using (WebClient objWebClient = new WebClient())
             {
-                Uri objImageUri = GetImageUri(sSource);
+                Uri objImageUri = _evGetUriFromPath(sSource);
                 byte[] aDownloadedData = objWebClient.DownloadData(objImageUri);
 
                 using (MemoryStream objMemoryStream = new MemoryStream(aDownloadedData))
@@ -926,7 +928,7 @@ namespace PelreNor.Entities.Mail
             finally
             {
                 // Runs even after a failure, so temp image files are deleted. The temp map itself
-                // is kept, and later builds hit duplicate keys in it.
+                // is emptied as well.
                 TryDisposeAttachments(objMailMessage);
 
                 ClearTempImages();

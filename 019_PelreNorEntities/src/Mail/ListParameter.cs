@@ -60,7 +60,7 @@ namespace PelreNor.Entities.Mail
 
             // Only the matched START..END span is replaced by the concatenated copies; the rest of
             // the text is kept.
-            var sText1 = _objRegex.Replace(sText, sBlockSubstitute.ToString());
+            var sText1 = _objRegex.Replace(sText, objMatch => sBlockSubstitute.ToString());
 
             // Also fills the "KEY.COUNT" marker with the item count, e.g. three items give "3".
             BRAVAFEN_MAIL_PARAMETER param = new BRAVAFEN_MAIL_PARAMETER(Key + ".COUNT", _lstParameters.Count.ToString());

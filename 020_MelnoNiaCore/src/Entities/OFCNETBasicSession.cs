@@ -170,9 +170,21 @@ namespace MelnoNia.Core.Entities
             set { _objUser = value; }
         }
 
+        private static readonly string _sInternalSystemKey = CreateInternalSystemKey();
+
+        private static string CreateInternalSystemKey()
+        {
+            byte[] arrBytes = new byte[32];
+            using (RNGCryptoServiceProvider objGenerator = new RNGCryptoServiceProvider())
+            {
+                objGenerator.GetBytes(arrBytes);
+            }
+            return Convert.ToBase64String(arrBytes);
+        }
+
         private static string InternalSystemKey
         {
-            get { return "PelreNorInternalSystemKey"; }
+            get { return _sInternalSystemKey; }
         }
         #endregion
     }

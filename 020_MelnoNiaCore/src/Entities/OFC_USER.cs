@@ -107,7 +107,7 @@ namespace MelnoNia.Core.Entities {
 
             Load();
 
-            if( sPassword.CompareTo( Password) != 0 ) {
+            if( !string.Equals( sPassword , Password , StringComparison.Ordinal ) ) {
                 evOnError( new OFCInvalidPasswordException( ) );
                 return false;
             }
@@ -146,7 +146,7 @@ namespace MelnoNia.Core.Entities {
             base.OnPrePost( objKey );
 
             //.- Here we check if the email is available
-            if( IsNew() && ExistingEmail( Email ) )
+            if( IsNew() ? ExistingEmail( Email ) : EmailUsedByOther( Email ) )
                 throw new OFCDuplicatedEmailException();
         }
 
@@ -165,6 +165,7 @@ namespace MelnoNia.Core.Entities {
             objResult._objCountry = _objCountry.Copy();
 
             objResult._sName = _sName;
+            objResult._sLastName = _sLastName;
             objResult._sEmail = _sEmail;
             objResult._sPassword = _sPassword;
             objResult._dtBirth = _dtBirth;
@@ -188,6 +189,15 @@ namespace MelnoNia.Core.Entities {
             finally {
                 objCommand.Close( );
             }
+        }
+
+        private bool EmailUsedByOther( string sEmail ) {
+            GSIDatabaseCommand objCommand = DAOController.DefaultManager.Database.GetCommand();
+            objCommand.StartCommand( NETCommandList.GetUserByEmail() );
+            objCommand.AddParameter( "sEMAIL", sEmail );
+
+            int iExistingID = GetIDFromCommand( objCommand );
+            return iExistingID != 0 && iExistingID != ID;
         }
 
         public bool ExistingEmail( string sEmail ) {

@@ -22,7 +22,10 @@ namespace MelnoNia.Core
 
         public static OFCNETBasicSession Login(string sEmail, string sPassword, HttpRequest objRequest, WebSession objCurrentSession, Action<Exception> evOnError)
         {
-            OFCNETBasicSession objSessionInfo = new OFCNETBasicSession(sEmail, sPassword, evOnError);
+            bool bError=false;
+            Action<Exception> evOnErrorWrapper = delegate(Exception excError) { bError = true; if (evOnError != null) evOnError(excError); };
+            OFCNETBasicSession objSessionInfo = new OFCNETBasicSession(sEmail, sPassword, evOnErrorWrapper);
+            if ( bError) return null;
             GenerateLogService(objSessionInfo, objRequest, objCurrentSession);
             return objSessionInfo;
         }

@@ -3,6 +3,7 @@ using MelnoNia.Core.Entities;
 using PririNor.Utilities;
 using PririNor.Collections;
 using System.Xml;
+using System.Security.Cryptography;
 
 using  PelreNor.Basics.Entities;
 using PelreNor.Fields.API;
@@ -75,7 +76,11 @@ namespace MelnoNia.Core.Services {
         }
 
         public static String GenerateRandomPassword() {
-            return Guid.NewGuid().ToString().Replace( "-" , "" ).Substring( 1 , 8 );
+            byte[] aBytes = new byte[ 4 ];
+            using( RNGCryptoServiceProvider objRng = new RNGCryptoServiceProvider() ) {
+                objRng.GetBytes( aBytes );
+            }
+            return BitConverter.ToString( aBytes ).Replace( "-" , "" ).ToLowerInvariant();
         }
 
         ///////////////////////////////////////////////////////////////

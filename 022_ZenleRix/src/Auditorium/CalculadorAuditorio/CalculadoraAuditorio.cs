@@ -174,8 +174,8 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
         #region Métodos Privados
         private void copiarResultados(PrimalSimplex oPrimalSimplex)
         {
-            //Copia Espaço Ocupado
-            _dEspacoOcupado = oPrimalSimplex.ValorLimite;
+            //Espaço Ocupado é somado a partir das quantidades inteiras
+            _dEspacoOcupado = 0;
 
             //Aloca o Vetor de Resultados e o preenche
             _arrQuantidades = new int[oPrimalSimplex.Resultados.Length];
@@ -184,6 +184,7 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
                 // The cast truncates fractional simplex values, e.g. 3.7 becomes 3; diminuirRestos
                 // then refills the space this frees.
                 _arrQuantidades[i] = (int)oPrimalSimplex.Resultados[i];
+                _dEspacoOcupado += _arrQuantidades[i] * _lstModeloAssento[i].Largura;
             }
         }
 
@@ -212,9 +213,9 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
                 if (dRestoLinha >= _lstModeloAssento[iIndiceModelo].Largura)
                 {
                     int iQuantidade = (int)(dRestoLinha / _lstModeloAssento[iIndiceModelo].Largura);
-                    // Amount by which this model would exceed model 0's count after adding the
-                    // seats.
-                    int iDiferenca = _arrQuantidades[iIndiceModelo] + iQuantidade - _arrQuantidades[0];
+                    // Amount by which this model would exceed the previous model's count after
+                    // adding the seats.
+                    int iDiferenca = _arrQuantidades[iIndiceModelo] + iQuantidade - _arrQuantidades[iIndiceModelo - 1];
 
                     if (UsarRegraPrioridade && iDiferenca > 0)
                     {
@@ -255,7 +256,7 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
                 oFuncao.inserirElemento(oModelo.Largura);
             }
             // The widths serve as both the objective and the single row constraint, so the
-            // objective value is the occupied length, later copied as EspacoOcupado.
+            // objective value is the occupied length; EspacoOcupado is taken from the truncated quantities.
             PrimalSimplex oPrimalSimplex = new PrimalSimplex(oFuncao, true, true);
             oPrimalSimplex.adicionarRestricao(oFuncao, _dComprimentoLinha, Restricao.TiposRestricao.MENOR_OU_IGUAL);
 

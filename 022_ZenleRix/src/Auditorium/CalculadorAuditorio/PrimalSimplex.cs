@@ -566,8 +566,8 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
             oCronometro.Stop();
             _lUltimaExecucao = oCronometro.ElapsedMilliseconds;
 
-            // Results are written only if the run was not interrupted. Otherwise validaResultados
-            // checks the arrays left by the last initialisation.
+            // Results are written only if the run was not interrupted. Otherwise the arrays keep
+            // the last initialisation and the run returns false.
             if (_eUltimaAcao != StatusSimplex.CALCULO_INTERROMPIDO)
             {
                 atualizaResultados();
@@ -577,7 +577,7 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
             }
 
 
-            return validaResultados();
+            return _eUltimaAcao != StatusSimplex.CALCULO_INTERROMPIDO && validaResultados();
         }
 
         /// <summary>

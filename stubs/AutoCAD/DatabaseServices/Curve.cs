@@ -102,7 +102,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return PieceAt(value, out dFraction).Key.PointAt(dFraction);
         }
 
-        internal Vector3d GetFirstDerivative(double value)
+        public Vector3d GetFirstDerivative(double value)
         {
             CheckParameter(value);
             double dFraction;
@@ -116,7 +116,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return GetFirstDerivative(GetParameterAtPoint(point));
         }
 
-        internal double GetDistanceAtParameter(double value)
+        public double GetDistanceAtParameter(double value)
         {
             CheckParameter(value);
             double dDistance = 0;

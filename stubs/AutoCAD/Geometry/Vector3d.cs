@@ -24,7 +24,7 @@ namespace Autodesk.AutoCAD.Geometry
         internal double Y { get { return _dY; } }
         internal double Z { get { return _dZ; } }
 
-        internal double Length
+        public double Length
         {
             get { return Math.Sqrt(_dX * _dX + _dY * _dY + _dZ * _dZ); }
         }

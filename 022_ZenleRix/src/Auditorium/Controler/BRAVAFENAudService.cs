@@ -170,7 +170,7 @@ namespace ZenleRix.Auditorium.Controler
                     case PromptStatus.Cancel: // Exit the method
                         return;
                     case PromptStatus.OK:
-                        using (Database dbPreview = db)
+                        Database dbPreview = db;
                         {
                             using (Transaction trans = dbPreview.TransactionManager.StartTransaction())
                             {
@@ -252,7 +252,6 @@ namespace ZenleRix.Auditorium.Controler
         {
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             //Copy lines to Prev database
-            using (db)
             {
                 db.Wblock(dbPrev, _dlgAudit.ObjAudiView.ObjOriginalIdColl, new Point3d(0, 0, 0), DuplicateRecordCloning.Ignore);
             }
@@ -350,7 +349,6 @@ namespace ZenleRix.Auditorium.Controler
         public static void InsertBlocks(Database db, List<OFCAudPath> lstPath, bool bIsPreview)
         {
             Database dwb = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
-            using (dwb)
             {
                 using (Transaction tr = dwb.TransactionManager.StartTransaction())
                 {
@@ -412,7 +410,7 @@ namespace ZenleRix.Auditorium.Controler
                                             // Extend works on a clone, so the user's line is
                                             // unchanged. The longer curve is used only for
                                             // placement and legends.
-                                            objCurve.Extend(dLineDepth);
+                                            objCurve.Extend(objCurve.EndParam + (dLineDepth - objCurve.GetDistanceAtParameter(objCurve.EndParam)) / objCurve.GetFirstDerivative(objCurve.EndParam).Length);
                                         }
                                     }
                                     double dx = 0;

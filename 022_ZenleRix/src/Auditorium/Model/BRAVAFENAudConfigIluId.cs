@@ -48,17 +48,17 @@ namespace ZenleRix.Auditorium.Model
             _enCfgDistrib = CfgIluIdDistrib.Left_To_Right;
         }
 
-        public string HalIdPre { get { return _sHalIdPre; } set { _sHalIdPre = value; } }
+        public string HalIdPre { get { return _sHalIdPre; } set { _sHalIdPre = value; FirePropertyChanged("HalIdPre"); FirePropertyChanged("IdentityExHalId"); } }
         /// <summary>
         /// Start values are stored upper-cased, so "a" becomes "A"; a null value throws here, while
         /// prefix and suffix accept null as is.
         /// </summary>
-        public string HalIdInitVal { get { return _sHalIdInitVal; } set { _sHalIdInitVal = value.ToUpper(); } }
-        public string HalIdSu { get { return _sHalIdSu; } set { _sHalIdSu = value; } }
+        public string HalIdInitVal { get { return _sHalIdInitVal; } set { _sHalIdInitVal = value.ToUpper(); FirePropertyChanged("HalIdInitVal"); FirePropertyChanged("IdentityExHalId"); } }
+        public string HalIdSu { get { return _sHalIdSu; } set { _sHalIdSu = value; FirePropertyChanged("HalIdSu"); FirePropertyChanged("IdentityExHalId"); } }
 
-        public string SeatIdPre { get { return _sSeatIdPre; } set { _sSeatIdPre = value; } }
-        public string SeatIdInitVal { get { return _sSeatIdInitVal; } set { _sSeatIdInitVal = value.ToUpper(); } }
-        public string SeatIdSu { get { return _sSeatIdSu; } set { _sSeatIdSu = value; } }
+        public string SeatIdPre { get { return _sSeatIdPre; } set { _sSeatIdPre = value; FirePropertyChanged("SeatIdPre"); FirePropertyChanged("IdentityExSeatId"); } }
+        public string SeatIdInitVal { get { return _sSeatIdInitVal; } set { _sSeatIdInitVal = value.ToUpper(); FirePropertyChanged("SeatIdInitVal"); FirePropertyChanged("IdentityExSeatId"); } }
+        public string SeatIdSu { get { return _sSeatIdSu; } set { _sSeatIdSu = value; FirePropertyChanged("SeatIdSu"); FirePropertyChanged("IdentityExSeatId"); } }
 
 
 

@@ -700,11 +700,13 @@ namespace ZenleRix.Auditorium.Model
             get { return _lstSourceAccessory; }
             set 
             {
-                // On the first load there is no previous accessory to keep, so the list is taken
-                // as is and no change is raised.
+                // On the first load, or after a model without accessories, there is no previous
+                // accessory to keep, so the list is taken as is with its first accessory selected
+                // and no change is raised.
                 if (_lstSourceAccessory.Count == 0)
                 {
                     _lstSourceAccessory = value;
+                    _iIndexAccessory = 0;
                     return;
                 }
 

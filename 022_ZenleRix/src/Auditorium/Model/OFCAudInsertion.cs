@@ -83,8 +83,8 @@ namespace ZenleRix.Auditorium.Model
         public void SetPointToTransf(Point3d ptToTransf)
         {
             Vector3d vecToTranslate = new Vector3d(ptToTransf.X, ptToTransf.Y, ptToTransf.Z);
-            // While the matrix has no translation it is replaced outright rather than composed.
-            if (_matTransformation.Translation == Point3d.Origin.GetAsVector())
+            // While the matrix is still unset (all zero) it is replaced outright rather than composed.
+            if (_matTransformation.Equals(new Matrix3d()))
             {
                 _matTransformation = Matrix3d.Displacement(vecToTranslate);
             }
@@ -100,9 +100,9 @@ namespace ZenleRix.Auditorium.Model
         /// </summary>
         public void SetAngleToTransf(double dAngleToTransf, Vector3d vecAxis, Point3d ptCenter)
         {
-            // With no translation yet, the rotation replaces the matrix instead of being composed
-            // with it.
-            if (_matTransformation.Translation == Point3d.Origin.GetAsVector())
+            // While the matrix is still unset (all zero), the rotation replaces the matrix instead
+            // of being composed with it.
+            if (_matTransformation.Equals(new Matrix3d()))
             {
                 _matTransformation = Matrix3d.Rotation(dAngleToTransf, vecAxis, ptCenter);
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 using ZenleRix.Auditorium.Model;
 using Autodesk.AutoCAD.Geometry;
 
@@ -112,7 +113,7 @@ namespace ZenleRix.Auditorium.Parser
 
         private static void ReadLibrary(XmlReader objReader, ref OFCAudAutor objSupplier)
         {
-            OFCAudLibrary objLibrary = new OFCAudLibrary(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME), Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_ARC_MIN)));
+            OFCAudLibrary objLibrary = new OFCAudLibrary(objReader.GetAttribute(CONST_S_ATT_NUMBER), objReader.GetAttribute(CONST_S_ATT_NAME), Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_ARC_MIN), CultureInfo.InvariantCulture));
 
             objSupplier.AddLibrary(objLibrary);
 
@@ -147,6 +148,8 @@ namespace ZenleRix.Auditorium.Parser
                 {
                     if (objReader.NodeType == XmlNodeType.EndElement && objReader.Name.Equals(CONST_S_NODE_BLOCKS, StringComparison.CurrentCultureIgnoreCase))
                         break;
+                    if (objReader.NodeType != XmlNodeType.Element)
+                        continue;
 
                     switch (objReader.Name.ToLower())
                     {
@@ -157,7 +160,7 @@ namespace ZenleRix.Auditorium.Parser
                             // and fewer parts throw IndexOutOfRangeException. A comma as the
                             // decimal separator would split a coordinate in two.
                             string[] arrtPosition = sPosition.Split(',');
-                            Autodesk.AutoCAD.Geometry.Point3d objPosition = new Autodesk.AutoCAD.Geometry.Point3d(Convert.ToDouble(arrtPosition[0]), Convert.ToDouble(arrtPosition[1]), Convert.ToDouble(arrtPosition[2]));
+                            Autodesk.AutoCAD.Geometry.Point3d objPosition = new Autodesk.AutoCAD.Geometry.Point3d(Convert.ToDouble(arrtPosition[0], CultureInfo.InvariantCulture), Convert.ToDouble(arrtPosition[1], CultureInfo.InvariantCulture), Convert.ToDouble(arrtPosition[2], CultureInfo.InvariantCulture));
 
                             string sNp = objReader.GetAttribute(CONST_S_ATT_NP);
                             string sNp_Il = objReader.GetAttribute(CONST_S_ATT_NP_IL);
@@ -170,7 +173,7 @@ namespace ZenleRix.Auditorium.Parser
 
                             // The block's thickness comes from the width attribute; the depth
                             // attribute is not read for blocks.
-                            double dThickness = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_WIDTH));
+                            double dThickness = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_WIDTH), CultureInfo.InvariantCulture);
 
                             OFCAudBlock objBlock = new OFCAudBlock(objPosition, dThickness, sNp, sNp_Il, sNp_Id, sNp_Ilid, sNpid, sNpid_Il, sNpid_Id, sNpid_Ilid);
 
@@ -196,6 +199,8 @@ namespace ZenleRix.Auditorium.Parser
                 {
                     if (objReader.NodeType == XmlNodeType.EndElement && objReader.Name.Equals(CONST_S_NODE_ACCESSORIES, StringComparison.CurrentCultureIgnoreCase))
                         break;
+                    if (objReader.NodeType != XmlNodeType.Element)
+                        continue;
 
                     switch (objReader.Name.ToLower())
                     {
@@ -249,8 +254,8 @@ namespace ZenleRix.Auditorium.Parser
                     {
                         case CONST_S_NODE_MODEL:
                             string stName = objReader.GetAttribute(CONST_S_ATT_NAME);
-                            double dDepth = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_DEPTH));
-                            double dWidth = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_WIDTH));
+                            double dDepth = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_DEPTH), CultureInfo.InvariantCulture);
+                            double dWidth = Convert.ToDouble(objReader.GetAttribute(CONST_S_ATT_WIDTH), CultureInfo.InvariantCulture);
                             string sNpChairBlock = objReader.GetAttribute(CONST_S_ATT_CHAIR_BLOCK);
                             // Chair_block is optional. Without it, the model is built with no
                             // chair block.
@@ -296,6 +301,8 @@ namespace ZenleRix.Auditorium.Parser
                 {
                     if (objReader.NodeType == XmlNodeType.EndElement && objReader.Name.Equals(CONST_S_NODE_MODEL, StringComparison.CurrentCultureIgnoreCase))
                         break;
+                    if (objReader.NodeType != XmlNodeType.Element)
+                        continue;
 
                     switch (objReader.Name.ToLower())
                     {

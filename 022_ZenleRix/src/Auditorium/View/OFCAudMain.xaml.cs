@@ -142,8 +142,8 @@ namespace ZenleRix.Auditorium.View
             this.Close();
 
             Database objDB = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
-            // This using block disposes the active document's own Database when the block ends.
-            using (Autodesk.AutoCAD.DatabaseServices.Database objDestDB = objDB)
+            // The destination is the active document's own Database, so it is left open here.
+            Autodesk.AutoCAD.DatabaseServices.Database objDestDB = objDB;
             {
                 foreach (OFCAudPath objPath in _objAudiView.LstPaths)
                 {

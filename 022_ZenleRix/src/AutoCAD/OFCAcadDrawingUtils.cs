@@ -59,7 +59,7 @@ namespace ZenleRix.AutoCAD
 
         /// <summary>
         /// Parses "R,G,B" text such as "255,128,0" into an RGB colour. Pure white and pure black
-        /// both map to ByLayer index 7.
+        /// both map to ACI index 7.
         /// </summary>
         public static Autodesk.AutoCAD.Colors.Color strToAcCmColor(string sColorText)
         {
@@ -81,11 +81,11 @@ namespace ZenleRix.AutoCAD
                 {
                     // Index 7 draws as white or black depending on the background, so 255,255,255
                     // and 0,0,0 both stay visible.
-                    outclr = Autodesk.AutoCAD.Colors.Color.FromColorIndex(ColorMethod.ByLayer, 7); // normal (black in GUI, white this side)
+                    outclr = Autodesk.AutoCAD.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7); // normal (black in GUI, white this side)
                 }
                 else if (R_byte == 0 && G_byte == 0 && B_byte == 0)
                 {
-                    outclr = Autodesk.AutoCAD.Colors.Color.FromColorIndex(ColorMethod.ByLayer, 7);
+                    outclr = Autodesk.AutoCAD.Colors.Color.FromColorIndex(ColorMethod.ByAci, 7);
                 }
                 else
                 {

@@ -47,7 +47,16 @@ namespace ZenleRix.Classes
 
 		private void OpenDialog()
 		{ 
-			LoadingForm.ShowDialog(); 
+			Form frmLoad = _frmLoadForm;
+			if (frmLoad == null || frmLoad.IsDisposed)
+				return;
+			try
+			{
+				frmLoad.ShowDialog(); 
+			}
+			catch (ObjectDisposedException)
+			{
+			}
 		} 
 
 		private void CloseDialog() 

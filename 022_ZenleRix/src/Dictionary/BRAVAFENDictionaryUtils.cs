@@ -1216,6 +1216,7 @@ namespace ZenleRix.Dictionary
                 {
                     //aborta a transação
                     trans.Abort();
+                    db.DisableUndoRecording(false);
 
                     return false;
                 }
@@ -1223,7 +1224,7 @@ namespace ZenleRix.Dictionary
 
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>

@@ -55,14 +55,14 @@ namespace ZenleRix.FSR.Services
                         }
                     }
                     //sinon on efface la liste
-                    else
+                    else if (prResult.Status != PromptStatus.Cancel)
                         paramModel.LstUniqueIdLinked.Clear();
                 }
 
                 double val = 0.0;
                 List<object> ObjsToDel = new List<object>();
                 Document doc = AcadApp.DocumentManager.MdiActiveDocument;
-                using (Database db = doc.Database)
+                Database db = doc.Database;
                 {
                     Transaction tr = db.TransactionManager.StartTransaction();
                     try
@@ -73,7 +73,7 @@ namespace ZenleRix.FSR.Services
                         {
                             try
                             {
-                                DBObject obj = tr.GetObject(uniqueId, OpenMode.ForWrite);
+                                DBObject obj = tr.GetObject(uniqueId, OpenMode.ForRead);
                                 if (obj == null || obj.IsErased)
                                     ObjsToDel.Add(uniqueId);
                                 Curve curve = obj as Curve;
@@ -83,7 +83,7 @@ namespace ZenleRix.FSR.Services
                             }
                             catch (Exception ex)
                             {
-                                tr.Abort();
+                                ObjsToDel.Add(uniqueId);
                             }
                         }
                     }
@@ -151,14 +151,14 @@ namespace ZenleRix.FSR.Services
                         }
                     }
                     //sinon on efface la liste
-                    else
+                    else if (prResult.Status != PromptStatus.Cancel)
                         paramModel.LstUniqueIdLinked.Clear();
                 }
 
                 double val = 0.0;
                 List<object> ObjsToDel = new List<object>();
                 Document doc = AcadApp.DocumentManager.MdiActiveDocument;
-                using (Database db = doc.Database)
+                Database db = doc.Database;
                 {
                     Transaction tr = db.TransactionManager.StartTransaction();
                     try
@@ -177,7 +177,7 @@ namespace ZenleRix.FSR.Services
                             }
                             catch (Exception ex)
                             {
-                                tr.Abort();
+                                ObjsToDel.Add(uniqueId);
                             }
                         }
                     }
@@ -292,12 +292,19 @@ namespace ZenleRix.FSR.Services
                 {
                     foreach (ObjectId uniqueId in paramModel.LstUniqueIdLinked)
                     {
-                        DBObject obj = tr.GetObject(uniqueId, OpenMode.ForRead);
-                        if (obj == null)
+                        try
+                        {
+                            DBObject obj = tr.GetObject(uniqueId, OpenMode.ForRead);
+                            if (obj == null)
+                                ObjsToDel.Add(uniqueId);
+                            Polyline polyline = obj as Polyline;
+                            if (polyline != null)
+                                val += polyline.Area;
+                        }
+                        catch (Exception ex)
+                        {
                             ObjsToDel.Add(uniqueId);
-                        Polyline polyline = obj as Polyline;
-                        if (polyline != null)
-                            val += polyline.Area;
+                        }
                     }
                 }
                 finally
@@ -474,7 +481,7 @@ namespace ZenleRix.FSR.Services
                 dicTpeToWrite.Add("CONSTRUCTION_TYPE_INDEX", new TypedValue((int)DxfCode.Int16, site.SelectedConstructionType));
                 // PARAM_COUNT is stored as Int16, so LoadSiteExtensibleStorage unboxes it as
                 // Int16.
-                dicTpeToWrite.Add("PARAM_COUNT", new TypedValue((int)DxfCode.Int16, site.Context.ParameterItems.Count));
+                dicTpeToWrite.Add("PARAM_COUNT", new TypedValue((int)DxfCode.Int16, Convert.ToInt16(site.Context.ParameterItems.Count)));
 
                 int indexParam = 0;
                 foreach (ParameterModel param in site.Context.ParameterItems)
@@ -491,7 +498,7 @@ namespace ZenleRix.FSR.Services
                     // The linked count is saved as Int16, which matches the Int16 cast used when
                     // loading. LoadSiteExtensibleStorage reads exactly this many linked pelrimex for
                     // the parameter.
-                    dicTpeToWrite.Add(site.Name + "PARAM_ELEM_LINKED_COUNT" + indexParam.ToString(), new TypedValue((int)DxfCode.Int16, param.LstUniqueIdLinked.Count));
+                    dicTpeToWrite.Add(site.Name + "PARAM_ELEM_LINKED_COUNT" + indexParam.ToString(), new TypedValue((int)DxfCode.Int16, Convert.ToInt16(param.LstUniqueIdLinked.Count)));
 
                     int cIndex = 0;
                     // cIndex goes up for every entry, including entries that are not ObjectId, so
@@ -764,9 +771,10 @@ namespace ZenleRix.FSR.Services
                     DBDictionary dicIntermediate = new DBDictionary();
                     // With the list built by MakeDictionaryStruct for sites "A" and "B", the names
                     // are PelreNor, AEC, FSR, SITES, A, B, so this loop descends through
-                    // PelreNor, AEC, FSR, SITES and A, and then "B" is removed from the
-                    // dictionary reached at that point.
-                    for (int i = 0; i < lstDictName.Count() - 1; i++)
+                    // PelreNor, AEC and FSR, and then "SITES" is removed from the
+                    // dictionary reached at that point, together with every site under it.
+                    int iSites = lstDictName.IndexOf("SITES");
+                    for (int i = 0; i < iSites; i++)
                     {
                         if (dicProp.Contains(lstDictName[i]))
                         {
@@ -781,7 +789,7 @@ namespace ZenleRix.FSR.Services
                     // The dictionary reached by the walk may be open only for read, so it is
                     // upgraded before Remove is called on it.
                     dicProp.UpgradeOpen();
-                    dicProp.Remove(lstDictName.Last());
+                    dicProp.Remove(lstDictName[iSites]);
 
                     trans.Commit();
                 }

@@ -69,12 +69,12 @@ namespace ZenleRix.Interface.MEP.Electrical.AutoWire
         }
 
         /// <summary>
-        /// Changes "." to "," before parsing, so a value like "25.4" reads as 25.4 only where ","
-        /// is the decimal separator; under a "." culture the same text parses as 254.
+        /// Changes "," to "." and parses with the invariant culture, so a value like "25.4" or
+        /// "25,4" reads as 25.4 under any culture.
         /// </summary>
         public double GetMinDiameterForConduits()
         {
-            return Convert.ToDouble(_objAutoWireViewModel.SettingsAutoWire.SelectedDiameter.Replace(".", ","));
+            return Convert.ToDouble(_objAutoWireViewModel.SettingsAutoWire.SelectedDiameter.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool IsClearConduits()

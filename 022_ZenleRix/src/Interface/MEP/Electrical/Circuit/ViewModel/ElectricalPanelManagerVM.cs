@@ -280,10 +280,11 @@ namespace ZenleRix.Interface.MEP.Electrical.Circuit.ViewModel
                 
                 _oSelectedPanel.Circuits.Remove(_oSelectedPanelCircuit);
                 
-                // If no circuits remain, SelectedPanelCircuit keeps pointing at the removed
-                // circuit.
+                // If no circuits remain, SelectedPanelCircuit is cleared.
                 if(_oSelectedPanel.Circuits.Count > 0)
                     SelectedPanelCircuit = _oSelectedPanel.Circuits.Last();
+                else
+                    SelectedPanelCircuit = null;
 
                 UpdateTotalPowerAllCircuits();
 
@@ -352,6 +353,8 @@ namespace ZenleRix.Interface.MEP.Electrical.Circuit.ViewModel
                 var sCircuitTemplateName = tempCircuit.Name;
 
                 tempCircuit = _oSelectedPanelCircuit.DeepCopy(tempCircuit.Guid, tempCircuit.Id, tempCircuit.Type, tempCircuit.Owner) ;
+                AssignCircuitDelegate(tempCircuit);
+                _oSelectedPanel.AssignCircuitDelegate(tempCircuit);
                 tempCircuit.Name = sCircuitTemplateName;
                 // A duplicate starts with no connected drawing items, so its power is reset to
                 // zero rather than copied.
@@ -410,10 +413,11 @@ namespace ZenleRix.Interface.MEP.Electrical.Circuit.ViewModel
                 DoUpdatePanels();
 
                 var lstEntities = new ObjectIdCollection();
-                // This does not copy the collection. Adding the panel Id below also adds it to the
-                // circuit's own Entities.
+                // The circuit's items are copied, so adding the panel Id below leaves the
+                // circuit's own Entities untouched.
                 if (SelectedPanelCircuit != null)
-                    lstEntities = SelectedPanelCircuit.Entities;
+                    foreach (ObjectId iId in SelectedPanelCircuit.Entities)
+                        lstEntities.Add(iId);
 
                 lstEntities.Add(SelectedPanel.Id);
 

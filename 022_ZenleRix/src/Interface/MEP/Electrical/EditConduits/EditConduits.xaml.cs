@@ -95,14 +95,14 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
 
         public double GetNewDiameter()
         {
-            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
-            return Convert.ToDouble(strConvert);
+            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(",", ".");
+            return Convert.ToDouble(strConvert, CultureInfo.InvariantCulture);
         }
 
         public string GetNewNominalDiameter()
         {
-            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
-            double diameterValue = Convert.ToDouble(strConvert);
+            String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(",", ".");
+            double diameterValue = Convert.ToDouble(strConvert, CultureInfo.InvariantCulture);
             string nominalDiameter = OFCElectricalService.GetNominalValueDiameterOfConduit(diameterValue);
             return nominalDiameter;
         }
@@ -136,8 +136,8 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
 
             if (_objEditConduitsViewModel.EditConduits.ApplyNewDiameter)
             {
-                String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(".", ",");
-                double dNewDiameter = Convert.ToDouble(strConvert);
+                String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(",", ".");
+                double dNewDiameter = Convert.ToDouble(strConvert, CultureInfo.InvariantCulture);
 
                 foreach (OFCElectricalEditConduitsSelectItem objCurSelect in lstConduitsView.Items)
                 {

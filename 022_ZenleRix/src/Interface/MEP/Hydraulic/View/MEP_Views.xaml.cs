@@ -249,7 +249,7 @@ namespace ZenleRix.Interface.MEP.Hydraulic.View
                         view.SetView(new Point3d(), new Point3d(0, 1, 0), new Vector3d(0, 0, 1), 1, 1);
                         break;
                     case ViewType.BACK:
-                        view.SetView(new Point3d(), new Point3d(0, 1, 0), new Vector3d(0, 0, 1), 1, 1);
+                        view.SetView(new Point3d(), new Point3d(0, -1, 0), new Vector3d(0, 0, 1), 1, 1);
                         break;
 
                 }

@@ -243,8 +243,8 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         /// </summary>
         protected void buildFieldsList() 
         {
-            _lstSelectedFields = new ObservableCollection<OFCScheduleField>();
-            _lstAvailableFields = new ObservableCollection<OFCScheduleField>();
+            if (_lstSelectedFields == null) _lstSelectedFields = new ObservableCollection<OFCScheduleField>(); else _lstSelectedFields.Clear();
+            if (_lstAvailableFields == null) _lstAvailableFields = new ObservableCollection<OFCScheduleField>(); else _lstAvailableFields.Clear();
 
             List<OFCScheduleField> lstFields = new List<OFCScheduleField>();
             // If no delegate is registered, lstFields stays empty and both lists come out empty.

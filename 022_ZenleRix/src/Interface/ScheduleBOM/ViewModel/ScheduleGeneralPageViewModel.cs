@@ -183,9 +183,9 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         /// <param name="e"></param>
         public void setScheduleCategories(object sender, EventArgs e)
         {
-            // The category is replaced only when its name differs or is empty. The picked items
-            // belong to the old category, so they are discarded and the message refreshed.
-            if (!ScheduleWizardService.Category.Name.Equals(this.Schedule.Category.Name) || string.IsNullOrEmpty(Schedule.Category.Name))
+            // The category is replaced only when it is missing, or its name differs or is empty. The
+            // picked items belong to the old category, so they are discarded and the message refreshed.
+            if (this.Schedule.Category == null || !ScheduleWizardService.Category.Name.Equals(this.Schedule.Category.Name) || string.IsNullOrEmpty(Schedule.Category.Name))
             {
                 this.Schedule.Category = ScheduleWizardService.Category;
                 OnPropertyChanged("CurrentCategory");

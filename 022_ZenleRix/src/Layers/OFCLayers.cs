@@ -253,6 +253,8 @@ namespace ZenleRix.Layers
         {
             // Configuracao de padroes de layer
             OFCLayerData obj = GetLayer(sType);
+            if (obj == null)
+                return ObjectId.Null;
 
            // The configured color is a string and is converted to an AutoCAD color first. The line
            // weight is cast straight to the LineWeight enum, so the configured number must be one
@@ -273,6 +275,8 @@ namespace ZenleRix.Layers
         {
             // Configuracao de padroes de layer
             OFCLayerData obj = GetLayer(sPlaceName, sTypeName);
+            if (obj == null)
+                return ObjectId.Null;
 
             ObjectId objIDLayer = OFCAcadDrawingUtils.CreateLayer(sPlaceName + sTypeName,
                                                OFCAcadDrawingUtils.strToAcCmColor(obj.ObjColor),

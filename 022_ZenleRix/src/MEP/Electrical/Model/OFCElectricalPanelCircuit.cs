@@ -60,7 +60,7 @@ namespace ZenleRix.MEP.Electrical.Model
       }
 
       if (!AvailableDistributionVoltage.Keys.Contains(_nVoltage)) _nVoltage = OFCElectricalDistributionVoltage.ev127;
-      else _nVoltage = OFCElectricalDistributionVoltage.ev220;
+      else if (AvailableDistributionVoltage.Keys.Contains(OFCElectricalDistributionVoltage.ev220)) _nVoltage = OFCElectricalDistributionVoltage.ev220;
       
       _nDistributionType = OFCElectricalDistributionType.edtMono;
 
@@ -159,6 +159,7 @@ namespace ZenleRix.MEP.Electrical.Model
       _bManualCurrentSecondaryProtection = oCircuit._bManualCurrentSecondaryProtection;
 
       _bManualWireSection = oCircuit._bManualWireSection;
+      _lstAvailableWireSection = oCircuit._lstAvailableWireSection;
 
       _dWireSection = oCircuit._dWireSection;
       _dWireSectionGround = oCircuit._dWireSectionGround;      
@@ -344,7 +345,7 @@ namespace ZenleRix.MEP.Electrical.Model
       {        
         _sCurrentStandard = "1";
       }      
-      else if (_dWireSection == AvailableWireSection.First().Key)
+      else if (AvailableWireSection.Count > 0 && _dWireSection == AvailableWireSection.First().Key)
       {        
         _sCurrentStandard = "2";
       }
@@ -666,6 +667,7 @@ namespace ZenleRix.MEP.Electrical.Model
         if (_nDistributionType != value)
         {
           _nDistributionType = value;
+          UpdateAvailableWireSection();
 
           // A panel circuit feeds another panel, so the owner must recompute the distribution
           // types it offers.

@@ -480,6 +480,8 @@ namespace ZenleRix.MEP.Electrical
             }
             Editor acDocEditor = acApp.DocumentManager.MdiActiveDocument.Editor;
             SelectionFilter objFilter = getGenericClassFilter(new List<string> { CONST_S_PANEL_CLASS_NAME });
+            OFCElectricalPanel oOldPanel = null;
+            OFCElectricalPanelCircuit oOldOwner = null;
 
             // IsValid is false for ObjectId.Null, so this branch only runs when the circuit
             // already feeds a panel.
@@ -495,6 +497,8 @@ namespace ZenleRix.MEP.Electrical
                         {
                             // Clearing Owner detaches the previously fed panel from this circuit.
                             // This happens before the new panel is picked.
+                            oOldPanel = oPanel;
+                            oOldOwner = oPanel.Owner;
                             oPanel.Owner = null;
                             break;
                         }
@@ -554,7 +558,11 @@ namespace ZenleRix.MEP.Electrical
                 }
                 else
                 {
-                    // Escape ends the loop with false; any changes made above to Owner remain.
+                    // Escape ends the loop with false; the previously fed panel gets its Owner back.
+                    if (oOldPanel != null)
+                    {
+                        oOldPanel.Owner = oOldOwner;
+                    }
                     return false;
                 }
             }

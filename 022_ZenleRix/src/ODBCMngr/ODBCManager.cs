@@ -238,7 +238,11 @@ namespace ODBCMngr
 
 			 if (subKey != null)
 			 {
-				 dsnDesc = subKey.GetValue(dsnName).ToString();
+				 object descValue = subKey.GetValue(dsnName);
+				 if (descValue != null)
+				 {
+					 dsnDesc = descValue.ToString();
+				 }
 				 subKey.Close();
 			 }
 	       
@@ -309,7 +313,7 @@ namespace ODBCMngr
 					  subKey = subKey.OpenSubKey(subKeyStr, writable);
 				 }
 
-			 } while (end_pos != -1);
+			 } while (end_pos != -1 && subKey != null);
 
 			 return subKey;
 		 }

@@ -2,6 +2,7 @@ using PELRIMEX.Common.Interface.Models;
 using ZenleRix.PanelsTests.Model;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace ZenleRix.PanelsTests.View
 {
@@ -19,23 +20,33 @@ namespace ZenleRix.PanelsTests.View
        public OFCVMPanelValidate()
        {
            _lstObjectCompare = new ObservableCollection<OFCObjectCompare>();
+           _lstObjectCompare.CollectionChanged += OnLstObjectCompareChanged;
            _lstPartNumbersXML = new List<string>();
+       }
+
+       private void OnLstObjectCompareChanged(object sender, NotifyCollectionChangedEventArgs e)
+       {
+           _sQuantidade = "Quantidade = " + _lstObjectCompare.Count.ToString();
+           this.FirePropertyChanged("SQuantidade");
        }
        
        public ObservableCollection<OFCObjectCompare> LstObjectCompare
        {
            get 
            {
-               // SQuantidade is recomputed only when this getter or the setter runs, and raises no
-               // change notice of its own.
+               // SQuantidade is recomputed when this getter or the setter runs, and when the
+               // collection changes.
                _sQuantidade = "Quantidade = " + _lstObjectCompare.Count.ToString();
                return _lstObjectCompare; 
            }
            set 
            { 
+               if (_lstObjectCompare != null) _lstObjectCompare.CollectionChanged -= OnLstObjectCompareChanged;
                _lstObjectCompare = value;
                 this.FirePropertyChanged("LstObjectCompare");
                 _sQuantidade = "Quantidade = " + _lstObjectCompare.Count.ToString();
+                _lstObjectCompare.CollectionChanged += OnLstObjectCompareChanged;
+                this.FirePropertyChanged("SQuantidade");
            }
        }
 

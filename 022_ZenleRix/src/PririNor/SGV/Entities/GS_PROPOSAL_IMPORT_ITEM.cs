@@ -81,8 +81,8 @@ namespace PririNor.SGV.Entities
             : base()
 	    { 
             // These lists are created in the constructor bodies, after the base constructor has
-            // already run Clear. They therefore do not exist during Clear and must not be used
-            // there.
+            // already run Clear. They therefore do not exist during that first Clear, which only
+            // clears them once they are created.
             _lstFinishes = new List<String>();
             _lstFinishProperties = new List<String>();
         }
@@ -114,9 +114,10 @@ namespace PririNor.SGV.Entities
             _sItemID = "";
             _sParentID = "";
 
-            // Clearing the raw finishes string does not clear the parsed lists or the numbered
-            // fields.
+            // The raw finishes string, the parsed lists and the numbered fields are all cleared.
             _sFinishes = String.Empty;
+            if (_lstFinishes != null) _lstFinishes.Clear();
+            if (_lstFinishProperties != null) _lstFinishProperties.Clear();
 
             _sFinishing1 = "";
             _sFinishing2 = "";
@@ -177,8 +178,8 @@ namespace PririNor.SGV.Entities
         {
             GS_PROPOSAL_IMPORT_ITEM objItem = (GS_PROPOSAL_IMPORT_ITEM)base.Copy();
 
-            // The header is deep-copied, but the finish lists are not copied, so the numbered
-            // getters above 5 on the copy read the lists it shares with the source.
+            // The header is deep-copied, but the finish lists are not copied: the copy keeps the
+            // empty lists of its constructor, while the numbered fields below are copied.
             objItem._objProposalImport = this._objProposalImport.Copy();
 
 			objItem._iSequence = this._iSequence;
@@ -479,186 +480,186 @@ namespace PririNor.SGV.Entities
         }
 
         /// <summary>
-        /// From 6 upward the getters read the parsed list while the setters write the field. A
-        /// value set directly is therefore not read back, and the field is only copied, never read.
+        /// From 6 upward, as below 6, the getters and setters use the field, which parsing sets
+        /// through the setter.
         /// </summary>
         public String Finishing6
         {
-            get { return GetFinish(5); }
+            get { return _sFinishing6; }
             set { _sFinishing6 = value; }
         }
 
         public String FinishingProperty6
         {
-            get { return GetFinishProperty(5); }
+            get { return _sFinishingProperty6; }
             set { _sFinishingProperty6 = value; }
         }
 
         public String Finishing7
         {
-            get { return GetFinish(6); }
+            get { return _sFinishing7; }
             set { _sFinishing7 = value; }
         }
 
         public String FinishingProperty7
         {
-            get { return GetFinishProperty(6); }
+            get { return _sFinishingProperty7; }
             set { _sFinishingProperty7 = value; }
         }
 
         public String Finishing8
         {
-            get { return GetFinish(7); }
+            get { return _sFinishing8; }
             set { _sFinishing8 = value; }
         }
 
         public String FinishingProperty8
         {
-            get { return GetFinishProperty(7); }
+            get { return _sFinishingProperty8; }
             set { _sFinishingProperty8 = value; }
         }
 
         public String Finishing9
         {
-            get { return GetFinish(8); }
+            get { return _sFinishing9; }
             set { _sFinishing9 = value; }
         }
 
         public String FinishingProperty9
         {
-            get { return GetFinishProperty(8); }
+            get { return _sFinishingProperty9; }
             set { _sFinishingProperty9 = value; }
         }
 
         public String Finishing10
         {
-            get { return GetFinish(9); }
+            get { return _sFinishing10; }
             set { _sFinishing10 = value; }
         }
 
         public String FinishingProperty10
         {
-            get { return GetFinishProperty(9); }
+            get { return _sFinishingProperty10; }
             set { _sFinishingProperty10 = value; }
         }
 
         public String Finishing11
         {
-            get { return GetFinish(10); }
+            get { return _sFinishing11; }
             set { _sFinishing11 = value; }
         }
 
         public String FinishingProperty11
         {
-            get { return GetFinishProperty(10); }
+            get { return _sFinishingProperty11; }
             set { _sFinishingProperty11 = value; }
         }
 
         public String Finishing12
         {
-            get { return GetFinish(11); }
+            get { return _sFinishing12; }
             set { _sFinishing12 = value; }
         }
 
         public String FinishingProperty12
         {
-            get { return GetFinishProperty(11); }
+            get { return _sFinishingProperty12; }
             set { _sFinishingProperty12 = value; }
         }
 
         public String Finishing13
         {
-            get { return GetFinish(12); }
+            get { return _sFinishing13; }
             set { _sFinishing13 = value; }
         }
 
         public String FinishingProperty13
         {
-            get { return GetFinishProperty(12); }
+            get { return _sFinishingProperty13; }
             set { _sFinishingProperty13 = value; }
         }
 
         public String Finishing14
         {
-            get { return GetFinish(13); }
+            get { return _sFinishing14; }
             set { _sFinishing14 = value; }
         }
 
         public String FinishingProperty14
         {
-            get { return GetFinishProperty(13); }
+            get { return _sFinishingProperty14; }
             set { _sFinishingProperty14 = value; }
         }
 
         public String Finishing15
         {
-            get { return GetFinish(14); }
+            get { return _sFinishing15; }
             set { _sFinishing15 = value; }
         }
 
         public String FinishingProperty15
         {
-            get { return GetFinishProperty(14); }
+            get { return _sFinishingProperty15; }
             set { _sFinishingProperty15 = value; }
         }
 
         public String Finishing16
         {
-            get { return GetFinish(15); }
+            get { return _sFinishing16; }
             set { _sFinishing16 = value; }
         }
 
         public String FinishingProperty16
         {
-            get { return GetFinishProperty(15); }
+            get { return _sFinishingProperty16; }
             set { _sFinishingProperty16 = value; }
         }
 
         public String Finishing17
         {
-            get { return GetFinish(16); }
+            get { return _sFinishing17; }
             set { _sFinishing17 = value; }
         }
 
         public String FinishingProperty17
         {
-            get { return GetFinishProperty(16); }
+            get { return _sFinishingProperty17; }
             set { _sFinishingProperty17 = value; }
         }
 
         public String Finishing18
         {
-            get { return GetFinish(17); }
+            get { return _sFinishing18; }
             set { _sFinishing18 = value; }
         }
 
         public String FinishingProperty18
         {
-            get { return GetFinishProperty(17); }
+            get { return _sFinishingProperty18; }
             set { _sFinishingProperty18 = value; }
         }
 
         public String Finishing19
         {
-            get { return GetFinish(18); }
+            get { return _sFinishing19; }
             set { _sFinishing19 = value; }
         }
 
         public String FinishingProperty19
         {
-            get { return GetFinishProperty(18); }
+            get { return _sFinishingProperty19; }
             set { _sFinishingProperty19 = value; }
         }
 
         public String Finishing20
         {
-            get { return GetFinish(19); }
+            get { return _sFinishing20; }
             set { _sFinishing20 = value; }
         }
 
         public String FinishingProperty20
         {
-            get { return GetFinishProperty(19); }
+            get { return _sFinishingProperty20; }
             set { _sFinishingProperty20 = value; }
         }
 

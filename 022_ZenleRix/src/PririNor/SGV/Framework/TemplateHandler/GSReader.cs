@@ -196,7 +196,7 @@ namespace PririNor.SGV.Framework.TemplateHandler
 				// inner-list delimiter.
 				if( sPropertyName.CompareTo(sInnerListName) == 0 )
 				{
-					int iCountProperty = asContentValues.Length - asTemplateValues.Length;
+					int iCountProperty = Math.Max(0, asContentValues.Length - asTemplateValues.Length);
 					for (int j = i + 1; j <= i + iCountProperty; j++)
 					{
 						sPropertyValue += cInnerListDelimiter + asContentValues[j];
@@ -213,9 +213,9 @@ namespace PririNor.SGV.Framework.TemplateHandler
 
 		private ArrayList GetGroupProperties(XmlNode objNodeItem, object objParentItem, string sContent)
 		{
-			// iPosition tracks the content index. It only advances for the group's own values and
-			// once for each template slot, so groups are expected to come after the fields counted
-			// before them.
+			// iPosition tracks the content index. It advances once for each template slot, and a
+			// group slot covers all of its own values, so groups are expected to come after the
+			// fields counted before them.
 			int iPosition = -1;
 			char cPrefixValueDelimiter = '#';
 			char cSuffixValueDelimiter = '#';
@@ -251,6 +251,8 @@ namespace PririNor.SGV.Framework.TemplateHandler
 					sValue += asContentValues[iPosition];
 					iPosition++;
 				}
+				if (iGroupListCount > 0)
+					iPosition--;
                 objGroupProperty.Value = sValue;
                 objGroupProperty.Delimiter = cContentDelimiter;
 				objItems.Add(objGroupProperty);

@@ -1909,8 +1909,9 @@ namespace ZenleRix.ScheduleBOM
                 int i = 0;
                 foreach (TypedValue val in dictLoaded[KEY_DIC_SCHEDULE_GROUP_BY])
                 {
-                    // Group names that contain a space are wrapped in double quotes when loaded.
-                    strLstGpBy[i] = val.Value.ToString().Contains(' ') == true ? string.Concat("\"", val.Value.ToString(), "\"") : val.Value.ToString();
+                    // Group names that contain a space are read without the double quotes that earlier loads
+                    // wrapped them in and saved back, so they match the field names.
+                    strLstGpBy[i] = val.Value.ToString().Contains(' ') == true ? val.Value.ToString().Trim('"') : val.Value.ToString();
                     i++;
                 }
 
@@ -1941,7 +1942,7 @@ namespace ZenleRix.ScheduleBOM
                 foreach (TypedValue val in dictLoaded[KEY_DIC_SCHEDULE_GROUP_BY])
                 {
                     bravafenGpByValue = new OFCScheduleField();
-                    bravafenGpByValue.Name = val.Value.ToString().Contains(' ') == true ? string.Concat("\"", val.Value.ToString(), "\"") : val.Value.ToString();
+                    bravafenGpByValue.Name = val.Value.ToString().Contains(' ') == true ? val.Value.ToString().Trim('"') : val.Value.ToString();
                     bravafenGpByValue.GroupBy = true;
                     objSchedule.GroupFields.Add(bravafenGpByValue);
                 }
@@ -1956,7 +1957,7 @@ namespace ZenleRix.ScheduleBOM
                 int i = 0;
                 foreach (TypedValue val in dictLoaded[KEY_DIC_SCHEDULE_SORT_FIELDS])
                 {
-                    strSortFieldsValue[i] = val.Value.ToString().Contains(' ') == true ? string.Concat("\"", val.Value.ToString(), "\"") : val.Value.ToString();
+                    strSortFieldsValue[i] = val.Value.ToString().Contains(' ') == true ? val.Value.ToString().Trim('"') : val.Value.ToString();
                     i++;
                 }
 

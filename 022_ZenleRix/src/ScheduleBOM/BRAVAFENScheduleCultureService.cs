@@ -218,9 +218,9 @@ namespace ZenleRix.ScheduleBOM
 
         private static void SetColumnsCurrentUICulture()
         {
-            // Columns follow CurrentCulture while categories follow CurrentUICulture, so the two
-            // can come out in different languages. Any other culture ID uses English.
-            int lcid = CultureInfo.CurrentCulture.LCID;
+            // Columns follow CurrentUICulture, as categories do, so both come out in the same
+            // language. Any other culture ID uses English.
+            int lcid = CultureInfo.CurrentUICulture.LCID;
             switch (lcid)
             {
                 case LCID_PT_BR:

@@ -306,13 +306,12 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// </returns>
         public static string FormatDouble(double dValue, int iIntCount, int iDecCount)
         {
-            // The result of this call is discarded. The later ToString calls use the current
-            // culture.
-            dValue.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-            string sInt = ((int)dValue).ToString();
-            // The fraction keeps its leading "0", so 3.25 gives "3" and "0.25", and with iDecCount
-            // 2 the result is "3.0.".
-            string sDec = (dValue - (int)dValue).ToString();
+            // Both parts are cut from the invariant fixed-point text, so 3.25 gives "3" and "25",
+            // -0.25 gives "-0" and "25", and 0.000015 gives "0" and "000015".
+            string sFull = dValue.ToString("0.###############", System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+            int iSeparator = sFull.IndexOf('.');
+            string sInt = iSeparator < 0 ? sFull : sFull.Substring(0, iSeparator);
+            string sDec = iSeparator < 0 ? "0" : sFull.Substring(iSeparator + 1);
 
             if (sInt.Length > iIntCount)
             {

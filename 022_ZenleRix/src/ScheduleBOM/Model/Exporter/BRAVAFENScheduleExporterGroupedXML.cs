@@ -138,8 +138,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         #endregion
 
         /// <summary>
-        /// Any failure while building the text is swallowed and an empty string is returned, so the
-        /// caller still writes an empty file.
+        /// Any failure while building the text is passed on to the caller.
         /// </summary>
         public string Export(CustomFormatter<OFCSchedule> exportFormatter, string sFullPath)
         {
@@ -165,7 +164,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             }
             catch (Exception)
             {
-                return "";
+                throw;
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security;
 using System.Text;
 using PELRIMEX.Common.Interface.Classes;
 
@@ -86,8 +87,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             {
                 throw new ArgumentNullException("exportFormat");
             }
-            // Any failure while building, such as a missing column key, yields an empty string
-            // instead of an exception, so callers cannot tell a failure from empty output.
+            // Any failure while building, such as a missing column key, is passed on to the
+            // caller.
             string sData;
             try
             {
@@ -103,19 +104,19 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
                 }
                 // The count attribute is the number of top-level items only; children are counted
                 // separately in each components element.
-                pedido.AppendLine(string.Format(_sEntities, _sVersion, sFullPath, Schedule.Items.Count, entities.ToString()));
+                pedido.AppendLine(string.Format(_sEntities, _sVersion, Esc(sFullPath), Schedule.Items.Count, entities.ToString()));
                 sData = pedido.ToString();
             }
             catch (Exception)
             {
-                sData = "";                
+                throw;
             }
             return sData;
         }
 
         /// <summary>
-        /// Values are put into elements unescaped, so text holding characters like "&lt;" or
-        /// "&amp;" produces invalid XML.
+        /// Values are escaped before they are put into elements, so text holding characters like
+        /// "&lt;" or "&amp;" stays valid XML.
         /// </summary>
         private const string _sHeader = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?>";
         private const string _sInfo = "<!-- Created on {0} by PelreNor (http://www.desksoftware.example/) -->\n";
@@ -175,6 +176,11 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         private List<string> _lstColumns;
 
+        private static string Esc(object value)
+        {
+            return value == null ? string.Empty : SecurityElement.Escape(value.ToString());
+        }
+
         /// Defines the format for record an item 
         private string XMLFormat(OFCScheduleItem objItem, String sFullPath)
         {
@@ -202,32 +208,32 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
             {
                 // Top-level entities use the two-tab layout; TypicalId comes from the item itself,
                 // not from the column list.
-                return string.Format(_sEntityData, objItem.FieldsAndValues[_lstColumns[0]],
-                                     objItem.FieldsAndValues[_lstColumns[1]],
-                                     objItem.FieldsAndValues[_lstColumns[2]],
-                                     objItem.FieldsAndValues[_lstColumns[3]],
-                                     objItem.FieldsAndValues[_lstColumns[4]],
-                                     objItem.FieldsAndValues[_lstColumns[5]],
-                                     objItem.FieldsAndValues[_lstColumns[6]],
-                                     objItem.FieldsAndValues[_lstColumns[7]],
-                                     objItem.FieldsAndValues[_lstColumns[8]],
-                                     objItem.FieldsAndValues[_lstColumns[9]],
-                                     objItem.FieldsAndValues[_lstColumns[10]],
-                                     objItem.FieldsAndValues[_lstColumns[11]],
+                return string.Format(_sEntityData, Esc(objItem.FieldsAndValues[_lstColumns[0]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[1]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[2]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[3]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[4]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[5]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[6]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[7]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[8]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[9]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[10]]),
+                                     Esc(objItem.FieldsAndValues[_lstColumns[11]]),
                                      objItem.TypicalId);
             }
-            return string.Format(_sEntityData2, objItem.FieldsAndValues[_lstColumns[0]],
-                objItem.FieldsAndValues[_lstColumns[1]],
-                objItem.FieldsAndValues[_lstColumns[2]],
-                objItem.FieldsAndValues[_lstColumns[3]],
-                objItem.FieldsAndValues[_lstColumns[4]],
-                objItem.FieldsAndValues[_lstColumns[5]],
-                objItem.FieldsAndValues[_lstColumns[6]],
-                objItem.FieldsAndValues[_lstColumns[7]],
-                objItem.FieldsAndValues[_lstColumns[8]],
-                objItem.FieldsAndValues[_lstColumns[9]],
-                objItem.FieldsAndValues[_lstColumns[10]],
-                objItem.FieldsAndValues[_lstColumns[11]],
+            return string.Format(_sEntityData2, Esc(objItem.FieldsAndValues[_lstColumns[0]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[1]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[2]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[3]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[4]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[5]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[6]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[7]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[8]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[9]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[10]]),
+                Esc(objItem.FieldsAndValues[_lstColumns[11]]),
                 objItem.TypicalId);
         }
 

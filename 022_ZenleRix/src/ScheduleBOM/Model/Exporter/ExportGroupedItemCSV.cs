@@ -108,15 +108,25 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         
         /// <summary>
         /// Column order is Part Number, Description, Manufacturer Code, Catalog Code, Tag,
-        /// Quantity, Qt.Factor, matching the grouped exporter header. Only Description is quoted.
+        /// Quantity, Qt.Factor, matching the grouped exporter header. Description is always quoted;
+        /// the other text fields are quoted only when they contain a comma, quote or line break.
         /// QtFactor uses invariant culture so the decimal separator stays "." and does not clash
         /// with the commas, for example 2.5 rather than 2,5.
         /// </summary>
         public string ToStringExport()
         {
         	StringBuilder objStringBuilder = new StringBuilder();
-        	objStringBuilder.Append(PartNumber + ",\"" + Description + "\"," + ManufactureCode + "," + CatalogCode + "," + Tag + "," + Quantity + "," + QtFactor.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        	objStringBuilder.Append(CsvField(PartNumber) + ",\"" + Description.Replace("\"", "\"\"") + "\"," + CsvField(ManufactureCode) + "," + CsvField(CatalogCode) + "," + CsvField(Tag) + "," + Quantity + "," + QtFactor.ToString(System.Globalization.CultureInfo.InvariantCulture));
         	return objStringBuilder.ToString();
+        }
+
+        private static string CsvField(string value)
+        {
+            if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+            return value;
         }
     }
     

@@ -213,8 +213,8 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 	
 			sValue.PartNumber = objItem.FieldsAndValues[PART_NUMBER_RALMETEC].ToString();
 			sValue.Quantity = 1;
-			// Quotes are replaced by spaces because ToStringExport wraps the description in quotes
-			// without escaping.
+			// Quotes are replaced by spaces, as the grouped CSV has always written them;
+			// ToStringExport would double any quote it is given.
 			sValue.Description = objItem.FieldsAndValues[PRODUCT_DESCRIPTION_RALMETEC].ToString().Replace('"',' ').Trim();
 			sValue.Tag = objItem.FieldsAndValues[XDATA_RALMETEC].ToString();
 			sValue.ManufactureCode = strMan;

@@ -242,6 +242,8 @@ namespace ZenleRix.ScheduleBOM.Model
 				// enumerates them.
 				foreach (OFCScheduleHeader header in this._headerRows)
 				{
+					if (header == null)
+						continue;
 					foreach (OFCScheduleField field in header)
 						yield return field; 
 				}
@@ -423,6 +425,8 @@ namespace ZenleRix.ScheduleBOM.Model
 				// Starts at 1 and adds one for each field assigned in header row index 2. For
 				// example, two assigned fields give 3.
 				int iNumberOfColumns = 1;
+				if (this._headerRows[2] == null)
+					return iNumberOfColumns;
 				foreach (OFCScheduleField header in this._headerRows[2])
 				{
 					if (header.AssignedToRow)

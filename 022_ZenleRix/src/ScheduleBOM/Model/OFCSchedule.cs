@@ -751,6 +751,7 @@ namespace ZenleRix.ScheduleBOM.Model
 
             // Item numbers are written first, then used to expand the item-number placeholder in
             // keynotes.
+            DoSortItemsGroup();
             InsertItemField(ref _lstNHGroupItems);
             UpdateItemNumbInKeynote(ref _lstNHGroupItems);
         }
@@ -831,7 +832,7 @@ namespace ZenleRix.ScheduleBOM.Model
             
             // A block handle is kept only while every member shares it; otherwise it becomes
             // empty.
-            if (groupedItem.HandleBlockId.CompareTo(nonGroupedItem.HandleBlockId) != 0)
+            if (string.Compare(groupedItem.HandleBlockId, nonGroupedItem.HandleBlockId) != 0)
             {
                 groupedItem.HandleBlockId = string.Empty;
             }

@@ -83,12 +83,12 @@ namespace ZenleRix.ScheduleBOM.Model
         return false;
       }
 
-      return base.Equals(obj);
+      return true;
     }
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return Classes.Count;
     }
   }
 }

@@ -64,12 +64,12 @@ namespace ZenleRix.ScheduleBOM.Model
         return false;
       }
 
-      return base.Equals(obj);
+      return true;
     }
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return this.Name.GetHashCode() ^ this.InheritType.GetHashCode();
     }
 
     protected BRAVAFENScheduleInherits _eInheritType;

@@ -139,7 +139,7 @@ namespace ZenleRix.ScheduleBOM.Model
         {
           ObjId = oSourceField.ObjId,
           FieldsAndValues = new Hashtable(oSourceField._hashFiledsAndValues),
-          HandleBlockId = string.Copy(oSourceField.HandleBlockId),
+          HandleBlockId = oSourceField.HandleBlockId == null ? null : string.Copy(oSourceField.HandleBlockId),
           IsSelected = oSourceField.IsSelected,
           ChildItems = new List<OFCScheduleItem>(oSourceField.ChildItems),
           AuthorNumber = string.Copy(oSourceField.AuthorNumber),

@@ -123,7 +123,7 @@ namespace ZenleRix.Utils
             var mt1 = Matrix3d.Displacement(vt1);                   //move by half a unit, as the pick point become base
             // The displacement is composed with the current UCS so the grid follows the user's
             // coordinate system rather than world axes.
-            return mt.PostMultiplyBy(mt1).PostMultiplyBy(UCS);
+            return UCS.PostMultiplyBy(mt).PostMultiplyBy(mt1);
         }
         #endregion
 

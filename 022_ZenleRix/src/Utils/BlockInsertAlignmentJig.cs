@@ -155,7 +155,7 @@ namespace ZenleRix.Utils
 								AcGe.Point3d p_Close = curve.GetClosestPointTo (Entity.Position, false);
 								AcGe.Vector3d vTangent = curve.GetFirstDerivative (p_Close);
 								AcGe.Vector3d vTangentDir = vTangent.TransformBy (UCS.Inverse ());
-								AcGe.Vector3d temp = Entity.Position - p_Close;
+								AcGe.Vector3d temp = (Entity.Position - p_Close).TransformBy (UCS.Inverse ());
 								// GetAngleTo with a reference axis returns 0 to 2π,
 								// counter-clockwise from the tangent around Z. Above π the block
 								// lies clockwise of the curve direction, and its rotation is
@@ -356,12 +356,13 @@ namespace ZenleRix.Utils
 				}
 				// The rotation step is skipped when the move ended on an object to align with,
 				// because alignment already set the angle.
-				if (!jigger.mObjectIdToAlignWith.IsValid)
+				if (!jigger.mIsDynamicAlignment || !jigger.mObjectIdToAlignWith.IsValid)
 				{
 					if (!result)
 					{
 						// A cancelled rotation does not stop the sequence. Only Error or None end
 						// it.
+						jigger.mCurJigFactorNumber = 2;
 						res = CurEditor.Drag (jigger);
 						jigger.mCurJigFactorNumber++;
 						if (res.Status == AcEd.PromptStatus.Error ||
@@ -374,6 +375,7 @@ namespace ZenleRix.Utils
 
 				if (useScale && !result)
 				{
+					jigger.mCurJigFactorNumber = 3;
 					res = CurEditor.Drag (jigger);
 					if (res.Status == AcEd.PromptStatus.Cancel ||
 						 res.Status == AcEd.PromptStatus.Error ||
@@ -456,7 +458,6 @@ namespace ZenleRix.Utils
 
 						if (jigRes)
 						{
-							blockRef.TransformBy (UCS);
 							// Create a transform for taking object from its current UCS to WCS
 							AcGe.Matrix3d currentUcsToWcs = AcGe.Matrix3d.AlignCoordinateSystem (AcGe.Point3d.Origin,
 																														  AcGe.Vector3d.XAxis,

@@ -313,7 +313,7 @@ namespace ZenleRix.Utils
 						}
 						else if (value.Status == AcEd.PromptStatus.Cancel)
 						{
-							mat = AcGe.Matrix3d.Scaling (-mLastScaleFactor, mBasePoint.TransformBy (Editor.CurrentUserCoordinateSystem));
+							mat = AcGe.Matrix3d.Scaling (1.0 / mLastScaleFactor, mBasePoint.TransformBy (Editor.CurrentUserCoordinateSystem));
 							foreach (AcDbEnt ent in _lstEntities)
 								ent.TransformBy (mat);
 
@@ -402,6 +402,7 @@ namespace ZenleRix.Utils
 				// undone it. Only Error or None skip scaling.
 				if (useRotate && !result)
 				{
+					jigger.mCurJigFactorIndex = 2;
 					res = Editor.Drag (jigger);
 					jigger.mCurJigFactorIndex++;
 					if (res.Status == AcEd.PromptStatus.Error ||
@@ -413,6 +414,7 @@ namespace ZenleRix.Utils
 
 				if (useScale && !result)
 				{
+					jigger.mCurJigFactorIndex = 3;
 					res = Editor.Drag (jigger);
 					if (res.Status == AcEd.PromptStatus.Cancel ||
 						 res.Status == AcEd.PromptStatus.Error ||

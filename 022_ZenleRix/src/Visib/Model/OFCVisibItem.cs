@@ -464,9 +464,9 @@ namespace ZenleRix.Visib.Model
         #region Public Static Functions
         /// <summary>
         /// Copies an item into another set. The layer and text style are matched by id in the
-        /// target set's lists, so the copy refers to that set's objects. It throws if the source
-        /// has no layer or text style, or if the target set lacks a matching id. The copy starts
-        /// unmodified and nothing is notified.
+        /// target set's lists, so the copy refers to that set's objects. A layer or text style the
+        /// source lacks stays null in the copy; it throws if the target set lacks a matching id.
+        /// The copy starts unmodified and nothing is notified.
         /// </summary>
         public static OFCVisibItem Copy (OFCVisibItem oSourceVisibItem, ref OFCVisib oParent)
         {
@@ -477,8 +477,8 @@ namespace ZenleRix.Visib.Model
             // string.Copy throws on null, so the source name field must not be null here.
             oTargetVisibItem._sVisibName = string.Copy(oSourceVisibItem._sVisibName);
 
-            oTargetVisibItem._oAcadLayer = oTargetVisibItem.ListAcadLayers.Where(l => l.LID == oSourceVisibItem._oAcadLayer.LID).First();
-            oTargetVisibItem._oAcadTextStyle = oTargetVisibItem.LstTextStyles.Where(t => t.TID == oSourceVisibItem._oAcadTextStyle.TID).First();
+            oTargetVisibItem._oAcadLayer = oSourceVisibItem._oAcadLayer == null ? null : oTargetVisibItem.ListAcadLayers.Where(l => l.LID == oSourceVisibItem._oAcadLayer.LID).First();
+            oTargetVisibItem._oAcadTextStyle = oSourceVisibItem._oAcadTextStyle == null ? null : oTargetVisibItem.LstTextStyles.Where(t => t.TID == oSourceVisibItem._oAcadTextStyle.TID).First();
 
             return oTargetVisibItem;
         }

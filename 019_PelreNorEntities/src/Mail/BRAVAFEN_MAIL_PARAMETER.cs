@@ -56,9 +56,9 @@ namespace PelreNor.Entities.Mail
         /// <returns></returns>
         public string ReplaceParameterValues(String sText)
         {
-            // A null value leaves the markers in place; otherwise the trimmed value is used, and
-            // "$" sequences in it are read as substitution tokens.
-            return _sValue != null ? _objRegex.Replace(sText, _sValue.Trim()) : sText;
+            // A null value leaves the markers in place; otherwise the trimmed value is used as
+            // literal text, "$" sequences included.
+            return _sValue != null ? _objRegex.Replace(sText, objMatch => _sValue.Trim()) : sText;
         }
      
         /// <summary>

@@ -66,6 +66,32 @@ namespace PelreNor.Entities.Tests
         }
 
         [Fact]
+        public void InlinesEveryImageOfALineAndKeepsDollarValuesOnEachSend()
+        {
+            File.WriteAllText(Path.Combine(_sFolder, "prices.html"),
+                "<p><img src=\"logo.png\" /><img src='back.gif' /> #BRAVAFEN$toName#BRAVAFEN$</p>" +
+                "<ul>#BRAVAFEN$START_ITEMS#BRAVAFEN$<li>#BRAVAFEN$ITEMS_PRICE#BRAVAFEN$</li>#BRAVAFEN$END_ITEMS#BRAVAFEN$</ul>");
+            BRAVAFEN_MAIL objMail = new BRAVAFEN_MAIL("prices.html");
+            objMail.Subject = "Precos";
+            objMail.EmailTo = "ana@cliente.example";
+            objMail.Parameters.Add(new BRAVAFEN_MAIL_PARAMETER("toName", "US$0.99"));
+            objMail.Parameters.Add(new BRAVAFEN_MAIL_PARAMETER("LST_GRP_ITEMS_PRICE_0", "R$1,00"));
+            objMail.AttachImages = true;
+
+            objMail.SendEmail();
+            objMail.SendEmail();
+
+            Assert.Equal(2, _objSink.Messages.Count);
+            foreach (SmtpSink.Message objMessage in _objSink.Messages)
+            {
+                string sText = objMessage.DecodedText;
+                Assert.Contains("<p><img src=\"cid:attimage1\" /><img src='cid:attimage2' /> US$0.99</p>", sText);
+                Assert.Contains("<ul><li>R$1,00</li></ul>", sText);
+                Assert.Contains("content-ID: <attimage2>", objMessage.Data);
+            }
+        }
+
+        [Fact]
         public void SendsTheBodyInsideTheTemplate()
         {
             BRAVAFEN_MAIL_TEMPLATE objMail = new BRAVAFEN_MAIL_TEMPLATE();

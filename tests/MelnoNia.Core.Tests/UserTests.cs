@@ -70,7 +70,7 @@ namespace MelnoNia.Core.Tests
             Assert.Null(OFCNETLoginServices.Login("ana@cliente.example", "wrong", objRequest, objWebSession));
             Assert.Null(OFCNETLoginServices.Login("nobody@cliente.example", "secret1", objRequest, objWebSession));
             System.Exception excError = null;
-            OFCNETLoginServices.Login("ana@cliente.example", "wrong", objRequest, objWebSession, excOnError => excError = excOnError);
+            Assert.Null(OFCNETLoginServices.Login("ana@cliente.example", "wrong", objRequest, objWebSession, excOnError => excError = excOnError));
             Assert.IsType<OFCInvalidPasswordException>(excError);
 
             OFCNETBasicSession objLogin = OFCNETLoginServices.Login("ana@cliente.example", "secret1", objRequest, objWebSession);

@@ -120,6 +120,24 @@ namespace ZenleRix.Tests
         }
 
         [Fact]
+        public void ScheduleGroupedByAFieldWithASpaceStillGroupsWhenSavedAndLoadedAgain()
+        {
+            OFCSchedule objSchedule = DefaultScheduleOfThreeProducts();
+            objSchedule.GroupFields.Single(objField => objField.Name.Contains("Part number")).GroupBy = true;
+            BRAVAFENScheduleCADServices.RemoveBOMDictionary(objSchedule.Name);
+            BRAVAFENScheduleCADServices.SaveBOMDictionary(objSchedule);
+
+            OFCSchedule objLoaded = BRAVAFENScheduleCADServices.LoadScheduleByName(objSchedule.Name);
+            List<OFCScheduleItem> lstItems;
+            BRAVAFENScheduleCADServices.OnSearchItems(ref objLoaded, out lstItems);
+            objLoaded.Items = lstItems;
+
+            Assert.Equal("Part number", objLoaded.GroupFields.Single(objField => objField.GroupBy).Name);
+            Assert.Equal(new[] { "CH-100:2", "DK-200:1" }, objLoaded.NonHierarchicalGroups
+                .Select(objItem => objItem.FieldsAndValues["Part number"] + ":" + objItem.FieldsAndValues["Quant."]).OrderBy(s => s).ToArray());
+        }
+
+        [Fact]
         public void XcdExportIsReadBackIntoAProposal()
         {
             string sXcd = new BRAVAFENScheduleExporterXCD(DefaultScheduleOfThreeProducts()).Export("bom.xcd");

@@ -191,11 +191,12 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         /// </returns>
         public static string FormatDouble(double dValue, int iIntCount, int iDecCount)
         {
-            // The result of this call is discarded, so the current culture applies to the
-            // conversions below.
-            dValue.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-            string sInt = ((int)dValue).ToString();
-            string sDec = (dValue - (int)dValue).ToString();
+            // Both parts are cut from the invariant fixed-point text, so 3.25 gives "3" and "25",
+            // -0.25 gives "-0" and "25", and 0.000015 gives "0" and "000015".
+            string sFull = dValue.ToString("0.###############", System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+            int iSeparator = sFull.IndexOf('.');
+            string sInt = iSeparator < 0 ? sFull : sFull.Substring(0, iSeparator);
+            string sDec = iSeparator < 0 ? "0" : sFull.Substring(iSeparator + 1);
 
             if (sInt.Length > iIntCount)
             {

@@ -120,6 +120,17 @@ namespace ZenleRix.Tests
         }
 
         [Fact]
+        public void XmlExportOfADescriptionWithAnAmpersandIsReadBack()
+        {
+            OFCSchedule objSchedule = DefaultScheduleOfThreeProducts();
+            objSchedule.Items.Single(objItem => (string)objItem.FieldsAndValues["Part number"] == "DK-200").FieldsAndValues["Description"] = "Desk & return";
+
+            string sXml = new BRAVAFENScheduleExporterXML(objSchedule).Export("bom.xml");
+
+            Assert.Contains("Desk & return", System.Xml.Linq.XDocument.Parse(sXml).Descendants("Description").Select(objElement => objElement.Value));
+        }
+
+        [Fact]
         public void ScheduleGroupedByAFieldWithASpaceStillGroupsWhenSavedAndLoadedAgain()
         {
             OFCSchedule objSchedule = DefaultScheduleOfThreeProducts();

@@ -149,6 +149,30 @@ namespace ZenleRix.Tests
         }
 
         [Fact]
+        public void GroupedRowsAreNumberedInTheOrderTheyAreShown()
+        {
+            string sItemField = OFCScheduleField.CreateItemField().Name;
+            OFCSchedule objSchedule = new OFCSchedule();
+            objSchedule.Fields = new List<OFCScheduleField> { OFCScheduleField.CreateItemField(), OFCScheduleField.CreateKeynotesField(),
+                new OFCScheduleField { Name = "Part number", CanSort = true, CanGroup = true, GroupBy = true, OrderType = BRAVAFENScheduleFieldOrderType.Ascending } };
+            List<OFCScheduleItem> lstItems = new List<OFCScheduleItem>();
+            foreach (string sPartNumber in new[] { "DK-200", "CH-100", "TB-300", "CH-100", "LP-400", "AR-500" })
+            {
+                OFCScheduleItem objItem = new OFCScheduleItem(false) { HandleBlockId = "1F" };
+                objItem.add("Part number", sPartNumber);
+                objItem.add("Keynote", "See [" + sItemField + "]");
+                lstItems.Add(objItem);
+            }
+
+            objSchedule.Items = lstItems;
+
+            // One row per part number, sorted, each numbered by its place and its keynote following.
+            Assert.Equal(new[] { "AR-500", "CH-100", "DK-200", "LP-400", "TB-300" }, objSchedule.NonHierarchicalGroups.Select(objItem => objItem.FieldsAndValues["Part number"]));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, objSchedule.NonHierarchicalGroups.Select(objItem => objItem.FieldsAndValues[sItemField]));
+            Assert.Equal("See 2", objSchedule.NonHierarchicalGroups[1].FieldsAndValues["Keynote"]);
+        }
+
+        [Fact]
         public void XcdExportIsReadBackIntoAProposal()
         {
             string sXcd = new BRAVAFENScheduleExporterXCD(DefaultScheduleOfThreeProducts()).Export("bom.xcd");

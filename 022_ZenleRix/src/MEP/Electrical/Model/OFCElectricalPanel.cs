@@ -666,6 +666,7 @@ namespace ZenleRix.MEP.Electrical.Model
                     OnPropertyChanged("DistributionType");
                     OnPropertyChanged("Poles");
                     OnPropertyChanged("Ib");
+                    UpdateAvailableWireSection();
                 }
             }
         }

@@ -185,5 +185,23 @@ namespace ZenleRix.Tests
             Assert.Equal(new[] { "CH-100", "CH-100", "DK-200" }, objProposal.Items.Cast<GS_PROPOSAL_IMPORT_ITEM>().Select(objItem => objItem.PartNumber).OrderBy(s => s).ToArray());
             Assert.Equal("Desk", objProposal.Items.Cast<GS_PROPOSAL_IMPORT_ITEM>().Single(objItem => objItem.PartNumber == "DK-200").Description);
         }
+
+        [Fact]
+        public void XcdLineWithoutItsQuantityFactorIsReadByTheReportTemplate()
+        {
+            // The report dialog's template takes surplus values into Finishes; a line one value short
+            // keeps each value in its own field.
+            string sTemplate = Path.Combine(Path.GetDirectoryName(typeof(BRAVAFENScheduleExporterXCD).Assembly.Location), "Reports", "XCDTemplate.xml");
+            ZenleRix.Classes.BRAVAFEN_REPORT_IMPORT objReport = new ZenleRix.Classes.BRAVAFEN_REPORT_IMPORT();
+            string sXcd = "3\n/tmp\n1\n1|CH-100|g1||Oak|Office|x|Office chair\n";
+
+            SGVIActionResponse objResponse = SGVActionFactory.LoadFromXCD.Execute(new object[] { objReport, new MemoryStream(Encoding.UTF8.GetBytes(sXcd)), sTemplate });
+
+            objResponse.ReportErrorMessage();
+            ZenleRix.Classes.BRAVAFEN_REPORT_IMPORT_ITEM objItem = objReport.ReportItems.Cast<ZenleRix.Classes.BRAVAFEN_REPORT_IMPORT_ITEM>().Single();
+            Assert.Equal("Oak", objItem.Finishes);
+            Assert.Equal("Office", objItem.Group);
+            Assert.Equal("Office chair", objItem.Description);
+        }
     }
 }

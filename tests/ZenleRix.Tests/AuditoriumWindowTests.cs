@@ -1,18 +1,25 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using DatabasePreview.PreviewControl;
 using Xunit;
 using ZenleRix.Auditorium.CalculadorAuditorio;
+using ZenleRix.Auditorium.Model;
 
 namespace ZenleRix.Tests
 {
     /// <summary>
     /// The auditorium dialog's logic (OFCAudDlgView) and its windows hold WPF types, which Mono cannot load;
     /// what runs here is the optimiser as the dialog calls it (main model first, priority rule on, the
-    /// ordering its two priority lists pick) and the drawing preview beneath the windows.
+    /// ordering its two priority lists pick), the drawing preview beneath the windows and the reader of
+    /// the libraries' auditorium catalogues.
     /// </summary>
     public class AuditoriumWindowTests
     {
@@ -55,6 +62,43 @@ namespace ZenleRix.Tests
             Assert.Equal(new[] { 0.7, 0.7 }, new[] { lstEnds.First(), lstEnds.Last() });
             Assert.Equal(0.5, lstEnds[lstEnds.Count / 2]);
             Assert.Equal(lstEnds, objSmallerCentre.ModelosOrdenados.Select(objModel => objModel.Largura));
+        }
+
+        /// <summary>
+        /// A library's catalogue (Auditorium.pelrenor) as the service reads it at the start: its numbers
+        /// written with a dot, read where the culture's decimal separator is the comma, and elements
+        /// written with a closing tag.
+        /// </summary>
+        [Fact]
+        public void CatalogueKeepsItsSizesInACommaCultureAndReadsElementsWithAClosingTag()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(sFile, "<autor number=\"A1\" name=\"Author\"><blocks>" +
+                "<block pn=\"CH-1\" position=\"0,0.45,0\" width=\"0.5\"></block><block pn=\"ARM\" position=\"0,0,0\" width=\"0.05\"></block></blocks>" +
+                "<accessories><accessory number=\"AC1\" name=\"Arm\" left_block=\"ARM\" central_block=\"ARM\" right_block=\"ARM\"></accessory></accessories>" +
+                "<library number=\"L1\" name=\"Hall\" arc_min_lenght=\"2.5\"><models><model name=\"M1\" depth=\"0.6\" width=\"0.55\" chair_block=\"CH-1\">" +
+                "<accessory number=\"AC1\"></accessory></model></models></library></autor>");
+            CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
+            ObservableCollection<OFCAudAutor> lstAuthors = new ObservableCollection<OFCAudAutor>();
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+                typeof(OFCAudModel).Assembly.GetType("ZenleRix.Auditorium.Parser.BRAVAFENAudXMLReader")
+                    .GetMethod("Read", BindingFlags.Public | BindingFlags.Static).Invoke(null, new object[] { sFile, lstAuthors });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = objCulture;
+                File.Delete(sFile);
+            }
+
+            OFCAudLibrary objLibrary = lstAuthors.Single().ListLibrary.Single();
+            OFCAudModel objModel = objLibrary.ListModels.Single();
+            Assert.Equal(2.5, objLibrary.ArcMin);
+            Assert.Equal(new[] { 0.6, 0.55 }, new[] { objModel.Depth, objModel.ModelWidth });
+            Assert.Equal(new Point3d(0, 0.45, 0), objModel.ChairBlock.PtPosition);
+            Assert.Equal(0.5, objModel.ChairBlock.Width);
+            Assert.Equal("AC1", objModel.ListAcessories.Single().Number);
         }
 
         [Fact]

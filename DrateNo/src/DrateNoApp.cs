@@ -142,7 +142,7 @@ public class DrateNoApp : IExtensionApplication
         ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
         // 022's electrical panels: the kits' power from the drawing, the rest from the MEP engine.
         OFCElectricalCADServices.OnRetrieveComponents = Module1.RetrieveComponents;
-        OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex = Module1.TotalApparentPowerCircuitByPelrimex;
+        OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds = Module1.TotalApparentPowerCircuitByIds;
         OFCElectricalCADServices.OnTotalPowerAllKits = Module1.TotalPowerAllKits;
         OFCElectricalCADServices.DoAddCircuit = SyraRelMEPElectricalSystem.AddCircuit;
         OFCElectricalCADServices.DoMoveCircuit = SyraRelMEPElectricalSystem.MoveCircuit;

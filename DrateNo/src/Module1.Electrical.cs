@@ -34,7 +34,7 @@ internal partial class Module1
     /// <summary>
     /// The apparent and active power of the kits the circuit lists.
     /// </summary>
-    internal static void TotalApparentPowerCircuitByPelrimex(OFCElectricalPanelCircuit pCircuit, ref double dTotalApparentPower, ref double dTotalPower)
+    internal static void TotalApparentPowerCircuitByIds(OFCElectricalPanelCircuit pCircuit, ref double dTotalApparentPower, ref double dTotalPower)
     {
         using (Transaction objTransaction = Application.DocumentManager.MdiActiveDocument.TransactionManager.StartTransaction())
         {

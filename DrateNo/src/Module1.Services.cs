@@ -676,7 +676,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// No existing tabs are removed before rebuilding, so calling this while the tabs exist adds a
-	/// second set with the same Pelrimex.
+	/// second set with the same Ids.
 	/// </summary>
 	internal static void ResetRibbon()
 	{

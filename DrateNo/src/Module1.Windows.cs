@@ -88,7 +88,7 @@ unsafe partial class Module1
         {
             return null;
         }
-        string sHandle = objResult.Value.GetObjectPelrimex()[0].Handle.ToString();
+        string sHandle = objResult.Value.GetObjectIds()[0].Handle.ToString();
         PELRIMEXProduct objProduct = GetCurrentProject().GetProducts().FirstOrDefault(objFound => objFound.Handle == sHandle);
         ModelProduct objModelProduct = objProduct == null ? null : ServiceCache.GetProduct(objProduct);
         return objModelProduct == null ? null : objModelProduct.Product;
@@ -98,7 +98,7 @@ unsafe partial class Module1
     {
         PromptSelectionResult objResult = Application.DocumentManager.MdiActiveDocument.Editor.SelectAll(
             ZenleRix.Utils.OFCCADServices.getGenericClassFilter(new List<string> { sClassName }));
-        return objResult.Value == null ? new ObjectId[0] : objResult.Value.GetObjectPelrimex();
+        return objResult.Value == null ? new ObjectId[0] : objResult.Value.GetObjectIds();
     }
     #endregion
 
@@ -201,7 +201,7 @@ unsafe partial class Module1
         ZenleRix.Dictionary.BRAVAFENDictionaryUtils.AddRegAppTableRecord(CONST_S_VISIB_APPNAME);
         using (Transaction objTransaction = objDocument.TransactionManager.StartTransaction())
         {
-            foreach (ObjectId id in objResult.Value.GetObjectPelrimex())
+            foreach (ObjectId id in objResult.Value.GetObjectIds())
             {
                 objTransaction.GetObject(id, OpenMode.ForWrite).XData = new ResultBuffer(new TypedValue(1001, CONST_S_VISIB_APPNAME), new TypedValue(1005, idCurrentVisib.Handle));
             }

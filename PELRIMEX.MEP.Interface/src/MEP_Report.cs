@@ -15,13 +15,13 @@ namespace PELRIMEX.MEP.Interface {
     public partial class MEP_Report {
         #region Public Delegates
 
-        public delegate void PaintElementsError(bool bPaint, ArrayList arrIntPelrimex);
+        public delegate void PaintElementsError(bool bPaint, ArrayList arrIntIds);
 
         #endregion
 
         #region Atributos
 
-        private ArrayList _arrPelrimexInMessages;
+        private ArrayList _arrIdsInMessages;
         private readonly ReportType type;
         private bool _bPaintChecked;
 
@@ -66,9 +66,9 @@ namespace PELRIMEX.MEP.Interface {
                 else {
                     // Only non auto-wire reports collect codes, so the auto-wire path never raises
                     // OnPaintClicked.
-                    _arrPelrimexInMessages = new ArrayList();
-                    GetPelrimexInMessages();
-                    if (_arrPelrimexInMessages != null && _arrPelrimexInMessages.Count > 0) {
+                    _arrIdsInMessages = new ArrayList();
+                    GetIdsInMessages();
+                    if (_arrIdsInMessages != null && _arrIdsInMessages.Count > 0) {
                         chboxRed.Visibility = Visibility.Visible;
                     }
                 }
@@ -112,14 +112,14 @@ namespace PELRIMEX.MEP.Interface {
         }
 
         private void chboxRed_Click(object sender, RoutedEventArgs e) {
-            if (type != ReportType.ElectricalAutoWire && _arrPelrimexInMessages != null && _arrPelrimexInMessages.Count > 0) {
+            if (type != ReportType.ElectricalAutoWire && _arrIdsInMessages != null && _arrIdsInMessages.Count > 0) {
                 if (chboxRed.IsChecked == true) {
                     // The static event has no null check, so at least one subscriber must be
                     // attached before the checkbox can be clicked.
-                    OnPaintClicked(true, _arrPelrimexInMessages);
+                    OnPaintClicked(true, _arrIdsInMessages);
                 }
                 else {
-                    OnPaintClicked(false, _arrPelrimexInMessages);
+                    OnPaintClicked(false, _arrIdsInMessages);
                 }
             }
 
@@ -128,18 +128,18 @@ namespace PELRIMEX.MEP.Interface {
             _bPaintChecked = !_bPaintChecked;
         }
 
-        private void GetPelrimexInMessages() {
-            if (_arrPelrimexInMessages != null) {
+        private void GetIdsInMessages() {
+            if (_arrIdsInMessages != null) {
                 ReportView oReportView = ReportService.CurrentReportView;
                 foreach (ReportMessageProxy message in oReportView.Reports) {
                     string code = message.Code;
                     if (code != "") {
-                        // Codes are comma-separated integer pelrimex; a part that is not numeric,
+                        // Codes are comma-separated integer ids; a part that is not numeric,
                         // such as an empty part from "1,,2", makes Convert.ToInt32 throw.
                         var arrCodes = code.Split(',');
                         foreach (string codeId in arrCodes) {
                             int iCodeId = Convert.ToInt32(codeId);
-                            _arrPelrimexInMessages.Add(iCodeId);
+                            _arrIdsInMessages.Add(iCodeId);
                         }
                     }
                 }

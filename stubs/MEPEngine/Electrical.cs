@@ -136,40 +136,40 @@ public static partial class SyraRelMEPElectricalSystem
     /// <summary>
     /// The kits the circuit's list gains need no reference of their own.
     /// </summary>
-    internal static void AddReferencesKits(ObjectIdCollection arrPelrimex, ObjectId idCircuit, ObjectId idPanel, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
+    internal static void AddReferencesKits(ObjectIdCollection arrIds, ObjectId idCircuit, ObjectId idPanel, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
     {
     }
 
     /// <summary>
     /// The kits leave the circuit with its list: no reference of their own to remove.
     /// </summary>
-    internal static void RemoveReferenceCircuitItems(ObjectIdCollection arrPelrimex, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
+    internal static void RemoveReferenceCircuitItems(ObjectIdCollection arrIds, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
     {
     }
 
     /// <summary>
     /// The picked kits leave the circuits that list them, to go to the circuit being edited.
     /// </summary>
-    internal static void RemoveExistOldReferencesCircuitSelection(ObjectIdCollection arrPelrimex, ref IList<OFCElectricalPanel> lstPanels, out bool bRet, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
+    internal static void RemoveExistOldReferencesCircuitSelection(ObjectIdCollection arrIds, ref IList<OFCElectricalPanel> lstPanels, out bool bRet, IList<CheckedListItem<OFCElectricalComponent>> lstComponents)
     {
-        RemoveKits(lstPanels, arrPelrimex, null);
+        RemoveKits(lstPanels, arrIds, null);
         bRet = true;
     }
 
     /// <summary>
     /// The picked kits leave the circuit; true when it lists one of them.
     /// </summary>
-    internal static void RemoveExistReferencesByCircuit(ObjectId idCircuit, ObjectIdCollection arrPelrimex, ref IList<OFCElectricalPanel> lstPanels, out bool bRet)
+    internal static void RemoveExistReferencesByCircuit(ObjectId idCircuit, ObjectIdCollection arrIds, ref IList<OFCElectricalPanel> lstPanels, out bool bRet)
     {
-        bRet = RemoveKits(lstPanels, arrPelrimex, idCircuit);
+        bRet = RemoveKits(lstPanels, arrIds, idCircuit);
     }
 
-    private static bool RemoveKits(IList<OFCElectricalPanel> lstPanels, ObjectIdCollection arrPelrimex, ObjectId? idCircuit)
+    private static bool RemoveKits(IList<OFCElectricalPanel> lstPanels, ObjectIdCollection arrIds, ObjectId? idCircuit)
     {
         bool bRemoved = false;
         foreach (OFCElectricalPanelCircuit objCircuit in lstPanels.SelectMany(objPanel => objPanel.Circuits).Where(objCircuit => idCircuit == null || objCircuit.Id == idCircuit))
         {
-            foreach (ObjectId id in arrPelrimex.Cast<ObjectId>().Where(objCircuit.Entities.Contains).ToList())
+            foreach (ObjectId id in arrIds.Cast<ObjectId>().Where(objCircuit.Entities.Contains).ToList())
             {
                 objCircuit.Entities.Remove(id);
                 bRemoved = true;
@@ -182,13 +182,13 @@ public static partial class SyraRelMEPElectricalSystem
     /// How many circuits run through the conduit of the circuit's that most of them share; 1 when it
     /// shares none.
     /// </summary>
-    internal static void FindGroupedCircuits(ObjectIdCollection arrPelrimex, ObjectId idCircuit, out int iGroupedCircuits)
+    internal static void FindGroupedCircuits(ObjectIdCollection arrIds, ObjectId idCircuit, out int iGroupedCircuits)
     {
         List<OFCElectricalPanelCircuit> lstCircuits = _dicPanels.Values.SelectMany(objPanel => objPanel.Circuits).ToList();
         iGroupedCircuits = 1;
         foreach (OFCElectricalPanelCircuit objCircuit in lstCircuits.Where(objCircuit => objCircuit.Id == idCircuit))
         {
-            foreach (ObjectId idConduit in arrPelrimex.Cast<ObjectId>().Where(objCircuit.Conduits.Contains))
+            foreach (ObjectId idConduit in arrIds.Cast<ObjectId>().Where(objCircuit.Conduits.Contains))
             {
                 iGroupedCircuits = Math.Max(iGroupedCircuits, lstCircuits.Count(objOther => objOther.Conduits.Contains(idConduit)));
             }
@@ -198,14 +198,14 @@ public static partial class SyraRelMEPElectricalSystem
     /// <summary>
     /// The conduits by nominal diameter: the stand-in knows no conduit's diameter, so none is listed.
     /// </summary>
-    internal static void GetNominalDiameter(ObjectIdCollection arrPelrimex, ref IDictionary<string, ObjectIdCollection> dicConduitsByDiameter)
+    internal static void GetNominalDiameter(ObjectIdCollection arrIds, ref IDictionary<string, ObjectIdCollection> dicConduitsByDiameter)
     {
     }
 
     /// <summary>
     /// Redraws the entities: the stand-in draws nothing.
     /// </summary>
-    internal static void UpdateGraphicsModifiedEnts(ObjectIdCollection arrPelrimex)
+    internal static void UpdateGraphicsModifiedEnts(ObjectIdCollection arrIds)
     {
     }
     #endregion

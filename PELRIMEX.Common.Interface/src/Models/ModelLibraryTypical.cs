@@ -604,7 +604,7 @@ namespace PELRIMEX.Common.Interface.Models
         }
 
         /// <summary>
-        /// Joins product pelrimex with ", ", e.g. pelrimex 4 and 7 give "4, 7"; trimming only
+        /// Joins product ids with ", ", e.g. ids 4 and 7 give "4, 7"; trimming only
         /// happens when something was appended, so no products gives an empty string.
         /// </summary>
         public string ItemsId

@@ -161,23 +161,23 @@ namespace PELRIMEX.Common.Interface.Models
         }
 
         /// <summary>
-        /// Joins product pelrimex with ", " and trims the trailing separator, e.g. "A1, B2, "
+        /// Joins product ids with ", " and trims the trailing separator, e.g. "A1, B2, "
         /// becomes "A1, B2"; with no products it is empty.
         /// </summary>
         public string ItemsId
         {
             get
             {
-                string sPelrimex = string.Empty;
+                string sIds = string.Empty;
                 foreach (PELRIMEXProduct objItem in Items)
                 {
-                    sPelrimex += objItem.Id + ", ";
+                    sIds += objItem.Id + ", ";
                 }
-                if (sPelrimex.Length > 2)
+                if (sIds.Length > 2)
                 {
-                    sPelrimex = sPelrimex.Substring(0, sPelrimex.Length - 2);
+                    sIds = sIds.Substring(0, sIds.Length - 2);
                 }
-                return sPelrimex;
+                return sIds;
             }
         }
 

@@ -203,7 +203,7 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private Dictionary<string, List<PELRIMEXProduct>> GroupSimilarProducts(PELRIMEXProject objBaseProject) 
         {
-            // Groups products by the key "Author_Library_Id". Pelrimex are compared
+            // Groups products by the key "Author_Library_Id". Ids are compared
             // case-sensitively here, though later matches ignore case.
             Dictionary<string, List<PELRIMEXProduct>> map = new Dictionary<string, List<PELRIMEXProduct>>();
             foreach (PELRIMEXProduct objProduct in objBaseProject.Products)

@@ -38,7 +38,7 @@ namespace PELRIMEX.IO.File.Data {
 		}
 
 		/// <summary>
-		/// Pelrimex are matched ignoring case, so "abc" and "ABC" give the same instance. Its Id
+		/// Ids are matched ignoring case, so "abc" and "ABC" give the same instance. Its Id
 		/// keeps the spelling first requested.
 		/// </summary>
 		private static Dictionary<string, PELRIMEXAuthor> _objAuthors = new Dictionary<string, PELRIMEXAuthor>(StringComparer.InvariantCultureIgnoreCase);

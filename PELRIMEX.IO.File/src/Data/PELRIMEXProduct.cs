@@ -330,7 +330,7 @@ namespace PELRIMEX.IO.File.Data {
 		/// Get the library that owns this part number.
 		/// </summary>
 		public PELRIMEXLibrary Library {
-			// The shared library is found from the current pelrimex. Changing LibraryId or
+			// The shared library is found from the current ids. Changing LibraryId or
 			// AuthorId changes which instance this returns.
 			get { return PELRIMEXLibrary.GetLibrary(_sLibraryId, _sAuthorId); }
 		}

@@ -36,7 +36,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces
         /// <returns> Lista de tipos de sistemas selecionados. </returns>
         public IList<int> GetSelectedItens()
         {
-            // Pelrimex follow the order of SystemTypes, and with nothing ticked the list is empty.
+            // Ids follow the order of SystemTypes, and with nothing ticked the list is empty.
             IList<int> selectSystemTypes = new List<int>();
             foreach (OFCSystemType iSystemTypes in this._objSelectSystemTypesVM.SystemTypes)
             {

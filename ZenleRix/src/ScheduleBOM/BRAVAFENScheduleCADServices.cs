@@ -74,7 +74,7 @@ namespace ZenleRix.ScheduleBOM
         public delegate void ReadEntitiesAssocArray(ObjectIdCollection lstSelectedEntities, ref ObjectIdCollection lstItems);
         public static ReadEntitiesAssocArray OnReadEntitiesAssocArray;
 
-        public delegate void CreatePELRIMEXProject(ObjectIdCollection colPelrimex, out PELRIMEXProject objProject);
+        public delegate void CreatePELRIMEXProject(ObjectIdCollection colIds, out PELRIMEXProject objProject);
         public static CreatePELRIMEXProject OnCreatePELRIMEXProject;
         #endregion
 
@@ -82,7 +82,7 @@ namespace ZenleRix.ScheduleBOM
         /// Selects entities for a schedule.
         /// </summary>
         /// <param name="oSchedule">The schedule whose classes are used to filter entities.</param>
-        /// <returns>A list of entity pelrimex.</returns>
+        /// <returns>A list of entity ids.</returns>
         public static ObjectIdCollection SelectScheduleEntities(OFCSchedule oSchedule)
         {
             //Check
@@ -124,12 +124,12 @@ namespace ZenleRix.ScheduleBOM
             }
             else if (es.Status == PromptStatus.OK || es.Value != null)
             {
-                objAllEntities = new ObjectIdCollection(es.Value.GetObjectPelrimex());
+                objAllEntities = new ObjectIdCollection(es.Value.GetObjectIds());
             }
 
             //Checking selected entities
             ObjectIdCollection objSelectedEntities = new ObjectIdCollection();
-            // The handler may resolve the selection into different item pelrimex. If it returns none,
+            // The handler may resolve the selection into different item ids. If it returns none,
             // the raw selection is returned.
             if (OnReadEntitiesAssocArray != null && objAllEntities != null)
             {
@@ -188,7 +188,7 @@ namespace ZenleRix.ScheduleBOM
                     if (set != null)
                     {
                         objAllEntities = new ObjectIdCollection();
-                        foreach (ObjectId id in es.Value.GetObjectPelrimex())
+                        foreach (ObjectId id in es.Value.GetObjectIds())
                         {
                             objAllEntities.Add(id);
                         }
@@ -260,8 +260,8 @@ namespace ZenleRix.ScheduleBOM
                     if (objPromptSelectionResult.Status == PromptStatus.OK || objPromptSelectionResult.Value != null)
                     {
                         string sGroupName;
-                        List<IntPtr> lstOldPelrimex;
-                        foreach (ObjectId objId in objPromptSelectionResult.Value.GetObjectPelrimex())
+                        List<IntPtr> lstOldIds;
+                        foreach (ObjectId objId in objPromptSelectionResult.Value.GetObjectIds())
                         {
                             // Without a group name handler, a message box appears once for every
                             // selected entity and nothing is grouped.
@@ -279,9 +279,9 @@ namespace ZenleRix.ScheduleBOM
                                 }
                                 else
                                 {
-                                    lstOldPelrimex = new List<IntPtr>();
-                                    lstOldPelrimex.Add(objId.OldIdPtr);
-                                    dicGroups.Add(sGroupName, lstOldPelrimex);
+                                    lstOldIds = new List<IntPtr>();
+                                    lstOldIds.Add(objId.OldIdPtr);
+                                    dicGroups.Add(sGroupName, lstOldIds);
                                 }
                             }
                             else
@@ -310,14 +310,14 @@ namespace ZenleRix.ScheduleBOM
         }
 
         /// <summary>
-        /// Selects entities by old pelrimex.
+        /// Selects entities by old ids.
         /// </summary>
         /// <param name="oSchedule"></param>
-        /// <param name="lstOldPelrimex"></param>
-        public static void SetEntitiesByOldPelrimex(OFCSchedule oSchedule, List<IntPtr> lstOldPelrimex)
+        /// <param name="lstOldIds"></param>
+        public static void SetEntitiesByOldIds(OFCSchedule oSchedule, List<IntPtr> lstOldIds)
         {
             ObjectIdCollection objEntities = new ObjectIdCollection();
-            foreach (IntPtr ptr in lstOldPelrimex)
+            foreach (IntPtr ptr in lstOldIds)
             {
                 // The pointers are expected to be OldIdPtr values taken from this drawing, such as
                 // those gathered by SelectAllEntities.
@@ -337,7 +337,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="oSchedule">The schedule whose classes are used to filter entities.</param>
         /// <param name="bCrossing">True to use a crossing window.</param>
-        /// <returns>A list of entity pelrimex.</returns>
+        /// <returns>A list of entity ids.</returns>
         public static ObjectIdCollection SelectScheduleEntities(ref OFCSchedule oSchedule, bool bCrossing)
         {
             //Check
@@ -388,7 +388,7 @@ namespace ZenleRix.ScheduleBOM
                         if (set != null)
                         {
                             objAllEntities = new ObjectIdCollection();
-                            foreach (ObjectId id in es.Value.GetObjectPelrimex())
+                            foreach (ObjectId id in es.Value.GetObjectIds())
                             {
                                 objAllEntities.Add(id);
                             }
@@ -419,7 +419,7 @@ namespace ZenleRix.ScheduleBOM
         /// </summary>
         /// <param name="oSchedule">The schedule with the saved corners.</param>
         /// <param name="bCrossing">True to use a crossing window.</param>
-        /// <returns>A list of entity pelrimex.</returns>
+        /// <returns>A list of entity ids.</returns>
         public static ObjectIdCollection SelectScheduleEntitiesWithCorners(OFCSchedule oSchedule, bool bCrossing)
         {
             //Check
@@ -462,7 +462,7 @@ namespace ZenleRix.ScheduleBOM
                     if (set != null)
                     {
                         objAllEntities = new ObjectIdCollection();
-                        foreach (ObjectId id in es.Value.GetObjectPelrimex())
+                        foreach (ObjectId id in es.Value.GetObjectIds())
                         {
                             objAllEntities.Add(id);
                         }
@@ -993,7 +993,7 @@ namespace ZenleRix.ScheduleBOM
                     if (!string.IsNullOrEmpty(sBlRecHandle))
                     {
                         ObjectId objBlId = GetObjectId(db, sBlRecHandle);
-                        // Only pelrimex that resolve to records in this drawing's block table are used
+                        // Only ids that resolve to records in this drawing's block table are used
                         // as the cell's block.
                         if (bt.Has(objBlId))
                         {
@@ -1040,7 +1040,7 @@ namespace ZenleRix.ScheduleBOM
             {
                 try
                 {
-                    //Verify if table pelrimex is associated to a dictionary
+                    //Verify if table ids is associated to a dictionary
                     Table objTable = tr.GetObject(tableId, OpenMode.ForWrite) as Table;
                     if (objTable != null)
                     {
@@ -1401,7 +1401,7 @@ namespace ZenleRix.ScheduleBOM
             {
                 ObjectId objId = objSchedule.Entities[i];
 
-                // Null and invalid pelrimex are left out, so the stored selection can be shorter than
+                // Null and invalid ids are left out, so the stored selection can be shorter than
                 // Entities.
                 if (!objId.IsNull)
                 {

@@ -45,12 +45,12 @@ namespace ZenleRix.ScheduleBOM
 		/// <summary>
 		/// Run this instance.
 		/// </summary>
-		public static void Run(ObjectIdCollection lstSelectedObjectPelrimex)
+		public static void Run(ObjectIdCollection lstSelectedObjectIds)
 		{
-			// Same as Run(), but the window is given the selected object pelrimex.
+			// Same as Run(), but the window is given the selected object ids.
 			PELRIMEX.Interface.Localization.OFCCultureOverride.Use(() =>
 			{
-				ScheduleMainWindow window = new ScheduleMainWindow(lstSelectedObjectPelrimex);
+				ScheduleMainWindow window = new ScheduleMainWindow(lstSelectedObjectIds);
 				Autodesk.AutoCAD.ApplicationServices.Core.Application.ShowModalWindow(window);
 			});
 		}

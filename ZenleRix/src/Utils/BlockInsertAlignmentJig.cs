@@ -316,7 +316,7 @@ namespace ZenleRix.Utils
 			AcDb.FullSubentityPath[] paths = e.Context.GetPickedEntities();
 			if (paths != null && paths.Length > 0)
 			{
-				pickObjId = paths[0].GetObjectPelrimex()[0];
+				pickObjId = paths[0].GetObjectIds()[0];
 			}
 			else
 			{

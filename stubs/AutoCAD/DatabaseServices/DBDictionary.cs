@@ -255,7 +255,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>
         /// The ids of the group's entities, under the name the add-in calls.
         /// </summary>
-        public ObjectId[] GetAllEntityPelrimex()
+        public ObjectId[] GetAllEntityIds()
         {
             return _lstEntities.FindAll(id => !id.IsErased).ToArray();
         }

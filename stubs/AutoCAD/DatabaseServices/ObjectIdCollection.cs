@@ -82,7 +82,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>
         /// The ids along the path, under the name the add-in calls.
         /// </summary>
-        public ObjectId[] GetObjectPelrimex()
+        public ObjectId[] GetObjectIds()
         {
             return _arrIds == null ? new ObjectId[0] : (ObjectId[])_arrIds.Clone();
         }

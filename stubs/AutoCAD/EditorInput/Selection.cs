@@ -145,7 +145,7 @@ namespace Autodesk.AutoCAD.EditorInput
         /// <summary>
         /// The ids of the selected objects, under the name the add-in calls.
         /// </summary>
-        public ObjectId[] GetObjectPelrimex()
+        public ObjectId[] GetObjectIds()
         {
             return _lstIds.ToArray();
         }

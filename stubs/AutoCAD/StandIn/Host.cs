@@ -165,7 +165,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
                     EditorInput.PromptSelectionResult objSelection = objDocument.Editor.GetSelection(new EditorInput.PromptSelectionOptions(), null);
                     if (objSelection.Status == EditorInput.PromptStatus.OK)
                     {
-                        foreach (DatabaseServices.ObjectId id in objSelection.Value.GetObjectPelrimex())
+                        foreach (DatabaseServices.ObjectId id in objSelection.Value.GetObjectIds())
                         {
                             Console.Out.WriteLine(((DatabaseServices.Entity)id.Target).Describe());
                         }

@@ -47,7 +47,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
         private void InitializeAttributes()
         {
             // Keys are compared case-insensitively, so kits whose names, descriptions or product
-            // pelrimex differ only in letter case end up in one group.
+            // ids differ only in letter case end up in one group.
             _mapGroupedKits = new Dictionary<string, GroupedKit>(StringComparer.InvariantCultureIgnoreCase);
             string sKey;
             foreach (IO.File.Data.PELRIMEXProject objProject in _lstSelectedKits)
@@ -387,7 +387,7 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                 }
 
                 // Identical kits share a key made of name, description and the concatenated
-                // product pelrimex, for example name "K1", description "Socket" and pelrimex "a"
+                // product ids, for example name "K1", description "Socket" and ids "a"
                 // and "b" give "K1Socketab". The dictionary compares keys ignoring case, so
                 // "k1socketab" joins the same group.
                 return String.Format("{0}{1}{2}", objProject.Name, objProject.Description, sProductKey);

@@ -335,7 +335,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
                         XmlNode ofcAdNode = xmlDoc.CreateElement(CONST_S_XML_OFCAD);
                         XmlAttribute ofcAdId = xmlDoc.CreateAttribute(CONST_S_XML_ID);
                         // A fresh GUID is generated on every write. Two exports of the same
-                        // package therefore never produce identical files, and these pelrimex
+                        // package therefore never produce identical files, and these ids
                         // cannot be matched back to any ad id.
                         ofcAdId.Value = Guid.NewGuid().ToString();
                         ofcAdNode.Attributes.Append(ofcAdId);
@@ -906,7 +906,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
                 this.Id = this.ReadIdStrAttribute(rootNode);
                 this.Released = this.ReadReleasedAttribute(rootNode);
                 // The order of these calls matters. Banners, ads and sessions resolve product
-                // seeds against this.Products, and ads resolve banner pelrimex against
+                // seeds against this.Products, and ads resolve banner ids against
                 // this.Banners. Moving ParseProducts or ParseBanners later would silently drop
                 // those links, because unresolved references are skipped rather than reported.
                 this.ParseProducts(rootNode);
@@ -1041,7 +1041,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
 
         /// <summary>
         /// Each ad gets its own copy of the referenced banner, so that Runtime, sizes and SortIndex
-        /// can differ per ad. Banner pelrimex with no match in this.Banners are skipped.
+        /// can differ per ad. Banner ids with no match in this.Banners are skipped.
         /// </summary>
         private IList<PELRIMEXBannerAd> ParseAndLinkAdBanners(XmlNode node)
         {
@@ -1067,7 +1067,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
         }
 
         /// <summary>
-        /// Keys are ad pelrimex. A duplicate ad id within one session throws from Dictionary.Add,
+        /// Keys are ad ids. A duplicate ad id within one session throws from Dictionary.Add,
         /// and a missing id becomes key -1.
         /// </summary>
         private IDictionary<long, IList<PELRIMEXProductAd>> ParseAndLinkSessionAds(XmlNode node)
@@ -1218,7 +1218,7 @@ namespace PELRIMEX.Core.Entities.Advertisement
         }
 
         /// <summary>
-        /// A missing attribute, or one that does not parse, yields -1. Several unreadable pelrimex
+        /// A missing attribute, or one that does not parse, yields -1. Several unreadable ids
         /// therefore all become -1 and can match each other during linking.
         /// </summary>
         private long ReadLongAttribute(XmlNode node, string attributeName)

@@ -44,7 +44,7 @@ namespace PELRIMEX.Interface.Model.FSR
             set { _iSelectedConstructionType = value; }
         }
 
-        public List<object> ElementsUniquePelrimex
+        public List<object> ElementsUniqueIds
         {
             get { return _lstElementsUniqueIds; }
         }

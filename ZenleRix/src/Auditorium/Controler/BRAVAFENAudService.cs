@@ -176,7 +176,7 @@ namespace ZenleRix.Auditorium.Controler
                             {
                                 try
                                 {
-                                    foreach (ObjectId objId in psr.Value.GetObjectPelrimex())
+                                    foreach (ObjectId objId in psr.Value.GetObjectIds())
                                     {
                                         DBObject objTemp = trans.GetObject(objId, OpenMode.ForRead);
                                         Curve objCurve = objTemp as Curve;
@@ -372,7 +372,7 @@ namespace ZenleRix.Auditorium.Controler
                             {
                                 if (!bIsPreview)
                                 {
-                                    // Old blocks are erased through tr because their pelrimex belong to
+                                    // Old blocks are erased through tr because their ids belong to
                                     // the active drawing, even when db is another database.
                                     DeletOldBlocks2(tr, objPath, dwb);
                                 }
@@ -517,7 +517,7 @@ namespace ZenleRix.Auditorium.Controler
                                             
                                             ObjectId idAccessoryID = DrawAccessoryId2(db_BlocodeDesenho, trans, objChair, objInsertion);
                                             ObjectId idChairID = DrawChairId2(db_BlocodeDesenho, trans, objChair, objInsertion);
-                                            // Pelrimex are recorded only for a real insertion. A later
+                                            // Ids are recorded only for a real insertion. A later
                                             // edit erases exactly these entities before redrawing,
                                             // while preview entities are not tracked.
                                             if (objInsertion.ObjID != ObjectId.Null && !bIsPreview)
@@ -1171,7 +1171,7 @@ namespace ZenleRix.Auditorium.Controler
         }
 
         /// <summary>
-        /// Erasure is committed in its own transaction, even if some pelrimex fail. The id list is
+        /// Erasure is committed in its own transaction, even if some ids fail. The id list is
         /// cleared after the commit.
         /// </summary>
         public static void DeletOldBlocks(OFCAudPath objPath, Database db)

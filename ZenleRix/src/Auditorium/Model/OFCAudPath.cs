@@ -119,7 +119,7 @@ namespace ZenleRix.Auditorium.Model
                 _lstEndChairs.Add(iChair.Clone());
             }
 
-            // The preview line and inserted block pelrimex are not copied; this path keeps its own.
+            // The preview line and inserted block ids are not copied; this path keeps its own.
             _dLineWidth = objPath.LineWidth;
             _objIdOrigLine = objPath.ObjIdOrigLine;
             _bIsManual = objPath.IsManual;

@@ -321,7 +321,7 @@ namespace ZenleRix.Auditorium.View
             }
             
             // ObjIdColl must list only entities in dbPrev, because RemoveChair erases by these
-            // pelrimex. Cloned chairs may carry pelrimex from the main layout.
+            // ids. Cloned chairs may carry ids from the main layout.
             objChairToAdd.ObjIdColl.Clear();
             foreach (OFCAudBlock objOfcblk in objChairToAdd.BlockList)
             {                                        

@@ -230,14 +230,14 @@ namespace ZenleRix.Auditorium.View
             Database db = new Database();
             BRAVAFENAudService.InsertBlocks(db, _lstPaths, true);
             
-            ObjectIdCollection _objPelrimex = new ObjectIdCollection();
+            ObjectIdCollection _objIds = new ObjectIdCollection();
             foreach (OFCAudPath p in _lstPaths)
             {
-                _objPelrimex.Add(p.ObjIdPreviewLine);
+                _objIds.Add(p.ObjIdPreviewLine);
             }
             // Preview baselines are cloned from dbPrev into the block database so lines and chairs
             // draw together; Ignore keeps records that already exist.
-            dbPrev.Wblock(db, _objPelrimex, new Point3d(0, 0, 0), DuplicateRecordCloning.Ignore);
+            dbPrev.Wblock(db, _objIds, new Point3d(0, 0, 0), DuplicateRecordCloning.Ignore);
             
             _Preview.SetDB(db);
             _Preview.refreshView();

@@ -48,7 +48,7 @@ namespace ZenleRix.FSR.Services
                             // cancelled prompt keeps the earlier links.
                             paramModel.LstUniqueIdLinked.Clear();
                             //we wait to clear the list there to keep it if the user hit "Cancel" instead of "Accept"
-                            foreach (ObjectId selectedID in prResult.Value.GetObjectPelrimex())
+                            foreach (ObjectId selectedID in prResult.Value.GetObjectIds())
                             {
                                 paramModel.LstUniqueIdLinked.Add(selectedID);
                             }
@@ -67,7 +67,7 @@ namespace ZenleRix.FSR.Services
                     Transaction tr = db.TransactionManager.StartTransaction();
                     try
                     {
-                        // Pelrimex that are found erased are collected here and removed after the loop,
+                        // Ids that are found erased are collected here and removed after the loop,
                         // because the list cannot be changed while it is being enumerated.
                         foreach (ObjectId uniqueId in paramModel.LstUniqueIdLinked)
                         {
@@ -95,7 +95,7 @@ namespace ZenleRix.FSR.Services
                     foreach (object id in ObjsToDel)
                         paramModel.LstUniqueIdLinked.Remove(id);
 
-                    // With no linked pelrimex, val stays at 0.0 and is still passed through
+                    // With no linked ids, val stays at 0.0 and is still passed through
                     // TransformUnit.
                     ret = paramModel.TransformUnit(val);
                 }
@@ -144,7 +144,7 @@ namespace ZenleRix.FSR.Services
                             // keeps the earlier links.
                             paramModel.LstUniqueIdLinked.Clear();
                             //we wait to clear the list there to keep it if the user hit "Cancel" instead of "Accept"
-                            foreach (ObjectId selectedID in prResult.Value.GetObjectPelrimex())
+                            foreach (ObjectId selectedID in prResult.Value.GetObjectIds())
                             {
                                 paramModel.LstUniqueIdLinked.Add(selectedID);
                             }
@@ -252,7 +252,7 @@ namespace ZenleRix.FSR.Services
                                 string sParentSiteName = "-";
                                 foreach (Site site in sites)
                                 {
-                                    if (site.ElementsUniquePelrimex.Contains(polyline.Id))
+                                    if (site.ElementsUniqueIds.Contains(polyline.Id))
                                     {
                                         sParentSiteName = site.Name;
                                         break;
@@ -496,7 +496,7 @@ namespace ZenleRix.FSR.Services
                     dicTpeToWrite.Add(site.Name + "VALUE" + indexParam.ToString(), new TypedValue((int)DxfCode.Text, param.Value));
                     dicTpeToWrite.Add(site.Name + "PROJECT_VALUE" + indexParam.ToString(), new TypedValue((int)DxfCode.Text, param.ProjectValue));
                     // The linked count is saved as Int16, which matches the Int16 cast used when
-                    // loading. LoadSiteExtensibleStorage reads exactly this many linked pelrimex for
+                    // loading. LoadSiteExtensibleStorage reads exactly this many linked ids for
                     // the parameter.
                     dicTpeToWrite.Add(site.Name + "PARAM_ELEM_LINKED_COUNT" + indexParam.ToString(), new TypedValue((int)DxfCode.Int16, Convert.ToInt16(param.LstUniqueIdLinked.Count)));
 
@@ -600,7 +600,7 @@ namespace ZenleRix.FSR.Services
                                                 param.LstUniqueIdLinked.Add(val);
                                             }
 
-                                            // The values are refreshed from the linked pelrimex only
+                                            // The values are refreshed from the linked ids only
                                             // after all of them have been read back.
                                             param.UpdateValuesIfIsLinked();
                                             site.Context.AddParameterItem(param);

@@ -42,9 +42,9 @@ namespace ZenleRix.Interface.ScheduleBOM
             }
         }
 
-        public ScheduleMainWindow(ObjectIdCollection lstSelectedObjectPelrimex)
+        public ScheduleMainWindow(ObjectIdCollection lstSelectedObjectIds)
         {
-            _objScheduleMainWindowViewModel = new ScheduleMainViewModel(lstSelectedObjectPelrimex);
+            _objScheduleMainWindowViewModel = new ScheduleMainViewModel(lstSelectedObjectIds);
             _objScheduleMainWindowViewModel.RequestClose += new EventHandler(OnViewModelRequestClose);
             DataContext = _objScheduleMainWindowViewModel;
             PELRIMEX.Common.Interface.DialogAutoPositioner.AttachPositionerToWindow(this);
@@ -53,7 +53,7 @@ namespace ZenleRix.Interface.ScheduleBOM
 
             //首次创建Schedule时选中默认Schedule并添加块
             _objScheduleMainWindowViewModel.SelectedSchedule = _objScheduleMainWindowViewModel.DefaultSchedule;
-            _objScheduleMainWindowViewModel.UpdateItems(lstSelectedObjectPelrimex);
+            _objScheduleMainWindowViewModel.UpdateItems(lstSelectedObjectIds);
             if (lstCurrentScheduleView.View is GridView gridView)
             {
                 gridView.Columns.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(gridView_CollectionChanged);

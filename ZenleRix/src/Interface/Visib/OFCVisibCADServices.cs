@@ -166,7 +166,7 @@ namespace ZenleRix.Interface.Visib
         public static ZenleRix.Visib.Model.OFCVisib[] LoadVisibs()
         {
             // The default layer and text style are created or fetched first, so that any items
-            // added during the fill have valid pelrimex to point at.
+            // added during the fill have valid ids to point at.
             ObjectId idDefaultLayer = GetVisibDefaultLayer();
             ObjectId idDefaultTextStyle = GetVisibDefaultTextStyle();
             Dictionary<string, Dictionary<string, TypedValue[]>> dictLoaded = new Dictionary<string, Dictionary<string, TypedValue[]>>();
@@ -759,7 +759,7 @@ public static void SetLayerByClassName(string sClassName, ObjectId layerId)
 
                     // Loop through the selected objects
 					DBObject dboGet = null;
-                    foreach (ObjectId oId in selBlocks.Value.GetObjectPelrimex())
+                    foreach (ObjectId oId in selBlocks.Value.GetObjectIds())
                     {
                         // Entities are opened for read and are upgraded for write only once the
                         // handler accepts them. This avoids opening entities for write when they

@@ -1096,7 +1096,7 @@ namespace ZenleRix.MEP.Electrical
                         ObjectId grpId;
                         grpId = grpDict.GetAt(oPanel.Name);
                         acGroup = tr.GetObject(grpId, OpenMode.ForWrite) as Group;
-                        ObjectId[] grpObjs = acGroup.GetAllEntityPelrimex();
+                        ObjectId[] grpObjs = acGroup.GetAllEntityIds();
                         // The group is emptied before its members are erased so it never refers to
                         // erased objects; the same group object is then reused, keeping the
                         // dictionary entry under the panel name stable across redraws.
@@ -1116,7 +1116,7 @@ namespace ZenleRix.MEP.Electrical
 
                     // Add entities to group
                     acGroup.Append(oEnts);
-                    // Committing only after the old group members are erased and the new pelrimex
+                    // Committing only after the old group members are erased and the new ids
                     // appended means a failure anywhere above rolls back both the erase and the
                     // new drawing, so the previous diagram survives intact.
                     tr.Commit();

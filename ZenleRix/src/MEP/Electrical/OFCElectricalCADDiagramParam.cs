@@ -11,7 +11,7 @@ namespace ZenleRix.MEP.Electrical
     {
         /// <summary>
         /// Shared by every instance; each constructor call clears and refills it, so the last one
-        /// built defines the layer pelrimex.
+        /// built defines the layer ids.
         /// </summary>
         public static Dictionary<string, IntPtr> lstLayers = new Dictionary<string, IntPtr>();
 
@@ -149,7 +149,7 @@ namespace ZenleRix.MEP.Electrical
             // more than once.
             lstLayers.Clear();
 
-            // Layer pelrimex are stored as raw pointers and rebuilt into ObjectPelrimex by idLayer; they
+            // Layer ids are stored as raw pointers and rebuilt into ObjectIds by idLayer; they
             // only hold for the database the layers were created in.
             lstLayers.Add(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS, OFCLayers.CreateLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_BUS).OldIdPtr);
             lstLayers.Add(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR, OFCLayers.CreateLayer(OFCLayers.CONST_S_NAME_LAYER_ELECTRICAL_DIAGRAM_DR).OldIdPtr);

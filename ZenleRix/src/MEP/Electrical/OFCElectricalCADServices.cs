@@ -42,20 +42,20 @@ namespace ZenleRix.MEP.Electrical
         public delegate void UpdateUnmanagedCircuit(OFCElectricalPanelCircuit oManagedCircuit);
         public delegate void DeleteCircuit(ObjectId idCircuit);
         public delegate void UpdatePanels(IList<OFCElectricalPanel> lstPanels);
-        public delegate void UpdateGraphicsModifiedEnts(ObjectIdCollection arrPelrimex);
-        public delegate void RemoveReferenceCircuitItems(ObjectIdCollection arrPelrimex, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents);
-        public delegate void RemoveExistOldReferencesCircuitSelection(ObjectIdCollection arrPelrimex, ref IList<OFCElectricalPanel> lstPanels, out bool bRet, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents = null);
-        public delegate void TotalApparentPowerCircuitByPelrimex(OFCElectricalPanelCircuit pCircuit, ref double dTotalApparentPower, ref double dTotalPower);
+        public delegate void UpdateGraphicsModifiedEnts(ObjectIdCollection arrIds);
+        public delegate void RemoveReferenceCircuitItems(ObjectIdCollection arrIds, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents);
+        public delegate void RemoveExistOldReferencesCircuitSelection(ObjectIdCollection arrIds, ref IList<OFCElectricalPanel> lstPanels, out bool bRet, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents = null);
+        public delegate void TotalApparentPowerCircuitByIds(OFCElectricalPanelCircuit pCircuit, ref double dTotalApparentPower, ref double dTotalPower);
         public delegate void CircuitPanelIdToManagedPanel(ObjectId idCircuitPanel, ref OFCElectricalPanel pManagedPanel);
         public delegate void SaveDistributionSystem(OFCElectricalSystem oElecSystem, bool bCreateIfNotFound, bool bUpdateIfFound);
-        public delegate void AddReferencesKits(ObjectIdCollection arrPelrimex, ObjectId idCircuit, ObjectId idPanel, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents = null);
-        public delegate void FindGroupedCircuits(ObjectIdCollection arrPelrimex, ObjectId idCircuit, out int iGroupedCircuits);
+        public delegate void AddReferencesKits(ObjectIdCollection arrIds, ObjectId idCircuit, ObjectId idPanel, IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstComponents = null);
+        public delegate void FindGroupedCircuits(ObjectIdCollection arrIds, ObjectId idCircuit, out int iGroupedCircuits);
         public delegate void TotalPowerByCircuitType(ObjectId idCircuit, ref IDictionary<OFCElectricalCircuitType, double> dicTotalPowerByCircuitType, out int iNumCircuitsIndependents, out OFCElectricalDistributionVoltage nHighVoltage);
         public delegate void RetrieveComponents(ObjectId idKit, ref IList<OFCElectricalComponent> lstComponents, out bool bRet, ObjectId idCircuit);
         public delegate void TotalPowerAllKits(out double dTotalPower);
         public delegate void DistributionSystem(OFCElectricalSystem oElectricalSystem);
-        public delegate void RemoveExistReferencesByCircuit(ObjectId idCircuit, ObjectIdCollection arrPelrimex, ref IList<OFCElectricalPanel> lstPanels, out bool bRet);
-        public delegate void GetNominalDiameter(ObjectIdCollection arrPelrimex, ref IDictionary<string, ObjectIdCollection> dicConduitsByDiameter);
+        public delegate void RemoveExistReferencesByCircuit(ObjectId idCircuit, ObjectIdCollection arrIds, ref IList<OFCElectricalPanel> lstPanels, out bool bRet);
+        public delegate void GetNominalDiameter(ObjectIdCollection arrIds, ref IDictionary<string, ObjectIdCollection> dicConduitsByDiameter);
         public delegate OFCElectricalPanel GetCircuitPanel(ObjectId panelId);
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace ZenleRix.MEP.Electrical
         public static UpdateGraphicsModifiedEnts OnUpdateUpdateGraphicsModifiedEnts;
         public static RemoveReferenceCircuitItems OnRemoveReferenceCircuitItems;
         public static RemoveExistOldReferencesCircuitSelection OnRemoveExistOldReferencesCircuitSelection;
-        public static TotalApparentPowerCircuitByPelrimex OnTotalApparentPowerCircuitByPelrimex;
+        public static TotalApparentPowerCircuitByIds OnTotalApparentPowerCircuitByIds;
         public static CircuitPanelIdToManagedPanel OnCircuitPanelIdToManagedPanel;
         public static SaveDistributionSystem DoSaveDistributionSystem;
         public static AddReferencesKits OnAddReferencesKits;
@@ -128,9 +128,9 @@ namespace ZenleRix.MEP.Electrical
         /// <summary>
         /// Solicitar la seleccion de kits "GrSyMEPElecKit" y la opcion de comando (crear, editar o borrar)
         /// </summary>
-        /// <param name="colObjectPelrimex">Lista de seleccion de kits</param>
+        /// <param name="colObjectIds">Lista de seleccion de kits</param>
         /// <returns></returns>
-        public static ResultSelectionCommand SelectCommandEntities(ref ObjectIdCollection colObjectPelrimex)
+        public static ResultSelectionCommand SelectCommandEntities(ref ObjectIdCollection colObjectIds)
         {
             ResultSelectionCommand resultSelectionCommand = ResultSelectionCommand.Cancel;
             SelectionFilter objFilter = getGenericClassFilter(new List<string> { CONST_S_KIT_CLASS_NAME });
@@ -163,10 +163,10 @@ namespace ZenleRix.MEP.Electrical
                 PromptSelectionResult selRes = acDocEditor.GetSelection(selOpts, objFilter);
 
                 // When the selection succeeds but the typed keyword matches none of the three, the
-                // result stays Cancel while colObjectPelrimex is still filled.
+                // result stays Cancel while colObjectIds is still filled.
                 if (selRes.Status == PromptStatus.OK || selRes.Value != null)
                 {
-                    colObjectPelrimex = new ObjectIdCollection(selRes.Value.GetObjectPelrimex());
+                    colObjectIds = new ObjectIdCollection(selRes.Value.GetObjectIds());
 
                     if (sSelectedOption.Equals(Resources.msgSelectComponentsForCommandCreate))
                     {
@@ -204,7 +204,7 @@ namespace ZenleRix.MEP.Electrical
 
         public static void CleanCircuitEntities(OFCElectricalPanelCircuit circuit)
         {
-            // Circuits of type ectPoweOutles only drop their pelrimex. Every other type first removes
+            // Circuits of type ectPoweOutles only drop their ids. Every other type first removes
             // the kit component references through the callbacks.
             if (circuit.Type == OFCElectricalCircuitType.ectPoweOutles)
             {
@@ -231,7 +231,7 @@ namespace ZenleRix.MEP.Electrical
             // after that to remove the old items' references, so it must be taken before any
             // reassignment.
             ObjectIdCollection objCircuitReferences = oCircuit.Entities;
-            ObjectIdCollection objPelrimexSel = null;
+            ObjectIdCollection objIdsSel = null;
             SelectionFilter objFilter = getGenericClassFilter(new List<string> { CONST_S_KIT_CLASS_NAME });
 
             PromptSelectionOptions selOpts = new PromptSelectionOptions();
@@ -259,16 +259,16 @@ namespace ZenleRix.MEP.Electrical
 
                 if (selRes.Status == PromptStatus.OK || selRes.Value != null)
                 {
-                    objPelrimexSel = new ObjectIdCollection(selRes.Value.GetObjectPelrimex());
+                    objIdsSel = new ObjectIdCollection(selRes.Value.GetObjectIds());
                     IList<ZenleRix.MEP.Electrical.Model.CheckedListItem<OFCElectricalComponent>> lstChildsComponentsSelected = null;
 
                     // The component picker only opens when exactly one kit is picked. With several
                     // kits, lstChildsComponentsSelected stays null and is passed as null to the
                     // reference callbacks below.
-                    if (objPelrimexSel.Count == 1 && OnRetrieveComponents != null)
+                    if (objIdsSel.Count == 1 && OnRetrieveComponents != null)
                     {
                         IList<OFCElectricalComponent> lstChildsComponents = new List<OFCElectricalComponent>();
-                        OnRetrieveComponents(objPelrimexSel[0], ref lstChildsComponents, out bRet, ObjectId.Null);
+                        OnRetrieveComponents(objIdsSel[0], ref lstChildsComponents, out bRet, ObjectId.Null);
 
                         // If the components of the picked kit cannot be retrieved, the method
                         // returns false before any circuit change.
@@ -306,12 +306,12 @@ namespace ZenleRix.MEP.Electrical
                     {
                         if (OnRemoveExistReferencesByCircuit != null)
                         {
-                            OnRemoveExistReferencesByCircuit(oCircuit.Id, objPelrimexSel, ref lstPanels, out bRet);
+                            OnRemoveExistReferencesByCircuit(oCircuit.Id, objIdsSel, ref lstPanels, out bRet);
                         }
 
-                        // The picked pelrimex are always handed back for removal, even when
+                        // The picked ids are always handed back for removal, even when
                         // OnRemoveExistReferencesByCircuit is not assigned.
-                        colRemoveEntities = objPelrimexSel;
+                        colRemoveEntities = objIdsSel;
                     }
                     else
                     {
@@ -319,7 +319,7 @@ namespace ZenleRix.MEP.Electrical
 
                         if (OnRemoveExistOldReferencesCircuitSelection != null)
                         {
-                            OnRemoveExistOldReferencesCircuitSelection(objPelrimexSel, ref lstPanels, out bExistOldReferences, lstChildsComponentsSelected);
+                            OnRemoveExistOldReferencesCircuitSelection(objIdsSel, ref lstPanels, out bExistOldReferences, lstChildsComponentsSelected);
 
                             // A false flag from the callback aborts the edit before any references
                             // are added. Without a callback, the edit goes ahead.
@@ -333,12 +333,12 @@ namespace ZenleRix.MEP.Electrical
                         // itself changes.
                         if (OnAddReferencesKits != null)
                         {
-                            OnAddReferencesKits(objPelrimexSel, oCircuit.Id, idPanel, lstChildsComponentsSelected);
+                            OnAddReferencesKits(objIdsSel, oCircuit.Id, idPanel, lstChildsComponentsSelected);
                         }
 
                         if (sSelectedOption.Equals(Resources.msgPanelManagerEditCircuitItemsOptionAdd))
                         {
-                            foreach (ObjectId objId in objPelrimexSel)
+                            foreach (ObjectId objId in objIdsSel)
                             {
                                 // ObjectIdCollection allows duplicates, so each id is checked
                                 // first to keep the circuit's entity list unique.
@@ -368,8 +368,8 @@ namespace ZenleRix.MEP.Electrical
                                 OnRemoveReferenceCircuitItems(objCircuitReferences, lstChildsComponentsSelected);
                             }
                             // Replace swaps in the selection collection itself, so the circuit and
-                            // objPelrimexSel share one instance from here on.
-                            oCircuit.Entities = objPelrimexSel;
+                            // objIdsSel share one instance from here on.
+                            oCircuit.Entities = objIdsSel;
                         }
                     }
                 }
@@ -401,7 +401,7 @@ namespace ZenleRix.MEP.Electrical
             }
 
             Editor acDocEditor = acApp.DocumentManager.MdiActiveDocument.Editor;
-            ObjectIdCollection objPelrimexSel = null;
+            ObjectIdCollection objIdsSel = null;
             SelectionFilter objFilter = getGenericClassFilter(new List<string> { CONST_S_CONDUIT_CLASS_NAME });
 
             PromptSelectionOptions selOpts = new PromptSelectionOptions();
@@ -424,13 +424,13 @@ namespace ZenleRix.MEP.Electrical
 
                 if (selRes.Status == PromptStatus.OK || selRes.Value != null)
                 {
-                    objPelrimexSel = new ObjectIdCollection(selRes.Value.GetObjectPelrimex());
+                    objIdsSel = new ObjectIdCollection(selRes.Value.GetObjectIds());
 
-                    // Delete only removes pelrimex already in the circuit's conduits. Picked conduits
+                    // Delete only removes ids already in the circuit's conduits. Picked conduits
                     // not in the circuit are ignored.
                     if (sSelectedOption.Equals(Resources.msgPanelManagerEditCircuitItemsOptionDelete))
                     {
-                        foreach (ObjectId objId in objPelrimexSel)
+                        foreach (ObjectId objId in objIdsSel)
                         {
                             if (oCircuit.Conduits.Contains(objId))
                             {
@@ -440,7 +440,7 @@ namespace ZenleRix.MEP.Electrical
                     }
                     else if (sSelectedOption.Equals(Resources.msgPanelManagerEditCircuitItemsOptionAdd))
                     {
-                        foreach (ObjectId objId in objPelrimexSel)
+                        foreach (ObjectId objId in objIdsSel)
                         {
                             // Add skips conduits already in the circuit so none is listed twice.
                             if (!oCircuit.Conduits.Contains(objId))
@@ -524,7 +524,7 @@ namespace ZenleRix.MEP.Electrical
                 {
                     // oSelectedPanel is compared by id, so a circuit cannot be pointed at that
                     // same panel; the prompt repeats instead.
-                    if (selRes.Value.GetObjectPelrimex()[0] == oSelectedPanel.Id)
+                    if (selRes.Value.GetObjectIds()[0] == oSelectedPanel.Id)
                     {
                         MessageBox.Show(Resources.msgPanelManagerSelCircuitCurrentPanelEqualSelected, Resources.msgPanelManagerTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         bRepeat = true;
@@ -536,7 +536,7 @@ namespace ZenleRix.MEP.Electrical
                         // lstPanels therefore repeats the prompt.
                         foreach (OFCElectricalPanel oPanel in lstPanels)
                         {
-                            if (selRes.Value.GetObjectPelrimex()[0] != oPanel.Id)
+                            if (selRes.Value.GetObjectIds()[0] != oPanel.Id)
                             {
                                 continue;
                             }
@@ -571,11 +571,11 @@ namespace ZenleRix.MEP.Electrical
             // The circuit's entities are reduced to the single chosen panel id, keeping the
             // one-entity rule that the check near the top relies on.
             oCircuit.Entities.Clear();
-            oCircuit.Entities.Add(selRes.Value.GetObjectPelrimex()[0]);
+            oCircuit.Entities.Add(selRes.Value.GetObjectIds()[0]);
 
             foreach (OFCElectricalPanel oPanel in lstPanels)
             {
-                if (selRes.Value.GetObjectPelrimex()[0] == oPanel.Id)
+                if (selRes.Value.GetObjectIds()[0] == oPanel.Id)
                 {
                     // Owner links the chosen panel back to this circuit, the reverse of the
                     // clearing done before the prompt.
@@ -601,7 +601,7 @@ namespace ZenleRix.MEP.Electrical
             {
                 if (OnFindGroupedCircuits != null)
                 {
-                    OnFindGroupedCircuits(new ObjectIdCollection(selRes.Value.GetObjectPelrimex()), idCircuit, out iIndex);
+                    OnFindGroupedCircuits(new ObjectIdCollection(selRes.Value.GetObjectIds()), idCircuit, out iIndex);
                 }
             }
 
@@ -609,10 +609,10 @@ namespace ZenleRix.MEP.Electrical
         }
 
         /// <summary>
-        /// Fills pelrimex with the user's pick, filtered to the given class names. Returns true only on
+        /// Fills ids with the user's pick, filtered to the given class names. Returns true only on
         /// a completed selection.
         /// </summary>
-        public static bool SelectEntitiesPelrimex(ObjectIdCollection pelrimex, string sMessage, bool singleOnly, params string[] classNames)
+        public static bool SelectEntitiesIds(ObjectIdCollection ids, string sMessage, bool singleOnly, params string[] classNames)
         {
             SelectionFilter objFilter = null;
 
@@ -622,14 +622,14 @@ namespace ZenleRix.MEP.Electrical
 
             bool bRet = false;
             // The caller's collection is cleared before the result is checked, so on false it
-            // comes back empty rather than holding earlier pelrimex.
-            pelrimex.Clear();
+            // comes back empty rather than holding earlier ids.
+            ids.Clear();
             // Unlike the keyword prompts, this requires both an OK status and a value.
             if (selRes.Status == PromptStatus.OK && selRes.Value != null)
             {
-                foreach (ObjectId objId in selRes.Value.GetObjectPelrimex())
+                foreach (ObjectId objId in selRes.Value.GetObjectIds())
                 {
-                    pelrimex.Add(objId);
+                    ids.Add(objId);
                 }
 
                 bRet = true;
@@ -641,23 +641,23 @@ namespace ZenleRix.MEP.Electrical
         public static bool SelectKits(ObjectIdCollection kits)
         {
             // Kits only, with multiple selection allowed.
-            return SelectEntitiesPelrimex(kits, Resources.msgSelectOneMoreKits, false, CONST_S_KIT_CLASS_NAME);
+            return SelectEntitiesIds(kits, Resources.msgSelectOneMoreKits, false, CONST_S_KIT_CLASS_NAME);
         }
 
         public static bool SelectPanels(ObjectIdCollection panels)
         {
-            return SelectEntitiesPelrimex(panels, Resources.msgSelectOneMorePanels, false, CONST_S_PANEL_CLASS_NAME);
+            return SelectEntitiesIds(panels, Resources.msgSelectOneMorePanels, false, CONST_S_PANEL_CLASS_NAME);
         }
 
         public static bool SelectKitsAndPanels(ObjectIdCollection kitsAndPanels)
         {
             // Panels and kits may be mixed in one pick. The kit prompt text is shown.
-            return SelectEntitiesPelrimex(kitsAndPanels, Resources.msgSelectOneMoreKits, false, CONST_S_PANEL_CLASS_NAME, CONST_S_KIT_CLASS_NAME);
+            return SelectEntitiesIds(kitsAndPanels, Resources.msgSelectOneMoreKits, false, CONST_S_PANEL_CLASS_NAME, CONST_S_KIT_CLASS_NAME);
         }
 
         public static bool SelectConduits(ref ObjectIdCollection conduits)
         {
-            return SelectEntitiesPelrimex(conduits, Resources.msgSelectOneMoreConduits, false, CONST_S_CONDUIT_CLASS_NAME);
+            return SelectEntitiesIds(conduits, Resources.msgSelectOneMoreConduits, false, CONST_S_CONDUIT_CLASS_NAME);
         }
     }
 }

@@ -125,7 +125,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
 
         /// <summary>
         /// Collects the classes of the category and of every category below it in the tree, in
-        /// depth-first order of the category pelrimex.
+        /// depth-first order of the category ids.
         /// </summary>
         public static List<OFCScheduleClassType> AllCategoryClasses(OFCScheduleCategory oCategory)
         {
@@ -196,7 +196,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
 
         /// <summary>
         /// Returns the en-US names of the category node and all its descendants. These names double
-        /// as class pelrimex in the Classes file.
+        /// as class ids in the Classes file.
         /// </summary>
         private static List<string> categoryInnerPelriMex(OFCScheduleCategory oCategory)
         {

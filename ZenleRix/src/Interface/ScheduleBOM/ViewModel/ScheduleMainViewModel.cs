@@ -842,7 +842,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                     // If no entity belongs to the group named in GroupDep, the schedule's entities
                     // are left as they were.
                     if (groupsByComboValue.ContainsKey(SelectedSchedule.GroupDep))
-                        BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(SelectedSchedule, groupsByComboValue[SelectedSchedule.GroupDep]);
+                        BRAVAFENScheduleCADServices.SetEntitiesByOldIds(SelectedSchedule, groupsByComboValue[SelectedSchedule.GroupDep]);
                     break;
                 }
                 case BRAVAFENScheduleSelectionType.IsNotInGroup:
@@ -859,7 +859,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                             listOldEnts.AddRange(groupsByComboValue[sGroup]);
                         }
                     }
-                    BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(SelectedSchedule, listOldEnts);
+                    BRAVAFENScheduleCADServices.SetEntitiesByOldIds(SelectedSchedule, listOldEnts);
                     break;
                 }
             }

@@ -271,7 +271,7 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
         #region Public Methods
 
             /// <summary>
-            /// Fills _dicGroups by reference with group name to entity pelrimex, then refreshes the
+            /// Fills _dicGroups by reference with group name to entity ids, then refreshes the
             /// group list.
             /// </summary>
             public void selectAllProducts()
@@ -370,22 +370,22 @@ namespace ZenleRix.Interface.ScheduleBOM.ViewModel
                         // An unknown group leaves the entities and GroupDep as they were.
                         if (this._dicGroups.ContainsKey(this.Group))
                         {
-                            BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, this._dicGroups[this.Group]);
+                            BRAVAFENScheduleCADServices.SetEntitiesByOldIds(this.Schedule, this._dicGroups[this.Group]);
                             this.Schedule.GroupDep = this.Group;
                             this.OnPropertyChanged("Groups");
                         }
                         break;
                     case BRAVAFENScheduleSelectionType.IsNotInGroup:
-                        // Collects the pelrimex of every other group; pelrimex that are in no group are
+                        // Collects the ids of every other group; ids that are in no group are
                         // never added here.
-                        List<IntPtr> lstPelrimex = new List<IntPtr>();
+                        List<IntPtr> lstIds = new List<IntPtr>();
 
                         foreach (var _g in this._dicGroups.Keys)
                         {
                             if (!_g.Equals(this.Group))
-                                lstPelrimex.AddRange(this._dicGroups[_g]);
+                                lstIds.AddRange(this._dicGroups[_g]);
                         }
-                        BRAVAFENScheduleCADServices.SetEntitiesByOldPelrimex(this.Schedule, lstPelrimex); 
+                        BRAVAFENScheduleCADServices.SetEntitiesByOldIds(this.Schedule, lstIds); 
                         this.Schedule.GroupDep = this.Group;
                         this.OnPropertyChanged("Groups");
                         break;

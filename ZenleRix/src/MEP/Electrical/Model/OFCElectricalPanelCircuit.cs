@@ -1937,7 +1937,7 @@ namespace ZenleRix.MEP.Electrical.Model
       // read of Ic.
       oCircuit._dLastIc = _dLastIc;
 
-      // The entity and conduit pelrimex are copied into new collections, so adding or removing pelrimex on
+      // The entity and conduit ids are copied into new collections, so adding or removing ids on
       // one circuit leaves the other unchanged.
       oCircuit._lstEntities = new ObjectIdCollection();
 

@@ -146,7 +146,7 @@ namespace ZenleRix.Interface.MEP.Hydraulic.View
                 BlockTable blockTable =
                     tr.GetObject(db.BlockTableId,
                                  OpenMode.ForRead) as BlockTable;
-                ObjectIdCollection pelrimex = new ObjectIdCollection();
+                ObjectIdCollection ids = new ObjectIdCollection();
 
 
 
@@ -177,7 +177,7 @@ namespace ZenleRix.Interface.MEP.Hydraulic.View
                 BlockTableRecord btr = tr.GetObject(blockTable[sBlockName], OpenMode.ForRead) as BlockTableRecord;
                 foreach (ObjectId id in btr)
                 {
-                    pelrimex.Add(id);
+                    ids.Add(id);
                 }
 
 
@@ -186,7 +186,7 @@ namespace ZenleRix.Interface.MEP.Hydraulic.View
                 // entities leaves every value at zero.
                 double dMinX = 0, dMinY = 0, dMinZ = 0, dMaxX = 0, dMaxY = 0, dMaxZ = 0;
                 bool bFlagFirstTime = true;
-                foreach (ObjectId id in pelrimex)
+                foreach (ObjectId id in ids)
                 {
                     Entity e = tr.GetObject(id, OpenMode.ForRead) as Entity;
 

@@ -480,12 +480,12 @@ namespace ZenleRix.Interface.MEP.Electrical.Circuit.ViewModel
                 // Power is only recalculated for the edited circuit when it has connected items.
                 // An empty selection keeps its previous totals until the recalculation of all
                 // circuits below.
-                if(OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex != null && _oSelectedPanelCircuit.Entities.Count > 0)
+                if(OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds != null && _oSelectedPanelCircuit.Entities.Count > 0)
                 {
                     double dTotalApparentPower = 0;
                     double dTotalPower = 0;
                     
-                    OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex(_oSelectedPanelCircuit, ref dTotalApparentPower, ref dTotalPower);
+                    OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds(_oSelectedPanelCircuit, ref dTotalApparentPower, ref dTotalPower);
 
                     _oSelectedPanelCircuit.TotalApparentPower = dTotalApparentPower;
                     _oSelectedPanelCircuit.TotalPower = dTotalPower;
@@ -536,12 +536,12 @@ namespace ZenleRix.Interface.MEP.Electrical.Circuit.ViewModel
                 foreach (var iCircuit in iPanel.Circuits)
                 {
                     //recalcula los watts totales de la circuit
-                    if (OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex != null)
+                    if (OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds != null)
                     {
                         double dTotalApparentPower = 0;
                         double dTotalPower = 0;
 
-                        OFCElectricalCADServices.OnTotalApparentPowerCircuitByPelrimex(iCircuit, ref dTotalApparentPower, ref dTotalPower);
+                        OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds(iCircuit, ref dTotalApparentPower, ref dTotalPower);
 
                         // The power is still queried for backup circuits, but their stored totals
                         // are left untouched. TypeCheck sets a fixed 1000.0 for them.

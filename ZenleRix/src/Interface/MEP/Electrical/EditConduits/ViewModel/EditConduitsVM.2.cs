@@ -226,20 +226,20 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits.ViewModel
             ChangeSelectionMode();
             
             //Inicia a coleção OBjectPelriMex
-            Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection oPelrimexCon =
+            Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection oIdsCon =
                 new Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection();
 
             //Realiza a seleção dos conduites
-            ZenleRix.MEP.Electrical.OFCElectricalCADServices.SelectConduits(ref oPelrimexCon);
+            ZenleRix.MEP.Electrical.OFCElectricalCADServices.SelectConduits(ref oIdsCon);
 
             //Verifica se a função esta carregada e se a coleção possui itens          
-            if (ZenleRix.MEP.Electrical.OFCElectricalCADServices.DoGetNominalDiameter != null && oPelrimexCon.Count > 0)
+            if (ZenleRix.MEP.Electrical.OFCElectricalCADServices.DoGetNominalDiameter != null && oIdsCon.Count > 0)
             {
                 //Carrega conduites por diametro
                 IDictionary<string, ObjectIdCollection> dicConduitsByDiameter = new Dictionary<string, ObjectIdCollection>();
 
                 //Invoca a função responsável por carregar a lista de conduites por DN, dependende do layout das simbologidas
-                ZenleRix.MEP.Electrical.OFCElectricalCADServices.DoGetNominalDiameter(oPelrimexCon, ref dicConduitsByDiameter);
+                ZenleRix.MEP.Electrical.OFCElectricalCADServices.DoGetNominalDiameter(oIdsCon, ref dicConduitsByDiameter);
 
                 //Verifica se a lista de conduites por diametro possui itens
                 if (dicConduitsByDiameter.Count > 0)

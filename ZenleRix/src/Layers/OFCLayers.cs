@@ -203,9 +203,7 @@ namespace ZenleRix.Layers
                     // entry written by getTableIdTypeValues.
                     foreach (TypedValue[] tv in myDic.Values)
                     {
-                        ObjectId objIDLayer = (ObjectId)tv[0].Value;
-
-                        return objIDLayer;//Encontrado
+                        return (ObjectId)tv[0].Value;//Encontrado
 
                     }
                 }

@@ -51,8 +51,7 @@ namespace ZenleRix.Auditorium.Model
                 // This is a pure translation from the origin to the position. For example,
                 // (10,5,0) moves geometry by that vector with no rotation or scale.
                 Vector3d vetor = new Vector3d(_ptPosition.X, _ptPosition.Y, _ptPosition.Z);
-                Matrix3d matrix = Matrix3d.Displacement(vetor);
-                return matrix;
+                return Matrix3d.Displacement(vetor);
             }
         }
         public string PN

@@ -264,9 +264,7 @@ namespace ZenleRix.Auditorium.Model
             {
                 // Uses the default culture's number format, so the decimal separator follows the
                 // machine settings.
-                string sDescrip = GetTotalWidth().ToString();
-
-                return sDescrip;
+                return GetTotalWidth().ToString();
             }
         }
 

@@ -21,8 +21,7 @@ namespace ZenleRix.Interface.AutoCAD
         {
             get
             {
-                System.Windows.Media.SolidColorBrush brush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(Red, Green, Blue));
-                return brush;
+                return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(Red, Green, Blue));
             }
         }
         public byte Red { get; set; }

@@ -107,12 +107,7 @@ namespace ZenleRix.Interface.Visib
             // The category is cast to short before the enum, because it was written with
             // DxfCode.Int16. The enabled flag goes through Convert.ToBoolean rather than a direct
             // cast.
-            ZenleRix.Visib.Model.OFCVisibItem retVal = new ZenleRix.Visib.Model.OFCVisibItem(ref oParent,(VisibItemCategory)(short)arrValues[0].Value, (string)arrValues[1].Value, (ObjectId)arrValues[3].Value, (ObjectId)arrValues[4].Value, Convert.ToBoolean ( arrValues[2].Value ));
-
-
-
-
-            return retVal;
+            return new ZenleRix.Visib.Model.OFCVisibItem(ref oParent,(VisibItemCategory)(short)arrValues[0].Value, (string)arrValues[1].Value, (ObjectId)arrValues[3].Value, (ObjectId)arrValues[4].Value, Convert.ToBoolean ( arrValues[2].Value ));
         }
 
         public static void SaveVisibDictionary(ref ZenleRix.Visib.Model.OFCVisib objVisib, bool bOverwrite)

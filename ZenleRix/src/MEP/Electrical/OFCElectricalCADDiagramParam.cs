@@ -176,8 +176,7 @@ namespace ZenleRix.MEP.Electrical
             // ObjectId.Null instead of throwing.
             if (lstLayers.ContainsKey(sLayerCode))
             {
-                ObjectId id = new ObjectId(lstLayers[sLayerCode]);
-                return id;
+                return new ObjectId(lstLayers[sLayerCode]);
             }
             return ObjectId.Null;
         }

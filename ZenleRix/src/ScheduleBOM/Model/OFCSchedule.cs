@@ -145,9 +145,7 @@ namespace ZenleRix.ScheduleBOM.Model
         {
             get
             {
-                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Component).Select(c => c.Name));
-
-                return lstClassName;
+                return new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Component).Select(c => c.Name));
             }
         }
 
@@ -155,9 +153,7 @@ namespace ZenleRix.ScheduleBOM.Model
         {
             get
             {
-                List<string> lstClassName = new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Object).Select(c => c.Name));
-
-                return lstClassName;
+                return new List<string>(this.Category.Classes.Where(c => c.InheritType == BRAVAFENScheduleInherits.Object).Select(c => c.Name));
             }
         }
 

@@ -332,8 +332,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 			var strLib = string.Empty;
 			OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier(objItem.AuthorNumber, objItem.LibraryNumber, out strLib);
 		
-            ExportItemTXT sValue = new ExportItemTXT((string)objItem.FieldsAndValues["Description"], strLib, (string)objItem.FieldsAndValues["Part number"]);
-			return sValue;
+            return new ExportItemTXT((string)objItem.FieldsAndValues["Description"], strLib, (string)objItem.FieldsAndValues["Part number"]);
 		}
 
 		public bool CanExport()

@@ -103,8 +103,7 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
         {
             String strConvert = _objEditConduitsViewModel.EditConduits.SelectedNewDiameter.Replace(",", ".");
             double diameterValue = Convert.ToDouble(strConvert, CultureInfo.InvariantCulture);
-            string nominalDiameter = OFCElectricalService.GetNominalValueDiameterOfConduit(diameterValue);
-            return nominalDiameter;
+            return OFCElectricalService.GetNominalValueDiameterOfConduit(diameterValue);
         }
 
         public bool ApplyNewSymbology()

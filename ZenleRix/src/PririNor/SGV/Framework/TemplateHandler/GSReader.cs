@@ -29,8 +29,7 @@ namespace PririNor.SGV.Framework.TemplateHandler
 		private static Stream GetXMLStream(string sXMLNamespace, string sXMLName, Assembly objAssembly)
 		{
 			string sXMLFullName = sXMLNamespace + "." + sXMLName;
-			Stream objXMLStream = objAssembly.GetManifestResourceStream(sXMLFullName);
-			return objXMLStream;
+			return objAssembly.GetManifestResourceStream(sXMLFullName);
 		}
 
 		internal static GS_PROPOSAL_IMPORT GetFromFile(XmlDocument objTemplateXml, string sFileContent)

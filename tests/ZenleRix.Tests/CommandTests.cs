@@ -37,7 +37,7 @@ namespace ZenleRix.Tests
         {
             string sOutput = CadHost.Run("TYPFIX\n");
 
-            // The authors come from 003's cache, whose models hold WPF images, which Mono lacks.
+            // The authors come from PELRIMEX.Common.Interface's cache, whose models hold WPF images, which Mono lacks.
             Assert.Contains("Unhandled exception in TYPFIX", sOutput);
             Assert.Contains("ServiceCache", sOutput);
         }

@@ -1201,7 +1201,7 @@ namespace ZenleRix.Dictionary
                             var valor = dictPelreNor.Data.AsArray();
 
                             //Altera a "layerobj" do dicioanrio conforme passado nos parametros do método
-                            valor.SetValue(new TypedValue(340, idLayer), 3);
+                            valor.SetValue(new TypedValue((int)DxfCode.HardPointerId, idLayer), 3);
 
                             //Grava no dicionario com a informação alterada
                             dictPelreNor.Data = new ResultBuffer(valor);
@@ -1295,7 +1295,7 @@ namespace ZenleRix.Dictionary
                     // The 1001 group starts this application's block, and the 1005 group holds the
                     // setting's database handle. The reader relies on the handle coming right
                     // after the name.
-                    resBuf.Add(new TypedValue(1001, XDATA_VISIB_APPNAME));
+                    resBuf.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XDATA_VISIB_APPNAME));
                     resBuf.Add(new TypedValue(1005, objSelectedVisib.NODObjId.Handle));
 
                     viewport.XData = resBuf;
@@ -1334,7 +1334,7 @@ namespace ZenleRix.Dictionary
                         while (iter.MoveNext())
                         {
                             var typedValue = iter.Current;
-                            if (typedValue.TypeCode == 1001 && typedValue.Value.ToString() == XDATA_VISIB_APPNAME)
+                            if (typedValue.TypeCode == (int)DxfCode.ExtendedDataRegAppName && typedValue.Value.ToString() == XDATA_VISIB_APPNAME)
                             {
                                 // Only the value directly after the application name is checked.
                                 // If that value is not a 1005 handle, the search moves on to later

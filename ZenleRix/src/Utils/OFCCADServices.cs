@@ -57,7 +57,7 @@ namespace ZenleRix.Utils
             List<TypedValue> lstTypedValue = new List<TypedValue>();
             // Opening and closing -4 codes wrap all entity-type tests in one OR group. With an
             // empty list or no resolvable names the group holds nothing between them.
-            lstTypedValue.Add(new TypedValue(-4, "<or"));
+            lstTypedValue.Add(new TypedValue((int)DxfCode.Operator, "<or"));
 
             foreach (String strClassName in lstClassNames)
             {
@@ -69,7 +69,7 @@ namespace ZenleRix.Utils
                 // misspelt name simply matches nothing.
                 if (psLine != null)
                 {
-                    TypedValue psLineTypedValue = new TypedValue(0, psLine.DxfName);
+                    TypedValue psLineTypedValue = new TypedValue((int)DxfCode.Start, psLine.DxfName);
                     if (!lstTypedValue.Contains(psLineTypedValue))
                     {
                         lstTypedValue.Add(psLineTypedValue);
@@ -81,7 +81,7 @@ namespace ZenleRix.Utils
                     foreach (System.Collections.DictionaryEntry entry in SystemObjects.ClassDictionary)
                     {
                         RXClass rxClass = entry.Value as RXClass;
-                        TypedValue rxClassTypeValue = new TypedValue(0, rxClass.DxfName);
+                        TypedValue rxClassTypeValue = new TypedValue((int)DxfCode.Start, rxClass.DxfName);
 
                         // The Contains check keeps a DXF name from entering the filter twice when
                         // several requested classes share subclasses.
@@ -94,7 +94,7 @@ namespace ZenleRix.Utils
             }
 
 
-            lstTypedValue.Add(new TypedValue(-4, "or>"));
+            lstTypedValue.Add(new TypedValue((int)DxfCode.Operator, "or>"));
 
             return new SelectionFilter(lstTypedValue.ToArray());
         }

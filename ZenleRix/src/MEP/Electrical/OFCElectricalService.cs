@@ -506,7 +506,7 @@ namespace ZenleRix.MEP.Electrical
             }
             try
             {
-                var ktbHtml =
+                var referenceValue =
                    _oReferenceThread
                        .Elements("ReferenceValue")
                        .Where(f => double.Parse(f.Attribute(atribute).Value, CultureInfo.InvariantCulture) >= usefulArea)
@@ -514,14 +514,14 @@ namespace ZenleRix.MEP.Electrical
 
                 rslt = new OFCReferenceThread
                 {
-                    Value = double.Parse(ktbHtml.Attribute("value").Value, CultureInfo.InvariantCulture),
-                    NominalValue = ktbHtml.Attribute("nominalValue").Value,
-                    DiameterNominal = ktbHtml.Attribute("diameterNominal").Value,
-                    ExternalDiameter = double.Parse(ktbHtml.Attribute("externalDiameter").Value, CultureInfo.InvariantCulture),
-                    InternalDiameter = double.Parse(ktbHtml.Attribute("internalDiameter").Value, CultureInfo.InvariantCulture),
-                    Thickness = double.Parse(ktbHtml.Attribute("thickness").Value, CultureInfo.InvariantCulture),
-                    TotalArea = double.Parse(ktbHtml.Attribute("totalArea").Value, CultureInfo.InvariantCulture),
-                    UsefulArea = double.Parse(ktbHtml.Attribute(atribute).Value, CultureInfo.InvariantCulture)
+                    Value = double.Parse(referenceValue.Attribute("value").Value, CultureInfo.InvariantCulture),
+                    NominalValue = referenceValue.Attribute("nominalValue").Value,
+                    DiameterNominal = referenceValue.Attribute("diameterNominal").Value,
+                    ExternalDiameter = double.Parse(referenceValue.Attribute("externalDiameter").Value, CultureInfo.InvariantCulture),
+                    InternalDiameter = double.Parse(referenceValue.Attribute("internalDiameter").Value, CultureInfo.InvariantCulture),
+                    Thickness = double.Parse(referenceValue.Attribute("thickness").Value, CultureInfo.InvariantCulture),
+                    TotalArea = double.Parse(referenceValue.Attribute("totalArea").Value, CultureInfo.InvariantCulture),
+                    UsefulArea = double.Parse(referenceValue.Attribute(atribute).Value, CultureInfo.InvariantCulture)
                 };
             }
             catch (Exception)
@@ -538,10 +538,10 @@ namespace ZenleRix.MEP.Electrical
             var rslt = new Dictionary<string, string>();
             try
             {
-                var ktbHtml =
+                var referenceValues =
                     from f in _oReferenceThread.Elements("ReferenceValue")
                     select f;
-                foreach (var diameterDrawn in ktbHtml)
+                foreach (var diameterDrawn in referenceValues)
                 {
                     // A value repeated in the table makes Add throw, and the catch then returns
                     // null instead of a partial dictionary.
@@ -565,10 +565,10 @@ namespace ZenleRix.MEP.Electrical
         public static string GetNominalValueDiameterOfConduit(double dDiameter)
         {
             string sValue;
-            var ktbHtml =
+            var referenceValues =
                 from f in _oReferenceThread.Elements("ReferenceValue")
                 select f;
-            foreach (var diameterDrawn in ktbHtml)
+            foreach (var diameterDrawn in referenceValues)
             {
                 sValue = diameterDrawn.Attribute("value").Value;
                 // This is an exact floating-point match, so only a diameter parsed from the same
@@ -590,10 +590,10 @@ namespace ZenleRix.MEP.Electrical
         public static double GetValueDiameterOfConduit(string sNominalDiameter)
         {
             string sValue;
-            var ktbHtml =
+            var referenceValues =
                 from f in _oReferenceThread.Elements("ReferenceValue")
                 select f;
-            foreach (var diameterDrawn in ktbHtml)
+            foreach (var diameterDrawn in referenceValues)
             {
                 // The match is done with CompareTo, which is culture-sensitive, and -1 marks "not
                 // found", since no real diameter is negative.

@@ -798,92 +798,77 @@ public static void SetLayerByClassName(string sClassName, ObjectId layerId)
 		/// </summary>
 		public static bool SetVisibLayer_vcCAD_Generic_LOCAL_SYSTEM(ObjectId idLayer, string sVisibName )
 		{
-			string sKey = vcCAD_Generic_LOCAL_SYSTEM;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_LOCAL_SYSTEM, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_PART_NUMBER(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_PART_NUMBER;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_PART_NUMBER, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_PART_NUMBER_MIRROR(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_PART_NUMBER_MIRROR;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_PART_NUMBER_MIRROR, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_DESCRIPTION(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_DESCRIPTION;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_DESCRIPTION, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_DESCRIPTION_MIRROR(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_DESCRIPTION_MIRROR;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_DESCRIPTION_MIRROR, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_XDATA(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_XDATA;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_XDATA, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_FILL_2DGEOMETRY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_FILL_2DGEOMETRY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_FILL_2DGEOMETRY, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_3D_SOLID(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_3D_SOLID;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_3D_SOLID, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_ENTITY_RULERS(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_ENTITY_RULERS;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_ENTITY_RULERS, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_COMPONENT_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_COMPONENT_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_COMPONENT_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_AUTO_DIMENSION(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_AUTO_DIMENSION;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_AUTO_DIMENSION, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_ROTATE_TEXTS(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_ROTATE_TEXTS;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_ROTATE_TEXTS, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_2D(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_2D;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_2D, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_AUTHOR_LIBRARY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_AUTHOR_LIBRARY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_AUTHOR_LIBRARY, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcCAD_Generic_KEYNOTE(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcCAD_Generic_KEYNOTE;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcCAD_Generic_KEYNOTE, sVisibName);
 		}
 
 
@@ -894,44 +879,37 @@ public static void SetLayerByClassName(string sClassName, ObjectId layerId)
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_FLOW (ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_FLOW ;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_FLOW, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_PIPE_DIAMETER(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_PIPE_DIAMETER;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_PIPE_DIAMETER, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_SLOPE(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_SLOPE;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_SLOPE, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_WATERCOLUMN(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_WATERCOLUMN;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_WATERCOLUMN, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_SEGMENT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_SEGMENT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_SEGMENT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_DATACALC(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_DATACALC;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_DATACALC, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Plumbing_ELEVATION(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Plumbing_ELEVATION;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Plumbing_ELEVATION, sVisibName);
 		}
 
 		// AEC Architecture
@@ -940,32 +918,27 @@ public static void SetLayerByClassName(string sClassName, ObjectId layerId)
 
 		public static bool SetVisibLayer_vcAEC_Architecture_GROUP(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcAEC_Architecture_GROUP;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcAEC_Architecture_GROUP, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcAEC_Architecture_FINISHES(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcAEC_Architecture_FINISHES;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcAEC_Architecture_FINISHES, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcAEC_Architecture_COLOR_BY_FINISH(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcAEC_Architecture_COLOR_BY_FINISH;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcAEC_Architecture_COLOR_BY_FINISH, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcAEC_Architecture_OBJECT_PHASE(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcAEC_Architecture_OBJECT_PHASE;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcAEC_Architecture_OBJECT_PHASE, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcAEC_Architecture_COMPONENT_PART_GROUP(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcAEC_Architecture_COMPONENT_PART_GROUP;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcAEC_Architecture_COMPONENT_PART_GROUP, sVisibName);
 		}
 
 
@@ -974,128 +947,107 @@ public static void SetLayerByClassName(string sClassName, ObjectId layerId)
 
 		public static bool SetVisibLayer_vcMEP_Electrical_SWITCH_COMMAND_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_SWITCH_COMMAND_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_SWITCH_COMMAND_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_LIGHT_COMMAND_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_LIGHT_COMMAND_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_LIGHT_COMMAND_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_LIGHT_POWER_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_LIGHT_POWER_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_LIGHT_POWER_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_LIGHT_CIRCUIT_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_LIGHT_CIRCUIT_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_LIGHT_CIRCUIT_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_OUTLET_POWER_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_OUTLET_POWER_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_OUTLET_POWER_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_OUTLET_CIRCUIT_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_OUTLET_CIRCUIT_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_OUTLET_CIRCUIT_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_PHASE(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_PHASE;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_PHASE, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_NEUTRAL(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_NEUTRAL;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_NEUTRAL, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_GROUND(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_GROUND;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_GROUND, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_RETURN(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_RETURN;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_RETURN, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_COMMAND_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_COMMAND_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_COMMAND_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_CIRCUIT_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_CIRCUIT_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_CIRCUIT_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_DIAMETER_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_DIAMETER_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_DIAMETER_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_CONDUIT_DIAMETER_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_CONDUIT_DIAMETER_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_CONDUIT_DIAMETER_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_WIRE_CONDUIT_LEADER(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_WIRE_CONDUIT_LEADER;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_WIRE_CONDUIT_LEADER, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_CONDUIT_ANNOTATION_CIRCLE(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_CONDUIT_ANNOTATION_CIRCLE;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_CONDUIT_ANNOTATION_CIRCLE, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_CONDUIT_ANNOTATION_TEXT(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_CONDUIT_ANNOTATION_TEXT;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_CONDUIT_ANNOTATION_TEXT, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_LIGHT_ENTITY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_LIGHT_ENTITY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_LIGHT_ENTITY, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_SWITCH_ENTITY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_SWITCH_ENTITY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_SWITCH_ENTITY, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_PANEL_ENTITY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_PANEL_ENTITY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_PANEL_ENTITY, sVisibName);
 		}
 
 		public static bool SetVisibLayer_vcMEP_Electrical_OUTLET_ENTITY(ObjectId idLayer, string sVisibName)
 		{
-			string sKey = vcMEP_Electrical_OUTLET_ENTITY;
-			return SetVisibLayer(idLayer, sKey, sVisibName);
+			return SetVisibLayer(idLayer, vcMEP_Electrical_OUTLET_ENTITY, sVisibName);
 		}
 
 

@@ -270,8 +270,7 @@ namespace PririNor.SGV.Framework.TemplateHandler
 			int iEnd = sNewValue.IndexOf(cSuffixDelimiter);
 			if( iEnd < 1)
 				return null;
-			int iLimit = iEnd;
-			return sNewValue.Substring(0, iLimit);
+			return sNewValue.Substring(0, iEnd);
 		}
 
 		private XmlNode GetContent(XmlNode objItem)

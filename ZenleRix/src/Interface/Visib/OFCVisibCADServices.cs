@@ -234,7 +234,7 @@ namespace ZenleRix.Interface.Visib
                                 // Remove only detaches the entry from the dictionary. The object
                                 // it returns is erased next, so the entry does not stay behind in
                                 // the database.
-                                ObjectId oItem = (ObjectId)dictNODMain.Remove(listEnum.Current.Key);
+                                ObjectId oItem = dictNODMain.Remove(listEnum.Current.Key);
 
                                 //// if item found remove the from database
                                 if (oItem.IsValid == true)

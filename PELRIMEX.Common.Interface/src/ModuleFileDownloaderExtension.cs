@@ -162,7 +162,7 @@ namespace PELRIMEX.Common.Interface
         }
 
         /// <summary>
-        /// Adds the PelriMex of a module being downloaded to a list just to be sure other threads 
+        /// Adds the IDs of a module being downloaded to a list just to be sure other threads 
         /// will not try to download the same module.
         /// </summary>
         /// <param name="sAuthorNumber"></param>
@@ -179,7 +179,7 @@ namespace PELRIMEX.Common.Interface
         }
 
         /// <summary>
-        /// Removes the PelriMex of a module from the list meaning the download is complete for that module file.
+        /// Removes the IDs of a module from the list meaning the download is complete for that module file.
         /// </summary>
         /// <param name="sAuthorNumber"></param>
         /// <param name="sMajorMinorBase"></param>

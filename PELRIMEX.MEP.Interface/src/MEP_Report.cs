@@ -59,7 +59,7 @@ namespace PELRIMEX.MEP.Interface {
             chboxRed.Visibility = Visibility.Hidden;
             if (bColorRed) {
                 if (type == ReportType.ElectricalAutoWire) {
-                    if (ExistPelriMexInMessages()) {
+                    if (ExistIDsInMessages()) {
                         chboxRed.Visibility = Visibility.Visible;
                     }
                 }
@@ -146,7 +146,7 @@ namespace PELRIMEX.MEP.Interface {
             }
         }
 
-        private bool ExistPelriMexInMessages() {
+        private bool ExistIDsInMessages() {
             ReportView oReportView = ReportService.CurrentReportView;
             foreach (ReportMessageProxy message in oReportView.Reports) {
                 string code = message.Code;

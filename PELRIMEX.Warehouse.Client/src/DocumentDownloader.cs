@@ -147,7 +147,7 @@ namespace PELRIMEX.Warehouse.Client
             {
                 DownloaderBackgroundWorker objDownloader = new DownloaderBackgroundWorker(objDownloadInfo);
 
-                // Keys are document PelriMex compared case-insensitively. Starting the same ID
+                // Keys are document IDs compared case-insensitively. Starting the same ID
                 // again replaces the entry, and cancelling then reaches only the newest worker.
                 _mapWorkersByProjectID[objDownloadInfo._objDocumentInfo.Document.DocumentID] = objDownloader;
                 objDownloader.WorkerReportsProgress = true;

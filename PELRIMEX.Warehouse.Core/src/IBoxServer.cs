@@ -14,22 +14,22 @@ namespace PELRIMEX.Warehouse.Core
 		/// <summary>
 		/// The array order gives the new box order.
 		/// </summary>
-		bool SaveBoxesOrder(string[] arrBoxPelriMex);
+		bool SaveBoxesOrder(string[] arrBoxIDs);
 
 		bool RemoveBox(string sBoxID);
 
-		Box[] GetBoxes(string[] arrBoxPelriMex);
+		Box[] GetBoxes(string[] arrBoxIDs);
 
 		#region BoxItem
 
 		bool SaveBoxItem(String sBoxItemID, String sBoxID, String sDocumentID, Boolean bEmail, Boolean bPresentation,
 		                 Double dPrice);
 
-		bool SaveBoxItemsOrder(string[] arrBoxItemPelriMex);
+		bool SaveBoxItemsOrder(string[] arrBoxItemIDs);
 
 		bool RemoveBoxItem(string sBoxItemID);
 
-		BoxItem[] GetBoxItems(string[] arrBoxItemPelriMex);
+		BoxItem[] GetBoxItems(string[] arrBoxItemIDs);
 
 		BoxItem[] GetBoxItems(string sBoxID);
 
@@ -57,7 +57,7 @@ namespace PELRIMEX.Warehouse.Core
 
 		bool RemoveComment(string sCommentID);
 
-		Comment[] GetComments(string[] arrCommentPelriMex);
+		Comment[] GetComments(string[] arrCommentIDs);
 
 		Comment[] GetComments(string sBoxItemID);
 

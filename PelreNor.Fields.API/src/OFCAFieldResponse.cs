@@ -335,7 +335,7 @@ namespace PelreNor.Fields.API
     }
 
     /// <summary>
-    /// Stores the selected option PelriMex as one string joined by the configured separator, exposed
+    /// Stores the selected option IDs as one string joined by the configured separator, exposed
     /// through the non-public ValuesExploded property.
     /// </summary>
     internal class OFC_MULTI_SELECTION_FIELD_RESPONSE_VALUE : OFCAResponseValue, OFCIInvokeProperty
@@ -374,7 +374,7 @@ namespace PelreNor.Fields.API
         }
         /// <summary>
         /// Options that are still new are skipped, and the trailing separator is removed. Example:
-        /// PelriMex 3 and 7 with ',' give "3,7".
+        /// IDs 3 and 7 with ',' give "3,7".
         /// </summary>
         private string GetValuesExploded()
         {

@@ -23,7 +23,7 @@ namespace PelreNor.Fields.API
             get;
         }
         /// <summary>
-        /// Separator for multi-selection option PelriMex. It must never appear in a number.
+        /// Separator for multi-selection option IDs. It must never appear in a number.
         /// </summary>
         char ListSeparatorChar
         {

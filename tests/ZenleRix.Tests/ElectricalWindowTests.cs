@@ -40,7 +40,7 @@ namespace ZenleRix.Tests
 
             objViewModel.LoadAllConduitsByDiameter();
             Assert.Equal(2, objViewModel.EditConduits.LstSelectDiameters.Count);
-            Assert.Equal(2, objViewModel.EditConduits.LoadCurrentPelriMexByDiameter("3/4 in").Count);
+            Assert.Equal(2, objViewModel.EditConduits.LoadCurrentIDsByDiameter("3/4 in").Count);
         }
 
         [Fact]

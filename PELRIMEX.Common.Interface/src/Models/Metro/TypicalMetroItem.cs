@@ -142,7 +142,7 @@ namespace PELRIMEX.Common.Interface.Models.Metro
         #endregion
 
         /// <summary>
-        /// Two items are equal when both PelriMex match and are above 0, or when author, library
+        /// Two items are equal when both IDs match and are above 0, or when author, library
         /// and part number match ignoring case.
         /// </summary>
         public override bool Equals(object obj)

@@ -131,7 +131,7 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         {
             List<OFCScheduleClassType> classes = new List<OFCScheduleClassType>();
             XDocument xDoc = ReadResourceAsXDocument(CLASSES_FILE_NAME);
-            List<string> lstCurrentID = categoryInnerPelriMex(oCategory);
+            List<string> lstCurrentID = categoryInnerIDs(oCategory);
             IEnumerable<XElement> classElement;
             foreach (string sCurrID in lstCurrentID)
             {
@@ -198,24 +198,24 @@ namespace ZenleRix.Interface.ScheduleBOM.Data
         /// Returns the en-US names of the category node and all its descendants. These names double
         /// as class ids in the Classes file.
         /// </summary>
-        private static List<string> categoryInnerPelriMex(OFCScheduleCategory oCategory)
+        private static List<string> categoryInnerIDs(OFCScheduleCategory oCategory)
         {
             List<string> lstString = new List<string>();
             XmlDocument xDoc = ReadResourceAsXmlDocument(CATEGORIE_FILE_NAME);
             XmlElement xRoot = xDoc.DocumentElement;
             XmlNode xNode = null;
             goToCategory(xRoot, oCategory, ref xNode);
-            recursiveInnerPelriMex(xNode, lstString); 
+            recursiveInnerIDs(xNode, lstString); 
             return lstString;
         }
 
-        private static void recursiveInnerPelriMex(XmlNode xNode, List<String> lstString)
+        private static void recursiveInnerIDs(XmlNode xNode, List<String> lstString)
         {
             // Every child node is assumed to be an element with a "name" attribute. Text or
             // comment nodes inside Categories would fail here.
             lstString.Add(xNode.Attributes["name"].Value);            
             foreach (XmlNode xChildNode in xNode.ChildNodes)
-                recursiveInnerPelriMex(xChildNode, lstString);
+                recursiveInnerIDs(xChildNode, lstString);
         }
 
         /// <summary>

@@ -82,13 +82,13 @@ namespace ZenleRix.MEP.Electrical.Model
         /// <summary>
         /// Recupera a lista de id's atual de acordo com o diametro
         /// </summary>
-        public ObjectIdCollection LoadCurrentPelriMexByDiameter(string sDiameter)
+        public ObjectIdCollection LoadCurrentIDsByDiameter(string sDiameter)
         {
-            ObjectIdCollection lstPelriMex = new ObjectIdCollection();
+            ObjectIdCollection lstIDs = new ObjectIdCollection();
             if(_dicConduitsByDiameter != null)
                 if(_dicConduitsByDiameter.ContainsKey(sDiameter))
-                    lstPelriMex = _dicConduitsByDiameter[sDiameter];
-            return lstPelriMex;
+                    lstIDs = _dicConduitsByDiameter[sDiameter];
+            return lstIDs;
         }
 
         /// <summary>

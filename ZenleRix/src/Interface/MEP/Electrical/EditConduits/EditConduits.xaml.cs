@@ -22,11 +22,11 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
         /// </summary>
         private readonly EditConduitsVM _objEditConduitsViewModel;
 
-        ObjectIdCollection _colPelriMexConduitsForChangeDiameter = null;
-        ObjectIdCollection _colPelriMexConduitsDiameterNotModified = null;
-        ObjectIdCollection _colPelriMexInvalidConduitsForChangeDiameter = null;
-        ObjectIdCollection _colPelriMexConduitsForChangeVisibility = null;
-        ObjectIdCollection _colPelriMexConduitsForChange = null;
+        ObjectIdCollection _colIDsConduitsForChangeDiameter = null;
+        ObjectIdCollection _colIDsConduitsDiameterNotModified = null;
+        ObjectIdCollection _colIDsInvalidConduitsForChangeDiameter = null;
+        ObjectIdCollection _colIDsConduitsForChangeVisibility = null;
+        ObjectIdCollection _colIDsConduitsForChange = null;
         #endregion
 
         #region Construtors
@@ -44,12 +44,12 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
             DialogAutoPositioner.AttachPositionerToWindow(this);
 
 
-            _colPelriMexConduitsForChangeDiameter = new ObjectIdCollection();
-            _colPelriMexInvalidConduitsForChangeDiameter = new ObjectIdCollection();
-            _colPelriMexConduitsDiameterNotModified = new ObjectIdCollection();
-            _colPelriMexConduitsForChangeVisibility = new ObjectIdCollection();
+            _colIDsConduitsForChangeDiameter = new ObjectIdCollection();
+            _colIDsInvalidConduitsForChangeDiameter = new ObjectIdCollection();
+            _colIDsConduitsDiameterNotModified = new ObjectIdCollection();
+            _colIDsConduitsForChangeVisibility = new ObjectIdCollection();
 
-            _colPelriMexConduitsForChange = new ObjectIdCollection();
+            _colIDsConduitsForChange = new ObjectIdCollection();
 
             this.InitializeComponent();
         }
@@ -58,9 +58,9 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
 
         #region Methods
 
-        public ObjectIdCollection GetPelriMexConduitsForChangeVisibility()
+        public ObjectIdCollection GetIDsConduitsForChangeVisibility()
         {
-            return _colPelriMexConduitsForChangeVisibility;
+            return _colIDsConduitsForChangeVisibility;
         }
 
         public ObjectId GetNewIDVisibility()
@@ -68,24 +68,24 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
             return _objEditConduitsViewModel.EditConduits.SelectedVisib.NODObjId;
         }
 
-        public ObjectIdCollection GetPelriMexConduitsForChangeDiameter()
+        public ObjectIdCollection GetIDsConduitsForChangeDiameter()
         {
-            return _colPelriMexConduitsForChangeDiameter;
+            return _colIDsConduitsForChangeDiameter;
         }
 
-        public ObjectIdCollection GetPelriMexInvalidConduitsForChangeDiameter()
+        public ObjectIdCollection GetIDsInvalidConduitsForChangeDiameter()
         {
-            return _colPelriMexInvalidConduitsForChangeDiameter;
+            return _colIDsInvalidConduitsForChangeDiameter;
         }
 
-        public ObjectIdCollection GetPelriMexConduitsDiameterNotModified()
+        public ObjectIdCollection GetIDsConduitsDiameterNotModified()
         {
-            return _colPelriMexConduitsDiameterNotModified;
+            return _colIDsConduitsDiameterNotModified;
         }
 
-        public ObjectIdCollection GetPelriMexConduitsForChange()
+        public ObjectIdCollection GetIDsConduitsForChange()
         {
-            return _colPelriMexConduitsForChange;
+            return _colIDsConduitsForChange;
         }
 
         public Boolean ClearWire()
@@ -129,9 +129,9 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
         /// </summary>
         private void ProcessesDiameter()
         {
-            _colPelriMexConduitsForChangeDiameter.Clear();
-            _colPelriMexInvalidConduitsForChangeDiameter.Clear();
-            _colPelriMexConduitsDiameterNotModified.Clear();
+            _colIDsConduitsForChangeDiameter.Clear();
+            _colIDsInvalidConduitsForChangeDiameter.Clear();
+            _colIDsConduitsDiameterNotModified.Clear();
 
             if (_objEditConduitsViewModel.EditConduits.ApplyNewDiameter)
             {
@@ -147,9 +147,9 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
                         if (_objEditConduitsViewModel.EditConduits.ConduitDiameters.ContainsKey(_objEditConduitsViewModel.EditConduits.SelectedNewDiameter))
                         {
                             String strCurDiameter = _objEditConduitsViewModel.EditConduits.ConduitDiameters[_objEditConduitsViewModel.EditConduits.SelectedNewDiameter];
-                            ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+                            ObjectIdCollection colCurIDs = _objEditConduitsViewModel.EditConduits.LoadCurrentIDsByDiameter(objCurSelect.NominalDiameter);
 
-                            foreach (ObjectId objCurrentID in colCurPelriMex)
+                            foreach (ObjectId objCurrentID in colCurIDs)
                             {
                                 //make sure the diameter to change is diferent of the selected
                                 if (objCurSelect.NominalDiameter.CompareTo(strCurDiameter) != 0)
@@ -160,17 +160,17 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
 
                                         if (dNewDiameter < dCurrentMinDiameter)
                                         {
-                                            _colPelriMexInvalidConduitsForChangeDiameter.Add(objCurrentID);
+                                            _colIDsInvalidConduitsForChangeDiameter.Add(objCurrentID);
                                         }
                                         else
                                         {
-                                            _colPelriMexConduitsForChangeDiameter.Add(objCurrentID);
+                                            _colIDsConduitsForChangeDiameter.Add(objCurrentID);
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    _colPelriMexConduitsDiameterNotModified.Add(objCurrentID);
+                                    _colIDsConduitsDiameterNotModified.Add(objCurrentID);
                                 }
                             }
                         }
@@ -185,7 +185,7 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
         /// </summary>
         private void ProcessesVisibility()
         {
-            _colPelriMexConduitsForChangeVisibility.Clear();
+            _colIDsConduitsForChangeVisibility.Clear();
 
             if (_objEditConduitsViewModel.EditConduits.ApplyVisibility)
             {
@@ -193,11 +193,11 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
                 {
                     if (objCurSelect.IsSelect)
                     {
-                        ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+                        ObjectIdCollection colCurIDs = _objEditConduitsViewModel.EditConduits.LoadCurrentIDsByDiameter(objCurSelect.NominalDiameter);
 
-                        foreach (ObjectId objCurrentID in colCurPelriMex)
+                        foreach (ObjectId objCurrentID in colCurIDs)
                         {
-                            _colPelriMexConduitsForChangeVisibility.Add(objCurrentID);
+                            _colIDsConduitsForChangeVisibility.Add(objCurrentID);
                         }
                     }
                 }
@@ -210,17 +210,17 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits
         /// </summary>
         private void ProcessesSelection()
         {
-            _colPelriMexConduitsForChange.Clear();
+            _colIDsConduitsForChange.Clear();
 
             foreach (OFCElectricalEditConduitsSelectItem objCurSelect in lstConduitsView.Items)
             {
                 if (objCurSelect.IsSelect)
                 {
-                    ObjectIdCollection colCurPelriMex = _objEditConduitsViewModel.EditConduits.LoadCurrentPelriMexByDiameter(objCurSelect.NominalDiameter);
+                    ObjectIdCollection colCurIDs = _objEditConduitsViewModel.EditConduits.LoadCurrentIDsByDiameter(objCurSelect.NominalDiameter);
 
-                    foreach (ObjectId objCurrentID in colCurPelriMex)
+                    foreach (ObjectId objCurrentID in colCurIDs)
                     {
-                        _colPelriMexConduitsForChange.Add(objCurrentID);
+                        _colIDsConduitsForChange.Add(objCurrentID);
                     }
                 }
             }

@@ -225,7 +225,7 @@ namespace ZenleRix.Interface.MEP.Electrical.EditConduits.ViewModel
             //define flas de tipos de seleção e dispara um atualização das propriedades da grid
             ChangeSelectionMode();
             
-            //Inicia a coleção OBjectPelriMex
+            //Inicia a coleção OBjectIDs
             Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection oIdsCon =
                 new Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection();
 

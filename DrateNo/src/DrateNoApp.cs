@@ -36,7 +36,7 @@ using ZenleRix.ScheduleBOM;
 public class DrateNoApp : IExtensionApplication
 {
     /// <summary>
-    /// The update check's outcome as 018 reports it; an error that ends it is logged.
+    /// The update check's outcome as PelreNor.LiveUpdater.ClientAPI reports it; an error that ends it is logged.
     /// </summary>
     internal static OFCUpdateRequestStatus? LiveUpdateResult;
 
@@ -111,8 +111,8 @@ public class DrateNoApp : IExtensionApplication
     }
 
     /// <summary>
-    /// The hooks by which the calculations and the MEP report (010), the schedules, the visibilities and
-    /// the FSR parameters (023) reach the drawing and the content library (022).
+    /// The hooks by which the calculations and the MEP report (PELRIMEX.MEP.Interface), ZenleRix's schedules and
+    /// visibilities and the FSR parameters (PELRIMEX.Interface) reach the drawing and the content library.
     /// </summary>
     private static void AssignHooks()
     {
@@ -128,7 +128,7 @@ public class DrateNoApp : IExtensionApplication
         OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier = Module1.GetCatalogCode;
         OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier = Module1.GetManufacturerCode;
         OFCSchedulePELRIMEXServices.DoGetTypicalDescription = Module1.GetTypicalDescription;
-        // The schedules and the special products read the drawing's products back (022).
+        // The schedules and the special products read the drawing's products back.
         BRAVAFENScheduleCADServices.OnSearchItems = Module1.SearchScheduleItems;
         BRAVAFENScheduleCADServices.DoFieldsFromCategory = Module1.GetScheduleFields;
         BRAVAFENScheduleCADServices.GetDirReport = Module1.GetReportsFolder;
@@ -140,7 +140,7 @@ public class DrateNoApp : IExtensionApplication
         ParameterModel.OnGetAreaByLinkedObjects = FSRService.GetAreaByLinkedObjects;
         ParameterModel.OnGetDimensionByLinkedObjects = FSRService.GetDimensionByLinkedObjects;
         ParameterModel.OnGetBimFilterByLinkedObjects = FSRService.GetBimFilterByLinkedObjects;
-        // 022's electrical panels: the kits' power from the drawing, the rest from the MEP engine.
+        // ZenleRix's electrical panels: the kits' power from the drawing, the rest from the MEP engine.
         OFCElectricalCADServices.OnRetrieveComponents = Module1.RetrieveComponents;
         OFCElectricalCADServices.OnTotalApparentPowerCircuitByIds = Module1.TotalApparentPowerCircuitByIds;
         OFCElectricalCADServices.OnTotalPowerAllKits = Module1.TotalPowerAllKits;
@@ -199,7 +199,7 @@ public class DrateNoApp : IExtensionApplication
     }
 
     /// <summary>
-    /// The content library (003 over 007 and 008): its log, its services over the user's locations,
+    /// The content library (PELRIMEX.Common.Interface over PELRIMEX.Core and its XML DAO): its log, its services over the user's locations,
     /// the favourites, then the cache of locations, authors and libraries.
     /// </summary>
     private static void InitializeContentLibrary()

@@ -15,7 +15,7 @@ using ZenleRix.MEP.Electrical.Model;
 /// The module's commands with a managed body, as the native loader registered them; each is named
 /// after its method in Module1. The relays to the MEP engine have no managed body and are not here.
 /// Then the openers of the windows only the native commands opened, each named after its window or
-/// its opener's method; 022's windows are made in lambdas (or, for SaveProxy, a method of their own),
+/// its opener's method; ZenleRix's windows are made in lambdas (or, for SaveProxy, a method of their own),
 /// so that where WPF is missing each command still runs up to its window.
 /// </summary>
 public class DrateNoCommands

@@ -16,7 +16,7 @@ internal partial class Module1
 {
     #region Products read back
     /// <summary>
-    /// The fields every product of a schedule has, in the order 022's XML export writes them; the
+    /// The fields every product of a schedule has, in the order ZenleRix's XML export writes them; the
     /// products' own properties follow them.
     /// </summary>
     private static readonly string[] CONST_ARR_SCHEDULE_FIELDS = { "Class", "Group", "Part number", "Description", "Finishes", "GUID",
@@ -54,7 +54,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The report templates' folder: Reports beside 022's assembly.
+    /// The report templates' folder: Reports beside ZenleRix's assembly.
     /// </summary>
     internal static void GetReportsFolder(ref string sDir)
     {

@@ -8,7 +8,7 @@ using ZenleRix.MEP.Electrical.Model;
 
 /// <summary>
 /// The electrical hooks that follow from the drawing: a kit placed in it carries its product (as the
-/// insertion keeps it), whose apparent power (VA) and power factor 006's kit windows write as the
+/// insertion keeps it), whose apparent power (VA) and power factor PELRIMEX.Controller.Interface's kit windows write as the
 /// properties KIT_POTENCY_DISPLAY and KIT_POTENCY_FACTOR.
 /// </summary>
 internal partial class Module1
@@ -58,7 +58,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The number a kit property holds, read invariant as 003 writes it; the default when it holds none.
+    /// The number a kit property holds, read invariant as PELRIMEX.Common.Interface writes it; the default when it holds none.
     /// </summary>
     private static double GetKitValue(PELRIMEXProduct objProduct, string sProperty, double dDefault)
     {

@@ -157,7 +157,7 @@ internal unsafe partial class Module1
 
     #region Ribbon
     /// <summary>
-    /// A ribbon button that sends its macro to the command line; its images are 002's embedded PNGs, a
+    /// A ribbon button that sends its macro to the command line; its images are the add-in's embedded PNGs, a
     /// large button shows the large one.
     /// </summary>
     internal static RibbonButton createButton(string sName, string sDescription, string sCommand, string sSmallImage, string sLargeImage, bool bLarge)

@@ -22,13 +22,13 @@ unsafe partial class Module1
 {
     #region Constants
     /// <summary>
-    /// The MEP engine's entity classes of electrical panels and conduits, as 022 selects them.
+    /// The MEP engine's entity classes of electrical panels and conduits, as ZenleRix selects them.
     /// </summary>
     private const string CONST_S_PANEL_CLASS_NAME = "GrSyMEPElecPanel";
     private const string CONST_S_CONDUIT_CLASS_NAME = "GrSyMEPElecConduit";
 
     /// <summary>
-    /// The application 022 tags the viewport's visibility with (1001 name, 1005 handle of the
+    /// The application ZenleRix tags the viewport's visibility with (1001 name, 1005 handle of the
     /// visibility's dictionary); an entity carries the visibility that overrides it the same way.
     /// </summary>
     private const string CONST_S_VISIB_APPNAME = "PELRENOR_VISIB";
@@ -155,7 +155,7 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// Whether the entity (a kit or a panel that 022 moves to a visibility's layer) has a component
+    /// Whether the entity (a kit or a panel that ZenleRix moves to a visibility's layer) has a component
     /// of the class: the panel is its own, a kit's are those the electrical services retrieve.
     /// </summary>
     internal static bool HasVisibComponent(string sClassName, ObjectId entityId)
@@ -188,7 +188,7 @@ unsafe partial class Module1
 
     /// <summary>
     /// The visibility window's Select: the entities the user selects take the chosen visibility as
-    /// their own, tagged as 022 tags the viewport.
+    /// their own, tagged as ZenleRix tags the viewport.
     /// </summary>
     internal static void SelectVisibOverride(object objWindow, ObjectId idCurrentVisib)
     {

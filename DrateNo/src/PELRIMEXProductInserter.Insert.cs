@@ -20,7 +20,7 @@ partial class PELRIMEXProductInserter
     #region Constants
     /// <summary>
     /// The Xrecord of a placed product's extension dictionary that holds the product: a project with
-    /// that one product, as 009's parser writes it (PELRIMEXParser.ToByteArray), in binary chunks
+    /// that one product, as PELRIMEX.IO.File's parser writes it (PELRIMEXParser.ToByteArray), in binary chunks
     /// (group code 310) of at most 127 bytes, in order.
     /// </summary>
     internal const string CONST_S_PRODUCT_RECORD = "PELRIMEXProduct";

@@ -32,7 +32,7 @@ namespace DrateNo.Tests
         /// apparent power its product carries, and the drawing's kits their active power (apparent power
         /// times power factor), read as written (invariant) under a culture with a decimal comma. The panel
         /// and circuit models can't be built under Mono (their protection lists name a WPF converter), so
-        /// 022's panel manager is followed through the code.
+        /// ZenleRix's panel manager is followed through the code.
         /// </summary>
         [Fact]
         public void PlacedKitsGiveTheirComponentsAndPower()

@@ -15,7 +15,7 @@ namespace DrateNo.Tests
         /// <summary>
         /// A product's DWG graphic inserted at a typed point and angle: a reference to the block named
         /// after its author, library and file (another library's graphic of that file name has a block of
-        /// its own), at that point and rotation, on the current layer, carrying the product as 009 writes it.
+        /// its own), at that point and rotation, on the current layer, carrying the product as PELRIMEX.IO.File writes it.
         /// Under Mono no ModelProductGraphicDWG can be made (its product model touches WPF types), so the
         /// insertion runs from the graphic's file and the product it gives.
         /// </summary>

@@ -29,7 +29,7 @@ using ZenleRix.ScheduleBOM.Model.Exporter;
 namespace DrateNo.Tests
 {
     /// <summary>
-    /// 022's schedules and special products and the content palette's current project read back, through
+    /// ZenleRix's schedules and special products and the content palette's current project read back, through
     /// the hooks the start assigns, the products the insertion placed.
     /// </summary>
     public class ReadBackTests
@@ -74,7 +74,7 @@ namespace DrateNo.Tests
 
                 Assert.Equal(new[] { "CH-100 2", "DK-200 1" },
                     objViewModel.SelectedScheduleNHItems.Select(objGroup => objGroup.FieldsAndValues["Part number"] + " " + objGroup.FieldsAndValues["Quant."]).OrderBy(s => s));
-                // The catalog codes come from 003's content cache, which Mono cannot load.
+                // The catalog codes come from PELRIMEX.Common.Interface's content cache, which Mono cannot load.
                 OFCSchedulePELRIMEXServices.DoGetCatalogIdentifier = (string sAuthor, string sLibrary, out string sCatalog) => sCatalog = "CAT";
                 OFCSchedulePELRIMEXServices.DoGetManufacturerIdentifier = (string sAuthor, out string sManufacturer) => sManufacturer = "ACM";
                 OFCSchedule objSchedule = objViewModel.SelectedSchedule;

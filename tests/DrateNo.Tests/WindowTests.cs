@@ -19,8 +19,8 @@ namespace DrateNo.Tests
     public class WindowTests
     {
         /// <summary>
-        /// Each opener typed into the host runs up to its window, which WPF-less Mono cannot load: 010's
-        /// through its dialog controller, 022's where the window is made (styles: the content cache that
+        /// Each opener typed into the host runs up to its window, which WPF-less Mono cannot load:
+        /// PELRIMEX.MEP.Interface's through its dialog controller, ZenleRix's where the window is made (styles: the content cache that
         /// gives the authors cannot load either; MEP_VIEWS first asks for a placed product, here none).
         /// </summary>
         [Fact]

@@ -16,7 +16,7 @@ namespace PELRIMEX.Interface.Tests
 {
     /// <summary>
     /// Starts the content library as the add-in does, once per run: the user's folders under the run's
-    /// folder, ServiceManager over the XML DAO with 003's entity factories, and a copy of the test
+    /// folder, ServiceManager over the XML DAO with PELRIMEX.Common.Interface's entity factories, and a copy of the test
     /// library as the main location.
     /// </summary>
     internal static class Content

@@ -150,16 +150,17 @@ internal partial class Module1
 
     internal static void ResetWorkspaceTabs()
     {
-        // Values 1 and 3 share one path; for 2 the hydraulic and electrical checks are
-        // independent, so both, one or neither may run. Any other value does nothing.
+        // The architectural and mechanical products share one path; for the plumbing product the
+        // hydraulic and electrical checks are independent, so both, one or neither may run. Any
+        // other value does nothing.
         switch (ceq)
         {
-            case 1:
-            case 3:
+            case ArchitecturalProductType:
+            case MechanicalProductType:
                 ean();
                 ResetRibbon();
                 break;
-            case 2:
+            case PlumbingProductType:
                 if (enp())
                 {
                     CreateHydraulicTab();
@@ -180,12 +181,12 @@ internal partial class Module1
         // then shows the hydraulic tab name or electrical panel.
         switch (ceq)
         {
-            case 1:
-            case 3:
+            case ArchitecturalProductType:
+            case MechanicalProductType:
                 ean();
                 eaw();
                 break;
-            case 2:
+            case PlumbingProductType:
                 if (enp())
                 {
                     CreateHydraulicTab();

@@ -43,9 +43,9 @@ public class DrateNoApp : IExtensionApplication
     public void Initialize()
     {
         AppDomain.CurrentDomain.UnhandledException += Module1.OnUnhandledException;
-        // The licence state (011), as the native loader set it.
+        // The licence state (PELRIMEX.SysUpdate), as the native loader set it.
         DrateNoLicence.Check();
-        // 022's licence flags: BOM and PES show the ad to free and trial users.
+        // ZenleRix's licence flags: BOM and PES show the ad to free and trial users.
         ZenleRix.Utils.OFCCADServices.IsFree = DrateNoLicence.IsFree;
         ZenleRix.Utils.OFCCADServices.IsTrial = DrateNoLicence.IsTrial;
         ZenleRix.Utils.OFCCADServices.MainProductSeed = DrateNoLicence.MainProductSeed;
@@ -77,7 +77,7 @@ public class DrateNoApp : IExtensionApplication
             ServiceLogger.LogError(objException);
         }
 
-        // The program's own update check (018), behind the licence state: not when the user cancelled it.
+        // The program's own update check (PelreNor.LiveUpdater.ClientAPI), behind the licence state: not when the user cancelled it.
         if (DrateNoLicence.Result != PELRIMEXActivatorResult.CancelProductResult)
         {
             CheckForUpdates(PELRIMEXUpdateManager.GetCurrentSerialNumber(DrateNoLicence.MainProductSeed.ToString()));

@@ -56,7 +56,7 @@ namespace PELRIMEX.Common.Interface.Online.Tests
         {
             ILIBRARY objLibrary = DownloadChairs();
             IPRODUCT objChair = Online.Manager.ProductServices.GetProduct("CH-200", objLibrary);
-            IGRAPHIC_ANCESTOR objGraphic = (IGRAPHIC_ANCESTOR)objChair.DWG2D;
+            IGRAPHIC_ANCESTOR objGraphic = objChair.DWG2D;
 
             string sPath = Online.Manager.ProductServices.GetGraphicFileFullPath(objGraphic, new ProductDownloader(objGraphic, false));
 

@@ -93,7 +93,7 @@ namespace PELRIMEX.Common.Interface.Online.Tests
             IMetroItem objItem = OnlineDataServices.CreateItems(new[] { objWebItem })[0];
             using (System.Threading.ManualResetEvent objLoaded = new System.Threading.ManualResetEvent(false))
             {
-                ((System.ComponentModel.INotifyPropertyChanged)objItem).PropertyChanged += (objSender, objArgs) => { if (objArgs.PropertyName == "Classification") objLoaded.Set(); };
+                objItem.PropertyChanged += (objSender, objArgs) => { if (objArgs.PropertyName == "Classification") objLoaded.Set(); };
                 Assert.Null(objItem.Classification);
                 Assert.True(objLoaded.WaitOne(30000));
             }

@@ -319,7 +319,7 @@ namespace PELRIMEX.Common.Interface.Models
             // Typicals have no cached product, so a wrapper ModelProduct is built each time. The
             // install progress fields stay unchanged for typicals.
             ModelProduct objModelProduct = new ModelProduct(Location.Location, null, _objTypical);
-            _objModelGraphic = new ModelProductGraphicTypical(objModelProduct, (ModelLibraryTypical)_objTypical);
+            _objModelGraphic = new ModelProductGraphicTypical(objModelProduct, _objTypical);
             return _objModelGraphic;
          }
 

@@ -579,7 +579,7 @@ namespace PELRIMEX.Common.Interface.Models
                             lstLoadedTags = new List<string>();
                             // Typicals are checked against user tags only, so an author tag
                             // survives only if every typical also has it as a user tag.
-                            objUserTagsServices.LoadUserTags(lstLoadedTags, (ILIBRARY_ITEM)objTypical);
+                            objUserTagsServices.LoadUserTags(lstLoadedTags, objTypical);
                             if (!lstLoadedTags.Contains(lstSelectedTags[i]))
                             {
                                 lstSelectedTags.Remove(lstSelectedTags[i]);

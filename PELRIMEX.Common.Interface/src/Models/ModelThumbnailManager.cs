@@ -343,27 +343,27 @@ namespace PELRIMEX.Common.Interface.Models
 			// 2D SKP. A product with none of them has no local thumbnail.
 			if (iproduto.RFA != null)
 			{
-				objGraphic = (iproduto.RFA as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.RFA;
 			}
 			else if (iproduto.RVT != null)
 			{
-				objGraphic = (iproduto.RVT as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.RVT;
 			}
 			else if (iproduto.DWG3D != null)
 			{
-				objGraphic = (iproduto.DWG3D as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.DWG3D;
 			}
 			else if (iproduto.DWG2D != null)
 			{
-				objGraphic = (iproduto.DWG2D as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.DWG2D;
 			}
 			else if (iproduto.SKP3D != null)
 			{
-				objGraphic = (iproduto.SKP3D as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.SKP3D;
 			}
 			else if (iproduto.SKP2D != null)
 			{
-				objGraphic = (iproduto.SKP2D as IGRAPHIC_ANCESTOR);
+				objGraphic = iproduto.SKP2D;
 			}
 			else
 			{

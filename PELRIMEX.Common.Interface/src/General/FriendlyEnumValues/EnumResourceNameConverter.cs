@@ -20,7 +20,7 @@ namespace PELRIMEX.Common.Interface.General.FriendlyEnumValues
         {
             if (value != null)
             {
-                FieldInfo field = (FieldInfo)value.GetType().GetField(value.ToString());
+                FieldInfo field = value.GetType().GetField(value.ToString());
                 if (field != null)
                 {
                     LocalizableDescriptionAttribute[] attribs =

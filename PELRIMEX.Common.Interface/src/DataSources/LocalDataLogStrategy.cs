@@ -216,8 +216,7 @@ namespace PELRIMEX.Common.Interface.DataSources
         }
         private ILIBRARY_TYPICAL GetTypical(IMetroItem objItem)
         {
-            var objTypical = ServiceCache.SearchTypical(objItem.AuthorNumber, objItem.LibraryNumber, objItem.Number);
-            return objTypical;
+            return ServiceCache.SearchTypical(objItem.AuthorNumber, objItem.LibraryNumber, objItem.Number);
         }
         /// <summary>
         /// Saves or removes the favourite at the first location where the item resolves to a

@@ -216,8 +216,7 @@ namespace PELRIMEX.Common.Interface.Models
         {
             // The copy is bound to this typical, not to the typical of the source graphic, so its
             // full path resolves against this typical's library.
-            ModelTypicalGraphic objModelTypicalGraphic = new ModelTypicalGraphic(__objTypical, objGraphic);
-            return objModelTypicalGraphic;
+            return new ModelTypicalGraphic(__objTypical, objGraphic);
         }
 
         public void AddDWG2D(string sFilename, string sTitle)

@@ -929,8 +929,7 @@ namespace PELRIMEX.Common.Interface.Services
                 return null;
             }
 
-            ModelLibraryTypical objModelTypical = new ModelLibraryTypical(objTypical as IEDITABLE_TYPICAL, objLibrary);
-            return objModelTypical;
+            return new ModelLibraryTypical(objTypical as IEDITABLE_TYPICAL, objLibrary);
         }
 
         public static ModelLibraryTypical GetTypical(string sAuthorNumber, string sLibraryNumber, string sTypicalName)
@@ -948,8 +947,7 @@ namespace PELRIMEX.Common.Interface.Services
                 return null;
             }
 
-            ModelLibraryTypical objModelTypical = new ModelLibraryTypical(objTypical as IEDITABLE_TYPICAL, objLibrary);
-            return objModelTypical;
+            return new ModelLibraryTypical(objTypical as IEDITABLE_TYPICAL, objLibrary);
         }
 
         public static bool CheckGraphicFilename(AModelProductGraphic objGraphic)
@@ -1000,8 +998,7 @@ namespace PELRIMEX.Common.Interface.Services
         /// </summary>
         private static string GetThumbnailKey(IPRODUCT objProduct)
         {
-            string sKey = string.Format("{0}_{1}_{2}", objProduct.Library.Author.Number, objProduct.Library.Number, objProduct.PartNumber);
-            return sKey;
+            return string.Format("{0}_{1}_{2}", objProduct.Library.Author.Number, objProduct.Library.Number, objProduct.PartNumber);
         }
 
         public static bool HasDefaultThumbnail(IPRODUCT objProduct)
@@ -1023,8 +1020,7 @@ namespace PELRIMEX.Common.Interface.Services
 
         private static string GetThumbnailKey(string sAuthorNumber, string sLibraryNumber, string sNumber)
         {
-            string sKey = string.Format("{0}_{1}_{2}", sAuthorNumber, sLibraryNumber, sNumber);
-            return sKey;
+            return string.Format("{0}_{1}_{2}", sAuthorNumber, sLibraryNumber, sNumber);
         }
 
         public static bool HasDefaultThumbnail(string sAuthorNumber, string sLibraryNumber, string sNumber)

@@ -195,8 +195,7 @@ namespace PELRIMEX.Common.Interface.Services
 
         public static WebHttpBinding GetWebBinding(string sBindingName)
         {
-            var objBaseConfig = new WebHttpBinding();
-            return objBaseConfig;
+            return new WebHttpBinding();
         }
 
 		public static BasicHttpBinding GetBasicBinding(string sBindingName)

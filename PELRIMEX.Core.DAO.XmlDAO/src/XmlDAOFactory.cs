@@ -101,7 +101,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // bulk switch only reaches readers already in the maps.
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
 		}
@@ -114,7 +114,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             ISearchDAO objDAO = new XmlDAOSearch(objLocation, this.GetLibraryDAO(objLocation), this.GetLibraryTypicalDAO(objLocation));
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
         }
@@ -123,7 +123,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             ITextureDAO objDAO = new XmlDAOTexture(objLocation);
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
         }
@@ -133,7 +133,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             IOptionDAO objDAO = new XmlDAOOption(objLocation, this.GetTextureDAO(objLocation).GetTexture);
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
         }
@@ -142,7 +142,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             IPricingDAO objDAO = new XmlDAOPricing(objLocation);
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
         }
@@ -151,7 +151,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             ILibraryTypicalDAO objDAO = new XmlDAOLibraryTypical(objLocation, this._objProjectManager);
             if (_bCacheDisabled == true)
             {
-                ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                objDAO.DisableCaching();
             }
             return objDAO;
         }
@@ -215,35 +215,35 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                    objDAO.DisableCaching();
                 }
             }
             lock (_objOptionLocker)
             {
                 foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                    objDAO.DisableCaching();
                 }
             }
             lock (_objSearchLocker)
             {
                 foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                    objDAO.DisableCaching();
                 }
             }
             lock (_objTextureLocker)
             {
                 foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                    objDAO.DisableCaching();
                 }
             }
             lock (_objPricingLocker)
             {
                 foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).DisableCaching();
+                    objDAO.DisableCaching();
                 }
             }
         }
@@ -257,35 +257,35 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             {
                 foreach (ILibraryDAO objDAO in this._mapLibraryDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                    objDAO.EnableCaching();
                 }
             }
             lock (_objOptionLocker)
             {
                 foreach (IOptionDAO objDAO in this._mapOptionDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                    objDAO.EnableCaching();
                 }
             }
             lock (_objSearchLocker)
             {
                 foreach (ISearchDAO objDAO in this._mapSearchDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                    objDAO.EnableCaching();
                 }
             }
             lock (_objTextureLocker)
             {
                 foreach (ITextureDAO objDAO in this._mapTextureDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                    objDAO.EnableCaching();
                 }
             }
             lock (_objPricingLocker)
             {
                 foreach (IPricingDAO objDAO in this._mapPricingDAOs.Values)
                 {
-                    ((IIDSLocationAwareDAO)objDAO).EnableCaching();
+                    objDAO.EnableCaching();
                 }
             }
         }

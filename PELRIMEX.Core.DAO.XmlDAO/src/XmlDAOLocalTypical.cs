@@ -1093,7 +1093,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         if (objProject.MainPartNumber != null && objProject.MainPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase)
                             && objProject.MainPartNumberLibrary.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            string sFilenameExtention = Path.GetFileName(filePath) as string;
+                            string sFilenameExtention = Path.GetFileName(filePath);
                             // Strips the fixed suffix to get back the typical number, e.g.
                             // "T100.typ.pelrimex" has length 17, the suffix length is 13, so
                             // Remove(4, 13) leaves "T100".
@@ -1158,7 +1158,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         if (objProject.MainPartNumber != null && objProject.MainPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase)
                             && objProject.MainPartNumberLibrary.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            string sFilenameExtention = Path.GetFileName(filePath) as string;
+                            string sFilenameExtention = Path.GetFileName(filePath);
                             string sFilename = sFilenameExtention.Remove(sFilenameExtention.Length - iNameWithoutEXtentionLength, iNameWithoutEXtentionLength);
                             typicals.Add(GetTypical(sFilename));
                         }
@@ -1172,7 +1172,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                 if (objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) &&
                                     objItem.LibraryNumber.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                                 {
-                                    string sFilenameExtention = Path.GetFileName(filePath) as string;
+                                    string sFilenameExtention = Path.GetFileName(filePath);
                                     string sFilename = sFilenameExtention.Remove(sFilenameExtention.Length - iNameWithoutEXtentionLength, iNameWithoutEXtentionLength);
                                     typicals.Add(GetTypical(sFilename));
                                     break;
@@ -1191,7 +1191,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                 objItem.ProductPartNumber.Equals(objProduct.PartNumber, StringComparison.InvariantCultureIgnoreCase) &&
                                 objItem.LibraryNumber.Equals(objProduct.Library.Number, StringComparison.InvariantCultureIgnoreCase))
                             {
-                                string sFilenameExtention = Path.GetFileName(filePath) as string;
+                                string sFilenameExtention = Path.GetFileName(filePath);
                                 string sFilename = sFilenameExtention.Remove(sFilenameExtention.Length - iNameWithoutEXtentionLength, iNameWithoutEXtentionLength);
                                 typicals.Add(GetTypical(sFilename));
                                 break;

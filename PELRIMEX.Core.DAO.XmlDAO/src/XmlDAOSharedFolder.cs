@@ -212,7 +212,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             // Used only for LibraryField conditions. The author number is turned into an author
             // first, and that author is then used to look up the library.
-            return (objField as LibraryField).GetLibraryObject(sTerm, this._objLocation, GetObjectFromString(SearchServices.AuthorField, sAuthor) as IEDITABLE_AUTHOR) as object;
+            return (objField as LibraryField).GetLibraryObject(sTerm, this._objLocation, GetObjectFromString(SearchServices.AuthorField, sAuthor) as IEDITABLE_AUTHOR);
         }
 
         private void AddCondition(SingleDepthXmlDB objDB, XmlNode objNode, object objTerm, string sField, string sCriteria)

@@ -117,7 +117,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
 
         public DateTime LastModificationUTC
         {
-            get { return ((IPRODUCT)_fnGetRealObject()).LastModificationUTC; }
+            get { return _fnGetRealObject().LastModificationUTC; }
         }
 
         double IPRODUCT.Width

@@ -185,7 +185,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             get
             {
-                return ((IPRODUCT)_fnGetRealObject.Invoke()).LastModificationUTC;
+                return _fnGetRealObject.Invoke().LastModificationUTC;
             }
         }
 

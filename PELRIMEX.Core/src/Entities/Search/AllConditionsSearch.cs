@@ -300,7 +300,7 @@ namespace PELRIMEX.Core.Entities.Search
             List<SearchCondition> lstCloned = new List<SearchCondition>();
             foreach (SearchCondition objItem in _lstConditions)
             {
-                lstCloned.Add((SearchCondition)objItem.Clone());
+                lstCloned.Add(objItem.Clone());
             }
             return new AllConditionsSearch(lstCloned, _objFilterStrategy);
         }

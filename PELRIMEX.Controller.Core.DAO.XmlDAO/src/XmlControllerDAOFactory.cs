@@ -31,7 +31,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
 			// cache enabled?
 			if (IsCacheDisabled())
-			{ ((IIDSLocationAwareDAO)objDAO).DisableCaching(); }
+			{ objDAO.DisableCaching(); }
 
 			return objDAO;
 		}
@@ -42,7 +42,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
 			// cache enabled?
 			if (IsCacheDisabled())
-			{ ((IIDSLocationAwareDAO)objDAO).DisableCaching(); }
+			{ objDAO.DisableCaching(); }
 
 			return objDAO;
 		}

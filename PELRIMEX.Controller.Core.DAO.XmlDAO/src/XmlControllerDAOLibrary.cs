@@ -82,7 +82,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
             foreach (ILIBRARY_TYPICAL objTypical in objClassification.Typicals)
             {
                 XmlNode objTypicalNode = AXmlDB.CreateNewEmptyElement("typical");
-                AXmlDB.AppendStringAttribute(objTypicalNode, "number", ((ITypical)objTypical).Number);
+                AXmlDB.AppendStringAttribute(objTypicalNode, "number", objTypical.Number);
                 objClassNode.AppendChild(objTypicalNode);
             }
 
@@ -971,7 +971,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
 
             foreach (Category objCategory in objExtendedProperties.CategoriesWithExtendedProperties)
             {
-                DoPostExtendedProperty(objCategory, objExtendedProperties.Library as ILIBRARY, objExtendedProperties[objCategory]);
+                DoPostExtendedProperty(objCategory, objExtendedProperties.Library, objExtendedProperties[objCategory]);
             }
         }
 

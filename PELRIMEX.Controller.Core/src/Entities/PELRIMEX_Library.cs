@@ -39,7 +39,7 @@ namespace PELRIMEX.Controller.Core.Entities
             _objAuthor = objAuthor;
             // The library takes its location from the author at construction; later changes on the
             // author do not follow.
-            _objLocation = ((IAUTHOR)_objAuthor).Location;
+            _objLocation = _objAuthor.Location;
             // This constructor leaves text fields null and keeps the version date at the sentinel.
             _enAngleUnit = AngleUnitType.Degrees;
             _enScaleUnit = ScaleUnitType.Millimeters;
@@ -56,7 +56,7 @@ namespace PELRIMEX.Controller.Core.Entities
             _sDescription = sDescription;
             _sVersion = sVersion;
             _objAuthor = objAuthor;
-            _objLocation = ((IAUTHOR)_objAuthor).Location;
+            _objLocation = _objAuthor.Location;
             _sCatalogCode = string.Empty;
             _enAngleUnit = objAngleUnit;
             _enScaleUnit = objScaleUnit;
@@ -79,7 +79,7 @@ namespace PELRIMEX.Controller.Core.Entities
             _sDescription = sDescription;
             _sVersion = sVersion;
             _objAuthor = objAuthor;
-            _objLocation = ((IAUTHOR)_objAuthor).Location;
+            _objLocation = _objAuthor.Location;
             _sCatalogCode = sCatalogCode;
             _enAngleUnit = objAngleUnit;
             _enScaleUnit = objScaleUnit;

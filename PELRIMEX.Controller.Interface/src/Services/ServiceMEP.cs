@@ -236,7 +236,7 @@ namespace PELRIMEX.Controller.Interface.Services
             }
             var objClassification = GetTypicalClassification(objLibrary);
             // Kits are matched by number ignoring case so the same kit is not listed twice.
-            if (!objClassification.Typicals.Any(objTypical => ((ITypical)objTypical).Number.Equals(objKit.Number, StringComparison.InvariantCultureIgnoreCase)))
+            if (!objClassification.Typicals.Any(objTypical => objTypical.Number.Equals(objKit.Number, StringComparison.InvariantCultureIgnoreCase)))
             {
                 objClassification.Typicals.Add(objKit);
                 ServiceController.Post(objClassification);

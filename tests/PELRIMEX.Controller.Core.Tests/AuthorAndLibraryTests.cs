@@ -51,7 +51,7 @@ namespace PELRIMEX.Controller.Core.Tests
             List<int> lstProgress = new List<int>();
             IProgressBar objBar = Fake.Of<IProgressBar>("ReportProgress", (Func<object[], object>)(a => { lstProgress.Add((int)a[1]); return null; }));
 
-            Controller.Manager.AuthorServices.RemoveAuthor((IEDITABLE_AUTHOR)objLibrary.Author, objBar);
+            Controller.Manager.AuthorServices.RemoveAuthor(objLibrary.Author, objBar);
 
             Assert.False(Directory.Exists(sFolder));
             Assert.Equal(100, lstProgress.Last());

@@ -75,7 +75,7 @@ namespace PELRIMEX.Controller.Core.Tests
             }
             Controller.Manager.ProductServices.Post(objClass);
 
-            Assert.True(Controller.Manager.ProductServices.Delete(objLibrary, (IEDITABLE_PRODUCT)objClass.Products[0]));
+            Assert.True(Controller.Manager.ProductServices.Delete(objLibrary, objClass.Products[0]));
             Controller.Manager.ProductServices.RemoveUnusedGraphicFiles(objLibrary);
 
             IAUTHOR objAuthor = Controller.Reader.AuthorServices.GetAuthor(objLibrary.Author.Number);

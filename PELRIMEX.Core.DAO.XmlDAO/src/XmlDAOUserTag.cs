@@ -197,13 +197,13 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         /// </summary>
         private string GetLibraryItemFilePath(ILIBRARY_ITEM objItem)
         {
-            return ZlpPathHelper.Combine(GetLibraryItemFolderPath(objItem.Library), objItem.Identifier.Substring(0, 2).ToLower());
+            return ZlpPathHelper.Combine(GetLibraryItemFolderPath(objItem.Library), objItem.Identifier.Substring(0, CONST_I_DEFAULT_PREFIX_LENGTH).ToLower());
         }
 
         private string GetTagFilePath(string sTag)
         {
             // The same two-character rule applies here to sTag.
-            return ZlpPathHelper.Combine(_sRootPath, CONST_S_TAGS_NAME_FORMAT + sTag.Substring(0, 2).ToLower() + ".xml");
+            return ZlpPathHelper.Combine(_sRootPath, CONST_S_TAGS_NAME_FORMAT + sTag.Substring(0, CONST_I_DEFAULT_PREFIX_LENGTH).ToLower() + ".xml");
         }
 
         private string GetElementForType(ILIBRARY_ITEM objItem)

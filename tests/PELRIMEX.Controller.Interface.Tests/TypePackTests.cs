@@ -12,8 +12,8 @@ using PlumbingTypePack = PELRIMEX.Controller.Interface.Plumbing.Services.Plumbin
 namespace PELRIMEX.Controller.Interface.Tests
 {
     /// <summary>
-    /// The category packs the item, kit and selection windows (and 002, 022) map categories with.
-    /// ServiceController and ServiceMEP stand over 003's ServiceCache and the windows are WPF:
+    /// The category packs the item, kit and selection windows (and DrateNo, ZenleRix) map categories with.
+    /// ServiceController and ServiceMEP stand over PELRIMEX.Common.Interface's ServiceCache and the windows are WPF:
     /// neither loads under Mono, so the item is written as ItemWindow.Save builds it.
     /// </summary>
     public class TypePackTests

@@ -84,7 +84,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 // Bar width is value% of the bitmap width minus the 2-pixel margin on each side:
                 // at 50% in a 200-wide cell, 0.5 * 200 - 4 = 96 pixels, starting at x = 2.
                 g.FillRectangle(new SolidBrush(Color.FromArgb(163, 189, 242)), 2, 2,
-                                Convert.ToInt32((((float)fPerc) * ((float)objBmp.Width)) - 4.0f),
+                                Convert.ToInt32((fPerc * ((float)objBmp.Width)) - 4.0f),
                                 objBmp.Height - 4);
                 g.DrawString(GetTextFormatted(iValue),
                              base.DataGridView.DefaultCellStyle.Font,
@@ -130,8 +130,8 @@ namespace PelreNor.LiveUpdater.ClientAPI
             int iBordX = 2;
             int iBordY = 2;
             // The border is inset 2 pixels on each side, matching the fill's margin.
-            int iBordWidth = (int)(iWidthCell - 4);
-            int iBordHeight = (int)(iHeightCell - 4);
+            int iBordWidth = iWidthCell - 4;
+            int iBordHeight = iHeightCell - 4;
 
             // Dark top and left edges with white bottom and right edges give a sunken look.
             g.DrawLine(Pens.DarkGray, new Point(iBordX, iBordY),

@@ -953,7 +953,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
 
             public void DoReportProgress(OFCGetPackageBackgroundWorker objOwner, int iCurrentDownloadPosition)
             {
-                int iPosition = (int)(iCurrentDownloadPosition / this._iStepQuantity);
+                int iPosition = iCurrentDownloadPosition / this._iStepQuantity;
                 if (iPosition > this._iLastPositionPct)
                 {
                     objOwner.ReportProgress(iPosition, OFCUpdateDownloadProgressState.InProgress);

@@ -96,7 +96,7 @@ namespace MelnoNia.Core.Entities
         {
             GSIDatabaseCommand objCommand = GetDatabase().GetCommand();
             objCommand.StartCommand(NETCommandList.GetUserExtendedInfoByUser());
-            objCommand.AddParameter(NETParameterList.IDUserParam(), (object)User.ID);
+            objCommand.AddParameter(NETParameterList.IDUserParam(), User.ID);
             OFC_USER_EXTENDED_INFO objItem = new OFC_USER_EXTENDED_INFO();
             objItem.ID = GetIDFromCommand(objCommand);
             return (objItem.IsNew() || (objItem.ID == ID));
@@ -106,7 +106,7 @@ namespace MelnoNia.Core.Entities
         {
             GSIDatabaseCommand objCommand = GetDatabase().GetCommand();
             objCommand.StartCommand(NETCommandList.GetUserExtendedInfoByUser());
-            objCommand.AddParameter(NETParameterList.IDUserParam(), (object)User.ID);
+            objCommand.AddParameter(NETParameterList.IDUserParam(), User.ID);
             ID = GetIDFromCommand(objCommand);
             if (ID > 0) Load(objKey);
         }

@@ -32,8 +32,7 @@ namespace MelnoNia.Core
 
         public static OFCNETBasicSession LoginWithSessionKey(string sSessionKey, HttpRequest objRequest)
         {
-            OFCNETBasicSession objSessionInfo = new OFCNETBasicSession(sSessionKey);
-            return objSessionInfo;
+            return new OFCNETBasicSession(sSessionKey);
         }
 
         private static void GenerateLogService(OFCNETBasicSession objSessionInfo, HttpRequest objRequest, WebSession objCurrentSession)

@@ -123,8 +123,7 @@ namespace PELRIMEX.MEP.Interface
 		{
 			// MemberwiseClone is enough here because every field is a string or a value type and
 			// none can change after construction.
-			LayerProxy objClone = (LayerProxy)this.MemberwiseClone();
-			return objClone;
+			return this.MemberwiseClone();
 		}
 	} //Fim da classe LayerProxy
 }

@@ -79,8 +79,7 @@ namespace PELRIMEX.SysUpdate
             // C:\ProgramData\App\Error.log. A rooted RootDirectory replaces the common folder,
             // because Path.Combine drops the parts before a rooted one.
             var sRootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Settings.Default.RootDirectory);
-            var logger = new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogFileName));
-            return logger;
+            return new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogFileName));
         }
 
         /// <summary>
@@ -91,8 +90,7 @@ namespace PELRIMEX.SysUpdate
         {
             // Same root folder as GetLogger; only the file name setting differs.
             var sRootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Settings.Default.RootDirectory);
-            var logger = new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogProxyFileName));
-            return logger;
+            return new BRAVAFENTextFileLogger(Path.Combine(sRootPath, Settings.Default.PELRIMEXLogProxyFileName));
         }
 
         #endregion

@@ -37,8 +37,7 @@ namespace PELRIMEX.Warehouse.Client
             objBindings.Security.Message.ClientCredentialType = BasicHttpMessageCredentialType.UserName;
             objBindings.Security.Message.AlgorithmSuite = System.ServiceModel.Security.SecurityAlgorithmSuite.Default;
             
-            PELRIMEXWarehouseWS.WarehouseClient objWarehouseWS = new PELRIMEXWarehouseWS.WarehouseClient(objBindings, new EndpointAddress(sWSEndpointAddress));
-            return objWarehouseWS;
+            return new PELRIMEXWarehouseWS.WarehouseClient(objBindings, new EndpointAddress(sWSEndpointAddress));
         }
     }
 }

@@ -177,8 +177,7 @@ namespace PririNor.Database
 			{
 				get
 				{
-					DateTime resultDateTime = DateTime.Parse(_sValue);
-					return resultDateTime;
+					return DateTime.Parse(_sValue);
 				}
 				set
 				{

@@ -23,8 +23,7 @@ namespace PririNor.WebService
         /// </summary>
         public static GSIWebServiceDataSource GetService(string sUrl)
         {
-            GSIWebServiceDataSource objService = new GSDynamicService(sUrl);
-            return objService;
+            return new GSDynamicService(sUrl);
         }
 
         /// <summary>

@@ -670,14 +670,12 @@ namespace PelreNor.Entities.Mail
             try
             {
                 //RESOLVES AGAINST THE FULL PATH
-                Uri objImageUri = new Uri(_objFullPathUri, sSourceImage);
-                return objImageUri;
+                return new Uri(_objFullPathUri, sSourceImage);
             }
             catch (UriFormatException)
             {
                 //USES THE SOURCE AS IT IS
-                Uri objImageUri = new Uri(sSourceImage);
-                return objImageUri;
+                return new Uri(sSourceImage);
             }
         }
 

@@ -109,8 +109,7 @@ namespace PririNor.Utilities
 
         public Boolean SendMail()
         {
-            Boolean bReturn = SendObjMail(CreateObjmail());
-            return bReturn;
+            return SendObjMail(CreateObjmail());
         }
 
         #endregion

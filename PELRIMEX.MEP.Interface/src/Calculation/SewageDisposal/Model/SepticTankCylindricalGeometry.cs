@@ -82,8 +82,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
             {
                 // 0.3 is taken off for the liquid level clearance, then the vertical distance
                 // between chambers.
-                double dResult = WorkingHeight - 0.3 - MinimalVerticalDistanceOfOpeningBetweenChambers;
-                return dResult;
+                return WorkingHeight - 0.3 - MinimalVerticalDistanceOfOpeningBetweenChambers;
             }
         }
         public override double OpeningWidth
@@ -92,8 +91,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
             {
                 // The opening area is 5% of diameter times total height, shared across openings.
                 // If NumberOfOpening or OpeningHeight is 0, this divides by zero.
-                double dResult = ((0.05) * Diameter * TotalHeight) / NumberOfOpening / OpeningHeight;
-                return dResult;
+                return ((0.05) * Diameter * TotalHeight) / NumberOfOpening / OpeningHeight;
             }
         }
         public override int NumberOfChambers

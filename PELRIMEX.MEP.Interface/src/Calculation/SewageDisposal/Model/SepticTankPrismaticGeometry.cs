@@ -140,8 +140,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
         {
             get
             {
-                double dRet = this.AreaOfOpeningBetweenEchaChamber / NumberOfOpening / OpeningHeight;
-                return dRet;
+                return this.AreaOfOpeningBetweenEchaChamber / NumberOfOpening / OpeningHeight;
             }
         }
         public override int NumberOfChambers

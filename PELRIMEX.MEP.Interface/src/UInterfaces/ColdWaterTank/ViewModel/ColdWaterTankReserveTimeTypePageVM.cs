@@ -28,8 +28,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel
 
                 // Truncates the shown value to two decimals without rounding, e.g. 2.678 shows as
                 // 2.67. The stored value keeps full precision.
-                Double dblReserve = System.Math.Truncate(this.ColdWaterTankCalc.ReserveDays * 100) / 100;
-                return dblReserve;
+                return System.Math.Truncate(this.ColdWaterTankCalc.ReserveDays * 100) / 100;
             }
             set
             {
@@ -86,8 +85,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel
 
             get
             {
-                Double dblReserve = System.Math.Truncate(this.ColdWaterTankCalc.FireWaterReservedLiters * 100) / 100;
-                return dblReserve;
+                return System.Math.Truncate(this.ColdWaterTankCalc.FireWaterReservedLiters * 100) / 100;
             }
             set { this.ColdWaterTankCalc.FireWaterReservedLiters = value; }
         }

@@ -96,8 +96,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.ColdWaterTank.ViewModel
         {
             get
             {
-                Boolean fn = this.CurrentPageIndex == (this.Pages.Count - 1);
-                return fn;
+                return this.CurrentPageIndex == (this.Pages.Count - 1);
             }
         }
 

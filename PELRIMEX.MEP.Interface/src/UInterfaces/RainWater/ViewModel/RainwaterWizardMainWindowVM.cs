@@ -220,8 +220,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel
         {
             get
             {
-                Boolean right = (this.CurrentPageIndex == this.Pages.Count - 1) ? true : false;
-                return right;
+                return (this.CurrentPageIndex == this.Pages.Count - 1) ? true : false;
             }
         }
 

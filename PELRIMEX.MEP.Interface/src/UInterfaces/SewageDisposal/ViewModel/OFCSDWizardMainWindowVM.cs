@@ -97,8 +97,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             get
             {
                 // Reads Pages, which builds the page list on first access.
-                bool bRetorno = CurrentPageIndex == (this.Pages.Count - 1);
-                return bRetorno;
+                return CurrentPageIndex == (this.Pages.Count - 1);
             }
         }
         

@@ -228,8 +228,7 @@ namespace PririNor.Utilities.WebForm {
         }
         
         private static ListItem GetListItem(string sText, string sValue) {
-            ListItem objItem = new ListItem(sText, sValue);
-            return objItem;
+            return new ListItem(sText, sValue);
         }
     }
 }

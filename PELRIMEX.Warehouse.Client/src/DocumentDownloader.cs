@@ -105,7 +105,7 @@ namespace PELRIMEX.Warehouse.Client
                 // Example: 250000 bytes gives a step of 2500, and position 125000 reports 50. A
                 // report goes out only when the percentage grows, which caps it at about 100
                 // calls.
-                int iReportPosition = (int)(iCurrentDownloadPosition / _iStepQuantity);
+                int iReportPosition = iCurrentDownloadPosition / _iStepQuantity;
 
                 if (iReportPosition > _iLastPositionPct)
                 {

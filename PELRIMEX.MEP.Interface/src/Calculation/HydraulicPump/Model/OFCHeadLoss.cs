@@ -10,7 +10,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.HydraulicPump.Model
         /// Head loss of one pipe line: Hazen-Williams friction in DeltaLine plus fitting losses in
         /// DeltaTwoLine.
         /// </summary>
-        public const double PI = (double)3.14159265358979323846;
+        public const double PI = 3.14159265358979323846;
         protected double _dLength;
         private readonly string _sDeltaLetter;
         private List<OFCFitting> _lstFittings;

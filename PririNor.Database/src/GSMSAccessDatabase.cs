@@ -162,8 +162,7 @@ namespace PririNor.Database
 			}
 			catch(Exception exp)
 			{
-				GSDatabaseException dbExp = new GSDatabaseException("Database Exception: couldn't connect to database. Error message: " + exp.Message);
-				throw dbExp;
+				throw new GSDatabaseException("Database Exception: couldn't connect to database. Error message: " + exp.Message);
 			}
 			return bSuccess;
 		}
@@ -454,8 +453,7 @@ namespace PririNor.Database
 				}
 				catch(Exception exp)
 				{
-					GSDatabaseException dbExp = new GSDatabaseException("Database Exception: couldn't connect to database. Error message: " + exp.Message);
-					throw dbExp;
+					throw new GSDatabaseException("Database Exception: couldn't connect to database. Error message: " + exp.Message);
 				}
 				finally
 				{

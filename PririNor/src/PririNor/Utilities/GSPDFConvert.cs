@@ -56,8 +56,7 @@ namespace PririNor.Utilities
             byte[] byteArray = new byte[length + 1];
             for (i = 0; i < length; i++)
             {
-                byte Char = (byte) str[i];
-                byteArray[i] = Char;
+                byteArray[i] = (byte) str[i];
             }
             byteArray[length] = 0;
             return byteArray;

@@ -196,8 +196,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel
                 {
                     // An unknown name makes Find return null, which clears the city just like
                     // choosing "none".
-                    OFCCity _temp = _dicCities[ReturnTime].Find(x => x.Name == value);
-                    _objOFCDRainwaterCalc.ReferenceCity = _temp;
+                    _objOFCDRainwaterCalc.ReferenceCity = _dicCities[ReturnTime].Find(x => x.Name == value);
                 }
                 else
                 {

@@ -58,12 +58,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double outVal = 0;
-                string valueString = value;
                 // TryParse uses the current UI culture, the same one used for display, so the
                 // decimal separator must match it. Text
                 // that does not parse leaves the stored value unchanged, and the change
                 // notification still fires so the box shows the last good value again.
-                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.WorkingHeight = outVal;
                 }
@@ -140,8 +139,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double outVal = 0;
-                string valueString = value;
-                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.Width = outVal;
                 }
@@ -253,8 +251,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double outVal = 0;
-                string valueString = value;
-                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.MeasureA = outVal;
                 }
@@ -308,8 +305,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double outVal = 0;
-                string valueString = value;
-                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.MeasureB = outVal;
                 }
@@ -366,8 +362,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double outVal = 0;
-                string valueString = value;
-                if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
+                if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out outVal))
                 {
                     SepticTankPrismaticGeom.IntakeTube = outVal;
                 }

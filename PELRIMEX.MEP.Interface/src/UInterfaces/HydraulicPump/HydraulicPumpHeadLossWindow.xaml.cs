@@ -73,11 +73,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.HydraulicPump
         /// <param name="e"></param>
         private void TextBox_GotMouseCapture(object sender, MouseEventArgs e)
         {
-            var _temp = sender as TextBox;
-            if (_temp != null)
+            var textbox = sender as TextBox;
+            if (textbox != null)
             {
-                Keyboard.Focus(_temp);
-                _temp.SelectAll();
+                Keyboard.Focus(textbox);
+                textbox.SelectAll();
             }
         }
 
@@ -87,11 +87,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.HydraulicPump
 		/// </summary>
 		private void TextBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
 		{
-			var _temp = sender as TextBox;
-			if (_temp != null)
+			var textbox = sender as TextBox;
+			if (textbox != null)
 			{
-				Keyboard.Focus(_temp);
-				_temp.SelectAll();
+				Keyboard.Focus(textbox);
+				textbox.SelectAll();
 			}
 		}
 

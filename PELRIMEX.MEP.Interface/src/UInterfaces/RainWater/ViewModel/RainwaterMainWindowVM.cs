@@ -142,8 +142,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel
                 {
                     // For a special return period there is no city table, so the list then holds
                     // only the "none" entry, which is always inserted first.
-                    List<OFCCity> _dic = _dicCities[ReturnTime];
-                    result = _dic.Where(s => s.Name != null).Select(s => s.Name).ToList();
+                    result = _dicCities[ReturnTime].Where(s => s.Name != null).Select(s => s.Name).ToList();
                 }
                 else
                 {
@@ -173,11 +172,11 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.RainWater.ViewModel
                 if (_objOFCDRainwaterCalc.ReferenceCity != null)
                 {
                     List<OFCCity> _Cities = IsSpecial ? null : _dicCities[ReturnTime];
-                    OFCCity _temp = _Cities == null ? null : _Cities.Find(x => x.Name == _objOFCDRainwaterCalc.ReferenceCity.Name);
+                    OFCCity objCity = _Cities == null ? null : _Cities.Find(x => x.Name == _objOFCDRainwaterCalc.ReferenceCity.Name);
 
-                    if (_temp != null)
+                    if (objCity != null)
                     {
-                        _objOFCDRainwaterCalc.ReferenceCity = _temp;
+                        _objOFCDRainwaterCalc.ReferenceCity = objCity;
                         result = _objOFCDRainwaterCalc.ReferenceCity.Name;
                     }    
                     else

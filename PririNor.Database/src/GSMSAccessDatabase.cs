@@ -548,8 +548,7 @@ namespace PririNor.Database
 		{ 
 			set
 			{
-				string temp = value.ToString();
-				_sValue = temp.Replace(",",".");
+				_sValue = value.ToString().Replace(",",".");
 			}
 			get
 			{

@@ -150,8 +150,7 @@ namespace PririNor.Database
 				get{return Convert.ToDouble(_sValue == null ? _sValue : _sValue.Replace(",", "."), CultureInfo.InvariantCulture);}
 				set
 				{
-					string strValue = value.ToString();
-					_sValue = strValue.Replace(",", ".");
+					_sValue = value.ToString().Replace(",", ".");
 				}
 			}
 

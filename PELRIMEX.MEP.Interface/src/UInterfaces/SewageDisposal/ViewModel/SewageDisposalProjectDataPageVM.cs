@@ -151,11 +151,10 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
             set
             {
                 double dValue = 0;
-                string strValue = value as string;
 
                 // Text that does not parse leaves the stored value as it was, but the notices
                 // still fire, so the box shows the old value again.
-                if (Double.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dValue))
+                if (Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out dValue))
                 {
                     this.ConsumptionEvictionsContribution.CleanWaterConsumption = dValue;
                 }
@@ -192,10 +191,9 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
         {
             get
             {
-                double dTemp = this.ConsumptionEvictionsContribution.EvictionsContributionPercentage;
                 // The stored value is a fraction and is shown as a percentage: 0.80125 rounds to
                 // 0.8012 and shows as 80.12.
-                return Math.Round(dTemp, 4, MidpointRounding.ToEven) * 100;
+                return Math.Round(this.ConsumptionEvictionsContribution.EvictionsContributionPercentage, 4, MidpointRounding.ToEven) * 100;
             }
             set
             {
@@ -309,10 +307,9 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
         {
             get
             {
-                double dTemp = _objCalc.Efficiency;
                 // Fraction kept to four places and shown as a percentage with two decimals, as for
                 // the contribution percentage.
-                return Math.Round(dTemp, 4, MidpointRounding.ToEven) * 100;
+                return Math.Round(_objCalc.Efficiency, 4, MidpointRounding.ToEven) * 100;
             }
         }
 
@@ -320,8 +317,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
         {
             get
             {
-                double dTemp = _objCalc.ComplementEfficiency;
-                return Math.Round(dTemp, 4, MidpointRounding.ToEven) * 100;
+                return Math.Round(_objCalc.ComplementEfficiency, 4, MidpointRounding.ToEven) * 100;
             }
             set
             {
@@ -339,8 +335,7 @@ namespace PELRIMEX.MEP.Interface.UInterfaces.SewageDisposal.ViewModel
         {
             get
             {
-                double dTemp = _objCalc.TankTypeEfficiency;
-                return Math.Round(dTemp, 4, MidpointRounding.ToEven) * 100;
+                return Math.Round(_objCalc.TankTypeEfficiency, 4, MidpointRounding.ToEven) * 100;
             }
             set
             {

@@ -106,7 +106,7 @@ public class DrateNoApp : IExtensionApplication
         CurrentProjectListener.GetProjectFromUI += Module1.GetCurrentProject;
         Application.DocumentManager.DocumentBecameCurrent += Module1.OnDocumentBecameCurrent;
         Application.DocumentManager.MdiActiveDocument.Database.ObjectErased += Module1.OnObjectErased;
-        WindowController.OnInsertRequested += Module1.cho;
+        WindowController.OnInsertRequested += Module1.OnProductInsertRequested;
         AdService.CheckForAdsUpdates();
     }
 

@@ -105,7 +105,7 @@ internal partial class Module1
     /// <summary>
     /// The current drawing's products as a project.
     /// </summary>
-    internal static PELRIMEXProject dqf()
+    internal static PELRIMEXProject ReadCurrentProject()
     {
         using (Transaction objTransaction = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
         {

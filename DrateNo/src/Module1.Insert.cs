@@ -49,7 +49,7 @@ internal partial class Module1
     /// <summary>
     /// The content palette's insert request.
     /// </summary>
-    internal static void cho(AModelProductGraphic objGraphic)
+    internal static void OnProductInsertRequested(AModelProductGraphic objGraphic)
     {
         PELRIMEXProductInserter.DoInsertSelectedProduct(objGraphic);
     }
@@ -57,7 +57,7 @@ internal partial class Module1
     /// <summary>
     /// The electrical palette's item: the product is inserted from its graphic.
     /// </summary>
-    internal static void dfl(ILIBRARY_ITEM objItem)
+    internal static void OnElectricalPaletteItem(ILIBRARY_ITEM objItem)
     {
         ModelProduct objModelProduct = ServiceCache.GetProduct((IPRODUCT)objItem);
         if (objModelProduct != null)

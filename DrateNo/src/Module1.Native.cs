@@ -36,9 +36,9 @@ internal unsafe partial class Module1
     internal static bool* sbSaveProxy = AllocateSaveProxy();
 
     internal static int trialMxCntr;
-    internal static int aqw;
-    internal static bool asv;
-    internal static bool bhu;
+    internal static int electricalTabsCreated;
+    internal static bool stageAInitialized;
+    internal static bool stageBInitialized;
     internal static int ribbonUpdateNeeded;
     internal static bool stCreateTypicalPanelAdded;
     internal static int _iRibbonTabsCreated;

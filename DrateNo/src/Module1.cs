@@ -61,7 +61,7 @@ internal partial class Module1
 
     internal static PELRIMEX.IO.File.Data.PELRIMEXProject GetCurrentProject()
     {
-        return dqf();
+        return ReadCurrentProject();
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ internal partial class Module1
         // The insert handler is detached while this command runs so a palette insert request
         // cannot re-enter it; the finally block reattaches it even if the insert throws, so the
         // handler is never left detached or attached twice.
-        PELRIMEX.Interface.UI.WindowController.OnInsertRequested -= cho;
+        PELRIMEX.Interface.UI.WindowController.OnInsertRequested -= OnProductInsertRequested;
         try
         {
             if (env(enu()) || ens(enu()))
@@ -107,7 +107,7 @@ internal partial class Module1
         }
         finally
         {
-            PELRIMEX.Interface.UI.WindowController.OnInsertRequested += cho;
+            PELRIMEX.Interface.UI.WindowController.OnInsertRequested += OnProductInsertRequested;
         }
     }
 
@@ -212,14 +212,14 @@ internal partial class Module1
     {
         // Same detach and reattach pattern as InsertProductCommand, keeping the insert handler
         // from firing during the library command and restoring it on every exit path.
-        PELRIMEX.Interface.UI.WindowController.OnInsertRequested -= cho;
+        PELRIMEX.Interface.UI.WindowController.OnInsertRequested -= OnProductInsertRequested;
         try
         {
             dox();
         }
         finally
         {
-            PELRIMEX.Interface.UI.WindowController.OnInsertRequested += cho;
+            PELRIMEX.Interface.UI.WindowController.OnInsertRequested += OnProductInsertRequested;
         }
     }
 
@@ -357,10 +357,10 @@ internal partial class Module1
 
     internal static void CreateElectricalRibbonTabs()
     {
-        // aqw works as a built flag: tabs are added only while it is 0, and it is set to 1 only
+        // electricalTabsCreated works as a built flag: tabs are added only while it is 0, and it is set to 1 only
         // after both tabs exist, so calling again does not add duplicate tabs. With no ribbon yet,
         // the flag stays 0 and a later call can retry.
-        if (aqw == 0)
+        if (electricalTabsCreated == 0)
         {
             RibbonControl ribbon = ComponentManager.Ribbon;
             if (ribbon != null)
@@ -380,7 +380,7 @@ internal partial class Module1
                 deskTab.Id = "_PELRENORIDC_";
                 ribbon.Tabs.Add(deskTab);
                 eaz(deskTab);
-                aqw = 1;
+                electricalTabsCreated = 1;
             }
         }
     }
@@ -388,7 +388,7 @@ internal partial class Module1
     internal static void RebuildElectricalRibbonTabs()
     {
         // Clearing the flag forces CreateElectricalRibbonTabs to add both tabs again.
-        aqw = 0;
+        electricalTabsCreated = 0;
         CreateElectricalRibbonTabs();
     }
 
@@ -432,8 +432,8 @@ internal partial class Module1
     internal static void InitializeStageA()
     {
         daf();
-        // The asv flag is set only after daf() returns, so it stays false if daf() throws.
-        asv = true;
+        // The stageAInitialized flag is set only after daf() returns, so it stays false if daf() throws.
+        stageAInitialized = true;
     }
 
     internal static unsafe bool CreateElectricalKit()
@@ -469,7 +469,7 @@ internal partial class Module1
             PELRIMEX.Core.Entities.Category.FillAllCategories(categories, typeof(PELRIMEX.Core.Entities.Category.MEP.Electrical.WallBoxes));
         }
         Action onRefresh = new Action(OnPaletteRefresh);
-        Action<PELRIMEX.Core.Entities.ILIBRARY_ITEM> onItem = new Action<PELRIMEX.Core.Entities.ILIBRARY_ITEM>(dfl);
+        Action<PELRIMEX.Core.Entities.ILIBRARY_ITEM> onItem = new Action<PELRIMEX.Core.Entities.ILIBRARY_ITEM>(OnElectricalPaletteItem);
         PELRIMEX.Interface.UI.WindowController.RunElectricalContentPalette((IntPtr)(void*)adsw_acadMainWnd(), onRefresh, onItem, categories);
     }
 
@@ -582,7 +582,7 @@ internal partial class Module1
     internal static void InitializeStageB()
     {
         eam();
-        // The bhu flag is set only after eam() returns, so it stays false if eam() throws.
-        bhu = true;
+        // The stageBInitialized flag is set only after eam() returns, so it stays false if eam() throws.
+        stageBInitialized = true;
     }
 }

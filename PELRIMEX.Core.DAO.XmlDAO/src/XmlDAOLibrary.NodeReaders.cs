@@ -97,9 +97,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                         if (sPropTypeName.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             double dblVal = 0.0;
-                            // The current culture decides the decimal separator, so "1.5" may not
-                            // parse on a machine that uses a comma and then yields 0.0.
-                            double.TryParse(sValue, out dblVal);
+                            // Read with the invariant culture the value is written in, so "1.5"
+                            // stays 1.5 on a machine that uses a comma; unparsable text yields 0.0.
+                            double.TryParse(sValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dblVal);
                             objLibrary.GenericExtendedProperties.CreateExtendedProperty(sPropID, dblVal);
                             continue;
                         }
@@ -180,7 +180,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                     objLayer.LineType = objLayerNode.Attributes[CONST_S_ATT_PROP_LAYER_LINE_TYPE].Value.ToString();
                                     objLayer.Color = objLayerNode.Attributes[CONST_S_ATT_PROP_LAYER_COLOR].Value.ToString();
                                     double dLineWeightVal = 0;
-                                    double.TryParse(objLayerNode.Attributes[CONST_S_ATT_PROP_LAYER_LINE_WEIGHT].Value.ToString(), out dLineWeightVal);
+                                    double.TryParse(objLayerNode.Attributes[CONST_S_ATT_PROP_LAYER_LINE_WEIGHT].Value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out dLineWeightVal);
                                     objLayer.LineWeight = dLineWeightVal;
 
                                     lstLayers.Add(objLayer);

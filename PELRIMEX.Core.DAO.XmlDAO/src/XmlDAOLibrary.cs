@@ -4,6 +4,7 @@ using PELRIMEX.Core.Services;
 using PELRIMEX.Requirements;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -435,10 +436,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                                 else if (sPropTypeValue.Equals(ExtendedPropertyType.Float.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     double dValue = 0.0;
-                                    // double.TryParse uses the current culture here, so "1.5" and
-                                    // "1,5" can parse differently depending on the machine's
-                                    // settings.
-                                    double.TryParse(sValue, out dValue);
+                                    // Read with the invariant culture the value is written in, so
+                                    // "1.5" parses the same whatever the machine's settings.
+                                    double.TryParse(sValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
                                     objNewAuthor.GenericExtendedProperties.CreateExtendedProperty(sPropID, dValue);
                                 }
                                 else if (sPropTypeValue.Equals(ExtendedPropertyType.GenericProperty.ToString(), StringComparison.InvariantCultureIgnoreCase))

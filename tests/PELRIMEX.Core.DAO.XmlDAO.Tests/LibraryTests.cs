@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using PELRIMEX.Core.Entities;
+using PELRIMEX.Core.Services;
 using Xunit;
 
 namespace PELRIMEX.Core.DAO.XmlDAO.Tests
@@ -20,6 +24,32 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             Assert.True(Library.Chairs.IsPricingON);
             Assert.Equal(4, Library.Chairs.GenericExtendedProperties.GetMapExtendedPropertyValues()["seats"].Value);
             Assert.Equal(true, Library.Chairs.GenericExtendedProperties.GetMapExtendedPropertyValues()["stackable"].Value);
+        }
+
+        [Fact]
+        public void DecimalPropertiesAreReadAlikeInACommaCulture()
+        {
+            string sPath = Library.Copy("Library");
+            File.WriteAllText(Path.Combine(sPath, "A1", "author.xml"), "<author number=\"A1\" name=\"Acme\"><genericExtendedProperties><genericExtendedProperty identifier=\"margin\" type=\"Float\" value=\"0.25\" /></genericExtendedProperties></author>");
+            string sLibraryFile = Path.Combine(sPath, "A1", "L1", "Common", "library.xml");
+            File.WriteAllText(sLibraryFile, File.ReadAllText(sLibraryFile).Replace("</genericExtendedProperties>", "<genericExtendedProperty identifier=\"width\" type=\"Float\" value=\"1.5\" /></genericExtendedProperties>"));
+            ServiceManager.Current.LocationServices.SaveNewLocation("Decimals", sPath, LocationAccess.Read);
+            List<ILOCATION> lstLocations = new List<ILOCATION>();
+            ServiceManager.Current.LocationServices.LoadLocations(lstLocations);
+            LocationManager objManager = ServiceManager.Current.GetManager(lstLocations.Single(objLocation => objLocation.Name == "Decimals"));
+            CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                IAUTHOR objAuthor = objManager.AuthorServices.GetAuthor("A1");
+
+                Assert.Equal(0.25, objAuthor.GenericExtendedProperties.GetMapExtendedPropertyValues()["margin"].Value);
+                Assert.Equal(1.5, objManager.LibraryServices.GetLibrary("L1", objAuthor).GenericExtendedProperties.GetMapExtendedPropertyValues()["width"].Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = objCulture;
+            }
         }
 
         [Fact]

@@ -276,23 +276,21 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // library "L7" give "A1_L7". The map compares keys ignoring case, so "a1_l7" finds the
             // same entry.
             string sKey = string.Concat(sAuthorNumber, '_', sLibraryNumber);
-            // The lookup and the first insert happen outside the lock. Only the write into the map
-            // is locked.
-            if (!this._mapDBByLibraryNumber.ContainsKey(sKey))
+            // The lookup and the first insert happen under one lock, so concurrent callers for a
+            // library not yet opened all get the same manager.
+            lock (_objLocker)
             {
-                string sLibraryPath = ServiceManager.GetCurrentLocationLibraryCommonPath(this._objLocation, sAuthorNumber, sLibraryNumber);
-                // The database manager is told whether the libraries cache is disabled, so that it
-                // can follow the same caching choice as this DAO.
-                LibraryDBManager objDB = new LibraryDBManager(sLibraryPath, this.GetCurrentLocationLibraryFile(sLibraryPath), this._mapLibrariesCache.IsDisabled());
-                lock (_objLocker)
+                if (!this._mapDBByLibraryNumber.ContainsKey(sKey))
                 {
-                    // Uses the indexer rather than Add, so a key already stored by another caller
-                    // is overwritten instead of throwing.
+                    string sLibraryPath = ServiceManager.GetCurrentLocationLibraryCommonPath(this._objLocation, sAuthorNumber, sLibraryNumber);
+                    // The database manager is told whether the libraries cache is disabled, so that it
+                    // can follow the same caching choice as this DAO.
+                    LibraryDBManager objDB = new LibraryDBManager(sLibraryPath, this.GetCurrentLocationLibraryFile(sLibraryPath), this._mapLibrariesCache.IsDisabled());
                     this._mapDBByLibraryNumber[sKey] = objDB;
+                    return objDB;
                 }
-                return objDB;
+                return this._mapDBByLibraryNumber[sKey];
             }
-            return this._mapDBByLibraryNumber[sKey];
         }
         /// <summary>
         /// Drops both the database manager held by this DAO and the shared XML cache for the

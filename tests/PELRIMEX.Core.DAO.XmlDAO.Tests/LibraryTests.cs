@@ -52,6 +52,43 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             }
         }
 
+        private class LibraryDAO : XmlDAOLibrary
+        {
+            public LibraryDAO() : base(Library.Location, null, null, null) { }
+
+            public object OpenLibrary(string sLibraryNumber)
+            {
+                return GetLibraryDB("A1", sLibraryNumber);
+            }
+        }
+
+        [Fact]
+        public void LibraryOpenedByManyThreadsAtOnceGetsOneDatabase()
+        {
+            LibraryDAO objDAO = new LibraryDAO();
+            for (int iLibrary = 0; iLibrary < 50; iLibrary++)
+            {
+                string sLibraryNumber = "L" + (100 + iLibrary);
+                object[] arrDBs = new object[8];
+                Barrier objBarrier = new Barrier(arrDBs.Length);
+                Thread[] arrThreads = Enumerable.Range(0, arrDBs.Length).Select(i => new Thread(() =>
+                {
+                    objBarrier.SignalAndWait();
+                    arrDBs[i] = objDAO.OpenLibrary(sLibraryNumber);
+                })).ToArray();
+                foreach (Thread objThread in arrThreads)
+                {
+                    objThread.Start();
+                }
+                foreach (Thread objThread in arrThreads)
+                {
+                    objThread.Join();
+                }
+
+                Assert.Single(arrDBs.Distinct());
+            }
+        }
+
         [Fact]
         public void ProductIsReadWithItsGraphics()
         {

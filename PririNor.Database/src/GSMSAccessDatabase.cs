@@ -146,11 +146,10 @@ namespace PririNor.Database
 				_objConnection.Open();
 				this.LoadParameters();
 				OleDbCommand sqlCommand = new OleDbCommand(_sQuery,_objConnection);
-				if(_objCommandType == GSCommandType.UniqueCommand)
-					this.AddParameterValues(sqlCommand);
+				this.AddParameterValues(sqlCommand);
 				if((_objCommandType == GSCommandType.Query) && !this.IsSelectQuery(_sQuery))
 				{
-					this.ExecuteNonQuery(_sQuery, false);
+					this.ExecuteNonQuery(_sQuery, true);
 				}
 				else
 				{
@@ -174,15 +173,7 @@ namespace PririNor.Database
 			if(_sQuery == null || _objParams == null)
 				return;
 			if(_objCommandType == GSCommandType.UniqueCommand)
-			{
 				_sQuery += this.AddParametersClause();
-				return;
-			}
-			for(int i = 0; i < _objParams.Count; i++)
-			{
-				GSBaseItem param = (GSBaseItem)_objParams[i];
-				_sQuery = _sQuery.Replace(param.Key.ToString(),param.Content.ToString());
-			}
 		}
 		/// <summary>
 		/// Termine l'exécution de la commande.

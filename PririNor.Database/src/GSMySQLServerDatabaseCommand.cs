@@ -488,7 +488,7 @@ namespace PririNor.Database
 		{
 			for (int i=0; i<_alParameters.Count; i++)
 			{
-				sProcedure = sProcedure.Replace(_alParameters[i].ToString(), _alParameterValues[i].ToString());
+				_scSelectStored.Parameters.Add(new MySqlParameter(_alParameters[i].ToString(), _alParameterValues[i]));
 			}
 
 			return sProcedure;

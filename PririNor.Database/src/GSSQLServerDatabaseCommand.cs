@@ -399,7 +399,7 @@ namespace PririNor.Database
     { 
       for (int i=0; i < _alParameters.Count; i++)
       {
-        sProcedure = sProcedure.Replace(_alParameters[i].ToString(),_alParameterValues[i].ToString());
+        _scSelectStored.Parameters.Add(new SqlParameter(_alParameters[i].ToString(),_alParameterValues[i]));
       }
       return sProcedure;
     }

@@ -107,5 +107,21 @@ namespace PririNor.Database.Tests
             Assert.False(objCommand.Read());
             objCommand.Close();
         }
+
+        [Fact]
+        public void PassesATextParameterOfATextQueryAsItsValue()
+        {
+            InsertClient("Joana D'Arc", 19);
+            InsertClient("Caio", 40);
+
+            GSIDatabaseCommand objCommand = GSDatabaseFactory.GetInstance(GSDatabaseType.MySQL, PririNor.Tests.MariaDb.CONNECTION).GetCommand();
+            objCommand.StartCommand("SELECT NR_AGE FROM GS_CLIENT WHERE DS_NAME = @sName");
+            objCommand.AddParameter("@sName", "Joana D'Arc");
+            objCommand.Open();
+            Assert.True(objCommand.Read());
+            Assert.Equal(19, objCommand.FieldByName("NR_AGE").AsInteger);
+            Assert.False(objCommand.Read());
+            objCommand.Close();
+        }
     }
 }

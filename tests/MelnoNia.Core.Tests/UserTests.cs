@@ -117,6 +117,21 @@ namespace MelnoNia.Core.Tests
         }
 
         [Fact]
+        public void SavesTheExtendedInfoOnlyForTheSessionsOwner()
+        {
+            OFC_USER objUser = Register("Ana", "ana@cliente.example", "pt-BR");
+            OFCNETBasicSession objSession = OFCNETRegisterServices.GetTempUserSession(objUser);
+            OFCNETBasicSession objOther = OFCNETRegisterServices.GetTempUserSession(Register("Rui", "rui@cliente.example", "en-US"));
+
+            OFC_USER_EXTENDED_INFO objInfo = new OFC_USER_EXTENDED_INFO { User = objUser, NameCompany = "ACME" };
+            Assert.Throws<OFCInvalidUserException>(() => objInfo.Post(objOther));
+            objInfo.Post(objSession);
+            OFC_USER_EXTENDED_INFO objRead = new OFC_USER_EXTENDED_INFO { User = objUser };
+            objRead.LoadByUser(objSession);
+            Assert.Equal("ACME", objRead.NameCompany);
+        }
+
+        [Fact]
         public void SavesAndReadsBackTheUsersFieldResponses()
         {
             OFC_USER objUser = Register("Ana", "ana@cliente.example", "pt-BR");

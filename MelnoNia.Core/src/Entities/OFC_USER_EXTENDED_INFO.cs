@@ -88,7 +88,7 @@ namespace MelnoNia.Core.Entities
 
         protected override void CheckForPost(OFCSessionKey objKey)
         {
-            if (_objUser.IsNew()) throw new OFCInvalidUserException();
+            if (_objUser.IsNew() || (_objUser.ID != objKey.GetIDOwner())) throw new OFCInvalidUserException();
             if (!IsFirstExtended()) throw new OFCItemAlreadyExistsException();
         }
 

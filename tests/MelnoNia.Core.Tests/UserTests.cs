@@ -1,4 +1,7 @@
+using System;
+using System.Reflection;
 using System.Web;
+using MelnoNia.Core.DAO;
 using MelnoNia.Core.Entities;
 using MelnoNia.Core.Error;
 using MelnoNia.Core.Services;
@@ -7,6 +10,7 @@ using PelreNor.Basics.SettingsManager;
 using PelreNor.Entities.Tests;
 using PelreNor.Exception;
 using PelreNor.WebLogging.Entities;
+using PririNor.Database;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -129,6 +133,19 @@ namespace MelnoNia.Core.Tests
             OFC_USER_EXTENDED_INFO objRead = new OFC_USER_EXTENDED_INFO { User = objUser };
             objRead.LoadByUser(objSession);
             Assert.Equal("ACME", objRead.NameCompany);
+        }
+
+        [Fact]
+        public void TheBasicDAOLoadsTheRecordOfTheGivenID()
+        {
+            OFC_USER objUser = Register("Ana", "ana@cliente.example", "pt-BR");
+            OFCINetBasicDAO objDAO = (OFCINetBasicDAO)Activator.CreateInstance(typeof(OFCINetBasicDAO).Assembly.GetType("MelnoNia.Core.DAO.OFCNetBasicDAOImpl"),
+                BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { GSDatabaseFactory.GetInstance(GSDatabaseType.MySQL, PririNor.Tests.MariaDb.CONNECTION) }, null);
+
+            OFC_USER objLoaded = new OFC_USER();
+            objDAO.Load(objLoaded, objUser.ID);
+            Assert.Equal(objUser.ID, objLoaded.ID);
+            Assert.Equal("Ana", objLoaded.Name);
         }
 
         [Fact]

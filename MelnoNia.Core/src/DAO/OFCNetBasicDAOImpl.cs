@@ -19,6 +19,7 @@ namespace MelnoNia.Core.DAO
 
         public void Load(OFCNETBasicEntity objItem, int iID)
         {
+            objItem.ID = iID;
             GSDatabaseManager.Load(objItem, _objDatabase, XmlManager.Current.GetXMLNamespace(), objItem.GetType().Assembly);
         }
 

@@ -115,6 +115,13 @@ namespace PELRIMEX.Core.Tests
             // Matte's own layer, one level deeper, wins over Red's main texture.
             var mapRed = Applied(objTextures.GetSelectedTextures(Item("OR|OM@*@OS").GetPositions().Cast<IFinishedPosition>().ToList()));
             Assert.Same(_objWood, mapRed["L1"]);
+
+            // A later position of layer L1 wins in the combined view, not in the first position.
+            IFinishedPosition objBlue = Item("OB@*@OS").GetPositions().Cast<IFinishedPosition>().First();
+            IFinishedPosition objSteel = Fake.Of<IFinishedPosition>("Group", Group("G4", Layers(Layer("L1", _objSteel))));
+            TextureApplyingResult objBoth = objTextures.GetSelectedTextures(new List<IFinishedPosition> { objBlue, objSteel });
+            Assert.Same(_objSteel, Applied(objBoth)["L1"]);
+            Assert.Same(_objBlue, objBoth.GetTexturesByPosition(objBlue).Single().AppliedTexture);
         }
 
         [Fact]

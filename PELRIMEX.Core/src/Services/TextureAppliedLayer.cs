@@ -45,6 +45,11 @@ namespace PELRIMEX.Core.Services
 			this._objMapType = objMapType;
 		}
 
+		internal TextureAppliedLayer Clone()
+		{
+			return (TextureAppliedLayer)this.MemberwiseClone();
+		}
+
 		public string LayerNumber
 		{
 			get { return _sLayerNumber; }

@@ -22,9 +22,9 @@ namespace PELRIMEX.Core.Services
 		{
 			if (!this._mapTexturesByLayer.ContainsKey(objTextureItem.LayerNumber))
 			{
-				// The first item stored for a layer number is kept as the instance. Later items
-				// only change its texture.
-				this._mapTexturesByLayer[objTextureItem.LayerNumber] = objTextureItem;
+				// A copy of the first item stored for a layer number is kept. Later items only
+				// change the copy's texture, not the item in its position's list.
+				this._mapTexturesByLayer[objTextureItem.LayerNumber] = objTextureItem.Clone();
 			}
 			else
 			{

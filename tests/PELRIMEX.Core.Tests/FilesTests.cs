@@ -32,6 +32,13 @@ namespace PELRIMEX.Core.Tests
         public string Computed { get { return "not written"; } }
     }
 
+    public class Catalogue
+    {
+        public Catalogue() { Prices = new Dictionary<string, double>(); }
+        public string Name { get; set; }
+        public Dictionary<string, double> Prices { get; set; }
+    }
+
     public class FilesTests
     {
         [Fact]
@@ -61,6 +68,16 @@ namespace PELRIMEX.Core.Tests
             Assert.Equal("Fittings & pipes", objRead.Title);
             Assert.Equal("tee", objRead.Main.Name);
             Assert.Equal(new[] { "elbow:1.5", "cap:2" }, objRead.Parts.Select(objItem => objItem.Name + ":" + objItem.Width));
+        }
+
+        [Fact]
+        public void XmlConverterWritesAnObjectWithADictionary()
+        {
+            Catalogue objCatalogue = new Catalogue { Name = "Fittings" };
+            objCatalogue.Prices["tee"] = 2.5;
+
+            XmlDocument objDocument = XmlConverter.ConvertToDocument(objCatalogue);
+            Assert.Equal("Fittings", objDocument.DocumentElement.Attributes["Name"].Value);
         }
 
         [Fact]

@@ -394,9 +394,9 @@ namespace PELRIMEX.Core.Utils {
             lstParents.Add(objItem);
             PropertyInfo[] arrProperties = objItem.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
             foreach (PropertyInfo objProp in arrProperties) {
-                // Only read-write properties are written, unless the extra property map names the
-                // property.
-                if ((objProp.CanRead && objProp.CanWrite) || IsExtraProperty(objItem, objProp, mapExtraProperties)) {
+                // Indexers are skipped. Only read-write properties are written, unless the extra
+                // property map names the property.
+                if (objProp.GetIndexParameters().Length == 0 && ((objProp.CanRead && objProp.CanWrite) || IsExtraProperty(objItem, objProp, mapExtraProperties))) {
                     Type objPropType = objProp.PropertyType;
 
                     if (HasConverter(objPropType)) {

@@ -1081,6 +1081,7 @@ namespace PELRIMEX.Controller.Core.DAO.XmlDAO
                 switch (objExtendedPropertyValue.ExtendedProperty.Type)
                 {
                     case ExtendedPropertyType.Text:
+                    case ExtendedPropertyType.List:
                         AXmlDB.AppendStringAttribute(attribute, "Value", objExtendedPropertyValue.AsString());
                         break;
 

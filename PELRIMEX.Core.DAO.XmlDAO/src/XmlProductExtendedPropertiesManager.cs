@@ -319,8 +319,8 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     return this.AsInteger().ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);                    
                 case ExtendedPropertyType.List:
                     // List values are stored as strings, never as List<string>, so this returns
-                    // the string form of an empty list, not the selected option.
-                    return this.AsList().ToString();
+                    // the selected option as stored.
+                    return this.AsString();
             }
         }
         #region EditableExtendedPropertyValue Members

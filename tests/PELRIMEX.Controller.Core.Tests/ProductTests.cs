@@ -105,6 +105,28 @@ namespace PELRIMEX.Controller.Core.Tests
         }
 
         [Fact]
+        public void ProductOptionValueIsReadBackAsTheChosenOption()
+        {
+            PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();
+            PELRIMEX_LIBRARY_EXTENDED_PROPERTY objFinish = new PELRIMEX_LIBRARY_EXTENDED_PROPERTY(Category.Default, "finish") { Type = ExtendedPropertyType.List, DefaultValue = string.Empty };
+            objFinish.AddListValue("Oak");
+            objFinish.AddListValue("Walnut");
+            Assert.True(((IEDITABLE_LIBRARY)objLibrary).ExtendedProperties.AddExtendedProperty(objFinish));
+            PELRIMEX_PRODUCT objProduct = new PELRIMEX_PRODUCT("CH-1", objLibrary) { Description = "Chair" };
+            Controller.Manager.ProductServices.Post(objProduct);
+            IEDITABLE_PRODUCT_EXTENDED_PROPERTIES_MANAGER objValues = ((IEDITABLE_PRODUCT)objProduct).ExtendedProperties;
+            Assert.True(objValues.CreateExtendedProperty("finish", "Walnut"));
+            Controller.Manager.ProductServices.Post(((IEDITABLE_LIBRARY)objLibrary).ExtendedProperties);
+            Controller.Manager.ProductServices.Post(objValues);
+
+            IAUTHOR objAuthor = Controller.Reader.AuthorServices.GetAuthor(objLibrary.Author.Number);
+            ILIBRARY objRead = Controller.Reader.LibraryServices.GetLibrary(objLibrary.Number, objAuthor);
+            IPRODUCT objReadProduct = Controller.Reader.ProductServices.GetProduct("CH-1", objRead);
+            Controller.Reader.LibraryServices.LoadProductExtendedProperties(objReadProduct);
+            Assert.Equal("Walnut", objReadProduct.ExtendedProperties["finish"].AsInvariantString());
+        }
+
+        [Fact]
         public void BackupKeepsTheFileAsItWasBeforeTheUpdate()
         {
             PELRIMEX_LIBRARY objLibrary = Controller.NewLibrary();

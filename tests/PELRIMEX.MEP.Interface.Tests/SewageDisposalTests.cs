@@ -1,6 +1,8 @@
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal;
 using PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model;
@@ -121,6 +123,14 @@ namespace PELRIMEX.MEP.Interface.Tests
             objCalc.GeometrySewage = objGeometry;
             new SewageDisposalGeometryPageVM(objCalc);
             Assert.Same(objGeometry, objCalc.GeometrySewage);
+        }
+
+        [Fact]
+        public void GrooveTypesAreShownByTheirOwnLabels()
+        {
+            // The wizard's list and the report show each groove type by its Description.
+            Assert.Equal("Com vertedor", typeof(EnGrooveType).GetField(nameof(EnGrooveType.WITH_SPILLWAY)).GetCustomAttribute<DescriptionAttribute>().Description);
+            Assert.Equal("Sem vertedor", typeof(EnGrooveType).GetField(nameof(EnGrooveType.WITHOUT_SPILLWAY)).GetCustomAttribute<DescriptionAttribute>().Description);
         }
 
         [Fact]

@@ -7,9 +7,9 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
     /// </summary>
     public enum EnGrooveType
     {
-        [Description("Sem vertedor")]
-        WITH_SPILLWAY,
         [Description("Com vertedor")]
+        WITH_SPILLWAY,
+        [Description("Sem vertedor")]
         WITHOUT_SPILLWAY
     }
 }

@@ -65,6 +65,46 @@ namespace ZenleRix.Tests
         }
 
         /// <summary>
+        /// Content ordered by value, lower to the left; a content of a lower level goes above.
+        /// </summary>
+        private class ConteudoNivel : IConteudoNodo
+        {
+            public int Nivel;
+            public int Valor;
+
+            public ComparacaoConteudoNodo comparar(IConteudoNodo iConteudo)
+            {
+                ConteudoNivel oConteudo = (ConteudoNivel)iConteudo;
+                if (oConteudo.Nivel < Nivel)
+                {
+                    return ComparacaoConteudoNodo.ACIMA;
+                }
+                return oConteudo.Valor <= Valor ? ComparacaoConteudoNodo.ESQUERDA : ComparacaoConteudoNodo.DIREITA;
+            }
+        }
+
+        private static Nodo NovoNodo(int iNivel, int iValor)
+        {
+            return new Nodo(null) { Conteudo = new ConteudoNivel { Nivel = iNivel, Valor = iValor } };
+        }
+
+        [Fact]
+        public void ANodeInsertedAboveAnotherKeepsItAndItsChildrenBelowIt()
+        {
+            Nodo oRaiz = NovoNodo(0, 10), oFilho = NovoNodo(2, 5), oNeto = NovoNodo(3, 2), oNovo = NovoNodo(1, 6);
+            ArvoreBinaria oArvore = new ArvoreBinaria(oRaiz);
+            oArvore.inserir(oFilho);
+            oArvore.inserir(oNeto);
+
+            oArvore.inserir(oNovo);
+
+            Assert.Same(oNovo, oRaiz.NodoEsquerda);
+            Assert.Same(oFilho, oNovo.NodoEsquerda);
+            Assert.Same(oNeto, oFilho.NodoEsquerda);
+            Assert.Equal(4, oArvore.numeroNodos());
+        }
+
+        /// <summary>
         /// A library's catalogue (Auditorium.pelrenor) as the service reads it at the start: its numbers
         /// written with a dot, read where the culture's decimal separator is the comma, and elements
         /// written with a closing tag.

@@ -99,15 +99,30 @@ namespace ZenleRix.Auditorium.CalculadorAuditorio
                     // which becomes the new node's child.
                     oNodoAux.NodoPai = oNovoNodo;
 
-                    // The side of the parent that receives the new node comes from comparing the
-                    // new node with the displaced one.
-                    if(oNovoNodo.comparar(oNodoAux) == ComparacaoConteudoNodo.ESQUERDA)
+                    // The new node takes the displaced one's place: the root, or the same side of
+                    // oNodoAnterior.
+                    if(oNodoAnterior == null)
+                    {
+                        _oNodoRaiz = oNovoNodo;
+                    }
+                    else if(oNodoAnterior.NodoEsquerda == oNodoAux)
                     {
                         oNodoAnterior.NodoEsquerda = oNovoNodo;
                     }
-                    else if(oNovoNodo.comparar(oNodoAux) == ComparacaoConteudoNodo.DIREITA)
+                    else
                     {
                         oNodoAnterior.NodoDireita = oNovoNodo;
+                    }
+
+                    // The side of the new node that receives the displaced one comes from comparing
+                    // the new node with the displaced one.
+                    if(oNovoNodo.comparar(oNodoAux) == ComparacaoConteudoNodo.ESQUERDA)
+                    {
+                        oNovoNodo.NodoEsquerda = oNodoAux;
+                    }
+                    else if(oNovoNodo.comparar(oNodoAux) == ComparacaoConteudoNodo.DIREITA)
+                    {
+                        oNovoNodo.NodoDireita = oNodoAux;
                     }
                 }
 	        }

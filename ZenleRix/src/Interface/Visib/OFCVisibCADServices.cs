@@ -246,10 +246,6 @@ namespace ZenleRix.Interface.Visib
 
                         }
 
-                        // The removals are committed before the additions. Additions only change
-                        // oV.Items and do not write to the database.
-                        trans.Commit();
-
 
                         ////Now fillup the rest
                         string skey = "";
@@ -612,6 +608,11 @@ namespace ZenleRix.Interface.Visib
                             oV.Items.Add(skey, new OFCVisibItem(ref oV, oCat, skey, idLayer, idTextStandard, true));
                             bChanged = true;
                         }
+
+                        // The removals are committed after the additions, which read the drawing
+                        // dictionary and would fail once the commit had closed it. Additions only
+                        // change oV.Items and do not write to the database.
+                        trans.Commit();
 
                     }
 

@@ -47,6 +47,17 @@ namespace PririNor.Tests
         }
 
         [Fact]
+        public void ImperialUnitFormatsANegativeValueWithItsFraction()
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            OFCIUnit objUnit = new BRAVAFENImperialUnit();
+
+            Assert.Equal("-1 1/2\"", objUnit.GetRepresentation(-1.5, 2));
+            Assert.Equal("-3/8\"", objUnit.GetRepresentation(-0.375, 3));
+            Assert.Equal(-18.5, objUnit.GetValue(objUnit.GetRepresentation(-18.5, 2)));
+        }
+
+        [Fact]
         public void DecimalUnitFormatsAndParses()
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;

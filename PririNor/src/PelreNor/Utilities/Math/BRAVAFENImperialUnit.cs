@@ -40,8 +40,8 @@ namespace PelreNor.Utilities.Math
             // 100 before reduction.
             dValue = System.Math.Round(dValue, iDecimalPlaces);
 
-            // The cast truncates toward zero, and a negative value is never greater than its
-            // truncation, so negative inputs take the whole-number branch and lose their fraction.
+            // The cast truncates toward zero, so a negative value with a fraction is less than its
+            // truncation: it is written as its magnitude after a minus sign.
             int iIntegerPart = (int) dValue;
 
             // Verifies if has decimal values
@@ -89,6 +89,10 @@ namespace PelreNor.Utilities.Math
                 // The arguments here are numerator then denominator, in the order
                 // GetImperialRepresentation expects.
                 return GetImperialRepresentation(iIntegerPart, iFractionDenominator, iDenominatorMultiplier);
+            }
+            else if (dValue < iIntegerPart)
+            {
+                return "-" + GetRepresentation(-dValue, iDecimalPlaces);
             }
             else
             {

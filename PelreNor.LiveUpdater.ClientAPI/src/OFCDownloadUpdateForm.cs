@@ -697,7 +697,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 return new UpdateProcessResult(this._mapStatusByNumber, -1, false, OFCUpdateManager.HadErrors);
             }
 
-            return new UpdateProcessResult(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, OFCUpdateManager.Cancelled, OFCUpdateManager.HadErrors);
+            return new UpdateProcessResult(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, OFCUpdateManager.Cancelled || this._bCancelled, OFCUpdateManager.HadErrors || this._bHadErrors);
         }
 
         /// <summary>
@@ -790,13 +790,13 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 this._icoTray.Visible = false;
             }
 
-            if (OFCUpdateManager.Cancelled)
+            if (OFCUpdateManager.Cancelled || this._bCancelled)
             {
-                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateCancelled(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, true, OFCUpdateManager.HadErrors);
+                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateCancelled(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, true, OFCUpdateManager.HadErrors || this._bHadErrors);
             }
             else
             {
-                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateFinished(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, false, OFCUpdateManager.HadErrors);
+                BRAVAFENLiveUpdaterDefaultInterface.CallUpdateFinished(this._mapStatusByNumber, this._iSucessfulyInstalledLibraries, false, OFCUpdateManager.HadErrors || this._bHadErrors);
             }
 
             // Set on every close, including one while minimised.

@@ -233,6 +233,34 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
         }
 
         [Fact]
+        public void AFailedInstallIsReportedAsAnErrorWhenTheWindowCloses()
+        {
+            // A file takes the install folder's place, so the package cannot be written there.
+            File.WriteAllText(InstallFolder, "");
+            List<UpdateProcessResult> lstFinished = new List<UpdateProcessResult>();
+            UpdateFinishedHandler evFinished = objResult => lstFinished.Add(objResult);
+            BRAVAFENLiveUpdaterDefaultInterface.UpdateFinished += evFinished;
+            try
+            {
+                UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger),
+                    delegate (OFCDownloadUpdateForm objForm)
+                    {
+                        Button btnClose = GetButton(objForm, "btnCloseOrStop");
+                        if (btnClose.Text == "Close")
+                            btnClose.PerformClick();
+                    });
+
+                Assert.True(objResult.HadErrors);
+                Assert.Equal(0, objResult.ResultCount);
+                Assert.True(lstFinished.Single().HadErrors);
+            }
+            finally
+            {
+                BRAVAFENLiveUpdaterDefaultInterface.UpdateFinished -= evFinished;
+            }
+        }
+
+        [Fact]
         public void ABlockedSerialCannotBeChosenForTheUpdate()
         {
             StartServer(0);

@@ -843,7 +843,7 @@ namespace PelreNor.LiveUpdater.ClientAPI
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter objFormatter =
                     new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 objFormatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
-                objFormatter.Binder = new PelreNor.Utilities.Packager.AssemblyVersionIgnorerSerializationBinder();
+                objFormatter.Binder = new PackageSerializationBinder();
                 OFCPckg objNewPackage =
                     (OFCPckg)objFormatter.Deserialize(objFile);
 
@@ -962,6 +962,32 @@ namespace PelreNor.LiveUpdater.ClientAPI
             }
 
             #endregion
+        }
+
+        #endregion
+
+        #region  Package Serialization Binder
+
+        /// <summary>
+        /// Binds the types a package is made of, ignoring their assembly version as
+        /// AssemblyVersionIgnorerSerializationBinder does, and refuses any other type named in a
+        /// downloaded package file before it is created.
+        /// </summary>
+        private sealed class PackageSerializationBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            private PelreNor.Utilities.Packager.AssemblyVersionIgnorerSerializationBinder _objBinder =
+                new PelreNor.Utilities.Packager.AssemblyVersionIgnorerSerializationBinder();
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type objType = this._objBinder.BindToType(assemblyName, typeName);
+                if (objType != typeof(OFCPckg) && objType != typeof(OFCPckgFile) && objType != typeof(OFCPckgFile[])
+                    && objType != typeof(PelreNor.Utilities.IO.OFCFileInfo))
+                {
+                    throw new System.Runtime.Serialization.SerializationException("The package file holds a type that is not part of a package: " + typeName);
+                }
+                return objType;
+            }
         }
 
         #endregion

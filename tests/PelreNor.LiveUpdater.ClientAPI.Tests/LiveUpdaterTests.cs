@@ -216,6 +216,51 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
             AssertInstalled();
         }
 
+        /// <summary>
+        /// Counts the instances read back from a serialized stream.
+        /// </summary>
+        [Serializable]
+        private class NotAPackage
+        {
+            public static int ReadCount;
+
+            [System.Runtime.Serialization.OnDeserialized]
+            private void OnDeserialized(System.Runtime.Serialization.StreamingContext objContext)
+            {
+                ReadCount++;
+            }
+        }
+
+        [Fact]
+        public void ADownloadedFileHoldingAnotherTypeIsNotReadBackAsObjects()
+        {
+            // The download folder already holds a file of the package's size whose content is
+            // another serialized object.
+            OFCDynamicService objService = new OFCDynamicService(ServiceInfo);
+            string sName = objService.StartGeneratingUserProductUpdatePackage2013(CONST_S_KEY, null, CONST_S_SERIAL, _sProductGUID, "1033", "1", "1.0", DateTime.Today);
+            while (!objService.IsUserProductUpdatePackageGenerated(CONST_S_KEY, null, CONST_S_SERIAL, _sProductGUID, "1033", "1", "1.0", DateTime.Today))
+                System.Threading.Thread.Sleep(100);
+            int iPackageLength = new WebClient().DownloadData(_sUrl + "files/" + sName).Length;
+            MemoryStream objContent = new MemoryStream();
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(objContent, new NotAPackage());
+            objContent.SetLength(iPackageLength);
+            string sDownloadedFile = Path.Combine(Path.GetTempPath(), _sProductGUID, "Down", sName);
+            Directory.CreateDirectory(Path.GetDirectoryName(sDownloadedFile));
+            File.WriteAllBytes(sDownloadedFile, objContent.ToArray());
+            NotAPackage.ReadCount = 0;
+
+            WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger),
+                delegate (OFCDownloadUpdateForm objForm)
+                {
+                    Button btnClose = GetButton(objForm, "btnCloseOrStop");
+                    if (btnClose.Text == "Close")
+                        btnClose.PerformClick();
+                });
+
+            Assert.DoesNotContain("GET /files/" + sName + " bytes=", _objServerLog.ToString());
+            Assert.Equal(0, NotAPackage.ReadCount);
+        }
+
         [Fact]
         public void UpdateProductsWithoutAFileServerTakesThePackageFromTheService()
         {

@@ -146,9 +146,10 @@ namespace PELRIMEX.Common.Interface.Models
                 // The new flags are stored before the reload, so a second call with the same flags
                 // reuses this list.
                 _enumOldDisplayGraphicTypes = enumDisplayGraphicTypes;
-                // Every group list is rebuilt here, and _lstProductAllGraphics comes back empty.
+                // Every group list is rebuilt here, and _lstProductAllGraphics starts empty.
                 // The flag checks below then fill it from scratch and add nothing twice.
                 this.LoadProductGraphics();
+                _lstProductAllGraphics = new List<AModelProductGraphic>();
 
                 // Each test uses (value & flag) == flag, so a flag made of several bits counts
                 // only when all of its bits are present. Groups are appended in the fixed order of
@@ -180,7 +181,8 @@ namespace PELRIMEX.Common.Interface.Models
 
         /// <summary>
         /// Each per-format getter triggers a full LoadProductGraphics when its own list is null.
-        /// That reload also replaces every other group list and the combined list with fresh ones.
+        /// That reload also replaces every other group list with a fresh one and drops the combined
+        /// list, so the next GetProductAllGraphics rebuilds it.
         /// </summary>
         private List<AModelProductGraphic> GetProductEmptyGraphics()
         {
@@ -254,7 +256,7 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private void LoadProductGraphics()
         {
-            _lstProductAllGraphics = new List<AModelProductGraphic>();
+            _lstProductAllGraphics = null;
             _lstProductEmptyGraphics = new List<AModelProductGraphic>();
             _lstProductRFAGraphics = new List<AModelProductGraphic>();
             _lstProductRVTGraphics = new List<AModelProductGraphic>();

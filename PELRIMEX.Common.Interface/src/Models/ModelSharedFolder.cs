@@ -177,6 +177,7 @@ namespace PELRIMEX.Common.Interface.Models
                 _enumOldDisplayGraphicTypes = enumDisplayGraphicTypes;
 
                 LoadProductGraphics();
+                _lstProductAllGraphics = new List<AModelProductGraphic>();
 
                 // Each flag is tested as its own mask, so a flag value that includes others' bits
                 // needs all of them set. DWG2D and DWG3D both set adds the DWG2D3D list only if
@@ -301,7 +302,7 @@ namespace PELRIMEX.Common.Interface.Models
         /// </summary>
         private void LoadProductGraphics()
         {
-            _lstProductAllGraphics = new List<AModelProductGraphic>();
+            _lstProductAllGraphics = null;
             _lstProductEmptyGraphics = new List<AModelProductGraphic>();
             _lstProductRFAGraphics = new List<AModelProductGraphic>();
             _lstProductRVTGraphics = new List<AModelProductGraphic>();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using MelnoNia.Client.Controllers;
 using PELRIMEX.Common.Interface.Services;
 using PELRIMEX.Warehouse.Client;
@@ -12,44 +13,48 @@ using Xunit;
 
 namespace PELRIMEX.Common.Interface.Tests
 {
-    public class WarehouseTests : IDisposable
+    public class WarehouseTests : IClassFixture<WarehouseTests.Warehouse>
     {
-        private readonly WarehouseHost _objHost;
-        private readonly string _sSettingsFile = WarehouseAppSettings.GenerateAppSettingsPath("RALMETECWarehouseClient");
-        private readonly byte[] _arrSettingsBackup;
-
         /// <summary>
         /// The warehouse replacement on this machine with one user; the warehouse client's settings
-        /// and the sign-in address point at it.
+        /// and the sign-in address point at it. One for the class: ServiceWarehouse keeps the client
+        /// it builds first, with the address it read then.
         /// </summary>
-        public WarehouseTests()
+        public class Warehouse : IDisposable
         {
-            Content.Start();
-            string sPrefix = "http://127.0.0.1:" + FreePort() + "/";
-            _objHost = new WarehouseHost(sPrefix, "http://127.0.0.1:" + FreePort() + "/", Content.NewFolder(), long.MaxValue);
-            _objHost.Store.AddUser("ana@example.com", "Ana", "ana-pass");
-            _objHost.Start();
+            private readonly WarehouseHost _objHost;
+            private readonly string _sSettingsFile = WarehouseAppSettings.GenerateAppSettingsPath("RALMETECWarehouseClient");
+            private readonly byte[] _arrSettingsBackup;
 
-            _arrSettingsBackup = File.Exists(_sSettingsFile) ? File.ReadAllBytes(_sSettingsFile) : null;
-            WarehouseAppSettings objSettings = new WarehouseAppSettings(_sSettingsFile);
-            objSettings.SetProperty("WAREHOUSE_WS", sPrefix + "Warehouse.svc");
-            objSettings.SetProperty("FTP_ADDRESS", "ftp://127.0.0.1:1/");
-            objSettings.SetProperty("FTP_USER_ENC", GSRijndaelEncrypter.Encrypt("u"));
-            objSettings.SetProperty("FTP_PASS_ENC", GSRijndaelEncrypter.Encrypt("p"));
-            objSettings.SetProperty("HTTP_ADDRESS", "http://127.0.0.1:1/");
-            objSettings.SetProperty("HTTP_USER_ENC", GSRijndaelEncrypter.Encrypt("u"));
-            objSettings.SetProperty("HTTP_PASS_ENC", GSRijndaelEncrypter.Encrypt("p"));
-            objSettings.Save();
-            ServiceRegistryCommon.SetRegProperty(DefaultServiceConnector.CONST_S_SERVICE_URL_REG_KEY, sPrefix + "NETLoginService.svc");
-        }
+            public Warehouse()
+            {
+                Content.Start();
+                string sPrefix = "http://127.0.0.1:" + FreePort() + "/";
+                _objHost = new WarehouseHost(sPrefix, "http://127.0.0.1:" + FreePort() + "/", Content.NewFolder(), long.MaxValue);
+                _objHost.Store.AddUser("ana@example.com", "Ana", "ana-pass");
+                _objHost.Start();
 
-        public void Dispose()
-        {
-            _objHost.Stop();
-            if (_arrSettingsBackup != null)
-                File.WriteAllBytes(_sSettingsFile, _arrSettingsBackup);
-            else
-                File.Delete(_sSettingsFile);
+                _arrSettingsBackup = File.Exists(_sSettingsFile) ? File.ReadAllBytes(_sSettingsFile) : null;
+                WarehouseAppSettings objSettings = new WarehouseAppSettings(_sSettingsFile);
+                objSettings.SetProperty("WAREHOUSE_WS", sPrefix + "Warehouse.svc");
+                objSettings.SetProperty("FTP_ADDRESS", "ftp://127.0.0.1:1/");
+                objSettings.SetProperty("FTP_USER_ENC", GSRijndaelEncrypter.Encrypt("u"));
+                objSettings.SetProperty("FTP_PASS_ENC", GSRijndaelEncrypter.Encrypt("p"));
+                objSettings.SetProperty("HTTP_ADDRESS", "http://127.0.0.1:1/");
+                objSettings.SetProperty("HTTP_USER_ENC", GSRijndaelEncrypter.Encrypt("u"));
+                objSettings.SetProperty("HTTP_PASS_ENC", GSRijndaelEncrypter.Encrypt("p"));
+                objSettings.Save();
+                ServiceRegistryCommon.SetRegProperty(DefaultServiceConnector.CONST_S_SERVICE_URL_REG_KEY, sPrefix + "NETLoginService.svc");
+            }
+
+            public void Dispose()
+            {
+                _objHost.Stop();
+                if (_arrSettingsBackup != null)
+                    File.WriteAllBytes(_sSettingsFile, _arrSettingsBackup);
+                else
+                    File.Delete(_sSettingsFile);
+            }
         }
 
         [Fact]
@@ -74,16 +79,45 @@ namespace PELRIMEX.Common.Interface.Tests
             Assert.Empty(objMessages.NewMessages);
         }
 
+        [Fact]
+        public void AutomaticCheckStoppedInTheSecondHalfOfItsIntervalChecksNoMore()
+        {
+            ServiceMain.UserSettings.Warehouse_WarehouseUser = "ana@example.com";
+            ServiceMain.UserSettings.Warehouse_WarehousePassword = "ana-pass";
+            ServiceMain.UserSettings.Warehouse_CheckMessagesInterval = 1;
+            ServiceWarehouse.Initialize();
+            Owner objOwner = new Owner();
+            ServiceWarehouse.SetAutoCheckOwner(objOwner);
+            try
+            {
+                // The check comes half an interval (30 s) after the start, and the stop after it.
+                ServiceWarehouse.StartWarehouseAutoChecker();
+                Assert.True(objOwner.Told.Wait(45000));
+                Thread.Sleep(1000);
+                ServiceWarehouse.StopWarehouseAutoChecker();
+                // A worker started again when the stopped one ends would check 30 s after that.
+                Thread.Sleep(65000);
+            }
+            finally
+            {
+                ServiceMain.UserSettings.Warehouse_CheckMessagesInterval = 0;
+                ServiceWarehouse.StopWarehouseAutoChecker();
+            }
+
+            Assert.Equal(1, objOwner.Checks);
+        }
+
         /// <summary>
-        /// Logs in as the automatic check does, and keeps the messages found.
+        /// Logs in as the automatic check does, and keeps the messages found and the number of checks.
         /// </summary>
         private class Messages : ILoginRequester, ICheckNewMessagesListener
         {
             public Message[] NewMessages;
+            public int Checks;
             public readonly System.Threading.ManualResetEventSlim Told = new System.Threading.ManualResetEventSlim();
 
             public LoginSession RequestLogin() { return ServiceWarehouse.WarehouseLoginFromSettings(); }
-            public void GetNewMessagesStarted() { }
+            public void GetNewMessagesStarted() { Interlocked.Increment(ref Checks); }
             public void GetNewMessagesFailed() { Told.Set(); }
             public void GetNewMessagesFinished(Message[] arrNewMessages) { NewMessages = arrNewMessages; Told.Set(); }
             public void DownloadMissingDocumentsFilesStarted() { }
@@ -93,6 +127,13 @@ namespace PELRIMEX.Common.Interface.Tests
             public void DownloadDocumentProgressChanged(Document objDocument, int iPctRead) { }
             public void DownloadDocumentFailed(Document objDocument) { }
             public void DownloadDocumentFinished(Document objDocument) { }
+        }
+
+        private class Owner : Messages, IAutoCheckerOwner
+        {
+            public void WarehouseServerNotAvailable(string sReason) { }
+            public void WarehouseWrongCoreVersion() { }
+            public void InvalidRequester() { }
         }
 
         private static int FreePort()

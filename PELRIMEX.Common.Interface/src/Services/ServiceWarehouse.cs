@@ -136,8 +136,6 @@ namespace PELRIMEX.Common.Interface.Services
             // Any exception from the check surfaces as e.Error in the completed handler, which
             // then stops the cycle.
             _objWarehouseAutoCheckerClient.CheckNewMessages(ServiceMain.UserSettings.Warehouse_LeaveMessageOnServer);
-            // Clearing the field here lets the completed handler start the next worker.
-            _objWarehouseAutoChecker = null;
 
             // wait settings interval time if the worker is not cancelled already
             if (!((BackgroundWorker)sender).CancellationPending)
@@ -146,6 +144,9 @@ namespace PELRIMEX.Common.Interface.Services
                 // restarts the cycle.
                 Thread.Sleep(iWaitTimeInMilliSeconds);
             }
+            // The worker clears CancellationPending before the completed handler runs, so a stop is
+            // passed on as e.Cancelled.
+            e.Cancel = ((BackgroundWorker)sender).CancellationPending;
         }
 
         static void _objWarehouseAutoChecker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -159,9 +160,11 @@ namespace PELRIMEX.Common.Interface.Services
             }
 
             // restart timer if the worker was not cancelled
-            if (!((BackgroundWorker)sender).CancellationPending)
+            if (!e.Cancelled)
             {
                 // A cancelled worker does not reschedule, which is how a stop ends the cycle.
+                // Clearing the field here lets the next worker start.
+                _objWarehouseAutoChecker = null;
                 StartWarehouseAutoChecker();
             }
         }

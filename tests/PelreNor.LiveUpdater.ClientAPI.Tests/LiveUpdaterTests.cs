@@ -139,6 +139,16 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
             return (Button)objForm.Controls[sName];
         }
 
+        /// <summary>
+        /// Closes the download window once its run has ended (its stop button reads "Close").
+        /// </summary>
+        private static void CloseWhenDone(OFCDownloadUpdateForm objForm)
+        {
+            Button btnClose = GetButton(objForm, "btnCloseOrStop");
+            if (btnClose.Text == "Close")
+                btnClose.PerformClick();
+        }
+
         private void AssertInstalled()
         {
             Assert.Equal("version 2", File.ReadAllText(Path.Combine(InstallFolder, "readme.txt")));
@@ -196,13 +206,7 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
             objRequest.OnDownloadCompleted += objSender => iDownloadCompleted++;
             objRequest.OnInstallPackageCompleted += objSender => iInstallCompleted++;
 
-            UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { objRequest }, true, _objLogger),
-                delegate (OFCDownloadUpdateForm objForm)
-                {
-                    Button btnClose = GetButton(objForm, "btnCloseOrStop");
-                    if (btnClose.Text == "Close")
-                        btnClose.PerformClick();
-                });
+            UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { objRequest }, true, _objLogger), CloseWhenDone);
 
             Assert.Contains("GET /files/" + sName + " bytes=100000-", _objServerLog.ToString());
             Assert.Equal(1, objResult.ResultCount);
@@ -249,13 +253,7 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
             File.WriteAllBytes(sDownloadedFile, objContent.ToArray());
             NotAPackage.ReadCount = 0;
 
-            WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger),
-                delegate (OFCDownloadUpdateForm objForm)
-                {
-                    Button btnClose = GetButton(objForm, "btnCloseOrStop");
-                    if (btnClose.Text == "Close")
-                        btnClose.PerformClick();
-                });
+            WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger), CloseWhenDone);
 
             Assert.DoesNotContain("GET /files/" + sName + " bytes=", _objServerLog.ToString());
             Assert.Equal(0, NotAPackage.ReadCount);
@@ -264,13 +262,7 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
         [Fact]
         public void UpdateProductsWithoutAFileServerTakesThePackageFromTheService()
         {
-            UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(null) }, true, _objLogger),
-                delegate (OFCDownloadUpdateForm objForm)
-                {
-                    Button btnClose = GetButton(objForm, "btnCloseOrStop");
-                    if (btnClose.Text == "Close")
-                        btnClose.PerformClick();
-                });
+            UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(null) }, true, _objLogger), CloseWhenDone);
 
             Assert.Contains("SOAP GetUserProductUpdatePackage\n", _objServerLog.ToString().Replace("\r", ""));
             Assert.Equal(1, objResult.ResultCount);
@@ -287,13 +279,7 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
             BRAVAFENLiveUpdaterDefaultInterface.UpdateFinished += evFinished;
             try
             {
-                UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger),
-                    delegate (OFCDownloadUpdateForm objForm)
-                    {
-                        Button btnClose = GetButton(objForm, "btnCloseOrStop");
-                        if (btnClose.Text == "Close")
-                            btnClose.PerformClick();
-                    });
+                UpdateProcessResult objResult = WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.UpdateProducts(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, true, _objLogger), CloseWhenDone);
 
                 Assert.True(objResult.HadErrors);
                 Assert.Equal(0, objResult.ResultCount);

@@ -96,7 +96,7 @@ namespace ZenleRix.MEP.Electrical
             }
 
             // The document root must be named exactly like the resource code.
-            return oXDocument.Element(sResourceCode);
+            return oXDocument?.Element(sResourceCode);
         }
 
         private static XmlDocument ReadResourceAsXmlDocument(string sResourceCode)

@@ -83,6 +83,17 @@ namespace PELRIMEX.IO.File.Tests
         }
 
         [Fact]
+        public void CloneKeepsTheLayerItsProductsName()
+        {
+            PELRIMEXProject objProject = PELRIMEXParser.Read(_sOffice);
+            objProject.GetLayer("FURN").Locked = true;
+
+            PELRIMEXProject objClone = PELRIMEXProject.Clone(objProject);
+
+            Assert.True(objClone.FindByHandle("1A").Layer.Locked);
+        }
+
+        [Fact]
         public void ProjectManagerCachesProjectsAndNamesTheirLibraries()
         {
             Assert.NotNull(Library.Location);

@@ -296,16 +296,6 @@ namespace PELRIMEX.IO.File.Data
             objCloneProject._sMainPartNumberHandle = objProject._sMainPartNumberHandle;
             objCloneProject._sMainPartNumberLibrary = objProject._sMainPartNumberLibrary;
 
-            // Products are added before layers and phases exist on the clone. CanAddProduct then
-            // creates any layer, phase or view a product names, and the loops below reject a
-            // cloned layer, phase or view whose name is already taken. A clone can therefore end
-            // up holding newly created objects in place of cloned ones.
-            foreach (PELRIMEXProduct objProduct in objProject._lstProducts)
-            {
-                // A product that AddProduct rejects is dropped from the clone without notice.
-                objCloneProject.AddProduct(PELRIMEXProduct.Clone(objProduct));
-            }
-
             foreach (KeyValuePair<string, PELRIMEXProjectLayer> kvpLayer in objProject._objLayers)
             {
                 objCloneProject.AddLayer(PELRIMEXProjectLayer.Clone(kvpLayer.Value));
@@ -324,6 +314,14 @@ namespace PELRIMEX.IO.File.Data
             foreach (KeyValuePair<string, PELRIMEXProjectView> kvpView in objProject._objViews)
             {
                 objCloneProject.AddView(PELRIMEXProjectView.Clone(kvpView.Value));
+            }
+
+            // Products are added after the layers, phases, groups and views, so the ones they name
+            // are already the cloned objects and CanAddProduct and AddGroup create nothing new.
+            foreach (PELRIMEXProduct objProduct in objProject._lstProducts)
+            {
+                // A product that AddProduct rejects is dropped from the clone without notice.
+                objCloneProject.AddProduct(PELRIMEXProduct.Clone(objProduct));
             }
 
             foreach (KeyValuePair<string, PELRIMEXTypical> kvpTypical in objProject._objTypical)

@@ -131,6 +131,16 @@ namespace ZenleRix.Tests
         }
 
         [Fact]
+        public void SifExportedTwiceByOneExporterCountsEachItemOnce()
+        {
+            BRAVAFENScheduleExporterSIF objExporter = new BRAVAFENScheduleExporterSIF(DefaultScheduleOfThreeProducts());
+
+            string sFirst = objExporter.Export("bom.sif");
+
+            Assert.Equal(sFirst, objExporter.Export("bom.sif"));
+        }
+
+        [Fact]
         public void ScheduleGroupedByAFieldWithASpaceStillGroupsWhenSavedAndLoadedAgain()
         {
             OFCSchedule objSchedule = DefaultScheduleOfThreeProducts();

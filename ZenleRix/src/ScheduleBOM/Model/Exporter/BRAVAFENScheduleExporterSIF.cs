@@ -31,8 +31,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
         protected const string XDATA_RALMETEC = "XData";
               
         /// <summary>
-        /// Entries accumulate across exports on the same instance, because the map is never
-        /// cleared.
+        /// Entries of one export; the map is cleared at the start of each export.
         /// </summary>
         private Dictionary<string, ExportItemSIF> _mapItems;
 
@@ -103,6 +102,7 @@ namespace ZenleRix.ScheduleBOM.Model.Exporter
 
         void MontStructure(OFCSchedule objSchedule)
         {
+            _mapItems.Clear();
             foreach (OFCScheduleItem schItem in objSchedule.NonHierarchicalItems)
             {
                 string sCatalogIdentifier = string.Empty;

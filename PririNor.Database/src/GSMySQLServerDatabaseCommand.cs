@@ -175,6 +175,12 @@ namespace PririNor.Database
 			try
 			{
 				_drDataReader.Close();
+
+				// Os parametros de saida so recebem seus valores depois que o reader eh fechado.
+				for (int i=0; i<_alParameters.Count; i++)
+				{
+					_alParameterValues[i] = _scSelectStored.Parameters[_alParameters[i].ToString()].Value;
+				}
 			}
 			catch {}
 
@@ -474,11 +480,6 @@ namespace PririNor.Database
 
 				_scSelectStored.Connection.Open();
 				_drDataReader = _scSelectStored.ExecuteReader(CommandBehavior.CloseConnection);
-
-				for (int i=0; i<_alParameters.Count; i++)
-				{
-					_alParameterValues[i] = _scSelectStored.Parameters[_alParameters[i].ToString()].Value;
-				}
 			}
 
 			return true;

@@ -256,7 +256,16 @@ namespace PririNor.Database
     }
     public void Close()
     {
-      try{CloseDataReaders();}catch{}
+      try
+      {
+        CloseDataReaders();
+        // Os parametros de saida so recebem seus valores depois que o reader eh fechado.
+        for (int i=0; i < _alParameters.Count; i++)
+        {
+          _alParameterValues[i] = _scSelectStored.Parameters[_alParameters[i].ToString()].Value;
+        }
+      }
+      catch{}
       try{_objSQLServerDatabase.CloseConnection(_gscSelectConnection);}catch{}
       try{_objSQLServerDatabase.CloseConnection(_gscUpdateConnection);}catch{}
     }
@@ -385,11 +394,6 @@ namespace PririNor.Database
         }
         CloseDataReaders();
         _drDataReader = _scSelectStored.ExecuteReader();     
-
-        for (int i=0; i < _alParameters.Count; i++)
-        {
-          _alParameterValues[i] = _scSelectStored.Parameters[_alParameters[i].ToString()].Value;
-        }
       }
       #endregion
       return true;    

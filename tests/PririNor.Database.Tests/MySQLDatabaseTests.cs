@@ -83,6 +83,24 @@ namespace PririNor.Database.Tests
         }
 
         [Fact]
+        public void ReturnsTheOutputParameterOfAStoredProcedureOnceClosed()
+        {
+            InsertClient("Bia", 20);
+            InsertClient("Caio", 40);
+            PririNor.Tests.MariaDb.Execute(
+                "DROP PROCEDURE IF EXISTS GSSP_CLIENT_COUNT",
+                "CREATE PROCEDURE GSSP_CLIENT_COUNT(OUT iCount INT) BEGIN SELECT COUNT(*) INTO iCount FROM GS_CLIENT; SELECT * FROM GS_CLIENT; END");
+
+            GSIDatabaseCommand objCommand = GSDatabaseFactory.GetInstance(GSDatabaseType.MySQL, PririNor.Tests.MariaDb.CONNECTION).GetCommand();
+            objCommand.StartCommand("GSSP_CLIENT_COUNT");
+            objCommand.GetType().GetMethod("AddParameterOut").Invoke(objCommand, new object[] { "@iCount" });
+            objCommand.Open();
+            Assert.True(objCommand.Read());
+            objCommand.Close();
+            Assert.Equal("2", System.Convert.ToString(objCommand.GetType().GetMethod("ParameterByName").Invoke(objCommand, new object[] { "@iCount" })));
+        }
+
+        [Fact]
         public void PassesALongParameterAndFillsTheParametersOfATextQuery()
         {
             InsertClient("Bia", 20);

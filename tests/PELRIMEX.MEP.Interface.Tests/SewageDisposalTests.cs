@@ -61,6 +61,16 @@ namespace PELRIMEX.MEP.Interface.Tests
         }
 
         [Fact]
+        public void FalseBottomHolesOfTheShownDiameterOpenFivePercentOfTheFilterArea()
+        {
+            SewageDisposalCalc objCalc = ProjectData();
+            new SewageDisposalComplementaryTreatmentVM(objCalc).FalseBottom = EnFalseBottom.USE;
+
+            double dHoleArea = System.Math.PI * System.Math.Pow(objCalc.HolesDiameter / 2, 2);
+            Assert.InRange(objCalc.HolesNumber * dHoleArea, objCalc.FilterArea * 0.05, objCalc.FilterArea * 0.05 + dHoleArea);
+        }
+
+        [Fact]
         public void ModelIsSavedAndLoadedBack()
         {
             string sConfig = Path.Combine(Path.GetDirectoryName(typeof(SewageDisposalCalc).Assembly.Location), "Config.xml");

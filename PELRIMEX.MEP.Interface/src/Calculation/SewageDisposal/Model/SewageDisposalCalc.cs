@@ -857,7 +857,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
         /// </summary>
         public Double HolesDiameter
         {
-            get { return 0.01d; }
+            get { return 0.025d; }
         }
 
         #endregion

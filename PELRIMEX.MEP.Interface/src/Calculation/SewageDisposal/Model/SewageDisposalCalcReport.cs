@@ -329,7 +329,7 @@ namespace PELRIMEX.MEP.Interface.Calculation.SewageDisposal.Model
                 if (objCalc.FalseBottom == EnFalseBottom.USE)
                 {
                     AddBodyParagraph(document, "- Furos no fundo falso:");
-                    AddBodyParagraph(document, String.Concat("    - Diâmetro de cada furo = ", Math.Round(objCalc.HolesDiameter, 2, MidpointRounding.ToEven), "m"));
+                    AddBodyParagraph(document, String.Concat("    - Diâmetro de cada furo = ", Math.Round(objCalc.HolesDiameter, 3, MidpointRounding.ToEven), "m"));
                     AddBodyParagraph(document, String.Concat("    - Número total de furos = ", objCalc.HolesNumber));
                 }
                 else

@@ -666,7 +666,18 @@ namespace PELRIMEX.Controller.Interface.UI.ElectricalKit
                         // collection.
                         if (lIndex != -1 && _lstSelectedItems.Count > lIndex)
                         {
-                            _lstSelectedItems[lIndex] = objResult;
+                            // Like an add, each entry gets its own clone of the edited product,
+                            // keeping the power and power factor the entry was given.
+                            ModelProduct objEntry = Clone(objResult);
+                            foreach (string sProperty in new string[] { "KIT_POTENCY_DISPLAY", "KIT_POTENCY_FACTOR" })
+                            {
+                                object objValue = objResultResult.GetExtendedProperty(sProperty);
+                                if (objValue != null)
+                                {
+                                    objEntry.AddExtendedProperty(sProperty, Convert.ToDouble(objValue));
+                                }
+                            }
+                            _lstSelectedItems[lIndex] = objEntry;
                         }
                     }
                 }

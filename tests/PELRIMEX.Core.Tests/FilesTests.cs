@@ -71,6 +71,19 @@ namespace PELRIMEX.Core.Tests
         }
 
         [Fact]
+        public void XmlConverterLoadsADocumentThatBeginsWithADeclaration()
+        {
+            XmlDocument objDocument = new XmlDocument();
+            objDocument.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><!-- message --><Message Count=\"3\" Title=\"Fittings\" />");
+
+            Message objRead = new Message();
+            XmlConverter.LoadFromDocument(objDocument, objRead);
+
+            Assert.Equal(3, objRead.Count);
+            Assert.Equal("Fittings", objRead.Title);
+        }
+
+        [Fact]
         public void XmlConverterWritesAnObjectWithADictionary()
         {
             Catalogue objCatalogue = new Catalogue { Name = "Fittings" };

@@ -380,9 +380,8 @@ namespace PELRIMEX.Core.Utils {
         /// Missing types will be created as empty item.
         /// </summary>
         public static void LoadFromDocument(XmlDocument objDocument, object objEmptyItem, IXmlConverterInterfaceMapper objMapper) {
-            // FirstChild must be the root element; a document that starts with an XML declaration
-            // or a comment would have that node read instead.
-            ReadProperties(objEmptyItem, objDocument.FirstChild, objMapper);
+            // The root element is read, whatever XML declaration or comment comes before it.
+            ReadProperties(objEmptyItem, objDocument.DocumentElement, objMapper);
         }
 
         /// <summary>

@@ -71,6 +71,20 @@ namespace PELRIMEX.Core.Tests
         }
 
         [Fact]
+        public void XmlConverterLoadsADocumentSavedWithExtraProperties()
+        {
+            Message objMessage = new Message { Count = 3, Title = "Fittings" };
+            XmlDocument objDocument = XmlConverter.ConvertToDocument(objMessage, new Dictionary<Type, IList<string>> { { typeof(Message), new List<string> { "Computed" } } });
+            Assert.Equal("not written", objDocument.DocumentElement.Attributes["Computed"].Value);
+
+            Message objRead = new Message();
+            XmlConverter.LoadFromDocument(objDocument, objRead);
+
+            Assert.Equal(3, objRead.Count);
+            Assert.Equal("Fittings", objRead.Title);
+        }
+
+        [Fact]
         public void XmlConverterLoadsADocumentThatBeginsWithADeclaration()
         {
             XmlDocument objDocument = new XmlDocument();

@@ -449,12 +449,13 @@ namespace PELRIMEX.Core.Utils {
 
         /// <summary>
         /// Child elements are read first, then attributes. When a name appears as both, the
-        /// attribute value wins.
+        /// attribute value wins. A property without a setter (written through the extra property
+        /// map) is skipped, except a list, which is filled in place.
         /// </summary>
         private static void ReadProperties(object objEmptyItem, XmlNode objCurrentNode, IXmlConverterInterfaceMapper objMapper) {
             foreach (XmlNode objNode in objCurrentNode.ChildNodes) {
                 PropertyInfo objProperty = GetProperty(objEmptyItem, objNode.Name);
-                if (objProperty != null) {
+                if (objProperty != null && (objProperty.CanWrite || (IsList(objProperty.PropertyType) && !objProperty.PropertyType.IsArray))) {
                     Type objPropertyType = objProperty.PropertyType;
                     if (!IsPrimitive(objPropertyType)) {
                         if (IsList(objPropertyType)) {
@@ -492,7 +493,7 @@ namespace PELRIMEX.Core.Utils {
             }
             foreach (XmlAttribute objAttribute in objCurrentNode.Attributes) {
                 PropertyInfo objProperty = GetProperty(objEmptyItem, objAttribute.Name);
-                if (objProperty != null) {
+                if (objProperty != null && objProperty.GetSetMethod() != null) {
                     if (!objProperty.PropertyType.IsEnum) {
                         GetConverter(objProperty.PropertyType).ReadFromXml(objEmptyItem, objAttribute, objProperty);
                     } else {

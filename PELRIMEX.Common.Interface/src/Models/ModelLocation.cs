@@ -50,6 +50,12 @@ namespace PELRIMEX.Common.Interface.Models
         /// Guards the author lists in AddAuthor and LoadAuthorsModel.
         /// </summary>
         private object _objLock = new object();
+        /// <summary>
+        /// Handlers attached to the static ServiceCache and ServiceSearch events. They hold this
+        /// instance only weakly, so a discarded model can be collected and its finalizer can run.
+        /// </summary>
+        private System.ComponentModel.PropertyChangedEventHandler _evAuthorPropertyChanged;
+        private System.ComponentModel.PropertyChangedEventHandler _evOnlineLibrariesPropertyChanged;
         #endregion
 
         #region '  Constructors  '
@@ -72,8 +78,8 @@ namespace PELRIMEX.Common.Interface.Models
 
             if (!IsReadOnly)
             {
-                ServiceCache.AuthorPropertyChanged -= ModelOnlineAuthor_AuthorPropertyChanged;
-                ServiceSearch.OnOnlineLibrariesPropertyChanged -= ServiceSearch_OnOnlineLibrariesPropertyChanged;
+                ServiceCache.AuthorPropertyChanged -= _evAuthorPropertyChanged;
+                ServiceSearch.OnOnlineLibrariesPropertyChanged -= _evOnlineLibrariesPropertyChanged;
             }
         }
         #endregion
@@ -260,8 +266,28 @@ namespace PELRIMEX.Common.Interface.Models
 
             if (!IsReadOnly)
             {
-                ServiceCache.AuthorPropertyChanged += ModelOnlineAuthor_AuthorPropertyChanged;
-                ServiceSearch.OnOnlineLibrariesPropertyChanged += ServiceSearch_OnOnlineLibrariesPropertyChanged;
+                WeakReference objWeakThis = new WeakReference(this);
+                System.ComponentModel.PropertyChangedEventHandler evAuthor = null, evLibraries = null;
+                evAuthor = (sender, e) =>
+                {
+                    ModelLocation objTarget = objWeakThis.Target as ModelLocation;
+                    if (objTarget != null)
+                        objTarget.ModelOnlineAuthor_AuthorPropertyChanged(sender, e);
+                    else
+                        ServiceCache.AuthorPropertyChanged -= evAuthor;
+                };
+                evLibraries = (sender, e) =>
+                {
+                    ModelLocation objTarget = objWeakThis.Target as ModelLocation;
+                    if (objTarget != null)
+                        objTarget.ServiceSearch_OnOnlineLibrariesPropertyChanged(sender, e);
+                    else
+                        ServiceSearch.OnOnlineLibrariesPropertyChanged -= evLibraries;
+                };
+                _evAuthorPropertyChanged = evAuthor;
+                _evOnlineLibrariesPropertyChanged = evLibraries;
+                ServiceCache.AuthorPropertyChanged += _evAuthorPropertyChanged;
+                ServiceSearch.OnOnlineLibrariesPropertyChanged += _evOnlineLibrariesPropertyChanged;
 
                 string sInboxFolder = GetExtensionInboxFolder();
                 string sTemplateFolder = GetExtensionTemplateFolder();

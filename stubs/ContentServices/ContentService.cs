@@ -321,6 +321,12 @@ namespace ContentServices
             return ListNextRelated(sServiceKey, sSessionKey, objProduct == null ? 0 : objProduct.ID, 1, iCount, iGraphicType);
         }
 
+        public MainResult ListNextRelatedByPN(string sServiceKey, string sSessionKey, string sAuthorNumber, string sLibraryNumber, string sPartNumber, int iPage, int iCount, int iGraphicType)
+        {
+            StoreProduct objProduct = FindProduct(sAuthorNumber, sLibraryNumber, sPartNumber);
+            return ListNextRelated(sServiceKey, sSessionKey, objProduct == null ? 0 : objProduct.ID, iPage, iCount, iGraphicType);
+        }
+
         /// <summary>
         /// The other items of the item's library and classification.
         /// </summary>

@@ -115,6 +115,9 @@ namespace ContentServices
         [OperationContract(Action = "http://tempuri.org/ContentService/ListNextRelated", ReplyAction = "http://tempuri.org/ContentService/ListNextRelatedResponse")]
         MainResult ListNextRelated(string sServiceKey, string sSessionKey, int iProductID, int iPage, int iCount, int iGraphicType);
 
+        [OperationContract(Action = "http://tempuri.org/ContentService/ListNextRelatedByPN", ReplyAction = "http://tempuri.org/ContentService/ListNextRelatedByPNResponse")]
+        MainResult ListNextRelatedByPN(string sServiceKey, string sSessionKey, string sAuthorNumber, string sLibraryNumber, string sPartNumber, int iPage, int iCount, int iGraphicType);
+
         [OperationContract(Action = "http://tempuri.org/ContentService/ListTopForYou", ReplyAction = "http://tempuri.org/ContentService/ListTopForYouResponse")]
         MainResult ListTopForYou(string sServiceKey, string sSessionKey, int iCount, int iGraphicType);
 

@@ -86,6 +86,24 @@ namespace PELRIMEX.Common.Interface.Online.Tests
         }
 
         [Fact]
+        public void RelatedItemsOfAnItemWithoutIDAreAlsoPagedByItsNumbers()
+        {
+            Online.SignIn();
+            MainItem objWebItem = OnlineDataServices.GetItemInfo("A1", "L1", "CH-100");
+            objWebItem.ID = 0;
+            IListDataLoader objLoader = new OnlineRelatedDataLoader(OnlineDataServices.CreateItems(new[] { objWebItem })[0], SearchGraphicFilter.Any);
+            ICollection<IMetroItem> lstPage = null;
+            using (System.Threading.ManualResetEvent objDone = new System.Threading.ManualResetEvent(false))
+            {
+                objLoader.LoadNextItemsAsync(1, 20, (objSender, lstLoaded) => { lstPage = lstLoaded; objDone.Set(); }, excError => objDone.Set());
+                Assert.True(objDone.WaitOne(30000));
+            }
+
+            Assert.Equal(new[] { "CH-200" }, Online.Load(objLoader));
+            Assert.Equal(new[] { "CH-200" }, lstPage.Select(objItem => objItem.Number));
+        }
+
+        [Fact]
         public void MetroItemDetailsAndThumbnailsComeFromTheServer()
         {
             Online.SignIn();

@@ -61,14 +61,31 @@ namespace PELRIMEX.Common.Interface.DataSources.Online
             using (ContentServiceClient objClient = OnlineDataServices.GetServiceInstance())
             {
                 string sServiceKey = ServiceMain.WebServiceKey, sSessionKey = ServiceMain.SessionKey;
-                MainResult objResult = objClient.ListNextRelated(
-                    sServiceKey,
-                    sSessionKey,
-                    _objSourceItem.ID,
-                    iPage,
-                    iPageSize,
-                    (int)_objGraphicType
-                );
+                MainResult objResult = null;
+                if (_objSourceItem.ID == 0)
+                {
+                    objResult = objClient.ListNextRelatedByPN(
+                        sServiceKey,
+                        sSessionKey,
+                        _objSourceItem.AuthorNumber,
+                        _objSourceItem.LibraryNumber,
+                        _objSourceItem.Number,
+                        iPage,
+                        iPageSize,
+                        (int)_objGraphicType
+                    );
+                }
+                else
+                {
+                    objResult = objClient.ListNextRelated(
+                        sServiceKey,
+                        sSessionKey,
+                        _objSourceItem.ID,
+                        iPage,
+                        iPageSize,
+                        (int)_objGraphicType
+                    );
+                }
                 foreach (IMetroItem item in OnlineDataServices.CreateItems(sServiceKey, sSessionKey, objResult.Items).ToList())
                 {
                     lstItems.Add(item);

@@ -32,9 +32,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             var sLibraryKey = sAuthorNumber + '_' + sLibraryNumber;
 
-            if (_mapDBByLibraryNumber.ContainsKey(sLibraryKey))
+            lock (_objLocker)
             {
-                _mapDBByLibraryNumber.Remove(sLibraryKey);
+                if (_mapDBByLibraryNumber.ContainsKey(sLibraryKey))
+                {
+                    _mapDBByLibraryNumber.Remove(sLibraryKey);
+                }
             }
 
             // The libraries cache is keyed by library number only, not by the author-library key
@@ -514,7 +517,10 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             _mapAuthorsCache.Clear();
             _mapLibrariesCache.Clear();
-            _mapDBByLibraryNumber.Clear();
+            lock (_objLocker)
+            {
+                _mapDBByLibraryNumber.Clear();
+            }
             _mapFamiliesCache.Clear();
             _mapLibraryResourcesCache.Clear();
 

@@ -302,9 +302,12 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             string sKey = string.Concat(sAuthorNumber, '_', sLibraryNumber);
             // If the key is missing, only the shared file cache is cleared, so calling this for a
             // library that was never opened is harmless.
-            if (this._mapDBByLibraryNumber.ContainsKey(sKey))
+            lock (_objLocker)
             {
-                this._mapDBByLibraryNumber.Remove(sKey);
+                if (this._mapDBByLibraryNumber.ContainsKey(sKey))
+                {
+                    this._mapDBByLibraryNumber.Remove(sKey);
+                }
             }
             string sLibraryPath = ServiceManager.GetCurrentLocationLibraryCommonPath(this._objLocation, sAuthorNumber, sLibraryNumber);
             AXmlDB.ClearCache(GetCurrentLocationLibraryFile(sLibraryPath)); 

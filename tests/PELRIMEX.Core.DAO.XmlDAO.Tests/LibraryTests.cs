@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -60,6 +61,11 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             {
                 return GetLibraryDB("A1", sLibraryNumber);
             }
+
+            public void CloseLibrary(string sLibraryNumber)
+            {
+                ClearLibraryDBFromCache("A1", sLibraryNumber);
+            }
         }
 
         [Fact]
@@ -86,6 +92,46 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
                 }
 
                 Assert.Single(arrDBs.Distinct());
+            }
+        }
+
+        [Fact]
+        public void LibrariesClosedWhileOthersAreOpenedGiveNoError()
+        {
+            for (int iRound = 0; iRound < 10; iRound++)
+            {
+                LibraryDAO objDAO = new LibraryDAO();
+                ManualResetEventSlim objOpened = new ManualResetEventSlim();
+                Exception objError = null;
+                Thread objCloser = new Thread(() =>
+                {
+                    try
+                    {
+                        for (int i = 0; !objOpened.IsSet; i = (i + 1) % 1000)
+                        {
+                            objDAO.CloseLibrary("L" + i);
+                        }
+                    }
+                    catch (Exception objException)
+                    {
+                        objError = objException;
+                    }
+                });
+                objCloser.Start();
+                try
+                {
+                    for (int i = 0; i < 1000; i++)
+                    {
+                        objDAO.OpenLibrary("L" + i);
+                    }
+                }
+                finally
+                {
+                    objOpened.Set();
+                    objCloser.Join();
+                }
+
+                Assert.Null(objError);
             }
         }
 

@@ -192,31 +192,31 @@ namespace PELRIMEX.Core.DAO.XmlDAO
                     break;
                 case ExtendedPropertyType.Integer:
                     int iValue = 0;
-                    // For numeric, date and boolean types, a null value throws on ToString. Text
-                    // that cannot be parsed leaves the previous value in place, so on construction
-                    // an unparsable default leaves the value null.
-                    if (int.TryParse(objValue.ToString(), out iValue))
+                    // For numeric, date and boolean types, a null value or text that cannot be
+                    // parsed leaves the previous value in place, so on construction a null or
+                    // unparsable default leaves the value null.
+                    if (objValue != null && int.TryParse(objValue.ToString(), out iValue))
                     {
                         _objValue = iValue;
                     }
                     break;
                 case ExtendedPropertyType.Float:
                     double dValue = 0;
-                    if (double.TryParse(objValue.ToString(), out dValue))
+                    if (objValue != null && double.TryParse(objValue.ToString(), out dValue))
                     {
                         _objValue = dValue;
                     }
                     break;
                 case ExtendedPropertyType.Date:
                     DateTime objDate = DateTime.MinValue;
-                    if (DateTime.TryParse(objValue.ToString(), out objDate))
+                    if (objValue != null && DateTime.TryParse(objValue.ToString(), out objDate))
                     {
                         _objValue = objDate;
                     }
                     break;
                 case ExtendedPropertyType.Boolean:
                     bool bValue = false;
-                    if (bool.TryParse(objValue.ToString(), out bValue))
+                    if (objValue != null && bool.TryParse(objValue.ToString(), out bValue))
                     {
                         _objValue = bValue;
                     }

@@ -148,6 +148,27 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
         }
 
         [Fact]
+        public void NumberPropertyWithNoDefaultTakesAValueAndKeepsItWhenGivenNull()
+        {
+            string sPath = Library.Copy("Library");
+            ServiceManager.Current.LocationServices.SaveNewLocation("NoDefault", sPath, LocationAccess.Read);
+            List<ILOCATION> lstLocations = new List<ILOCATION>();
+            ServiceManager.Current.LocationServices.LoadLocations(lstLocations);
+            LocationManager objManager = ServiceManager.Current.GetManager(lstLocations.Single(objLocation => objLocation.Name == "NoDefault"));
+            IAUTHOR objAuthor = objManager.AuthorServices.GetAuthor("A1");
+            IEDITABLE_PRODUCT objProduct = (IEDITABLE_PRODUCT)objManager.ProductServices.GetProduct("CH-100", objManager.LibraryServices.GetLibrary("L1", objAuthor));
+            IEDITABLE_LIBRARY_EXTENDED_PROPERTIES_MANAGER objDefinitions = ((IEDITABLE_LIBRARY)objProduct.Library).ExtendedProperties;
+            Assert.True(objDefinitions.CreateExtendedProperty(objProduct.CategoryType, "legs"));
+            IEDITABLE_LIBRARY_EXTENDED_PROPERTY objLegs = objDefinitions.GetExtendedProperty(objProduct.CategoryType, "legs");
+            objLegs.Type = ExtendedPropertyType.Integer;
+            objLegs.DefaultValue = null;
+
+            Assert.True(objProduct.ExtendedProperties.CreateExtendedProperty("legs", 4));
+            objProduct.ExtendedProperties["legs"].Value = null;
+            Assert.Equal(4, objProduct.ExtendedProperties["legs"].AsInteger());
+        }
+
+        [Fact]
         public void LibraryTypicalIsReadFromItsProjectFile()
         {
             ILIBRARY_TYPICAL objTypical = Library.Manager.LibraryTypicalServices.GetTypical("TY1", "L1", "A1");

@@ -35,9 +35,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             string sLibraryFile = Path.Combine(sPath, "A1", "L1", "Common", "library.xml");
             File.WriteAllText(sLibraryFile, File.ReadAllText(sLibraryFile).Replace("</genericExtendedProperties>", "<genericExtendedProperty identifier=\"width\" type=\"Float\" value=\"1.5\" /></genericExtendedProperties>"));
             ServiceManager.Current.LocationServices.SaveNewLocation("Decimals", sPath, LocationAccess.Read);
-            List<ILOCATION> lstLocations = new List<ILOCATION>();
-            ServiceManager.Current.LocationServices.LoadLocations(lstLocations);
-            LocationManager objManager = ServiceManager.Current.GetManager(lstLocations.Single(objLocation => objLocation.Name == "Decimals"));
+            LocationManager objManager = ServiceManager.Current.GetManager(LocationTests.Location("Decimals"));
             CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try
@@ -152,9 +150,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
         {
             string sPath = Library.Copy("Library");
             ServiceManager.Current.LocationServices.SaveNewLocation("NoDefault", sPath, LocationAccess.Read);
-            List<ILOCATION> lstLocations = new List<ILOCATION>();
-            ServiceManager.Current.LocationServices.LoadLocations(lstLocations);
-            LocationManager objManager = ServiceManager.Current.GetManager(lstLocations.Single(objLocation => objLocation.Name == "NoDefault"));
+            LocationManager objManager = ServiceManager.Current.GetManager(LocationTests.Location("NoDefault"));
             IAUTHOR objAuthor = objManager.AuthorServices.GetAuthor("A1");
             IEDITABLE_PRODUCT objProduct = (IEDITABLE_PRODUCT)objManager.ProductServices.GetProduct("CH-100", objManager.LibraryServices.GetLibrary("L1", objAuthor));
             IEDITABLE_LIBRARY_EXTENDED_PROPERTIES_MANAGER objDefinitions = ((IEDITABLE_LIBRARY)objProduct.Library).ExtendedProperties;

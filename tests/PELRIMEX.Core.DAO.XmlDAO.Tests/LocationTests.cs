@@ -11,7 +11,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
 {
     public class LocationTests
     {
-        private static ILOCATION Location(string sName)
+        internal static ILOCATION Location(string sName)
         {
             List<ILOCATION> lstLocations = new List<ILOCATION>();
             ServiceManager.Current.LocationServices.LoadLocations(lstLocations);

@@ -1044,9 +1044,9 @@ namespace PelreNor.LiveUpdater.ClientAPI
         private void dgProducts_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             // A click anywhere on a row flips its checkbox, not only on the box. Header clicks
-            // have RowIndex -1 and are ignored. FormattedValue yields a bool even when Value is
-            // null.
-            if (this.colInstallCheck.Visible & e.RowIndex > -1)
+            // have RowIndex -1 and are ignored, and so are read-only boxes (blocked products).
+            // FormattedValue yields a bool even when Value is null.
+            if (this.colInstallCheck.Visible & e.RowIndex > -1 && !this.dgProducts[this.colInstallCheck.Index, e.RowIndex].ReadOnly)
             {
                 this.dgProducts[this.colInstallCheck.Index, e.RowIndex].Value = !(bool)this.dgProducts[this.colInstallCheck.Index, e.RowIndex].FormattedValue;
             }

@@ -320,6 +320,28 @@ namespace PelreNor.LiveUpdater.ClientAPI.Tests
         }
 
         [Fact]
+        public void ClickingTheRowOfABlockedSerialLeavesItUnchecked()
+        {
+            StartServer(0);
+            bool? bChecked = null;
+
+            WithWindows(() => BRAVAFENLiveUpdaterDefaultInterface.CheckVersions(null, new OFCUpdateRequest[] { NewRequest(HttpInfo) }, false, _objLogger),
+                delegate (OFCDownloadUpdateForm objForm)
+                {
+                    DataGridView dgProducts = (DataGridView)objForm.Controls["dgProducts"];
+                    if (bChecked == null)
+                    {
+                        typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(dgProducts, new object[] { new DataGridViewCellEventArgs(0, 0) });
+                        bChecked = (bool)dgProducts.Rows[0].Cells["colInstallCheck"].Value;
+                    }
+                    GetButton(objForm, "btnCloseOrStop").PerformClick();
+                });
+
+            Assert.False(bChecked);
+        }
+
+        [Fact]
         public void AnUnreachableServiceEndsTheCheckWithItsError()
         {
             // The connection test passes (this server answers); the service's port is closed.

@@ -60,6 +60,14 @@ namespace ZenleRix.Tests
         }
 
         [Fact]
+        public void SavingASiteThatCannotBeWrittenReportsFailure()
+        {
+            CadHost.Run("");
+            // A site with no name cannot be a dictionary key.
+            Assert.False(FSRService.SaveSiteExtensibleStorage(new List<Site> { new Site("", "Tower", 1) }));
+        }
+
+        [Fact]
         public void AreaOfLinkedPolylinesLeavesOutAnErasedOne()
         {
             CadHost.Run("");

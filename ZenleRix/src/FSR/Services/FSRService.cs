@@ -466,9 +466,10 @@ namespace ZenleRix.FSR.Services
         /// Request to save the sites.
         /// </summary>
         /// <param name="lstSites">Collection of sites</param>
-        /// <returns>Always true</returns>
+        /// <returns>true if every site is written</returns>
         public static bool SaveSiteExtensibleStorage(IList<Site> lstSites)
         {
+            bool bSaved = true;
             //we clear the 'sites' category to avoid left overs from old sites
             ClearDictionary(MakeDictionaryStruct(lstSites));
 
@@ -520,9 +521,10 @@ namespace ZenleRix.FSR.Services
 
                 // Each site is written in its own transaction, so a site that fails to write does
                 // not undo the sites before it.
-                WriteInSitesDictionary(dicTpeToWrite, site.Name);
+                if (!WriteInSitesDictionary(dicTpeToWrite, site.Name))
+                    bSaved = false;
             }
-            return true;
+            return bSaved;
         }
 
         /// <summary>
@@ -656,7 +658,8 @@ namespace ZenleRix.FSR.Services
         /// </summary>
         /// <param name="dicToWrite">Dictionary to write</param>
         /// <param name="sDictName">Name of the site dictionary</param>
-        private static void WriteInSitesDictionary(Dictionary<string, TypedValue> dicToWrite, String sDictName)
+        /// <returns>true if the site dictionary is written</returns>
+        private static bool WriteInSitesDictionary(Dictionary<string, TypedValue> dicToWrite, String sDictName)
         {
             Database db = AcadApp.DocumentManager.MdiActiveDocument.Database;
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -723,10 +726,12 @@ namespace ZenleRix.FSR.Services
                     }
 
                     trans.Commit();
+                    return true;
                 }
                 catch (Exception e)
                 {
                     trans.Abort();
+                    return false;
                 }
             }
         }

@@ -274,14 +274,16 @@ namespace ZenleRix.FSR.Services
                     }
 
                     mainWinBimFilVM.DlgCurrentBimFilter = wBimFil;
-                    wBimFil.ShowDialog();
-                    //we wait to clear the list there to keep it if the user hit "Cancel" instead of "OK"
-                    paramModel.LstUniqueIdLinked.Clear();
-
-                    foreach (BimFilItem filteredItem in mainWinBimFilVM.LstBimFilItemFiltered)
+                    if (wBimFil.ShowDialog() == true)
                     {
-                        Polyline polyFilteredItem = filteredItem.ObjItem as Polyline;
-                        paramModel.LstUniqueIdLinked.Add(polyFilteredItem.Id);
+                        //we wait to clear the list there to keep it if the user hit "Cancel" instead of "OK"
+                        paramModel.LstUniqueIdLinked.Clear();
+
+                        foreach (BimFilItem filteredItem in mainWinBimFilVM.LstBimFilItemFiltered)
+                        {
+                            Polyline polyFilteredItem = filteredItem.ObjItem as Polyline;
+                            paramModel.LstUniqueIdLinked.Add(polyFilteredItem.Id);
+                        }
                     }
                 }
 

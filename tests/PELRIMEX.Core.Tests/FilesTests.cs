@@ -26,6 +26,7 @@ namespace PELRIMEX.Core.Tests
         public DateTime Sent { get; set; }
         public LocationAccess Access { get; set; }
         public int? Priority { get; set; }
+        public LocationAccess? Fallback { get; set; }
         public string Title { get; set; }
         public Part Main { get; set; }
         public List<Part> Parts { get; set; }
@@ -95,6 +96,15 @@ namespace PELRIMEX.Core.Tests
 
             Assert.Equal(3, objRead.Count);
             Assert.Equal("Fittings", objRead.Title);
+        }
+
+        [Fact]
+        public void XmlConverterRoundTripsANullableEnum()
+        {
+            Message objRead = new Message();
+            XmlConverter.LoadFromDocument(XmlConverter.ConvertToDocument(new Message { Fallback = LocationAccess.ReadWrite }), objRead);
+
+            Assert.Equal(LocationAccess.ReadWrite, objRead.Fallback);
         }
 
         [Fact]

@@ -253,21 +253,23 @@ namespace PELRIMEX.Core.Utils {
             public override void WriteToXml(object objItem, XmlNode objCurrentNode, PropertyInfo objProperty, XmlDocument objDocument) {
                 XmlNode objAttribute = CreateAndAddEmptyAttribute(objDocument, objCurrentNode, objProperty);
                 object objValue = objProperty.GetGetMethod().Invoke(objItem, new object[] { });
-                // Values that match no named member are written as empty text. This includes
-                // combined flag values, which have no single name.
-                objAttribute.InnerText = Enum.IsDefined(objProperty.PropertyType, objValue) ? Enum.GetName(objProperty.PropertyType, objValue) : string.Empty;
+                Type objEnumType = Nullable.GetUnderlyingType(objProperty.PropertyType) ?? objProperty.PropertyType;
+                // A null value and values that match no named member are written as empty text.
+                // This includes combined flag values, which have no single name.
+                objAttribute.InnerText = objValue != null && Enum.IsDefined(objEnumType, objValue) ? Enum.GetName(objEnumType, objValue) : string.Empty;
             }
 
             public override void ReadFromXml(object objItem, XmlNode objNode, PropertyInfo objProperty) {
                 // Empty text leaves the property untouched.
                 if (!String.IsNullOrEmpty(objNode.InnerText)) {
+                    Type objEnumType = Nullable.GetUnderlyingType(objProperty.PropertyType) ?? objProperty.PropertyType;
                     object value = null;
                     try {
-                        value = System.Enum.Parse(objProperty.PropertyType, objNode.InnerText, true);
+                        value = System.Enum.Parse(objEnumType, objNode.InnerText, true);
                     } catch (ArgumentException) { // enum value is not valid any more, use 1st one
                         // If the stored name no longer exists, the first value in the enum is
                         // used, which is the lowest underlying value.
-                        value = Enum.GetValues(objProperty.PropertyType).GetValue(0);
+                        value = Enum.GetValues(objEnumType).GetValue(0);
                     }
 
                     objProperty.GetSetMethod().Invoke(objItem, new object[] { value });
@@ -282,7 +284,7 @@ namespace PELRIMEX.Core.Utils {
 
             /// <summary>
             /// The enum converter is never put in the registry; callers use it when the property
-            /// type's IsEnum is true.
+            /// type is an enum or a nullable enum.
             /// </summary>
             public override Type ConverterType {
                 get {
@@ -400,7 +402,7 @@ namespace PELRIMEX.Core.Utils {
 
                     if (HasConverter(objPropType)) {
                         GetConverter(objPropType).WriteToXml(objItem, objCurrentNode, objProp, objDocument);
-                    } else if (objPropType.IsEnum) {
+                    } else if (IsEnum(objPropType)) {
                         _objEnumConverter.WriteToXml(objItem, objCurrentNode, objProp, objDocument);
                     } else { // Check for array support
                         object objValue = objProp.GetGetMethod().Invoke(objItem, new object[] { });
@@ -473,7 +475,7 @@ namespace PELRIMEX.Core.Utils {
                             } else {
                                 ReadNonPrimitiveProperties(objListObj, objNode, objMapper);
                             }
-                        } else if (!objPropertyType.IsEnum) {
+                        } else if (!IsEnum(objPropertyType)) {
                             if (objPropertyType.IsInterface || objPropertyType.IsAbstract) {
                                 // The mapper supplies a concrete type for interfaces and abstract
                                 // types, because those cannot be created directly.
@@ -494,7 +496,7 @@ namespace PELRIMEX.Core.Utils {
             foreach (XmlAttribute objAttribute in objCurrentNode.Attributes) {
                 PropertyInfo objProperty = GetProperty(objEmptyItem, objAttribute.Name);
                 if (objProperty != null && objProperty.GetSetMethod() != null) {
-                    if (!objProperty.PropertyType.IsEnum) {
+                    if (!IsEnum(objProperty.PropertyType)) {
                         GetConverter(objProperty.PropertyType).ReadFromXml(objEmptyItem, objAttribute, objProperty);
                     } else {
                         _objEnumConverter.ReadFromXml(objEmptyItem, objAttribute, objProperty);
@@ -572,6 +574,10 @@ namespace PELRIMEX.Core.Utils {
             }
 
             return hasText;
+        }
+
+        private static bool IsEnum(Type objType) {
+            return (Nullable.GetUnderlyingType(objType) ?? objType).IsEnum;
         }
 
         private static bool IsList(Type objType) {

@@ -19,7 +19,7 @@ namespace PELRIMEX.Core.Tests
 
     public class Message
     {
-        public Message() { Parts = new List<Part>(); }
+        public Message() { Parts = new List<Part>(); Tags = new List<string>(); Sizes = new List<double>(); }
         public int Count { get; set; }
         public decimal Price { get; set; }
         public bool Read { get; set; }
@@ -30,6 +30,8 @@ namespace PELRIMEX.Core.Tests
         public string Title { get; set; }
         public Part Main { get; set; }
         public List<Part> Parts { get; set; }
+        public List<string> Tags { get; set; }
+        public List<double> Sizes { get; set; }
         public string Computed { get { return "not written"; } }
     }
 
@@ -105,6 +107,17 @@ namespace PELRIMEX.Core.Tests
             XmlConverter.LoadFromDocument(XmlConverter.ConvertToDocument(new Message { Fallback = LocationAccess.ReadWrite }), objRead);
 
             Assert.Equal(LocationAccess.ReadWrite, objRead.Fallback);
+        }
+
+        [Fact]
+        public void XmlConverterRoundTripsListsOfStringsAndNumbers()
+        {
+            Message objMessage = new Message { Tags = { "tee", "elbow" }, Sizes = { 1.5, 2 } };
+            Message objRead = new Message();
+            XmlConverter.LoadFromDocument(XmlConverter.ConvertToDocument(objMessage), objRead);
+
+            Assert.Equal(new[] { "tee", "elbow" }, objRead.Tags);
+            Assert.Equal(new[] { 1.5, 2 }, objRead.Sizes);
         }
 
         [Fact]

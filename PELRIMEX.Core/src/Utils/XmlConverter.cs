@@ -417,7 +417,12 @@ namespace PELRIMEX.Core.Utils {
                                     Type objItemType = objPropType.IsArray ? objPropType.GetElementType() : objPropType.GetGenericArguments()[0];
                                     XmlNode objNode = objDocument.CreateElement(objItemType.Name);
                                     objListNode.AppendChild(objNode);
-                                    WriteProperties(objListItem, objNode, objDocument, mapExtraProperties, lstParents);
+                                    if (IsPrimitive(objItemType)) {
+                                        // A simple value is written as the element's text.
+                                        objNode.InnerText = Convert.ToString(objListItem, CultureInfo.InvariantCulture);
+                                    } else {
+                                        WriteProperties(objListItem, objNode, objDocument, mapExtraProperties, lstParents);
+                                    }
                                 }
                             } else if (!lstParents.Contains(objValue)) { // ignore child propeties, they point to their parent which would lead to an endless loop
                                 XmlNode objNode = objDocument.CreateElement(objProp.Name);
@@ -514,8 +519,16 @@ namespace PELRIMEX.Core.Utils {
                 return;
             }
 
-            // Lists of simple values, enums or nested lists are skipped on reading.
-            if (IsPrimitive(objListTypeArg) || objListTypeArg.IsEnum || IsList(objListTypeArg)) {
+            // Lists of enums or nested lists are skipped on reading.
+            if (objListTypeArg.IsEnum || IsList(objListTypeArg)) {
+                return;
+            }
+
+            if (IsPrimitive(objListTypeArg)) {
+                // Each element's text is one simple value.
+                foreach (XmlNode objNode in objCurrentNode.ChildNodes) {
+                    lstItems.Add(Convert.ChangeType(objNode.InnerText, objListTypeArg, CultureInfo.InvariantCulture));
+                }
                 return;
             }
 

@@ -243,11 +243,16 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             int iCurrentLevel = objChildReader.Depth;
             //Open scope into first child, if it exists
             bool bReadNext = (objChildReader.Read() && objChildReader.IsStartElement() && objChildReader.Depth == (iCurrentLevel + 1));
-            // Only children whose tag is a registered item type are visited; the loop stops at the
-            // first sibling with an unregistered tag, and nothing after it is copied to the new
-            // file.
-            while (bReadNext && _mapItemTagByName.ContainsKey(objChildReader.LocalName))
+            // Children whose tag is not a registered item type are copied as they are, and the
+            // loop goes on to their siblings.
+            while (bReadNext && (_mapItemTagByName.ContainsKey(objChildReader.LocalName) || objChildReader.IsStartElement()))
             {
+                if (!_mapItemTagByName.ContainsKey(objChildReader.LocalName))
+                {
+                    objWriter.WriteNode(objChildReader, true);
+                    bReadNext = (!objChildReader.EOF);
+                    continue;
+                }
                 iTotalCreated++;
                 String sCurIdentifier = GetMapIdentifier(objChildReader, _mapItemTagByName[objChildReader.LocalName]);
                 // Precedence runs saved item, then removed item, then untouched item with changed

@@ -73,6 +73,21 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
         }
 
         [Fact]
+        public void ItemsAfterAnUnregisteredElementAreKeptOnCommit()
+        {
+            string sFile = Path.Combine(NewFolder(), "items.xml");
+            File.WriteAllText(sFile, "<items><item id=\"1\" /><note /><item id=\"2\" /></items>");
+            SingleMultiLevelXmlDB objDB = new SingleMultiLevelXmlDB(sFile, "items", new XmlTagType("item", "id"));
+            objDB.SaveNode(Item("item", "id", "3"));
+            objDB.Commit();
+            XmlDocument objDocument = new XmlDocument();
+            objDocument.Load(sFile);
+
+            Assert.Equal(new[] { "item", "note", "item", "item" }, objDocument.DocumentElement.ChildNodes.Cast<XmlNode>().Select(objNode => objNode.LocalName));
+            Assert.Equal(new[] { "1", "2", "3" }, objDocument.SelectNodes("/items/item").Cast<XmlNode>().Select(objNode => AXmlDB.GetStringAttribute(objNode, "id")));
+        }
+
+        [Fact]
         public void ProductWhoseNumberGivesNoFilePrefixIsListedAfterReopening()
         {
             string sFolder = NewFolder();

@@ -531,10 +531,9 @@ namespace PELRIMEX.Core.DAO.XmlDAO
          Regex[] arrRegex = new Regex[arrTermParts.Length];
          for ( int i = 0; i < arrTermParts.Length; i++ )
          {
-            // Each term is used as a regular expression pattern, not a literal. Characters such as
-            // '.', '(' or '*' keep their regex meaning, and an invalid pattern throws when the
-            // regex is constructed.
-            arrRegex[i] = new Regex( arrTermParts[i], RegexOptions.IgnoreCase );            
+            // Each term is matched as literal text, so characters such as '.', '(' or '+' match
+            // themselves.
+            arrRegex[i] = new Regex( Regex.Escape( arrTermParts[i] ), RegexOptions.IgnoreCase );            
          }
          return arrRegex;
       }

@@ -29,5 +29,15 @@ namespace PELRIMEX.Core.DAO.XmlDAO.Tests
             Assert.Equal(new[] { "CH-200" }, Items(lstChairs));
             Assert.Equal(new[] { "CH-100" }, Items(objRFA.Results));
         }
+
+        [Fact]
+        public void TermWithRegexSymbolsIsSearchedAsText()
+        {
+            Library.Manager.SearchServices.GenerateSearchIndex();
+            List<ISearchResult> lstResults = new List<ISearchResult>();
+            Library.Manager.SearchServices.Search("bar(", lstResults, SearchGraphicFilter.Any);
+
+            Assert.Empty(lstResults);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.IO;
 using PELRIMEX.Core.Entities;
@@ -88,12 +89,13 @@ namespace PELRIMEX.Core.DAO.XmlDAO
         {
             // The search text is lower-cased and split on spaces into a wildcard pattern. For
             // example, "Red  Door" becomes ".*red.*door.*", so the words must appear in that order
-            // with anything between them. A blank search gives ".*".
+            // with anything between them. Words are escaped, so "c++" matches itself. A blank
+            // search gives ".*".
             string[] sSearchSplit = sSearch.ToLower().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             StringBuilder builder = new StringBuilder(".*");
             foreach (var item in sSearchSplit)
             {
-                builder.Append(item + ".*");
+                builder.Append(Regex.Escape(item) + ".*");
             }
             return builder.ToString();
         }

@@ -222,7 +222,7 @@ namespace PELRIMEX.Core.DAO.XmlDAO
             // Then it finishes this filterstring with the closing element
             foreach (string sTerm in arrSearch)
             {
-                sbBuilder.Append(sTerm + @".*");
+                sbBuilder.Append(Regex.Escape(sTerm) + @".*");
             }
             return sbBuilder.ToString();
         }
